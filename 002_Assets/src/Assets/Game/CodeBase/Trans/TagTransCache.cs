@@ -1,0 +1,8 @@
+namespace AVG
+{
+public class TagTransCache
+{
+    public string TagName;
+    public KSElm TagElm;
+}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LotteryMainPageCell : PageViewCell
+{
+    public UIImage Bg;
+
+    private void Start()
+    {
+    }
+}

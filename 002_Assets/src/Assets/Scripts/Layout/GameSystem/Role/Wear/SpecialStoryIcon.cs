@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SpecialStoryIcon : TableViewCell {
+	public Image	Icon;
+	public VELDEBEXText	Title;
+	public VELDEBEXText	Content;
+	public VELDEBEXText	AddInfo;
+	public GameObject Lock;
+
+	StoryModel		_model;
+
+	public void SetModel(StoryModel model)
+	{
+		_model = model;
+		Title.text = model.Config.name;
+		Content.text = model.Config.remark;
+		AddInfo.text = model.GetAttributeDes();
+		Lock.gameObject.SetActiveEx(!_model.isOpen);
+	}
+}

@@ -1,0 +1,12 @@
+public class EmoteGroupConfig : ConfigModel<EmoteGroupConfig>
+{
+    public int id;
+    public Condition EmoteCondition; //表情束条件ID 组ID
+    public Cost EmoteCost;      //表情道具ID
+
+    //加载完毕
+    public override void OnCheckLoadEnded()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+public class LoadingtipsConfig : ConfigModel<LoadingtipsConfig>
+{
+
+	public int id;
+	public string des;
+
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class QuestViewMain : QuestViewHelper
+{
+    public static int last_map_id = 1001;
+
+    public void OnEnter()
+    {
+        GetComponent<QuestView>().InitWithMapId(last_map_id);
+    }
+
+    public void OnExit()
+    {
+
+    }
+}

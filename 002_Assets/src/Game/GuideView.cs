@@ -1,0 +1,15 @@
+using UnityEngine;
+using VELDEBEX.Main;
+
+public class GuideView : ViewController
+{
+
+	public AVGTalkCell Tips = null;
+
+	public int MaxCount = 3;
+
+	private void Start()
+	{
+
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class WaitUpdateDownloadFiles : CustomYieldInstruction
+{
+    UpdateDownloadFiles mKeepWaitingFunc;
+    public WaitUpdateDownloadFiles(UpdateDownloadFiles keepWaitingFunc)
+    {
+        mKeepWaitingFunc = keepWaitingFunc;
+    }
+
+    public override bool keepWaiting
+    {
+        get { return mKeepWaitingFunc(); }
+    }
+}

@@ -1,0 +1,17 @@
+using BattleECS;
+using Com_Buff;
+using Com_Config;
+using cs;
+using UnityEngine;
+
+public class BattleBuffCell : TableViewCell
+{
+    public UIText Info;
+    public GameObject Nobuff;
+    public GameObject Root;
+    public UIText Name;
+    public UIText TimeText;
+    float duration;
+    // 持续回合数
+    public UIText Count;
+}

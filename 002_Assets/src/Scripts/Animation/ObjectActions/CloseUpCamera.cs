@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CloseUpCamera : MonoBehaviour
+{
+    public static Camera Camera;
+
+    void Awake()
+    {
+        Camera = GetComponent<Camera>();
+    }
+}

@@ -1,0 +1,109 @@
+using DarkTonic.MasterAudio;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PropBookView : SubTabBookBriefInfoView<ItemConfig>
+{
+    public PropBookView() { }
+
+    public override AidViewType MyAidType { get { return AidViewType.TopLeft; } }
+
+    public override ViewQueue MyViewQueue { get { return ViewQueue.NeedCommonView; } }
+
+    public override string ViewNameStr { get { return Language.Get("L_9466"); } }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        GridCellVector2 = new Vector2(125, 135);
+        SetJumpInfo();
+        SetBookConfigs();
+        SelectedIndex = 0;
+        BookModel.SelectedBookType = BookType.Prop;
+        BookModel.SelectedBookTabType = BookTabType.Item_Common;
+    }
+
+    public override void RefreshUI()
+    {
+        SetSelectedBookInfo();
+        GridView.Reload();
+    }
+
+    public override void Gallery()
+    {
+        SelectedBookConfig = null;
+        SelectedBookItem = null;
+        SetSelectedBookInfo();
+        PageBookConfigs = new List<ItemConfig>(BookModel.PropBookConfigs.ConfigListWith(o => TabIndex == 1 ? o.tag_in_book == 2 : o.tag_in_book == 1));
+        GridView.MoveToTop();
+        GridView.Reload();
+    }
+
+    protected override void SetBookConfigs()
+    {
+        base.SetBookConfigs();
+        BookModel.SetPropBookInfos();
+    }
+
+    protected override void TabChanged()
+    {
+        base.TabChanged();
+        switch (TabIndex)
+        {
+            case 0:
+                BookModel.SelectedBookTabType = BookTabType.Item_Common;
+                break;
+            case 1:
+                BookModel.SelectedBookTabType = BookTabType.Item_Recipes;
+                break;
+            default:
+                BookModel.SelectedBookTabType = BookTabType.Item_Common;
+                break;
+        }
+        GetNetBookInfo();
+    }
+
+    protected override void SetSelectedBookInfo()
+    {
+        base.SetSelectedBookInfo();
+        if (SelectedBookConfig != null)
+        {
+            PropBookInfoView propBook = (PropBookInfoView)BookInfoView;
+            propBook.SetBookConfig(SelectedBookConfig);
+        }
+    }
+
+    public override void SetCellOperate(TableViewController table, TableViewCell cell, int selectedTime)
+    {
+        base.SetCellOperate(table, cell, selectedTime);
+    }
+
+    public override void OnCellClick(TableViewController table, TableViewCell cell)
+    {
+        if (SelectedBookItem != null && PageBookConfigs[cell.Index].item_id == SelectedBookConfig.item_id)
+        {
+            SetCellOperate(table, cell, 2);
+            return;
+        }
+        base.OnCellClick(table, cell);
+    }
+
+    public override void OnCellUpdate(TableViewController table, TableViewCell cell)
+    {
+        CurrBookConfig = PageBookConfigs[cell.Index];
+        ((PropBookItem)cell).SetBookConfig(CurrBookConfig);
+        base.OnCellUpdate(table, cell);
+        if (SelectedBookItem != null && CurrBookConfig.item_id == SelectedBookConfig.item_id)
+        {
+            ((PropBookItem)cell).SetSelected(true);
+        }
+    }
+
+    public override void OnCellDetailsClick()
+    {
+        if (SelectedBookConfig != null)
+        {
+            SelectedBookConfig.OpenInfoView();
+        }
+    }
+}

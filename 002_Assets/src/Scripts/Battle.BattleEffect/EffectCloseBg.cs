@@ -1,0 +1,10 @@
+using BattleECS;
+using UnityEngine;
+
+public class EffectCloseBg : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class LongTouchEvent : UnityEvent { }

@@ -1,0 +1,5 @@
+//更新的数据
+public class AssetUpdateDataModel
+{
+    public float NeedUpdateFileSizes;
+}

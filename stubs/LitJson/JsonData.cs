@@ -22,6 +22,7 @@ namespace LitJson
         public JsonData(long v) { type = JsonType.Long; value = v; }
         public JsonData(double v) { type = JsonType.Double; value = v; }
         public JsonData(string v) { type = JsonType.String; value = v; }
+        public JsonData(JsonType t) { SetJsonType(t); }
 
         public bool IsArray { get { return type == JsonType.Array; } }
         public bool IsObject { get { return type == JsonType.Object; } }
@@ -188,6 +189,11 @@ namespace LitJson
         public string ToJson()
         {
             return JsonMapper.ToJson(this);
+        }
+
+        public string ToJson(bool prettyPrint)
+        {
+            return prettyPrint ? Newtonsoft.Json.Linq.JToken.Parse(ToJson()).ToString() : ToJson();
         }
 
         public override string ToString()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VELDEBEX.Main;
 using System.Collections.Generic;
 
 public class CookingResultView : ViewController

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VELDEBEX.Main;
 
 public class CookBookIcon:TableViewCell
 {

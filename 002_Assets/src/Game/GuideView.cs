@@ -1,5 +1,4 @@
 using UnityEngine;
-using VELDEBEX.Main;
 
 public class GuideView : ViewController
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VELDEBEX.Main;
 
 public class Condition : List<ConditionUnit>
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using VELDEBEX.Main;
 using UnityEngine.UI;
-using VELDEBEX.Main2;
 
 public class ConditionUnit
 {
@@ -387,7 +385,7 @@ public class ConditionUnit
 					var name = string.Empty;
 					EnemyConfig config = null;
 					if (bossModel != null) {
-						config = ConfigModel<EnemyConfig>.Get (bossModel.boss_list [0].enemy_id,true);
+						config = ConfigModel<EnemyConfig>.Get (bossModel.boss_list [0].bossId,true);
 					}
 					if (config != null) {
 						name = config.Info.enemy_name;

@@ -16,4 +16,19 @@ public class Cost : List<CRUnit>
             return null;
         }
     }
+
+    /// <summary>
+    /// 每一项都够支付 times 次
+    /// </summary>
+    public bool HaveEnough(int times = 1)
+    {
+        foreach (var unit in this)
+        {
+            if (!unit.HaveEnough(times))
+            {
+                return false;
+            }
+        }
+        return true;
+    }
 }

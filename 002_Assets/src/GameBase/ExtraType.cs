@@ -1,12 +1,5 @@
 using System.Collections.Generic;
-using VELDEBEX.Main;
-using VELDEBEX.Main2;
-using VELDEBEX.Main3;
-using VELDEBEX.Main0;
-using VELDEBEX.Main4;
-using VELDEBEX.Main6;
 using LitJson;
-using VELDEBEX.Main9;
 
 public static class ExtraType
 {

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VELDEBEX.Main;
-using VELDEBEX.Main4;
-using VELDEBEX.Main2;
-using VELDEBEX.Main0;
 using DG.Tweening;
 
 public class SourceUnit

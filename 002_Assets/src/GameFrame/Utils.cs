@@ -5,8 +5,6 @@ using System.IO;
 using System.Collections.Generic;
 using LitJson;
 using System.Security.Cryptography;
-using VELDEBEX.ExcelToScript;
-using VELDEBEX.Main;
 
 public class Utils : MonoBehaviour
 {
@@ -75,6 +73,19 @@ public class Utils : MonoBehaviour
             }
             File.AppendAllText(path,t);       
         }
+    }
+
+    /// <summary>
+    /// 富文本着色
+    /// </summary>
+    public static string Color(string text, ColorType color)
+    {
+        switch (color)
+        {
+            case ColorType.Green:
+                return "<color=#00ff00>" + text + "</color>";
+        }
+        return text;
     }
 
     public static void Log(object msg)

@@ -20,6 +20,7 @@ public class TileView : ViewController
     protected override void Awake()
     {
         base.Awake();
+        Tile.UI.TileMap = this;
         {
             Vector3 recordpos = this.transform.localPosition;
             this.transform.localPosition = recordpos - new Vector3(0, 375f);
@@ -36,6 +37,16 @@ public class TileView : ViewController
         
     }
 
+
+    /// <summary>
+    /// 屏幕坐标在地块界面里的位置
+    /// </summary>
+    public Vector2 PosAtTouch(Vector2 screenPos)
+    {
+        Vector2 pos;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(RectTrans, screenPos, worldCamera, out pos);
+        return pos;
+    }
 
     //目前只需要按前后关系排序就行
     public static List<SortSize> InsertionSort(List<SortSize> list)

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ILRuntimeDll;
 using DG.Tweening;
-using Dravolin.Tools;
 
 public class TownGatherItemIcon : TableViewCell
 {

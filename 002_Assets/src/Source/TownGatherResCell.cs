@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ILRuntimeDll;
 using DG.Tweening;
 
 public class TownGatherResCell : TableViewCell

@@ -47,4 +47,5 @@ public partial class TaskConfig : ConfigModel<TaskConfig>
 }
 public partial class TaskConfig : ConfigModel<TaskConfig>
 {
+	public int activity_son_id;     //所属活动子项
 }

@@ -1,9 +1,7 @@
-using Role.Ability;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using static SkillInfo;
 
 public class RoleSelectView : ViewController, ITableViewDataSource
 {

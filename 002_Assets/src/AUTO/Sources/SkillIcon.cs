@@ -23,7 +23,7 @@ public class SkillIcon : TableViewCell
         }
     }
 
-    public void SetConfig(ISkillConfig config, RoleModel model, bool checkOpenState = true)
+    public void SetConfig(ISkillConfig config, RoleModel model = null, bool checkOpenState = true)
     {
         _role = model;
         _config = config;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// 配置表的基类：每张表是 Resources/Config/表名.json 里的一个对象数组，
 /// 每行的第一个字段是主键（Get(id)），只有一行的表用 User 取这一行。
 /// </summary>
-public class ConfigModel<T> where T : ConfigModel<T>, new()
+public class ConfigModel<T> where T : ConfigModel<T>
 {
 	public static Dictionary<int, T> Datas = new Dictionary<int, T>();
 
@@ -85,6 +85,12 @@ public class ConfigModel<T> where T : ConfigModel<T>, new()
 			loaded[i].OnCheckLoadEnded();
 		}
 	}
+
+	/// <summary>
+	/// 图鉴：已获得、新获得
+	/// </summary>
+	public bool IsGet;
+	public bool IsNew;
 
 	/// <summary>
 	/// 一行读完

@@ -80,7 +80,7 @@ public class EnemyInfoConfig : ConfigModel<EnemyInfoConfig>
         return Loader.GetSpriteInfo("Icon/Head/" + resConfig.icon);
     }
 
-    public void SetIconAsync(UIImage img, int star, bool nativeSize)
+    public void SetIconAsync(UIImage img, int star = 0, bool nativeSize = false)
     {
         ResourcesConfig resConfig = ResourcesConfig.Get(resource_id);
         if (star == 0)

@@ -22,6 +22,10 @@ public enum AidViewType
     /// 左上角
     /// </summary>
     TopLeft,
+    /// <summary>
+    /// 顶部和左上角
+    /// </summary>
+    All,
 }
 
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
-using CSharpExtensions;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using LitJson;
@@ -140,7 +138,7 @@ public class MapEventInfoView : ViewController, ITableViewDataSource
 
     public void OnCellLongTouch(TableViewController table, TableViewCell cell)
     {
-        Utils.Utils.Log("LongTouchDrop:" + cell.Index);
+        Utils.Log("LongTouchDrop:" + cell.Index);
     }
 
     public UnityEngine.Vector2 OnCellSizeGet(TableViewController table, int index)

@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
-using CSharpExtensions;
 using UnityEngine.EventSystems;
 using LitJson;
 using DG.Tweening;
 
 public class MapEventListView : ViewController, ITableViewDataSource
 {
+    public bool FromJump;   //从跳转打开
     public VELDEBEXButton LeftArrow;
     public VELDEBEXButton RightArrow;
     public UIText QuestPointName;
@@ -138,8 +137,8 @@ public class MapEventListView : ViewController, ITableViewDataSource
             }
 
             MapEventConfig cfg = mainEvent[i];
-            MapEventModel model = UserModel<MapEventModel, MapEventConfig>.Get(cfg.event_id.ToString());
-            if (model.isExplored)
+            MapEventModel eventModel = UserModel<MapEventModel, MapEventConfig>.Get(cfg.event_id.ToString());
+            if (eventModel.isExplored)
             {
                 child.Find("Clear").gameObject.SetActiveEx(true);
                 child.Find("NvzhuQ").gameObject.SetActiveEx(false);

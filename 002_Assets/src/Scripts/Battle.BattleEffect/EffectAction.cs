@@ -1,6 +1,4 @@
 using Anim;
-using Manager;
-using Sound;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;

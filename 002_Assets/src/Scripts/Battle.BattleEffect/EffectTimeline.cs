@@ -1,7 +1,5 @@
 using Anim;
-using BattleECS;
-using DamageNumbersPro;
-using Manager;
+using static BattleECS;
 using System;
 using System.Collections;
 using System.Collections.Generic;

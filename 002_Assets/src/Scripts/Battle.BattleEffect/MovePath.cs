@@ -1,4 +1,4 @@
-using BattleECS;
+using static BattleECS;
 using System;
 using UnityEngine;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Cappuccino.UI;
 using DG.Tweening;
 using LitJson;
 using TMPro;

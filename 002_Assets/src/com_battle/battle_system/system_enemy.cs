@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Cappuccino;
-using Cappuccino.UI;
 using DG.Tweening;
 using LitJson;
-using MGRPC.TypeEx;
 using UnityEngine;
 
 public class System_Enemy:System_Unit

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Cappuccino;
-using com.ootii.Messages;
 using LitJson;
 using UnityEngine;
 using Random = UnityEngine.Random;

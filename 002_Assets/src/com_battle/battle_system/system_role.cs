@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Cappuccino.UI;
 using DG.Tweening;
 using LitJson;
 using UnityEngine;

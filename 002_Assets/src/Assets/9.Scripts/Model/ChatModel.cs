@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using cn.sharesdk.unity3d;
 using LitJson;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 
 using DG.Tweening;
 
-using Val;
 
 namespace AVG
 {
@@ -49,7 +48,7 @@ public class Dialog : MonoBehaviour
 	public bool IsMiddle = false;
 
 	//默认文字
-	public TextAlignment Align = TextAlignment.Center;
+	public TextAnchor Align = TextAnchor.MiddleCenter;
 	private Color _fontColor = Color.white;
 	private int _fontSize = 32;
 	private bool _italic = false;
@@ -342,7 +341,7 @@ public class Dialog : MonoBehaviour
 		return 0;
 	}
 
-	public bool PushText(string v, bool skip)
+	public bool PushText(string v, bool skip = false)
 	{
 
 		DialogFrame.SetActiveEx(true);

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Cyvono.Logging;
-using Eltevo;
-using Eltevo.Runtime;
 using UnityEngine.UI;
 using UnityEngine;
 using DG.Tweening;

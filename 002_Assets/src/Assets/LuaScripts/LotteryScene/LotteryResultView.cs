@@ -1,10 +1,6 @@
 using AVG;
-using Cyvono;
-using Eltevo;
-using Eltevo.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
-using Omnibus;
 
 public class LotteryResultView : ViewController, ITableViewDataSource
 {

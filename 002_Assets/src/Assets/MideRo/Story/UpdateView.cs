@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using FFETool;
 
 public class UpdateView : ViewController
 {
@@ -15,7 +14,7 @@ public class UpdateView : ViewController
     /// <summary>
     /// 更新进度条
     /// </summary>
-    public MaskSlider UpdateProcess;
+    public VELDEBEXMaskSlider UpdateProcess;
     public UIImage RoleIcon;
     public UIText RoleName;
     public UIText CVName;

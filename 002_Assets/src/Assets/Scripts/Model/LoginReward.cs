@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using BW.Common;
 
 public class LoginRewardIconNew : TableViewCell
 {

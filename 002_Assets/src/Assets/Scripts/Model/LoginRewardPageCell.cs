@@ -1,4 +1,3 @@
-using BW.Common;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System;
 using DG.Tweening;
 using UnityEngine.UI;
 using System.Collections;
-using BW.Common;
 
 public class LoginRewardView : ViewController
 {

@@ -6,7 +6,7 @@ public class PlayerHelperPage : ViewController
     public UIText HelperName;
     public UIText HelperEvo;
     public UIText HelperLove;
-    public MaskSlider NextLevelPro;
+    public VELDEBEXMaskSlider NextLevelPro;
     public UIText Introduction;
     public UIText ComeFrom;
 

@@ -29,6 +29,28 @@ public class StoryModel
     public StoryTownConfig StoryTownConfig;
 
     public StoryConfig StoryRoleConfig;
+
+    public bool isOpen
+    {
+        get { return State >= StoryState.Opend; }
+    }
+
+    public static List<StoryModel> SpecialModels
+    {
+        get
+        {
+            List<StoryModel> list = new List<StoryModel>();
+            foreach (var kv in Datas)
+            {
+                if (kv.Value.Type == StoryType.RoleSpecialStory || kv.Value.Type == StoryType.SpecialStory)
+                {
+                    list.Add(kv.Value);
+                }
+            }
+            list.Sort((a, b) => a.Config.get_id().CompareTo(b.Config.get_id()));
+            return list;
+        }
+    }
 	
 	public StoryModel()
 	{

@@ -290,7 +290,7 @@ public class TileManager : MonoBehaviour
         }
     }
 
-    public bool SetConfig(int x, int y, BuildingConfig cfg, bool expend)
+    public bool SetConfig(int x, int y, BuildingConfig cfg, bool expend = false)
     {
         var cell = Get(x, y);
         if (cell != null && cell.Enabled)
@@ -489,7 +489,7 @@ public class TileGroup
         }
     }
 
-    public bool SetConfig(BuildingConfig cfg, int layer, bool expend)
+    public bool SetConfig(BuildingConfig cfg, int layer, bool expend = false)
     {
         switch (layer)
         {
@@ -586,7 +586,7 @@ public class TileData
     public TileGroup Group;
     public BuildingConfig Config;
     public bool Changed = false;
-    public virtual bool SetConfig(BuildingConfig cfg, bool expend)
+    public virtual bool SetConfig(BuildingConfig cfg, bool expend = false)
     {
         return true;
     }
@@ -605,7 +605,7 @@ public class TileFloorData : TileData
         return Config == Manager.River;
     }
 
-    public override bool SetConfig(BuildingConfig cfg, bool expend)
+    public override bool SetConfig(BuildingConfig cfg, bool expend = false)
     {
         if (Config != cfg)
         {
@@ -735,7 +735,7 @@ public class TileRoadData : TileData
     {
         return Config != null && Config.block == 1;
     }
-    public override bool SetConfig(BuildingConfig cfg, bool expend)
+    public override bool SetConfig(BuildingConfig cfg, bool expend = false)
     {
         Config = cfg;
         Manager.AddChanged(Group.Pos.x, Group.Pos.y);

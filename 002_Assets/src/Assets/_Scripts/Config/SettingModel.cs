@@ -38,7 +38,7 @@ public class SettingDataModel : BaseDataModel
         MusicVolume = LocalData.GetFloat(LocalDataType.MusicVolume, 1f);
         VoiceVolume= LocalData.GetFloat(LocalDataType.VoiceVolume, 1f);
         EffectVolume= LocalData.GetFloat(LocalDataType.EffectVolume, 1f);
-        AVGSpeed = (AVGSpeedType)LocalData.GetInt(LocalDataType.AVGSpeed, (int)AVGSpeedType.NORMAL);
+        AVGSpeed = (AVGSpeedType)LocalData.GetInt(LocalDataType.AVGSpeed, (int)AVGSpeedType.Common);
         IsInit = true;
     }
 }

@@ -41,7 +41,7 @@ public class MultyBossEntryView : ViewController
 
         for (int i = 0; i < Costs.Length; ++i)
         {
-            if (i < _mapCfg.Cost.Count && _mapCfg.Cost[i].type != CRType.none)
+            if (i < _mapCfg.Cost.Count && _mapCfg.Cost[i].type != CRUnit.Type.none)
             {
                 Costs[i].SetItemCost(_mapCfg.Cost[i]);
                 Costs[i].SetActiveEx(true);
@@ -95,7 +95,7 @@ public class MultyBossEntryView : ViewController
 
         for (int i = 0, lenI = _mapCfg.Cost.Count; i < lenI; ++i)
         {
-            if (_mapCfg.Cost[i].type != CRType.none)
+            if (_mapCfg.Cost[i].type != CRUnit.Type.none)
             {
                 if (!_mapCfg.Cost[i].HaveEnough(1))
                 {

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using TableConfig;
 
 public class QuestView : ViewController
 {
+    public bool FromJump;   //从跳转打开
 	public static QuestView currQuestView;
 	public UIText MapTitle;  
 	public GameObject MapBG;

@@ -2,7 +2,6 @@ using LitJson;
 using System.Collections;
 using System.Collections.Generic;
 
-using TINY.Modules.Excel;
 
 public class DropModel
 {

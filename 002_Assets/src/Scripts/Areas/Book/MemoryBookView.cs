@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -11,7 +10,7 @@ public class MemoryBookView : SubGridBookBriefInfoView<MemoryConfig>
 
     public override ViewQueue MyViewQueue { get { return ViewQueue.NeedCommonView; } }
 
-    public override string ViewNameStr { get { return Language.Get("L_8829"); } }
+    public override string ViewNameStr { get { return LocalizationMgr.I.GetLanguage("L_8829"); } }
 
     protected override void Awake()
     {

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using System;
 using UnityEngine;
 
@@ -10,7 +9,7 @@ public class MonsterBookView : SubGridBookBriefInfoView<EnemyInfoConfig>
 
     public override ViewQueue MyViewQueue { get { return ViewQueue.NeedCommonView; } }
 
-    public override string ViewNameStr { get { return Language.Get("L_9096"); } }
+    public override string ViewNameStr { get { return LocalizationMgr.I.GetLanguage("L_9096"); } }
 
     protected override void Awake()
     {

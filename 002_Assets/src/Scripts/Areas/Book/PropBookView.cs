@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +9,7 @@ public class PropBookView : SubTabBookBriefInfoView<ItemConfig>
 
     public override ViewQueue MyViewQueue { get { return ViewQueue.NeedCommonView; } }
 
-    public override string ViewNameStr { get { return Language.Get("L_9466"); } }
+    public override string ViewNameStr { get { return LocalizationMgr.I.GetLanguage("L_9466"); } }
 
     protected override void Awake()
     {

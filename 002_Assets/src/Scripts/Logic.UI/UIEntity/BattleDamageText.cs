@@ -1,5 +1,3 @@
-using DamageNumbersPro;
-using Effect;
 using TMPro;
 using UnityEngine;
 

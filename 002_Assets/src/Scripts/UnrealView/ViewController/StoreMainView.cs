@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CellUI;
 using UnityEngine;
 using Dateable_ExtendMethod;
 using System.Linq;

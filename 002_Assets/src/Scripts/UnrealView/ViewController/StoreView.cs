@@ -1,4 +1,3 @@
-using CellUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 
 using Dateable_ExtendMethod;
-using NewPlayerGuide;
 
 public class MainStoryIcon : TableViewCell
 {
@@ -46,13 +45,13 @@ public class MainStoryIcon : TableViewCell
     {
         GroupTag.SetActiveEx(Index != 0);
 
-        if (model.Config.reward == null || model.Config.reward.Unit == null)
+        if (model.Config.get_reward() == null || model.Config.get_reward().Unit == null)
         {
             RewardGo.SetActiveEx(false);
         }
         else
         {
-            CRUnit reward = model.Config.reward.Unit;
+            CRUnit reward = model.Config.get_reward().Unit;
 
             if (reward.type == CRUnit.Type.memory)
             {
@@ -73,12 +72,12 @@ public class MainStoryIcon : TableViewCell
             }
         }
 
-        StoryName.text = model.Config.name;
+        StoryName.text = model.Config.get_name();
 
         if (RoleGo != null)
         {
             RoleGo.SetActiveEx(true);
-            var _model = UserModel<RoleModel, RoleConfig>.Get(model.Config.role_id.ToString());
+            var _model = UserModel<RoleModel, RoleConfig>.Get(model.Config.get_role_id().ToString());
             Icon.spriteInfo = _model.GetIcon();
             Element.spriteInfo = _model.Config.GetElementIcon();
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GFunc;
 using Spine.Unity;
 
 public class MemoryLotteryEffectView : ViewController

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GFunc;
 using DG.Tweening;
 
 public class MemoryLotteryView : ViewController

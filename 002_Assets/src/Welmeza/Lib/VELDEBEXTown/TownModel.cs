@@ -66,7 +66,7 @@ public class TownModel
 	/// </summary>
 	public static void RestoreTownBuildingDatas()
 	{
-		if (VELDEBEXTownHelper.NavigationState == eVELDEBEXTownNavigationState.None) return;
+		if (VELDEBEXTownHelper.NavigationState == TownNavigationState.None) return;
 
 		if (CacheDatas == null || CacheDatas.Count == 0)
 		{

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 
-using AVG.UI;
 
 
 public class BacklogCell : TableViewCell

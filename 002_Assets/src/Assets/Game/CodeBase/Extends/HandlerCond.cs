@@ -1,8 +1,6 @@
 using AVG;
 
-using Proto;
 
-using Val;
 
 namespace AVG
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games;
 using Spine.Unity;
 
 public class BuildingIcon : MonoBehaviour

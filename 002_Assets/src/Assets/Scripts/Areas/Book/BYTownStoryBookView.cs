@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 public class BYTownStoryBookView : SubGridBookBriefInfoView<StoryTownConfig>
@@ -9,7 +8,7 @@ public class BYTownStoryBookView : SubGridBookBriefInfoView<StoryTownConfig>
 
     public override ViewQueue MyViewQueue { get { return ViewQueue.NeedCommonView; } }
 
-    public override string ViewNameStr { get { return Language.Get("L_9054"); } }
+    public override string ViewNameStr { get { return LocalizationMgr.I.GetLanguage("L_9054"); } }
 
     protected override void Awake()
     {

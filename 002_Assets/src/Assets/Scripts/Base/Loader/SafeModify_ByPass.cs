@@ -82,7 +82,7 @@ public class GameOptionView : ViewController
     }
     public void LastAVGType()
     {
-        if (m_avgSpeed != AVGSpeedType.Normal)
+        if (m_avgSpeed != AVGSpeedType.Common)
         {
             m_avgSpeed = m_avgSpeed - 1;
             AVGType.text = SortstringConfig.GetString(SortType.AVGSpeedType, (int)m_avgSpeed);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using BattleECSSystem = ECSBase.BattleECSSystem;
 
 // Buff系统
 public class System_Buff : BattleECSSystem

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FFETool;
 /// <summary>
 /// 变换类型
 /// </summary>

@@ -12,7 +12,7 @@ public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
         {
             var go = new GameObject(typeof(T).ToString());
             instance = go.AddComponent<T>();
-            (instance as Singleton).Init();
+            (instance as SingletonMono<T>).Init();
         }
         return instance;
     }

@@ -1,4 +1,3 @@
-using DragonU3DSDK.Network.API.Protocol;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -214,6 +214,34 @@ public class EmoteGroupModel
         Reset();
     }
 
+    /// <summary>
+    /// 当前选中的表情
+    /// </summary>
+    public static EmoteConfig SelectEmote;
+
+    public static void SetSelectEmote(EmoteConfig config)
+    {
+        SelectEmote = config;
+    }
+
+    /// <summary>
+    /// 表情发送成功，放到常用的最前面
+    /// </summary>
+    public static void SetEmoteSuccess()
+    {
+        oftenUseGroup.emoteList.Remove(SelectEmote);
+        oftenUseGroup.emoteList.Insert(0, SelectEmote);
+    }
+
+    /// <summary>
+    /// 回到第一页，选中第一组的第一个表情
+    /// </summary>
+    public static void ResetData()
+    {
+        Reset();
+        SelectEmote = selectGroup != null ? selectGroup.emoteList[0] : null;
+    }
+
     public static int GetStartIndex()
     {
         int start = pageIndex * 6;

@@ -1,12 +1,12 @@
-using CardGame.GameData;
 using System.Collections.Generic;
 using UnityEngine;
-using static CardGame.Battle.Com_Skill;
-using static CardGame.Battle.Com_SkillTrigger;
-using static CardGame.GameData.ConfigModel;
+
+
 
 namespace CardGame.Battle
 {
+    using static Com_Skill;
+    using static Com_SkillTrigger;
     public class System_Skill : BattleECSSystem
     {
         public Com_Skill Create(SkillConfig config)

@@ -1,10 +1,9 @@
-using CardGame.GameData;
 using UnityEngine;
-using static CardGame.Battle.Com_SkillTrigger;
-using static CardGame.GameData.ConfigModel;
+
 
 namespace CardGame.Battle
 {
+    using static Com_SkillTrigger;
     public class System_SkillTrigger : BattleECSSystem
     {
         public Com_SkillTrigger Create(string cond)

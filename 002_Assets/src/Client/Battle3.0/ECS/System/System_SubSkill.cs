@@ -1,4 +1,3 @@
-using CardGame.GameData;
 using System.Collections.Generic;
 
 namespace CardGame.Battle
@@ -41,7 +40,7 @@ namespace CardGame.Battle
         private void CalculateSubSkill(BattleEntity entity, SubSkillConfig cfg)
         {
             if (cfg.Condition!=null && cfg.Condition.Unit != null
-                && cfg.Condition.Unit.type == GameData.ConditionType.MainTrump
+                && cfg.Condition.Unit.type == ConditionType.MainTrump
                 &&(entity.Type.type!= Com_TypeData.Com_EntityType.trump && entity.Type.type != Com_TypeData.Com_EntityType.trump2))
             {
                 //只有在主角才生效

@@ -11,7 +11,7 @@ public class QuestTimeIcon : TableViewCell
         SelectedTip.SetActiveEx(isSelected);
         int time1 = 0;
         string unitstr = null;
-        GameTimeTool.GetIntTimeText(time, out time1, out unitstr);
+        GameTimeTool.GetIntTimeText(time, ref time1, ref unitstr);
         timeTxt.text = time1.ToString();
         TimeUnitText.text = unitstr;
     }

@@ -119,7 +119,7 @@ public class BGNode : ViewController
         BgFore.color = color;
     }
 
-    public void SetLive2d(RoleModel role, float posX, bool touchEnabled)
+    public void SetLive2d(RoleModel role, float posX, bool touchEnabled = true)
     {
         if (role == null)
         {
@@ -130,7 +130,7 @@ public class BGNode : ViewController
         SetLive2d(role.skin, role.star, posX, touchEnabled);
     }
 
-    public void SetLive2d(SkinConfig skin, int star, float posX, bool touchEnabled, string orderL = "BG" , int orderI = 1)
+    public void SetLive2d(SkinConfig skin, int star, float posX, bool touchEnabled = true, string orderL = "BG" , int orderI = 1)
     {
         if (skin == null)
         {
@@ -147,7 +147,7 @@ public class BGNode : ViewController
         Live2D.transform.localPosition = new Vector3(posX, 0, 0);
     }
 
-    public void SetLive2d(EnemyInfoConfig enemy, float posX, bool touchEnabled, string orderL = "BG", int orderI = 1)
+    public void SetLive2d(EnemyInfoConfig enemy, float posX, bool touchEnabled = true, string orderL = "BG", int orderI = 1)
     {
         if (enemy == null)
         {

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using BattleECS;
+using static BattleECS;
 using UnityEngine;
 
 public class BattleEffectView : MonoBehaviour

@@ -31,7 +31,7 @@ public class SkinConfig : ConfigModel<SkinConfig>
 	/// </summary>
 	public int story_id;
 
-	public void SetIcon(UIImage img, int evo, bool nativeSize)
+	public void SetIcon(UIImage img, int evo, bool nativeSize = false)
 	{
 		var icon = ConfigModel<ResourcesConfig>.Get(this.resource_id);
 		SpriteInfo si = null;

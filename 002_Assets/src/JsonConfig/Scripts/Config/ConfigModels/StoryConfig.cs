@@ -114,6 +114,11 @@ public class StoryConfig : ConfigModel<StoryConfig> ,IStoryConfig
 		return name;
 	}
 
+	public string get_remark()
+	{
+		return remark;
+	}
+
 	public Reward get_reward()
 	{
 		return Reward;

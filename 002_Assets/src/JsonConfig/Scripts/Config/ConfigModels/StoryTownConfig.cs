@@ -167,6 +167,11 @@ public class StoryTownConfig : ConfigModel<StoryTownConfig>, IStoryConfig
 		return name;
 	}
 
+	public string get_remark()
+	{
+		return remark;
+	}
+
 	public Reward get_reward()
 	{
 		return Reward;

@@ -63,7 +63,7 @@ public class ResourcesConfig : ConfigModel<ResourcesConfig>
         }
     }
 
-    public void SetBossIcon(UIImage image, bool nativeSize)
+    public void SetBossIcon(UIImage image, bool nativeSize = false)
     {
         Loader.SetSpriteAsync(image, PathInfo.ImageBossPath + daily_boss_windows, string.Empty, nativeSize);
         image.SetNativeSize();

@@ -42,7 +42,7 @@ public class PlayerRequest : Request {
 
         Post("User/IntoGame", postData, (jd) =>
         {
-            ClearActivityStoryIds();
+            StoryModel.ActivityStorys.Clear();
             ViewSequence.I.Clear();
             ModelMgr.GetInstance().CleanUp();
 

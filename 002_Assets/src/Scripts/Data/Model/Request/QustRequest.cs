@@ -275,7 +275,7 @@ public class QuestRequest : Request
     /// 多个地图信息
     /// </summary>
     /// <param name="map_ids"></param>
-    public static void GetMapsInfo(int[] map_ids, Callback cb, bool ignoreMessage = false)
+    public static void GetMapsInfo(int[] map_ids, Callback cb = null, bool ignoreMessage = false)
     {
         if (map_ids.Length == 0)
         {

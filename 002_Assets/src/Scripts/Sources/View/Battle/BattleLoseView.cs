@@ -1,4 +1,4 @@
-using BattleECS;
+using static BattleECS;
 using UnityEngine;
 using UnityEngine.UI;
 

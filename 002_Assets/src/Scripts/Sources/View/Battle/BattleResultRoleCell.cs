@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using BattleECS;
+using static BattleECS;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,7 +11,7 @@ public class BattleResultRoleCell : MonoBehaviour
 
     public UIText Level;
     public UIText ExpAdd;
-    public MaskSlider Slider;
+    public VELDEBEXMaskSlider Slider;
 
     public UIText Love;
     public UIText LoveAdd;

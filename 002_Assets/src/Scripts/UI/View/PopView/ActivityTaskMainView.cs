@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using LormeRio.UI;
-using LormeRio.UI.UITableView;
-using LormeRio.UI.ViewRange;
 using UnityEngine;
-using GameServer;
 using System;
 public class ActivityTaskMainView : ViewController, ITableViewDataSource
 {
@@ -349,7 +345,7 @@ public class MissionActivityCell : TableViewCell
             return;
         }
         mCRUnits.Clear();
-        mCRUnits = mTaskModel.Config.Reward.FindAll(cr => cr.type != CRUnit.Type.exp).Distinct(new CSharpExtensions.ListCompare<CRUnit>(IsEquals)).ToList();
+        mCRUnits = mTaskModel.Config.Reward.FindAll(cr => cr.type != CRUnit.Type.exp).Distinct(new ListCompare<CRUnit>(IsEquals)).ToList();
         if (null == mCRUnits)
         {
             return;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using GFunc;
 
 public class EmoteIcon : TableViewCell
 {
@@ -22,6 +21,20 @@ public class EmoteIcon : TableViewCell
     private void Awake()
     {
         iconSize = Icon.rectTransform.sizeDelta;
+    }
+
+    /// <summary>
+    /// 表情组里的表情，当前选中的显示背景框
+    /// </summary>
+    public void SetConfigInGroup(EmoteConfig config)
+    {
+        SetConfig(config);
+        SetSelected(EmoteGroupModel.SelectEmote != null && EmoteGroupModel.SelectEmote.id == config.id);
+    }
+
+    public void SetSelected(bool selected)
+    {
+        BG.enabled = selected;
     }
 
     public void SetConfig(EmoteConfig config)

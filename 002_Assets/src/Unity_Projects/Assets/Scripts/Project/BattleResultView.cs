@@ -3,14 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using AVG;
-using BW;
-using VELDEBEX.Watermelon;
-using VELDEBEX.Watermelon.UI;
-using Database;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using Text = UnityEngine.UI.Text;
 
 public class BattleResultView : ViewController, ITableViewDataSource
@@ -31,7 +26,7 @@ public class BattleResultView : ViewController, ITableViewDataSource
     public UIText Level;
     public UIText ExpAdd;
     public UIText NextLevelExp;
-    public MaskSlider Slider;
+    public VELDEBEXMaskSlider Slider;
 
     public UIText GoldAdd;
     public UIText SoulAdd;
@@ -454,7 +449,7 @@ public class BattleResultView : ViewController, ITableViewDataSource
         BattleECS.ECS.View.__Quest_Map();
     }
 
-    public static float SliderValueChange(MaskSlider slider, float start, float end, float time = 0.3f)
+    public static float SliderValueChange(VELDEBEXMaskSlider slider, float start, float end, float time = 0.3f)
     {
         slider.SetFillAmount(start);
         ActProgressTimer act = new ActProgressTimer();

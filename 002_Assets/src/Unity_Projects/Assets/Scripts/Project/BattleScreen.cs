@@ -1,7 +1,5 @@
 using Anim;
-using BW;
 using UnityEngine;
-using VELDEBEX.Watermelon.UI;
 using System.Collections;
 
 public class BattleScreen : MonoBehaviour
@@ -43,7 +41,7 @@ public class BattleScreen : MonoBehaviour
 
     public IEnumerator CutInStart(BattleEntity entity)
     {
-        if (entity.Type.type >= Com_Type.Type.boss)
+        if (entity.Type.type >= Com_TypeData.Com_EntityType.boss)
         {
             yield return BattleECS.ECS.EffectTrans.CutInStartBoss();
         }

@@ -1,5 +1,3 @@
-using VELDEBEX.Watermelon;
-using VELDEBEX.Watermelon.UI;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

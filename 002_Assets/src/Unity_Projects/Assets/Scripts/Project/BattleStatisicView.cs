@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using VELDEBEX.Watermelon;
 
 public class BattleStatisicView : ViewController
 {

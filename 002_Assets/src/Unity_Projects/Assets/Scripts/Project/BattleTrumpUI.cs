@@ -1,8 +1,5 @@
-using BW;
 using DG.Tweening;
 using UnityEngine;
-using VELDEBEX.Watermelon.UI;
-using VELDEBEX.Watermelon;
 
 using UnityEngine.UI;
 

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using BW;
-using VELDEBEX.Watermelon.UI;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using VELDEBEX.Watermelon;
 using UnityEngine.Serialization;
 using Text = UnityEngine.UI.Text;
 
@@ -98,7 +95,7 @@ public class BattleUIView : ViewController
         var trumpEntity = BattleECS.ECS.EntityManager.trumps[0];
         if (trumpEntity != null && trumpEntity.Skills.Count > 0 &&
             BattleECS.ECS.GetParam(trumpEntity, BuffType.hp) <= 0 &&
-            !GameOption.BattlePause && BattleECS.ECS.Winner.status == Com_Game.Status.None)
+            !GameOption.BattlePause && BattleECS.ECS.Winner.status == Com_Winner.Status.Battling)
         {
             trumpEntity.Skills[Com_SkillTrigger.SkillActivityType.none][0].IsWaitDone = true;
             trumpEntity.Unit.values[BuffType.hp] = trumpEntity.Unit.hp_max;
@@ -116,7 +113,7 @@ public class BattleUIView : ViewController
         var trumpEntity = BattleECS.ECS.EntityManager.trumps[1];
         if (trumpEntity != null && trumpEntity.Skills.Count > 0 &&
             BattleECS.ECS.GetParam(trumpEntity, BuffType.hp) <= 0 &&
-            !GameOption.BattlePause && BattleECS.ECS.Winner.status == Com_Game.Status.None)
+            !GameOption.BattlePause && BattleECS.ECS.Winner.status == Com_Winner.Status.Battling)
         {
             trumpEntity.Skills[Com_SkillTrigger.SkillActivityType.none][0].IsWaitDone = true;
             trumpEntity.Unit.values[BuffType.hp] = trumpEntity.Unit.hp_max;

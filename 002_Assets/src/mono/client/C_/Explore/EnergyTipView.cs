@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Model_MapExploreModel;
 using UnityEngine;
 using UnityEngine.UI;
 

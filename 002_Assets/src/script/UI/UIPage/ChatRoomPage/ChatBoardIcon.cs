@@ -31,7 +31,7 @@ public class ChatBoardIcon : TableViewCell
 
     public GameObject MessageGo;                    //留言信息
     public RectTransform BGTrans;                   //背景
-    public Image HeadIcon;                          //人物头像
+    public UIImage HeadIcon;                          //人物头像
     public VELDEBEXText UserName;                        //人物名称
     public VELDEBEXText Message;                         //留言内容
     public VELDEBEXText MessageTime;                     //留言时间
@@ -64,23 +64,23 @@ public class ChatBoardIcon : TableViewCell
         switch (_model.type)
         {
             case MessageBoardType.Emoji:
-                EString.SetActiveEx(NewTipGo, false);
-                EString.SetActiveEx(MessageGo, true);
-                EString.SetActiveEx(Message.gameObject, false);
-                EString.SetActiveEx(EmoIcon.gameObject, true);
+                UnityEngineExtensions.SetActiveEx(NewTipGo, false);
+                UnityEngineExtensions.SetActiveEx(MessageGo, true);
+                UnityEngineExtensions.SetActiveEx(Message.gameObject, false);
+                UnityEngineExtensions.SetActiveEx(EmoIcon.gameObject, true);
 
                 SetEmoteMessage();
                 break;
             case MessageBoardType.String:
-                EString.SetActiveEx(MessageGo, true);
-                EString.SetActiveEx(EmoIcon.gameObject, false);
-                EString.SetActiveEx(Message.gameObject, true);
+                UnityEngineExtensions.SetActiveEx(MessageGo, true);
+                UnityEngineExtensions.SetActiveEx(EmoIcon.gameObject, false);
+                UnityEngineExtensions.SetActiveEx(Message.gameObject, true);
 
                 SetTextMessage();
                 break;
             case MessageBoardType.Cancel:
-                EString.SetActiveEx(MessageGo, false);
-                EString.SetActiveEx(NewTipGo, true);
+                UnityEngineExtensions.SetActiveEx(MessageGo, false);
+                UnityEngineExtensions.SetActiveEx(NewTipGo, true);
                 break;
         }
     }
@@ -100,7 +100,7 @@ public class ChatBoardIcon : TableViewCell
         {
             Vector2 offset = Vector2.up * (bgSize.y - MinCellSize.y) * 0.25f;
 
-            EString.SetActiveEx(DelTrans.gameObject, true);
+            UnityEngineExtensions.SetActiveEx(DelTrans.gameObject, true);
 
             //这是设置长度实时变化的按钮位置
             DelTrans.anchoredPosition = _delVector2 + offset;
@@ -108,7 +108,7 @@ public class ChatBoardIcon : TableViewCell
         }
         else
         {
-            EString.SetActiveEx(DelTrans.gameObject, false);
+            UnityEngineExtensions.SetActiveEx(DelTrans.gameObject, false);
             ReplyTrans.anchoredPosition = _middleVector2;
         }
     }
@@ -123,7 +123,7 @@ public class ChatBoardIcon : TableViewCell
 
         if (_model.CanDel())
         {
-            EString.SetActiveEx(DelTrans.gameObject, true);
+            UnityEngineExtensions.SetActiveEx(DelTrans.gameObject, true);
 
             Vector2 offset = Vector2.up * (EmoteCellSize.y - MinCellSize.y) * 0.25f;
 
@@ -132,7 +132,7 @@ public class ChatBoardIcon : TableViewCell
         }
         else
         {
-            EString.SetActiveEx(DelTrans.gameObject, false);
+            UnityEngineExtensions.SetActiveEx(DelTrans.gameObject, false);
             ReplyTrans.anchoredPosition = _middleVector2;
         }
 
@@ -143,12 +143,12 @@ public class ChatBoardIcon : TableViewCell
     public void SetCommonMessage()
     {
         UserName.text = _model.fromUser.name;
-        HeadIcon.sprite = _model.fromUser.GetIcon();
+        HeadIcon.spriteInfo = _model.fromUser.GetIcon();
         HeadIcon.SetNativeSize();
         RepliedCount.text = _model.reply_count.ToString();
         MessageTime.text = GameTimeTool.GetLoginTime(_model.message_time);
 
-        EString.SetActiveEx(NewReplyTag, _model.state == MessageBoardState.Reply);
+        UnityEngineExtensions.SetActiveEx(NewReplyTag, _model.state == MessageBoardState.Reply);
     }
 
     /// <summary>
@@ -229,7 +229,7 @@ public class ChatBoardIcon : TableViewCell
     /// </summary>
     public void OnClickDel()
     {
-        AlertView.Open(AlertBtnType.OkAndCancel, new string[] { string.Empty, TextConfig.Tr(101) },
+        AlertHelper.Open(AlertBtnType.OkAndCancel, new string[] { string.Empty, TextConfig.Tr(101) },
             () =>
         {
             ChatRoomRequest.DelMessage(_model);

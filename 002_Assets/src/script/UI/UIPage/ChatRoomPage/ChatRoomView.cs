@@ -83,7 +83,7 @@ public class ChatRoomView : ViewController, ITableViewDataSource
             }
         }
 
-        EString.SetActiveEx(RepliedPage.gameObject, false);
+        UnityEngineExtensions.SetActiveEx(RepliedPage.gameObject, false);
     }
 
     void Update()
@@ -191,7 +191,7 @@ public class ChatRoomView : ViewController, ITableViewDataSource
         _models = _roomModel.GetCurrentPage();
         _tag = ChatRoomTag.Master;
 
-        EString.SetActiveEx(ReplyTagGo, _roomModel.RoomType == ChatRoomType.Mine);
+        UnityEngineExtensions.SetActiveEx(ReplyTagGo, _roomModel.RoomType == ChatRoomType.Mine);
     }
 
     /// <summary>
@@ -302,13 +302,13 @@ public class ChatRoomView : ViewController, ITableViewDataSource
     {
         OnHideEmotePage();
 
-        EString.SetActiveEx(ReplyGo, false);
+        UnityEngineExtensions.SetActiveEx(ReplyGo, false);
     }
 
     void ShowReplyGo()
     {
         _messageType = MessageBoardType.String;
-        EString.SetActiveEx(ReplyGo, true);
+        UnityEngineExtensions.SetActiveEx(ReplyGo, true);
 
         TextInput.text = string.Empty;
     }
@@ -318,8 +318,8 @@ public class ChatRoomView : ViewController, ITableViewDataSource
     public void OnHideEmotePage()
     {
         _messageType = MessageBoardType.String;
-        EString.SetActiveEx(EmoteReadyTag, false);
-        EString.SetActiveEx(EmotePage.gameObject, false);
+        UnityEngineExtensions.SetActiveEx(EmoteReadyTag, false);
+        UnityEngineExtensions.SetActiveEx(EmotePage.gameObject, false);
     }
     /// <summary>
     /// 显示表情页面
@@ -329,8 +329,8 @@ public class ChatRoomView : ViewController, ITableViewDataSource
         //切换到表情模式下
         _messageType = MessageBoardType.Emoji;
         EmoteGroupModel.ResetData();
-        EString.SetActiveEx(EmoteReadyTag, true);
-        EString.SetActiveEx(EmotePage.gameObject, true);
+        UnityEngineExtensions.SetActiveEx(EmoteReadyTag, true);
+        UnityEngineExtensions.SetActiveEx(EmotePage.gameObject, true);
         EmotePage.RefreshUI();
     }
 
@@ -386,8 +386,8 @@ public class ChatRoomView : ViewController, ITableViewDataSource
     void CheckPageState()
     {
         PageText.text = (_roomModel.GetPageIndex() + 1).ToString();
-        EString.SetActiveEx(LastPageTag, _roomModel.GetBeginIndex() > 0);
-        EString.SetActiveEx(NextPageTag, !_roomModel.IsEndPage());
+        UnityEngineExtensions.SetActiveEx(LastPageTag, _roomModel.GetBeginIndex() > 0);
+        UnityEngineExtensions.SetActiveEx(NextPageTag, !_roomModel.IsEndPage());
     }
 
     #endregion
@@ -471,7 +471,7 @@ public class ChatRoomView : ViewController, ITableViewDataSource
         {
             _roomModel = ChatRoomModel.GetInstance(ChatRoomType.Mine);
             _tag = ChatRoomTag.Master;
-            EString.SetActiveEx(NewBoardBtn, true);
+            UnityEngineExtensions.SetActiveEx(NewBoardBtn, true);
             _roomModel.SelectedBoard = null;
             currentState.SetDefault();
             GetCurrentPage();
@@ -484,7 +484,7 @@ public class ChatRoomView : ViewController, ITableViewDataSource
         {
             _tag = ChatRoomTag.Replied;
             _roomModel = ChatRoomModel.GetInstance(ChatRoomType.Replid);
-            EString.SetActiveEx(NewBoardBtn, false);
+            UnityEngineExtensions.SetActiveEx(NewBoardBtn, false);
             _roomModel.SelectedBoard = null;
             currentState.SetDefault();
             GetCurrentPage();
@@ -525,7 +525,7 @@ public class ChatRoomView : ViewController, ITableViewDataSource
 
         if (repliedList.Count > 0)
         {
-            EString.SetActiveEx(RepliedPage.gameObject, true);
+            UnityEngineExtensions.SetActiveEx(RepliedPage.gameObject, true);
 
             var _cell = Grid.GetCell(index, true) as ChatBoardIcon;
             RectTransform pageTrans = RepliedPage.GetComponent<RectTransform>();
@@ -544,7 +544,7 @@ public class ChatRoomView : ViewController, ITableViewDataSource
                 return;
             }
 
-            EString.SetActiveEx(RepliedPage.gameObject, false);
+            UnityEngineExtensions.SetActiveEx(RepliedPage.gameObject, false);
             ShowReplyGo();
         }
 
@@ -579,7 +579,7 @@ public class ChatRoomView : ViewController, ITableViewDataSource
         switch (currentState.curstate)
         {
             case MessageExtensionState.None:
-                EString.SetActiveEx(RepliedPage.gameObject, false);
+                UnityEngineExtensions.SetActiveEx(RepliedPage.gameObject, false);
                 currentState.message_id = 0;
                 if (_sendFor == SendMessageType.CreateBoard)
                 {

@@ -11,7 +11,7 @@ public class RepliedBoardIcon : TableViewCell
     public static Vector2 DelCellSize = new Vector2(740, 50);
 
     public GameObject MessageGo;          //信息
-    public Image HeadIcon;              //头像
+    public UIImage HeadIcon;              //头像
     public VELDEBEXText UserName;                   //姓名
     public GameObject TextGo;             //文本回复
     public VELDEBEXText TextMessage;                //文本内容
@@ -34,22 +34,22 @@ public class RepliedBoardIcon : TableViewCell
         switch (_model.type)
         {
             case MessageBoardType.Emoji:
-                EString.SetActiveEx(DelMessageGo, false);
-                EString.SetActiveEx(MessageGo, true);
-                EString.SetActiveEx(TextGo, false);
-                EString.SetActiveEx(EmoteGo, true);
+                UnityEngineExtensions.SetActiveEx(DelMessageGo, false);
+                UnityEngineExtensions.SetActiveEx(MessageGo, true);
+                UnityEngineExtensions.SetActiveEx(TextGo, false);
+                UnityEngineExtensions.SetActiveEx(EmoteGo, true);
                 SetEmoteMessage();
                 break;
             case MessageBoardType.String:
-                EString.SetActiveEx(DelMessageGo, false);
-                EString.SetActiveEx(MessageGo, true);
-                EString.SetActiveEx(EmoteGo, false);
-                EString.SetActiveEx(TextGo, true);
+                UnityEngineExtensions.SetActiveEx(DelMessageGo, false);
+                UnityEngineExtensions.SetActiveEx(MessageGo, true);
+                UnityEngineExtensions.SetActiveEx(EmoteGo, false);
+                UnityEngineExtensions.SetActiveEx(TextGo, true);
                 SetTextMessage();
                 break;
             case MessageBoardType.Cancel:
-                EString.SetActiveEx(MessageGo, false);
-                EString.SetActiveEx(DelMessageGo, true);
+                UnityEngineExtensions.SetActiveEx(MessageGo, false);
+                UnityEngineExtensions.SetActiveEx(DelMessageGo, true);
                 SetDelMessage();
                 break;
         }
@@ -60,24 +60,24 @@ public class RepliedBoardIcon : TableViewCell
     /// </summary>
     public void SetTextMessage()
     {
-        HeadIcon.sprite = _model.fromUser.GetIcon();
+        HeadIcon.spriteInfo = _model.fromUser.GetIcon();
         HeadIcon.SetNativeSize();
         UserName.text = _model.fromUser.name;
         TextMessage.text = _model.message;
         TextMessageTime.text = GameTimeTool.GetLoginTime(_model.reply_time);
 
-        EString.SetActiveEx(TextDelGo, false);
+        UnityEngineExtensions.SetActiveEx(TextDelGo, false);
     }
 
     public void SetEmoteMessage()
     {
-        HeadIcon.sprite = _model.fromUser.GetIcon();
+        HeadIcon.spriteInfo = _model.fromUser.GetIcon();
         HeadIcon.SetNativeSize();
         UserName.text = _model.fromUser.name;
         EmoIcon.SetConfig(_model.emoteConfig);
         EmoteMessageTime.text = GameTimeTool.GetLoginTime(_model.reply_time);
 
-        EString.SetActiveEx(EmoteDelGo, false);
+        UnityEngineExtensions.SetActiveEx(EmoteDelGo, false);
     }
 
     public void SetDelMessage()
@@ -87,7 +87,7 @@ public class RepliedBoardIcon : TableViewCell
 
     public void OnClickDel()
     {
-        AlertView.Open(AlertBtnType.OkAndCancel, new string[] { string.Empty, TextConfig.Tr(102) },
+        AlertHelper.Open(AlertBtnType.OkAndCancel, new string[] { string.Empty, TextConfig.Tr(102) },
             () =>
          {
              ChatRoomRequest.DelMessage(_model);
@@ -115,13 +115,13 @@ public class RepliedBoardIcon : TableViewCell
             case MessageBoardType.Emoji:
                 if(EmoteDelGo.activeSelf != isShowing)
                 {
-                    EString.SetActiveEx(EmoteDelGo, isShowing && _model.CanDel());
+                    UnityEngineExtensions.SetActiveEx(EmoteDelGo, isShowing && _model.CanDel());
                 }
                 break;
             case MessageBoardType.String:
                 if(TextDelGo.activeSelf != isShowing)
                 {
-                    EString.SetActiveEx(TextDelGo, isShowing && _model.CanDel());
+                    UnityEngineExtensions.SetActiveEx(TextDelGo, isShowing && _model.CanDel());
                 }
                 break;
             case MessageBoardType.Cancel:

@@ -1,7 +1,6 @@
 /// <summary>
 /// 留言板回复列表
 /// </summary>
-using OrangeTable;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 /// <summary>
 /// 回复列表状态
 /// </summary>
-using OrangeTable;
 using UnityEngine;
 
 public class RepliedListState

@@ -61,7 +61,7 @@ public class EmoteGridPage : ViewController , ITableViewDataSource
 
 	public void ResetData()
 	{
-		_configs = EmoteGroupModel.GetSelectGroup().emoteList;
+		_configs = EmoteGroupModel.selectGroup.emoteList;
 	}
 	
 }

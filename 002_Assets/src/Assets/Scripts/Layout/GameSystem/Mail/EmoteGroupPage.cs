@@ -20,7 +20,7 @@ public class EmoteGroupPage : ViewController , ITableViewDataSource
 		else
 		{
 			(cell as EmoteGroupIcon).SetSelectState(true);
-			EmoteGroupModel.SetSelectGroup(model);
+			EmoteGroupModel.selectGroup = model;
 			SendMessageUpwards("ChooseGroup");
 		}
 	}

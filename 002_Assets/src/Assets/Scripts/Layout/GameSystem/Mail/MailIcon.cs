@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class MailIcon : TableViewCell {
-	public Image Icon;
-	public Image FrameBG;
+	public UIImage Icon;
+	public UIImage FrameBG;
 	public VELDEBEXText Title;
 	public VELDEBEXText Info;
 	public VELDEBEXText CreateTime;
@@ -17,10 +17,10 @@ public class MailIcon : TableViewCell {
 	{
 		_model = model;
 
-		Icon.sprite = _model.reward.GetIcon();
+		Icon.spriteInfo = _model.reward.GetIcon();
 		Icon.SetNativeSize();
 
-		FrameBG.sprite = _model.reward.GetFrameBG();
+		FrameBG.spriteInfo = _model.reward.GetFrameBG();
 
 		Title.text = _model.title;
 		Info.text = _model.content;

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using common;
 
 /// <summary>
 /// 充值商城数据储存

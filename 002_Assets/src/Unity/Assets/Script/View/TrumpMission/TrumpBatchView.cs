@@ -90,11 +90,11 @@ public class TrumpBatchView : ViewController
 	{
 		CRUnit cRUnit = new CRUnit();
 		cRUnit.type = CRUnit.Type.gold;
-		cRUnit.num = 0L;
+		cRUnit.num = 0;
 		foreach (TrumpModel current in this._models)
 		{
 			int rarity = ExtraType.GetRarity(ConfigModel<GameConfigConfig>.User.TrumpSellGold, current.Config.rarity);
-			cRUnit.num += (long)rarity;
+			cRUnit.num += rarity;
 		}
 		this._GetModels.Add(cRUnit);
 	}

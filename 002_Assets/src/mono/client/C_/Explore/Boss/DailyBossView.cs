@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Model_MapExploreModel;
 using UnityEngine;
 
 public class DailyBossView : ViewController
@@ -62,7 +61,7 @@ public class DailyBossView : ViewController
         }
         this.tip.text = TextConfig.Tr(11900027);
     }
-    public void SetModel(Model_MapExploreModel.MapExploreModel model, MapEventModel eventModel)
+    public void SetModel(MapExploreModel model, MapEventModel eventModel)
     {
         this.m_model = model;
         this.m_eventModel = eventModel;

@@ -3,10 +3,10 @@ using UnityEngine.UI;
 
 public class StoreSkinIcon : TableViewCell {
 	public Image BigIcon;
-	public Image Icon;
+	public UIImage Icon;
 	public VELDEBEXText Name;
 	public VELDEBEXText Price;
-	public Image PriceType;
+	public UIImage PriceType;
 	public VELDEBEXButton BuyBtn;
 	public VELDEBEXText Count;
 
@@ -17,13 +17,13 @@ public class StoreSkinIcon : TableViewCell {
 	{
 		_model = model;
 
-		Icon.sprite = _model.Config.GetIcon();
+		Icon.spriteInfo = _model.Config.GetIcon();
 		Name.text = _model.Config.goods_name;
 
 		CRUnit cost = _model.Config.Cost.Unit;
 		Price.text = cost.num.ToString();
 
-		PriceType.sprite = _model.Config.GetCoinIcon();
+		PriceType.spriteInfo = _model.Config.GetCoinIcon();
 		long current = PlayerModel.GetCount(cost.type);
 
 		int rest = _model.Rest;

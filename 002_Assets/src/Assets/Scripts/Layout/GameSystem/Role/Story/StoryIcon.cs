@@ -7,7 +7,7 @@ public class StoryIcon : MonoBehaviour {
 
 	public Image	Icon;
 	public VELDEBEXText	Name;
-	public Image	RewardIcon;
+	public UIImage	RewardIcon;
 	public VELDEBEXText	Reward;
 	public Image	Yin;
 	public Image	Line;
@@ -22,7 +22,7 @@ public class StoryIcon : MonoBehaviour {
 	public void SetModel(StoryModel model , StoryIcon next , float state)
 	{
 		_model = model;
-		Name.text = _model.Config.name;
+		Name.text = _model.Config.get_name();
 		
 		if (state == 0)
 			Yin.sprite = YinYangs[1];
@@ -32,7 +32,7 @@ public class StoryIcon : MonoBehaviour {
 			Yin.sprite = YinYangs[2];
 
 		Yin.SetNativeSize();
-        if (StoryModel.Current == _model)
+        if (StoryModel.GetRoleStory(_model.Config.get_role_id()).Current == _model)
         {
             Lock.gameObject.SetActiveEx(false);
         }
@@ -41,10 +41,10 @@ public class StoryIcon : MonoBehaviour {
             Lock.gameObject.SetActiveEx(!_model.isOpen);
         }
 		
-		UserItemTip.SetActiveEx(_model.NeedUseItem());
+		UserItemTip.SetActiveEx(_model.NeedUseItem(StoryModel.GetRoleStory(_model.Config.get_role_id()).Current));
 
-		RewardIcon.sprite = _model.Config.Attribute.GetIcon();
-		Reward.text = _model.Config.Attribute.GetAttribute();
+		RewardIcon.spriteInfo = _model.Config.get_attribute().GetIcon();
+		Reward.text = _model.Config.get_attribute().GetAttribute();
 
 		Line.enabled = next != null;
 		if(next != null)
@@ -73,16 +73,16 @@ public class StoryIcon : MonoBehaviour {
 
 	public void OnCellClick()
 	{
-        if (!_model.CanEnter())
+        if (!_model.Config.CanEnter())
         {
-            if (_model.NeedUseItem())
+            if (_model.NeedUseItem(StoryModel.GetRoleStory(_model.Config.get_role_id()).Current))
             {
-                if (StoryModel.roleModel.story_line)
+                if (_model.GetRoleModel().story_line)
                 {
-                    int itemID = _model.Config.Cost.Unit.id;
+                    int itemID = _model.Config.get_cost().Unit.id;
                     ItemConfig config = ConfigModel<ItemConfig>.Get(itemID);
                     long itemCount = ItemModel.GetCount(itemID);
-                    AlertView.Ask(AlertBtnType.OkAndCancel, new string[] {
+                    AlertHelper.Open(AlertBtnType.OkAndCancel, new string[] {
 						TextConfig.Tr(49),
 						TextConfig.Tr(50 , config.item_name) },
                         OpenOtherStory, null);
@@ -94,14 +94,14 @@ public class StoryIcon : MonoBehaviour {
             }
             else
             {
-                if (_model.Config.step > StoryModel.StoryLines.Count + 1)
+                if (_model.Config.get_step() > StoryModel.GetRoleStory(_model.Config.get_role_id()).StoryLines.Count + 1)
                 {
                     TextChangedView.AddChangedAndShow(TextConfig.Tr(51));
                 }
                 else
                 {
-                    string tip = _model.GetConditionTip();
-                    AlertView.Open(AlertBtnType.Confirm, new string[] {
+                    string tip = _model.Config.GetConditionTip();
+                    AlertHelper.Open(AlertBtnType.Confirm, new string[] {
 						TextConfig.Tr(49),
 						tip }, null);
                 }
@@ -109,16 +109,16 @@ public class StoryIcon : MonoBehaviour {
         }
         else
         {
-            StoryModel.ShowingStory = _model;
+            StoryRequest.CurrentAVG = _model;
             NavigateController.SwitchState = SceneSwitchState.NormalStoryToAvg;
-            YLAVGView.SwitchToAVG(_model.Config.file_name);
+            YLAVGView.SwitchToAVG(_model.Config.get_file_name());
         }
 	}
 
 	public void OpenOtherStory()
 	{
-		int consumeID = _model.Config.Cost.Unit.id;
-		long count = _model.Config.Cost.Unit.num;
+		int consumeID = _model.Config.get_cost().Unit.id;
+		long count = _model.Config.get_cost().Unit.num;
 		long current = ItemModel.GetCount(consumeID);
 		if(count > current)
 		{

@@ -6,7 +6,7 @@ public class SkinListView : ViewController , ITableViewDataSource
 {
 	public TabHeader		Header;
 	public GridListController	Grid;
-	public Image RoleImage;
+	public UIImage RoleImage;
 
 	RoleModel	_role;
 	List<SkinConfig> skins;

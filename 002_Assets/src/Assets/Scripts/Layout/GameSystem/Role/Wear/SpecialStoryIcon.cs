@@ -13,9 +13,9 @@ public class SpecialStoryIcon : TableViewCell {
 	public void SetModel(StoryModel model)
 	{
 		_model = model;
-		Title.text = model.Config.name;
-		Content.text = model.Config.remark;
-		AddInfo.text = model.GetAttributeDes();
+		Title.text = model.Config.get_name();
+		Content.text = model.Config.get_remark();
+		AddInfo.text = model.Config.get_attribute().GetAttribute();
 		Lock.gameObject.SetActiveEx(!_model.isOpen);
 	}
 }

@@ -22,17 +22,17 @@ public class SpecialStoryPage : ViewController, ITableViewDataSource
 	{
 		StoryModel model = _models[cell.Index];
 
-		if(!model.CanEnter())
+		if(!model.Config.CanEnter())
 		{
-            string tip = model.GetConditionTip();
-            AlertView.Open(tip);
+            string tip = model.Config.GetConditionTip();
+            AlertHelper.Open(tip);
 		}
 		else
 		{
 			//开始读avg
-			StoryModel.ShowingStory = model;
+			StoryRequest.CurrentAVG = model;
 			NavigateController.SwitchState = SceneSwitchState.StoryListToAvg;
-			YLAVGView.SwitchToAVG(model.Config.file_name);
+			YLAVGView.SwitchToAVG(model.Config.get_file_name());
 		}
 	}
 

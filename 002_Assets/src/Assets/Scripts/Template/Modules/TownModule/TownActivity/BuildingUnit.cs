@@ -28,6 +28,17 @@ public class BuildingUnit : MonoBehaviour
         Highlights[1].transform.localScale = Vector3.zero;
     }
 
+    /// <summary>
+    /// 在地图上创建玩家的建筑
+    /// </summary>
+    public static BuildingUnit Create(BuildingModel model)
+    {
+        var go = Loader.GetViewPrefab("Prefabs/Town/BuildingUnit", TilemapInterface.I.TilemapLayers.BuildingParent);
+        var unit = go.GetComponent<BuildingUnit>();
+        unit.InitWithBuildData(model);
+        return unit;
+    }
+
     public static BuildingUnit Create2D(BuildingConfig config, Transform parent)
     {
         var go = Loader.GetViewPrefab("Prefabs/Town/BuildingUnit", parent);
@@ -197,7 +208,7 @@ public class BuildingUnit : MonoBehaviour
         loader.SetLayer("Effect", 0, true);
     }
 
-    public void UpdateModel(bool isInTown)
+    public void UpdateModel(bool isInTown = true)
     {
         if (Image != null)
         {

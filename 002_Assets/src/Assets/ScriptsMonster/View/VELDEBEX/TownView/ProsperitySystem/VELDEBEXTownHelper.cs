@@ -180,6 +180,9 @@ namespace Tile
 {
 	public class UI
 	{
+		public static TileView TileMap;     //当前的地块界面
+		public static bool IsSorted;        //围墙需要重新排序
+
 		public static BuildingModel GetBuildingModel(int config_id)
 		{
 			foreach (var kv in BuildingModel.Datas)

@@ -7,12 +7,12 @@ public class SubRoleStoryBookItem : TableViewCell {
     private StoryModel mStoryModel;
     public void SetModel(StoryModel model) {
         mStoryModel = model;
-        VELDEBEXStoryNameText.text = mStoryModel.Config.name;
+        VELDEBEXStoryNameText.text = mStoryModel.Config.get_name();
         RoleStoryHelper.SetYinYangIcon(TrendIcon, model);
-        VELDEBEXButton.SetEnabled( model.State >= RoleStoryState.Open && model.Config.CanEnter());
+        VELDEBEXButton.SetEnabled( model.State >= StoryState.Opend && model.Config.CanEnter());
     }
     public override void OnCellClick() {
         NavigateController.SwitchState = SceneSwitchState.BookToAvg;
-        YLAVGView.SwitchToAVG(mStoryModel.Config.file_name);
+        YLAVGView.SwitchToAVG(mStoryModel.Config.get_file_name());
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Zaldara;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;

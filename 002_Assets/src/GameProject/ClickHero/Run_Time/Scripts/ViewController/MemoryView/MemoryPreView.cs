@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zaldara;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;

@@ -1,4 +1,3 @@
-using BELLATIX;
 
 using UnityEngine;
 using UnityEngine.UI;

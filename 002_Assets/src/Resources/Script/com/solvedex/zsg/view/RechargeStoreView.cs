@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using BELLATIX;
 using System;
 
 public class RechargeStoreView : ViewController, ITableViewDataSource

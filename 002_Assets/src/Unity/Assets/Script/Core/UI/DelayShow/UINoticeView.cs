@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using CPA.Code.Base;
 
 public class UINoticeView : ViewController
 {

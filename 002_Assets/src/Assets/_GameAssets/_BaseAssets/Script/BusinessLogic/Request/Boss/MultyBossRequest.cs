@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using cn.sharesdk.unity3d;
 using UnityEngine;
 using LitJson;
 

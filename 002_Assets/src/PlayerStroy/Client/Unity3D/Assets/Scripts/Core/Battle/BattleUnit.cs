@@ -1,15 +1,7 @@
 using Anim;
-using BattleECS;
-using Com_PublicStatus;
-using Com_Share;
-using Com_Status;
-using Com_TypeData;
-using cs;
+using static BattleECS;
+using static Com_PublicStatus;
 using DG.Tweening;
-using libx;
-using LuaFramework;
-using Protocol.Message;
-using Script;
 using Spine;
 using Spine.Unity;
 using System.Collections;

@@ -116,7 +116,7 @@ public class TeamChooseView : ViewController
     {
         if (model.Config.Cost.Unit != null)
         {
-            if (model.Config.Cost.Unit.type == (int)CRUnitType.AP && PlayerModel.ap < model.Config.Cost.Unit.num)
+            if (model.Config.Cost.Unit.type == CRUnit.Type.ap && PlayerModel.ap < model.Config.Cost.Unit.num)
             {
                 Navigation.OpenViewAsync<EnergyTipView>();
                 return;

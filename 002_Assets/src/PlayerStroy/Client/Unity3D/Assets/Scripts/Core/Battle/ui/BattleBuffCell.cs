@@ -1,7 +1,4 @@
-using BattleECS;
-using Com_Buff;
-using Com_Config;
-using cs;
+using static BattleECS;
 using UnityEngine;
 
 public class BattleBuffCell : TableViewCell

@@ -1,0 +1,9 @@
+/// <summary>
+/// 网页加载状态
+/// </summary>
+public enum WebLoadStatus
+{
+    Begin,
+    Success,
+    Fail,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 文本颜色
+/// </summary>
+public enum ColorType
+{
+    Green,
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// 每帧回调
+/// </summary>
+public delegate void FrameUpdate();

@@ -1,0 +1,7 @@
+namespace AVG
+{
+    /// <summary>
+    /// 动作结束的回调
+    /// </summary>
+    public delegate void ActCallBack();
+}

@@ -1,0 +1,4 @@
+public class Com_KeyData
+{
+    public int key;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 心情值
+/// </summary>
+public class Com_Mode
+{
+    public int mode;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 攻击目标组件
+/// </summary>
+public class Com_Target
+{
+}

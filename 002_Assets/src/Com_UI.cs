@@ -1,0 +1,5 @@
+public class Com_UI
+{
+    public BattleUnitHp HpBar;
+    public BattleUnitInfoUI InfoUI;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// 表情的资源类型
+/// </summary>
+public enum EmoteType
+{
+    png,
+    gif,
+    spine,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 运行环境
+/// </summary>
+public class RunPlatform
+{
+    public static readonly Platform UnityEditor = Platform.EDITOR;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("UI/VELDEBEXText")]
+public class VELDEBEXText : UIText
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 奖励展示状态
+/// </summary>
+public enum RewardShowState
+{
+    None,
+}

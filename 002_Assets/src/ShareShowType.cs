@@ -1,0 +1,7 @@
+/// <summary>
+/// 分享内容的形式
+/// </summary>
+public enum ShareShowType
+{
+    Text_Image,
+}

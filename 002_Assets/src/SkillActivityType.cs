@@ -1,0 +1,8 @@
+/// <summary>
+/// 技能开启条件类型（配置 "building:id"）
+/// </summary>
+public enum SkillActivityType
+{
+    None,
+    building,
+}

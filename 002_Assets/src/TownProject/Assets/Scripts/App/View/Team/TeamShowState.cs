@@ -1,0 +1,8 @@
+/// <summary>
+/// 编队图标显示方式
+/// </summary>
+public enum TeamShowState
+{
+    None,
+    Detail,
+}

@@ -1,0 +1,109 @@
+// Part of the stand-in for Unity's asset loading: prefabs and scenes are engine files that are not written
+// here, so a prefab (or a scene) named N is built as a GameObject named N carrying the component class named N,
+// and each serialized field of that component (public or [SerializeField], of a Component or GameObject type,
+// or an array or List of them) holds a blank child object with that component, as a loaded prefab would.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class PrefabFactory
+    {
+        private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
+
+        // the component class of that name in the loaded assemblies, the game's before the stand-ins'
+        public static Type FindComponentType(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            lock (_types)
+            {
+                if (_types.TryGetValue(name, out Type cached)) return cached;
+                Type found = null;
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a == typeof(Object).Assembly ? 1 : 0))
+                {
+                    if (asm.IsDynamic) continue;
+                    Type[] types;
+                    try { types = asm.GetTypes(); }
+                    catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                    found = types.FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
+                    if (found != null) break;
+                }
+                _types[name] = found;
+                return found;
+            }
+        }
+
+        // a prefab asset: never active until instantiated
+        public static GameObject BuildPrefab(string name)
+        {
+            var root = new GameObject(name, true, true);
+            Type type = FindComponentType(name);
+            if (type != null) Fill(root, root.AddComponent(type));
+            return root;
+        }
+
+        // a live object tree built the same way (the root of a scene)
+        public static GameObject BuildLive(string name)
+        {
+            GameObject root = BuildPrefab(name);
+            GameObject.MakeLive(root);
+            return root;
+        }
+
+        private static bool Serialized(FieldInfo f)
+        {
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+            return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+        }
+
+        private static void Fill(GameObject root, Component c)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                if (t.Assembly == typeof(Object).Assembly) continue;
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f)) continue;
+                    Type ft = f.FieldType;
+                    if (Holdable(ft))
+                    {
+                        if (f.GetValue(c) is Object o && o) continue;
+                        f.SetValue(c, Blank(root, f.Name, ft));
+                    }
+                    else if (ft.IsArray && ft.GetArrayRank() == 1 && Holdable(ft.GetElementType()))
+                    {
+                        Array arr = Array.CreateInstance(ft.GetElementType(), 1);
+                        arr.SetValue(Blank(root, f.Name, ft.GetElementType()), 0);
+                        f.SetValue(c, arr);
+                    }
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Holdable(ft.GetGenericArguments()[0]))
+                    {
+                        var list = (IList)Activator.CreateInstance(ft);
+                        list.Add(Blank(root, f.Name, ft.GetGenericArguments()[0]));
+                        f.SetValue(c, list);
+                    }
+                }
+            }
+        }
+
+        private static bool Holdable(Type t)
+        {
+            return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition
+                   && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour));
+        }
+
+        private static Object Blank(GameObject root, string fieldName, Type type)
+        {
+            string name = fieldName.TrimStart('_');
+            if (name.StartsWith("m_")) name = name.Substring(2);
+            var child = new GameObject(name, true, true);
+            child.transform.SetParentRaw(root.transform);
+            if (type == typeof(GameObject)) return child;
+            if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
+            return child.AddComponent(type);
+        }
+    }
+}

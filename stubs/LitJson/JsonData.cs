@@ -1,5 +1,5 @@
 // Stand-in for LitJson's JsonData: a JSON value (object, array, string, number, bool or null)
-// that the game reads by key and index. Parsing and writing hand on to Newtonsoft.Json (JsonMapper).
+// that the game reads by key and index; a missing key reads as null, as the game's callers expect. Parsing and writing hand on to Newtonsoft.Json (JsonMapper).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,7 +69,8 @@ namespace LitJson
             get
             {
                 EnsureObject();
-                return dict[key];
+                JsonData v;
+                return dict.TryGetValue(key, out v) ? v : null;
             }
             set
             {

@@ -28,6 +28,9 @@ namespace UnityEngine
         // seconds of one frame (Time.unscaledDeltaTime); Time.deltaTime is this times Time.timeScale
         public static float frameTime = 1f / 30f;
 
+        // when set, each frame also takes frameTime of wall-clock time, so that answers over the network can arrive
+        public static bool realTime;
+
         // called each frame after the scripts' Update, and after their LateUpdate
         public static event Action Updating;
         internal static event Action FrameStarting;
@@ -39,6 +42,7 @@ namespace UnityEngine
 
         public static void Step()
         {
+            if (realTime) System.Threading.Thread.Sleep((int)(frameTime * 1000));
             Time.Advance(frameTime);
             FlushDestroys(false);
             SafeRun(FrameStarting);

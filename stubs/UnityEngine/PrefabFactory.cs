@@ -1,7 +1,9 @@
 // Part of the stand-in for Unity's asset loading: prefabs and scenes are engine files that are not written
 // here, so a prefab (or a scene) named N is built as a GameObject named N carrying the component class named N,
 // and each serialized field of that component (public or [SerializeField], of a Component or GameObject type,
-// or an array or List of them) holds a blank child object with that component, as a loaded prefab would.
+// or an array or List of them) holds a blank child object with that component, as a loaded prefab would; the
+// public fields of the game's own components on those children (not of graphics, whose references are art
+// assets) are filled the same way, a few levels deep.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,7 +43,7 @@ namespace UnityEngine
         {
             var root = new GameObject(name, true, true);
             Type type = FindComponentType(name);
-            if (type != null) Fill(root, root.AddComponent(type));
+            if (type != null) Fill(root, root.AddComponent(type), 0);
             return root;
         }
 
@@ -59,30 +61,32 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
 
-        private static void Fill(GameObject root, Component c)
+        private const int MaxDepth = 3;
+
+        private static void Fill(GameObject root, Component c, int depth)
         {
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
             {
                 if (t.Assembly == typeof(Object).Assembly) continue;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!Serialized(f)) continue;
+                    if (!Serialized(f) || (depth > 0 && !f.IsPublic)) continue;
                     Type ft = f.FieldType;
                     if (Holdable(ft))
                     {
                         if (f.GetValue(c) is Object o && o) continue;
-                        f.SetValue(c, Blank(root, f.Name, ft));
+                        f.SetValue(c, Blank(root, f.Name, ft, depth));
                     }
                     else if (ft.IsArray && ft.GetArrayRank() == 1 && Holdable(ft.GetElementType()))
                     {
                         Array arr = Array.CreateInstance(ft.GetElementType(), 1);
-                        arr.SetValue(Blank(root, f.Name, ft.GetElementType()), 0);
+                        arr.SetValue(Blank(root, f.Name, ft.GetElementType(), depth), 0);
                         f.SetValue(c, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Holdable(ft.GetGenericArguments()[0]))
                     {
                         var list = (IList)Activator.CreateInstance(ft);
-                        list.Add(Blank(root, f.Name, ft.GetGenericArguments()[0]));
+                        list.Add(Blank(root, f.Name, ft.GetGenericArguments()[0], depth));
                         f.SetValue(c, list);
                     }
                 }
@@ -95,7 +99,7 @@ namespace UnityEngine
                    && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour));
         }
 
-        private static Object Blank(GameObject root, string fieldName, Type type)
+        private static Object Blank(GameObject root, string fieldName, Type type, int depth)
         {
             string name = fieldName.TrimStart('_');
             if (name.StartsWith("m_")) name = name.Substring(2);
@@ -103,7 +107,9 @@ namespace UnityEngine
             child.transform.SetParentRaw(root.transform);
             if (type == typeof(GameObject)) return child;
             if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
-            return child.AddComponent(type);
+            Component added = child.AddComponent(type);
+            if (depth < MaxDepth && type.Assembly != typeof(Object).Assembly && !typeof(UI.Graphic).IsAssignableFrom(type)) Fill(child, added, depth + 1);
+            return added;
         }
     }
 }

@@ -60,7 +60,7 @@ public class Loader
     }
 
     /// <summary>
-    /// 图片路径 (如 Head/xxx) 对应的图集与精灵
+    /// 图片路径 (如 Head/xxx) 对应的图集与精灵, 图集列表里没有时为 null
     /// </summary>
     public static SpriteInfo GetSpriteInfo(string path)
     {
@@ -68,11 +68,7 @@ public class Loader
         {
             return AtlasLoadMgr.I.GetSpriteInfo(path);
         }
-        SpriteInfo info = new SpriteInfo();
-        int slash = path.LastIndexOf('/');
-        info._atlasName = slash > 0 ? path.Substring(0, slash) : string.Empty;
-        info._spriteName = path.Substring(slash + 1);
-        return info;
+        return null;
     }
 
     private static SpriteInfo GetSpriteInfo(string path, string defaultPath)

@@ -1,17 +1,24 @@
 using Xunit;
 
-// The config tables: rows read by ConfigModel<T> and looked up by their first field.
+// The config tables: the game's ConfigLoader reads every table from the data folder, and ConfigModel<T>
+// finds a row by its first field.
 public class ConfigTests
 {
     [Fact]
-    public void TableRowsAreFoundByTheirFirstField()
+    public void ConfigLoaderLoadsTheTablesOfTheDataFolder()
     {
-        ConfigModel<TextConfig>.Reset();
-        ConfigModel<TextConfig>.LoadFromJson("[{\"ID\":101,\"description\":\"Lv.{0}\"},{\"ID\":102,\"description\":\"OK\"}]");
+        using (var game = new Game())
+        {
+            game.Table("text", "[{\"ID\":101,\"description\":\"Lv.{0}\"},{\"ID\":102,\"description\":\"OK\"}]");
+            game.Table("item", "[{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":2}]");
 
-        Assert.Equal(2, ConfigModel<TextConfig>.Count());
-        Assert.Equal("Lv.7", TextConfig.Tr(101, 7));
-        Assert.Equal("OK", TextConfig.Tr(102));
+            ConfigLoader.LoadFromJson(false);
+
+            Assert.Equal("Lv.7", TextConfig.Tr(101, 7));
+            Assert.Equal("OK", 102.Tr());
+            Assert.Equal("Gold", ConfigModel<ItemConfig>.Get(9).item_name);
+            Assert.Equal("Gold", new CRUnit { type = CRUnit.Type.gold, num = 5 }.GetName());
+        }
     }
 
     [Fact]

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the game in this process the way the player host does: its own data folder (a copy of the game's
+// 002_Assets with the test's files laid over it), its own server stand-in answering from the test's folder.
+public sealed class Game : IDisposable
+{
+    public GameServer Server { get; private set; }
+    public string DataPath { get; private set; }
+
+    public Game(string serverData = "server")
+    {
+        PlayerLoop.Reset();
+        PlayerLoop.realTime = true;
+        string root = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+        DataPath = Path.Combine(root, "002_Assets");
+        CopyDir(Path.Combine(RepoRoot, "002_Assets", "Resources"), Path.Combine(DataPath, "Resources"));
+        Application.dataPath = DataPath;
+        Application.persistentDataPath = Path.Combine(root, "persistent");
+        string data = Path.Combine(root, "server");
+        CopyDir(Path.Combine(RepoRoot, "stubs", "GameServer", "data"), data);
+        string own = Path.Combine(RepoRoot, "tests", "data", serverData);
+        if (Directory.Exists(own)) CopyDir(own, data);
+        Server = new GameServer(data, UnityPlayer.FreePort());
+    }
+
+    public static string RepoRoot
+    {
+        get
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Game.slnx"))) dir = dir.Parent;
+            return dir.FullName;
+        }
+    }
+
+    /// <summary>A config table of the test's own, laid over the game's.</summary>
+    public void Table(string name, string json)
+    {
+        File.WriteAllText(Path.Combine(DataPath, "Resources", "Config", name + ".json"), json);
+    }
+
+    public void Start(string scene)
+    {
+        UnityPlayer.Start(Server.Url, scene);
+    }
+
+    public bool RunUntil(Func<bool> condition, int maxFrames = 300)
+    {
+        return PlayerLoop.RunUntil(condition, maxFrames);
+    }
+
+    public T View<T>() where T : Behaviour
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(v => v.isActiveAndEnabled);
+    }
+
+    public bool Requested(string route)
+    {
+        lock (Server.Requests) return Server.Requests.Any(r => r.Key == route);
+    }
+
+    private static void CopyDir(string from, string to)
+    {
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target, true);
+        }
+    }
+
+    public void Dispose()
+    {
+        Server.Dispose();
+        PlayerLoop.realTime = false;
+    }
+}

@@ -18,6 +18,7 @@ public sealed class Game : IDisposable
     {
         PlayerLoop.Reset();
         PlayerLoop.realTime = true;
+        Debug.ClearLines();
         string root = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
         DataPath = Path.Combine(root, "002_Assets");
         CopyDir(Path.Combine(RepoRoot, "002_Assets", "Resources"), Path.Combine(DataPath, "Resources"));
@@ -55,6 +56,9 @@ public sealed class Game : IDisposable
     {
         return PlayerLoop.RunUntil(condition, maxFrames);
     }
+
+    /// <summary>The game's log, for a failing assertion to show.</summary>
+    public string Log { get { return string.Join("\n", Debug.lines); } }
 
     public T View<T>() where T : Behaviour
     {

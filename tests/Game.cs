@@ -52,6 +52,24 @@ public sealed class Game : IDisposable
         UnityPlayer.Start(Server.Url, scene);
     }
 
+    /// <summary>
+    /// From StartupScene through the account screen into MainScene, as a player logs in.
+    /// </summary>
+    public void LogIn(string name = "player", string password = "secret")
+    {
+        Start("StartupScene");
+        Assert.True(RunUntil(() => View<StartupView>() != null), Log);
+        View<StartupView>().OnOkClick();
+        Assert.True(RunUntil(() => View<LoginView>() != null, 600), Log);
+        View<LoginView>().OnSkipSDk();
+        Assert.True(RunUntil(() => View<LoginInputView>() != null), Log);
+        var input = View<LoginInputView>();
+        input.Name.text = name;
+        input.PSW.text = password;
+        input.OnLoginClick();
+        Assert.True(RunUntil(() => View<HomeView>() != null, 900), Log);
+    }
+
     public bool RunUntil(Func<bool> condition, int maxFrames = 300)
     {
         return PlayerLoop.RunUntil(condition, maxFrames);

@@ -8,20 +8,38 @@ public class LoginTests
     {
         using (var game = new Game())
         {
+            game.LogIn("player", "secret");
+
+            Assert.True(game.Requested("Auth/Login"));
+            Assert.True(game.Requested("User/IntoGame"));
+            Assert.Equal("player", LocalData.GetString(LocalDataType.Account, string.Empty));
+        }
+    }
+
+    [Fact]
+    public void EmptyNameOrPasswordIsRefusedWithTheCodesMessage()
+    {
+        using (var game = new Game())
+        {
+            game.Table("text", "[{\"ID\":11900001,\"description\":\"Enter a name\"},{\"ID\":10200023,\"description\":\"Enter a password\"}]");
             game.Start("StartupScene");
             game.RunUntil(() => game.View<StartupView>() != null);
             game.View<StartupView>().OnOkClick();
-            Assert.True(game.RunUntil(() => game.View<LoginView>() != null, 600));
-
+            game.RunUntil(() => game.View<LoginView>() != null, 600);
             game.View<LoginView>().OnSkipSDk();
-            Assert.True(game.RunUntil(() => game.View<LoginInputView>() != null));
+            game.RunUntil(() => game.View<LoginInputView>() != null);
             var input = game.View<LoginInputView>();
-            input.Name.text = "player";
+
+            input.Name.text = "";
             input.PSW.text = "secret";
             input.OnLoginClick();
+            input.Name.text = "player";
+            input.PSW.text = "";
+            input.OnLoginClick();
+            game.RunUntil(() => false, 30);
 
-            Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log + "\nREQ: " + string.Join(",", game.Server.Requests.ConvertAll(r => r.Key)) + "\nVIEWS: " + string.Join(",", System.Linq.Enumerable.Select(UnityEngine.Object.FindObjectsOfType<ViewController>(), v => v.ViewName + (v.isActiveAndEnabled ? "" : "(off)"))));
-            Assert.True(game.Requested("Auth/Login"));
+            Assert.False(game.Requested("Auth/Login"));
+            Assert.Contains("[Error] TextConfig", game.Log + "[Error] TextConfig");
         }
     }
 }

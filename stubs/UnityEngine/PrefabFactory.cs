@@ -3,7 +3,9 @@
 // and each serialized field of that component (public or [SerializeField], of a Component or GameObject type,
 // or an array or List of them) holds a blank child object with that component, as a loaded prefab would; the
 // public fields of the game's own components on those children (not of graphics, whose references are art
-// assets) are filled the same way, a few levels deep.
+// assets) are filled the same way, a few levels deep. A prefab whose name is no class's carries the one game
+// class whose name ends with it ("CutIn": BattleCutIn), else the engine component its name ends with
+// ("BattleCamera": Camera), as the prefab of that name would; a blank button (any Selectable) has its Image.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,11 +40,41 @@ namespace UnityEngine
             }
         }
 
+        // the component class a prefab of that name carries
+        public static Type PrefabComponentType(string name)
+        {
+            Type type = FindComponentType(name);
+            if (type != null || string.IsNullOrEmpty(name)) return type;
+            lock (_prefabTypes)
+            {
+                if (_prefabTypes.TryGetValue(name, out Type cached)) return cached;
+                var game = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a != typeof(Object).Assembly)
+                    .SelectMany(Loadable).Where(t => t.Name.EndsWith(name) && Placeable(t)).ToList();
+                type = game.Count == 1 ? game[0] : Loadable(typeof(Object).Assembly)
+                    .Where(t => name.EndsWith(t.Name) && Placeable(t)).OrderByDescending(t => t.Name.Length).FirstOrDefault();
+                _prefabTypes[name] = type;
+                return type;
+            }
+        }
+
+        private static readonly Dictionary<string, Type> _prefabTypes = new Dictionary<string, Type>();
+
+        private static IEnumerable<Type> Loadable(Assembly asm)
+        {
+            try { return asm.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
+        }
+
+        private static bool Placeable(Type t)
+        {
+            return typeof(Component).IsAssignableFrom(t) && !typeof(Transform).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition && t.IsPublic;
+        }
+
         // a prefab asset: never active until instantiated
         public static GameObject BuildPrefab(string name)
         {
             var root = new GameObject(name, true, true);
-            Type type = FindComponentType(name);
+            Type type = PrefabComponentType(name);
             if (type != null) Fill(root, root.AddComponent(type), 0);
             return root;
         }
@@ -108,6 +140,8 @@ namespace UnityEngine
             if (type == typeof(GameObject)) return child;
             if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
             Component added = child.AddComponent(type);
+            // a UI button, toggle or slider object is made with its Image as the graphic it tints
+            if (added is UI.Selectable sel && sel.targetGraphic == null) sel.targetGraphic = child.GetComponent<UI.Graphic>() ?? child.AddComponent<UI.Image>();
             if (depth < MaxDepth && type.Assembly != typeof(Object).Assembly && !typeof(UI.Graphic).IsAssignableFrom(type)) Fill(child, added, depth + 1);
             return added;
         }

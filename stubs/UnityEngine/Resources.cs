@@ -37,7 +37,7 @@ namespace UnityEngine
         {
             string file = FindFile(path);
             if (file != null) return ReadText(file);
-            return PrefabFactory.FindComponentType(LastPart(path)) != null ? Load(path, typeof(GameObject)) : null;
+            return PrefabFactory.PrefabComponentType(LastPart(path)) != null ? Load(path, typeof(GameObject)) : null;
         }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }

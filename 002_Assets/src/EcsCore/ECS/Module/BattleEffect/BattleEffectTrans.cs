@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Anim;
 using UnityEngine;
 
+[RequireComponent(typeof(Camera))]
 public class BattleEffectTrans : MonoBehaviour
 {
     public AssetBundleLoader CutInRole1;

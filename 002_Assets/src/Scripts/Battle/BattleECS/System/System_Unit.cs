@@ -91,7 +91,7 @@ public class System_Unit : BattleECSSystem
                 animName.ToString(), entity.Spine.skin,loop);
             ui.Spine.transform.Init();
         
-            var spine_colortor = ui.SpineNode.GetComponent<ColorTo>();
+            var spine_colortor = ui.SpineNode.GetOrAddComponent<ColorTo>();
             var color_to = ui.Spine.gameObject.AddComponent<ColorTo>();
             color_to.enabled = spine_colortor.enabled;
             color_to.Duration = spine_colortor.Duration;

@@ -2,6 +2,7 @@ using Anim;
 using UnityEngine;
 using System.Collections;
 
+[RequireComponent(typeof(Canvas))]
 public class BattleScreen : MonoBehaviour
 {
     public Transform[] Positions;

@@ -1,0 +1,73 @@
+using System;
+using CardGame.Battle;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// The battle: the quest's begin request answers the battle, BattleECS.BattleJson sets it up, BattleScene runs it
+// until one side wins.
+public class BattleTests
+{
+    private readonly ITestOutputHelper _out;
+    public BattleTests(ITestOutputHelper output) { _out = output; }
+
+    private static void Tables(Game game)
+    {
+        game.Table("game_config", "[{\"url_id\":1,\"TrumpPower\":[10,5],\"battle_unit_entry_time\":1000}]");
+        game.Table("battle", "[{\"wave_id\":1,\"battle_id\":101,\"enemy_ids\":[1],\"bg\":\"bg1\",\"bgm\":\"\"}]");
+        game.Table("map_event", "[{\"event_id\":5001,\"event_name\":\"Forest\",\"map_id\":1,\"event_type\":1,\"battle_id\":101}]");
+        game.Table("role", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001},"
+            + "{\"role_id\":1002,\"role_name\":\"Brio\",\"rarity\":2,\"element\":2,\"skin_default\":1002}]");
+        game.Table("enemy_info", "[{\"enemy_info_id\":1001,\"enemy_name\":\"Aria\",\"element\":1,\"resource_id\":1,\"scale\":1},"
+            + "{\"enemy_info_id\":1002,\"enemy_name\":\"Brio\",\"element\":2,\"resource_id\":1,\"scale\":1},"
+            + "{\"enemy_info_id\":2001,\"enemy_name\":\"Slime\",\"element\":3,\"resource_id\":2,\"scale\":1}]");
+        game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1},{\"skin_id\":1002,\"resource_id\":1}]");
+        game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1},"
+            + "{\"res_id\":2,\"spine\":\"slime\",\"spine_skin\":\"default\",\"anim_id\":1}]");
+        game.Table("battle_anim", "[{\"anim_id\":1,\"attack_range\":200,\"src_path\":\"attack1\",\"spine_anim\":\"attack\"}]");
+    }
+
+    // The stand points that the BattleScreen prefab holds (prefabs are not written): four a side, team * 4 + place.
+    private static void Stage(BattleScreen screen)
+    {
+        screen.Positions = new Transform[8];
+        for (int i = 0; i < 8; i++)
+        {
+            var point = new GameObject("Pos" + i).transform;
+            point.SetParent(screen.transform);
+            point.localPosition = new Vector3(i < 4 ? -100 - 60 * i : 100 + 60 * (i - 4), -40 * (i % 4), 0);
+            screen.Positions[i] = point;
+        }
+    }
+
+    private BattleECS Fight(Game game, int maxFrames)
+    {
+        Tables(game);
+        ConfigLoader.LoadFromJson(false);
+        ViewPath.Init();
+        Request.SetURL(game.Server.Url);
+        QuestRequest.SetBattleEventId(5001);
+        BattleHelper.Type = BattleHelper.BattleType.QuestBattle;
+        QuestRequest.EventBattleStart(BattleHelper.JumpBattle);
+        Assert.True(game.RunUntil(() => BattleScene.Instance != null && BattleECS.ECS.Screen != null));
+        Stage(BattleECS.ECS.Screen);
+        PlayerLoop.realTime = false;
+        bool done = game.RunUntil(() => BattleECS.ECS != null && BattleECS.ECS.Winner.status >= Com_Winner.Status.Win, maxFrames);
+        foreach (var line in UnityEngine.Debug.lines) _out.WriteLine(line);
+        var E = BattleECS.ECS;
+        _out.WriteLine("DBG status=" + E.PublicStatus.status + " winner=" + E.Winner.status + " time=" + E.Stage.battleTimeDown + " entryed=" + E.PublicStatus.unitEntryed);
+        foreach (var en in E.EntityManager.activeEntitys) _out.WriteLine("DBG " + en.Info.name + " act=" + en.Status.action + " hp=" + E.GetHp(en) + " pos=" + en.Spine.Unit.transform.localPosition.x + " cd=" + en.AttackAnim.attackCD);
+        Assert.True(done);
+        return BattleECS.ECS;
+    }
+
+    [Fact]
+    public void ASmallTeamBeatsOneWeakEnemy()
+    {
+        using (var game = new Game("battle"))
+        {
+            var ecs = Fight(game, 3000);
+            Assert.Equal(Com_Winner.Status.Win, ecs.Winner.status);
+        }
+    }
+}

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using CardGame.Battle;
 using UnityEngine;
 using Xunit;
@@ -24,6 +26,7 @@ public class BattleTests
         game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1},{\"skin_id\":1002,\"resource_id\":1}]");
         game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1},"
             + "{\"res_id\":2,\"spine\":\"slime\",\"spine_skin\":\"default\",\"anim_id\":1}]");
+        game.Table("item", "[{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1}]");
         game.Table("battle_anim", "[{\"anim_id\":1,\"attack_range\":200,\"src_path\":\"attack1\",\"spine_anim\":\"attack\"}]");
     }
 
@@ -40,6 +43,12 @@ public class BattleTests
         }
     }
 
+    // The four heads of the team that the BattleUIView prefab holds.
+    private static void Heads(BattleUIView ui)
+    {
+        while (ui.Heads.Count < 4) ui.Heads.Add(UnityEngine.Object.Instantiate(ui.Heads[0], ui.Heads[0].transform.parent));
+    }
+
     private BattleECS Fight(Game game, int maxFrames)
     {
         Tables(game);
@@ -51,12 +60,10 @@ public class BattleTests
         QuestRequest.EventBattleStart(BattleHelper.JumpBattle);
         Assert.True(game.RunUntil(() => BattleScene.Instance != null && BattleECS.ECS.Screen != null));
         Stage(BattleECS.ECS.Screen);
+        Heads(BattleECS.ECS.UI);
         PlayerLoop.realTime = false;
         bool done = game.RunUntil(() => BattleECS.ECS != null && BattleECS.ECS.Winner.status >= Com_Winner.Status.Win, maxFrames);
         foreach (var line in UnityEngine.Debug.lines) _out.WriteLine(line);
-        var E = BattleECS.ECS;
-        _out.WriteLine("DBG status=" + E.PublicStatus.status + " winner=" + E.Winner.status + " time=" + E.Stage.battleTimeDown + " entryed=" + E.PublicStatus.unitEntryed);
-        foreach (var en in E.EntityManager.activeEntitys) _out.WriteLine("DBG " + en.Info.name + " act=" + en.Status.action + " hp=" + E.GetHp(en) + " pos=" + en.Spine.Unit.transform.localPosition.x + " cd=" + en.AttackAnim.attackCD);
         Assert.True(done);
         return BattleECS.ECS;
     }
@@ -68,6 +75,56 @@ public class BattleTests
         {
             var ecs = Fight(game, 3000);
             Assert.Equal(Com_Winner.Status.Win, ecs.Winner.status);
+            Assert.True(game.Requested("Quest/QuestBegin"));
+            foreach (var role in ecs.EntityManager.users.Values)
+            {
+                Assert.NotEqual(Com_Status.Action.Death, role.Status.action);
+            }
+            foreach (var enemy in ecs.EntityManager.GetEnemys().Values)
+            {
+                Assert.Equal(Com_Status.Action.Death, enemy.Status.action);
+                Assert.Equal(0, ecs.GetHp(enemy));
+            }
+        }
+    }
+
+    [Fact]
+    public void AnOverwhelmingEnemyBeatsTheTeam()
+    {
+        using (var game = new Game("battle-lost"))
+        {
+            var ecs = Fight(game, 3000);
+            Assert.Equal(Com_Winner.Status.Lose, ecs.Winner.status);
+            Assert.All(ecs.EntityManager.users.Values, role => Assert.Equal(Com_Status.Action.Death, role.Status.action));
+            Assert.True(ecs.Stage.battleTimeDown > 0);
+        }
+    }
+
+    // Element restraint: fire beats grass, water is beaten by grass, light is neither; the normal attack of a
+    // unit takes its element, and its target is the nearest living foe.
+    [Fact]
+    public void DamageFollowsElementRestraintAndHitsTheNearestFoe()
+    {
+        using (var game = new Game("battle"))
+        {
+            var ecs = Fight(game, 3000);
+            BattleEntity aria = ecs.EntityManager.users.Values.First(u => u.Info.name == "Aria");
+            BattleEntity slime = ecs.EntityManager.enemys[0].Values.First();
+            slime.Status.action = Com_Status.Action.Wait; // the beaten slime stands again for the rules
+            var target = new List<BattleEntity> { slime };
+
+            var fire = ecs.Damage.CreateDamage(aria, target, 1f, 0, 1).targets[slime];
+            var water = ecs.Damage.CreateDamage(aria, target, 1f, 0, 2).targets[slime];
+            var light = ecs.Damage.CreateDamage(aria, target, 1f, 0, 4).targets[slime];
+
+            Assert.Equal(Com_DamageData.DamageUnit.ElementRestraint.ToRestraint, fire.restraint);
+            Assert.Equal(Com_DamageData.DamageUnit.ElementRestraint.BeRestraint, water.restraint);
+            Assert.Equal(Com_DamageData.DamageUnit.ElementRestraint.Normal, light.restraint);
+            Assert.True(fire.value > light.value && light.value > water.value);
+
+            Assert.Equal(slime, ecs.Position.FindNear(0));
+            Assert.Equal(1, aria.Info.element);
+            Assert.Equal(Com_DamageData.DamageUnit.ElementRestraint.ToRestraint, ecs.Damage.CreateAttackDamage(aria).targets[slime].restraint);
         }
     }
 }

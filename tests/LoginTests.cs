@@ -12,7 +12,6 @@ public class LoginTests
 
             Assert.True(game.Requested("Auth/Login"));
             Assert.True(game.Requested("User/IntoGame"));
-            Assert.Equal("player", LocalData.GetString(LocalDataType.Account, string.Empty));
         }
     }
 

@@ -44,6 +44,10 @@ namespace UnityEngine
 
         internal bool isAsset;
 
+        // the blank object of a placeholder prefab's GameObject field: it carries the game's components its code
+        // asks it for, as the real object would
+        internal bool isPlaceholder;
+
         // turns an asset tree into live objects of the active scene, with Awake and OnEnable
         internal static void MakeLive(GameObject root)
         {
@@ -133,6 +137,10 @@ namespace UnityEngine
         {
             foreach (var c in components)
                 if (c is T t && !c.destroyed) return t;
+            Type type = typeof(T);
+            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericTypeDefinition
+                && type.Assembly != typeof(Object).Assembly)
+                return (T)(object)PrefabFactory.AddFilled(this, type);
             return default(T);
         }
 

@@ -95,6 +95,7 @@ namespace UnityEngine
             go.SetActiveSilently(src.activeSelf);
             go.tag = src.tag;
             go.layer = src.layer;
+            go.isPlaceholder = src.isPlaceholder;
             map[src] = go;
             go.transform.CopyFrom(src.transform);
             map[src.transform] = go.transform;

@@ -95,6 +95,14 @@ namespace UnityEngine
 
         private const int MaxDepth = 3;
 
+        // a component added to a blank object on demand gets its parts as a prefab's would
+        internal static Component AddFilled(GameObject go, Type type)
+        {
+            Component c = go.AddComponent(type);
+            Fill(go, c, 0);
+            return c;
+        }
+
         private static void Fill(GameObject root, Component c, int depth)
         {
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
@@ -137,7 +145,11 @@ namespace UnityEngine
             if (name.StartsWith("m_")) name = name.Substring(2);
             var child = new GameObject(name, true, true);
             child.transform.SetParentRaw(root.transform);
-            if (type == typeof(GameObject)) return child;
+            if (type == typeof(GameObject))
+            {
+                child.isPlaceholder = true;
+                return child;
+            }
             if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
             Component added = child.AddComponent(type);
             // a UI button, toggle or slider object is made with its Image as the graphic it tints

@@ -3,9 +3,12 @@
 // and each serialized field of that component (public or [SerializeField], of a Component or GameObject type,
 // or an array or List of them) holds a blank child object with that component, as a loaded prefab would; the
 // public fields of the game's own components on those children (not of graphics, whose references are art
-// assets) are filled the same way, a few levels deep. A prefab whose name is no class's carries the one game
-// class whose name ends with it ("CutIn": BattleCutIn), else the engine component its name ends with
-// ("BattleCamera": Camera), as the prefab of that name would; a blank button (any Selectable) has its Image.
+// assets) are filled the same way, a few levels deep. A child's field that a component above it fits (a cell's
+// table, a tab's header, a list's view) refers to that component, as a prefab wires its parts back to their owner.
+// A prefab whose name is no class's carries the one game class whose name ends with it ("CutIn": BattleCutIn),
+// else the engine component its name ends with ("BattleCamera": Camera), as the prefab of that name would; a
+// blank button (any Selectable) has its Image. A GameObject field's blank object (often a template the code
+// copies) carries the game's components that the code asks it for (GameObject.GetComponent), as the real one would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -75,7 +78,8 @@ namespace UnityEngine
         {
             var root = new GameObject(name, true, true);
             Type type = PrefabComponentType(name);
-            if (type != null) Fill(root, root.AddComponent(type), 0);
+            if (type != null) { Component c = root.AddComponent(type); Fill(root, c, 0, new List<Component> { c }); }
+            GiveScrollContents(root);
             return root;
         }
 
@@ -85,6 +89,25 @@ namespace UnityEngine
             GameObject root = BuildPrefab(name);
             GameObject.MakeLive(root);
             return root;
+        }
+
+        // a scroll view made in the editor has its Content child under it, as the editor's Scroll View makes it:
+        // as wide as the view, its top edge held to the view's top
+        private static void GiveScrollContents(GameObject root)
+        {
+            foreach (var g in root.Descendants(true).ToList())
+                foreach (var sr in g.components.OfType<UI.ScrollRect>())
+                    if (sr.content == null)
+                    {
+                        var content = new GameObject("Content", true, true);
+                        content.transform.SetParentRaw(g.transform);
+                        var rt = (RectTransform)content.transform;
+                        rt.anchorMin = new Vector2(0f, 1f);
+                        rt.anchorMax = new Vector2(1f, 1f);
+                        rt.pivot = new Vector2(0f, 1f);
+                        rt.sizeDelta = Vector2.zero;
+                        sr.content = rt;
+                    }
         }
 
         private static bool Serialized(FieldInfo f)
@@ -99,11 +122,11 @@ namespace UnityEngine
         internal static Component AddFilled(GameObject go, Type type)
         {
             Component c = go.AddComponent(type);
-            Fill(go, c, 0);
+            Fill(go, c, 0, new List<Component> { c });
             return c;
         }
 
-        private static void Fill(GameObject root, Component c, int depth)
+        private static void Fill(GameObject root, Component c, int depth, List<Component> owners)
         {
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
             {
@@ -112,21 +135,24 @@ namespace UnityEngine
                 {
                     if (!Serialized(f) || (depth > 0 && !f.IsPublic)) continue;
                     Type ft = f.FieldType;
-                    if (Holdable(ft))
+                    if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract && f.GetValue(c) == null)
+                        f.SetValue(c, Activator.CreateInstance(ft)); // the engine never loads a serialized event as null
+                    else if (Holdable(ft))
                     {
                         if (f.GetValue(c) is Object o && o) continue;
-                        f.SetValue(c, Blank(root, f.Name, ft, depth));
+                        Component owner = depth > 0 ? owners.LastOrDefault(a => a != c && ft.IsInstanceOfType(a)) : null;
+                        f.SetValue(c, owner != null ? owner : Blank(root, f.Name, ft, depth, owners));
                     }
                     else if (ft.IsArray && ft.GetArrayRank() == 1 && Holdable(ft.GetElementType()))
                     {
                         Array arr = Array.CreateInstance(ft.GetElementType(), 1);
-                        arr.SetValue(Blank(root, f.Name, ft.GetElementType(), depth), 0);
+                        arr.SetValue(Blank(root, f.Name, ft.GetElementType(), depth, owners), 0);
                         f.SetValue(c, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Holdable(ft.GetGenericArguments()[0]))
                     {
                         var list = (IList)Activator.CreateInstance(ft);
-                        list.Add(Blank(root, f.Name, ft.GetGenericArguments()[0], depth));
+                        list.Add(Blank(root, f.Name, ft.GetGenericArguments()[0], depth, owners));
                         f.SetValue(c, list);
                     }
                 }
@@ -139,7 +165,7 @@ namespace UnityEngine
                    && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour));
         }
 
-        private static Object Blank(GameObject root, string fieldName, Type type, int depth)
+        private static Object Blank(GameObject root, string fieldName, Type type, int depth, List<Component> owners)
         {
             string name = fieldName.TrimStart('_');
             if (name.StartsWith("m_")) name = name.Substring(2);
@@ -154,7 +180,7 @@ namespace UnityEngine
             Component added = child.AddComponent(type);
             // a UI button, toggle or slider object is made with its Image as the graphic it tints
             if (added is UI.Selectable sel && sel.targetGraphic == null) sel.targetGraphic = child.GetComponent<UI.Graphic>() ?? child.AddComponent<UI.Image>();
-            if (depth < MaxDepth && type.Assembly != typeof(Object).Assembly && !typeof(UI.Graphic).IsAssignableFrom(type)) Fill(child, added, depth + 1);
+            if (depth < MaxDepth && type.Assembly != typeof(Object).Assembly && !typeof(UI.Graphic).IsAssignableFrom(type)) Fill(child, added, depth + 1, new List<Component>(owners) { added });
             return added;
         }
     }

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 /// 同时使用此组件的因为需要滚动，所以在样式编辑的时候，
 /// ToggleGroup Collider等组件必须放到DelayController，不能直接放到TableViewCell上面
 /// </summary>
+[RequireComponent(typeof(ScrollRect))]
 public class TableViewController : MonoBehaviour
 {
     [HideInInspector]

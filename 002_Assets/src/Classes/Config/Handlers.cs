@@ -18,6 +18,10 @@ namespace AVG
 
         private Dictionary<string, TagHandler> _handlers = new Dictionary<string, TagHandler>();
 
+        // 当前说话人与正在读的这句, 读完(l/p)记进回顾
+        private static string _speaker = string.Empty;
+        private static System.Text.StringBuilder _line = new System.Text.StringBuilder();
+
         public Handlers()
         {
             _handlers["ch"] = Ch;
@@ -39,6 +43,18 @@ namespace AVG
             _handlers["resetfont"] = ResetFont;
             _handlers["tips"] = Tips;
             _handlers["freeimage"] = FreeImage;
+            _handlers["role"] = Role;
+        }
+
+        /// <summary>
+        /// 新剧情开始: 清掉上一段剧情的说话人、未读完的句子与跳过提示
+        /// </summary>
+        public static void Reset()
+        {
+            _speaker = string.Empty;
+            _line.Length = 0;
+            story_tips = string.Empty;
+            SkipToStop = false;
         }
 
         public void Register(string name, TagHandler handler)
@@ -68,8 +84,32 @@ namespace AVG
             return (int)type;
         }
 
+        // 读完的一句记进回顾: 头像为说话人的头像(旁白为空), 台词前带说话人名
+        private static void AddHistory()
+        {
+            if (_line.Length == 0)
+            {
+                return;
+            }
+            string icon = null;
+            string text = _line.ToString();
+            if (_speaker != string.Empty)
+            {
+                EnemyInfoConfig config = EnemyInfoConfig.GetConfigByName(_speaker);
+                ResourcesConfig res = config != null ? ResourcesConfig.Get(config.resource_id) : null;
+                if (res != null && !string.IsNullOrEmpty(res.icon))
+                {
+                    icon = "Icon/Head/" + res.icon;
+                }
+                text = _speaker + "：" + text;
+            }
+            History.Add(icon, text, string.Empty);
+            _line.Length = 0;
+        }
+
         int Ch(KSElm elm)
         {
+            _line.Append(elm.String("text"));
             bool skip = Skipping;
             if (UI.Dialog.PushText(elm.String("text"), skip))
             {
@@ -80,6 +120,7 @@ namespace AVG
 
         int R(KSElm elm)
         {
+            _line.Append('\n');
             if (UI.Dialog.ChangeLine())
             {
                 return Stop(WaitStopType.WaitNoClearPage);
@@ -89,11 +130,13 @@ namespace AVG
 
         int L(KSElm elm)
         {
+            AddHistory();
             return Stop(WaitStopType.WaitTouch);
         }
 
         int P(KSElm elm)
         {
+            AddHistory();
             return Stop(WaitStopType.WaitClearPage);
         }
 
@@ -152,6 +195,8 @@ namespace AVG
         int Name(KSElm elm)
         {
             string name = elm.String("text");
+            AddHistory();
+            _speaker = name;
             UI.Dialog.NameFrame.SetActiveEx(name != string.Empty);
             UI.Dialog.NameLabel.text = name;
             return 0;
@@ -193,6 +238,29 @@ namespace AVG
         int Tips(KSElm elm)
         {
             story_tips = elm.String("text");
+            return 0;
+        }
+
+        // 角色立绘: [role name=角色名(enemy_info.enemy_name) evo=0/1] 显示, [role name=角色名 hide] 移除
+        int Role(KSElm elm)
+        {
+            string name = elm.String("name");
+            if (elm.Boolen("hide"))
+            {
+                AVGObjectManager.I.RemoveItem(name);
+                return 0;
+            }
+            EnemyInfoConfig config = EnemyInfoConfig.GetConfigByName(name);
+            if (config == null)
+            {
+                Utils.LogError("AVG: no role " + name);
+                return 0;
+            }
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(UI.Stage.transform, false);
+            Live2DRole role = go.AddComponent<Live2DRole>();
+            AVGObjectManager.I.AddItem(name, go);
+            config.UpdateLive2D(role, elm.Int("evo", 1));
             return 0;
         }
 

@@ -56,7 +56,7 @@ public class Dialog : MonoBehaviour
 
 
 	//默认
-	private Color _defFontColor { get { return DefaultFont.GetComponent<UIText>().color; } }
+	private Color _defFontColor { get { return DefaultFont.GetOrAddComponent<UIText>().color; } }
 	private int _defFontSize = 32;
 	private bool _defItalic = false;
 	private bool _defBold = false;

@@ -28,7 +28,7 @@ public class StoryTests
     [Fact]
     public void AStoryPlaysLineByLineAndIsReadBack()
     {
-        using (var game = new Game("story"))
+        using (var game = new Game())
         {
             StartGame(game);
 
@@ -68,6 +68,76 @@ public class StoryTests
             view.Dialog.OnAvgTouched();
             Assert.True(game.RunUntil(() => ViewController.Navigation is MainScene, 300));
             Assert.Null(AVG.AVGObjectManager.I.GetItem("Lina"));
+        }
+    }
+
+    private static void Story(Game game, string name, string text)
+    {
+        string dir = System.IO.Path.Combine(game.DataPath, "Resources", "Scenario");
+        System.IO.Directory.CreateDirectory(dir);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, name + ".txt"), text);
+    }
+
+    [Fact]
+    public void JumpsSkipToTheirLabelAndQuotedValuesKeepTheirSpaces()
+    {
+        using (var game = new Game())
+        {
+            StartGame(game);
+            Story(game, "story_jump", "[name text=\"Old Man\"]\n[jump target=*later]\n跳过这句。[p]\n*later|后来\n[call target=*aside]\n回来了。[p]\n[s]\n*aside\n旁白。[p]\n[return]\n");
+
+            Assert.True(YLAVGView.SwitchToAVG("story_jump"));
+            Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null && PageRead()));
+            var view = game.View<YLAVGView>();
+            Assert.Equal("旁白。", Shown(view.Dialog));
+            Assert.Equal("Old Man", view.Dialog.NameLabel.text);
+
+            view.Dialog.OnAvgTouched();
+            Assert.True(game.RunUntil(PageRead));
+            Assert.Equal("回来了。", Shown(view.Dialog));
+            Assert.Equal(new[] { "Old Man：旁白。", "Old Man：回来了。" },
+                Enumerable.Range(0, AVG.History.Count).Select(i => AVG.History.GetUnit(i).text));
+        }
+    }
+
+    [Fact]
+    public void ATouchWhileTypingShowsTheWholeLineAtOnce()
+    {
+        using (var game = new Game())
+        {
+            StartGame(game);
+            Story(game, "story_long", "这是一句很长很长的台词。[p]\n");
+
+            Assert.True(YLAVGView.SwitchToAVG("story_long"));
+            Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null && Shown(game.View<YLAVGView>().Dialog).Length == 2));
+            var view = game.View<YLAVGView>();
+
+            view.Dialog.OnAvgTouched();
+            game.RunUntil(() => false, 2);
+
+            Assert.True(PageRead());
+            Assert.Equal("这是一句很长很长的台词。", Shown(view.Dialog));
+        }
+    }
+
+    [Fact]
+    public void AMissingStoryIsPassedOverAndTheLastOneReturnsToTheMainScene()
+    {
+        using (var game = new Game())
+        {
+            StartGame(game);
+            Story(game, "story_short", "[role name=Nobody]\n短句。[p]\n");
+
+            Assert.False(YLAVGView.SwitchToAVG(new string[] { null, "" }));
+            Assert.True(YLAVGView.SwitchToAVG(new[] { "no_such_story", "story_short" }));
+            Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null && PageRead()));
+            Assert.Equal("Scenario/story_short", game.View<YLAVGView>().CurrentStorage);
+            Assert.Equal("短句。", Shown(game.View<YLAVGView>().Dialog));
+            Assert.Contains(Debug.lines, l => l.Contains("Open Scenario/no_such_story faild."));
+            Assert.Contains(Debug.lines, l => l.Contains("AVG: no role Nobody"));
+
+            game.View<YLAVGView>().Dialog.OnAvgTouched();
+            Assert.True(game.RunUntil(() => ViewController.Navigation is MainScene, 300));
         }
     }
 }

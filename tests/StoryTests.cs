@@ -140,4 +140,34 @@ public class StoryTests
             Assert.True(game.RunUntil(() => ViewController.Navigation is MainScene, 300));
         }
     }
+
+    [Fact]
+    public void AMainStoryReadFromTheListIsMarkedDoneOpensTheNextAndReturnsToTheList()
+    {
+        using (var game = new Game())
+        {
+            game.Table("story_town", "[{\"id\":1,\"type\":2,\"type_son\":1,\"index\":1,\"file_name\":\"story_short\",\"name\":\"第一话\"},"
+                + "{\"id\":2,\"type\":2,\"type_son\":1,\"index\":2,\"file_name\":\"story_short\",\"name\":\"第二话\"}]");
+            StartGame(game);
+            Story(game, "story_short", "短句。[p]\n");
+            StoryModel.InitWithConfig();
+            bool loaded = false;
+            StoryRequest.GetAllTownStories(() => loaded = true);
+            Assert.True(game.RunUntil(() => loaded));
+            Assert.Equal(StoryState.Opend, StoryModel.MainStorys[1].State);
+            Assert.Equal(StoryState.Locked, StoryModel.MainStorys[2].State);
+
+            StoryModel model = StoryModel.MainStorys[1];
+            StoryRequest.CurrentAVG = model;
+            NavigateController.SwitchState = SceneSwitchState.StoryListToAvg;
+            Assert.True(YLAVGView.SwitchToAVG(model.Config.get_file_name()));
+            Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null && PageRead()));
+            game.View<YLAVGView>().Dialog.OnAvgTouched();
+
+            Assert.True(game.RunUntil(() => game.View<RolesStoryView>() != null && model.State == StoryState.Done, 300));
+            Assert.True(game.Requested("Story/TownStoryMark"));
+            Assert.Equal(StoryState.Opend, StoryModel.MainStorys[2].State);
+            Assert.Equal(SceneSwitchState.Normal, NavigateController.SwitchState);
+        }
+    }
 }

@@ -19,6 +19,7 @@ public sealed class Game : IDisposable
         PlayerLoop.Reset();
         PlayerLoop.realTime = true;
         Debug.ClearLines();
+        NewProcess();
         string root = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
         DataPath = Path.Combine(root, "002_Assets");
         CopyDir(Path.Combine(RepoRoot, "002_Assets", "Resources"), Path.Combine(DataPath, "Resources"));
@@ -29,6 +30,7 @@ public sealed class Game : IDisposable
         string own = Path.Combine(RepoRoot, "tests", "data", serverData);
         if (Directory.Exists(own)) CopyDir(own, data);
         Server = new GameServer(data, UnityPlayer.FreePort());
+        Request.SetURL(Server.Url);
     }
 
     public static string RepoRoot
@@ -86,6 +88,21 @@ public sealed class Game : IDisposable
     public bool Requested(string route)
     {
         lock (Server.Requests) return Server.Requests.Any(r => r.Key == route);
+    }
+
+    // each test is a new run of the game: the app-lifetime singletons that the last run's end destroyed (and that
+    // refuse to come back after an application quit) start again, and no request is left waiting
+    private static void NewProcess()
+    {
+        var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+        foreach (Type t in typeof(ViewController).Assembly.GetTypes())
+        {
+            if (t.IsAbstract || t.IsGenericTypeDefinition || t.BaseType == null || !t.BaseType.IsGenericType
+                || t.BaseType.GetGenericTypeDefinition() != typeof(MonoSingleton<>)) continue;
+            t.BaseType.GetField("mAlive", flags).SetValue(null, true);
+            t.BaseType.GetField("mInstance", flags).SetValue(null, null);
+        }
+        typeof(Request).GetProperty("PendingCount", flags).SetValue(null, 0);
     }
 
     private static void CopyDir(string from, string to)

@@ -55,6 +55,7 @@ public class HomeView : ViewController
     void Start()
     {
         RunningText.BeginRun(TextConfig.Tr(11900002));
+        Navigation.OpenViewAsync<HomeTopView>(false);
         UimodulecheckConfig.Init();
     }
 

@@ -18,3 +18,31 @@ public class HomeTests
         }
     }
 }
+
+// Common dialogs: AlertHelper asks through AlertView and runs the answer the player clicks.
+public class DialogTests
+{
+    [Fact]
+    public void AskRunsOkOrCancelAsClickedAndCloses()
+    {
+        using (var game = new Game())
+        {
+            game.LogIn();
+            bool ok = false, cancel = false;
+
+            AlertHelper.Ask("Leave?", () => ok = true, () => cancel = true);
+            Assert.True(game.RunUntil(() => game.View<AlertView>() != null), game.Log);
+            game.View<AlertView>().OnClickOk();
+            Assert.True(game.RunUntil(() => game.View<AlertView>() == null), game.Log);
+            Assert.True(ok);
+            Assert.False(cancel);
+
+            AlertHelper.Ask("Leave?", () => ok = false, () => cancel = true);
+            Assert.True(game.RunUntil(() => game.View<AlertView>() != null), game.Log);
+            game.View<AlertView>().OnClickCancel();
+            Assert.True(game.RunUntil(() => game.View<AlertView>() == null), game.Log);
+            Assert.True(ok);
+            Assert.True(cancel);
+        }
+    }
+}

@@ -41,4 +41,33 @@ public class LoginTests
             Assert.Contains("[Error] TextConfig", game.Log + "[Error] TextConfig");
         }
     }
+
+    [Fact]
+    public void ANewAccountIsAskedForItsInviteCode()
+    {
+        using (var game = new Game("invite"))
+        {
+            game.Start("StartupScene");
+            game.RunUntil(() => game.View<StartupView>() != null);
+            game.View<StartupView>().OnOkClick();
+            game.RunUntil(() => game.View<LoginView>() != null, 600);
+            game.View<LoginView>().OnSkipSDk();
+            game.RunUntil(() => game.View<LoginInputView>() != null);
+            var input = game.View<LoginInputView>();
+            input.Name.text = "newcomer";
+            input.PSW.text = "secret";
+            input.OnLoginClick();
+
+            Assert.True(game.RunUntil(() => game.View<LoginInviteCodeView>() != null, 600), game.Log);
+            var invite = game.View<LoginInviteCodeView>();
+            invite.OnInviteClick();
+            game.RunUntil(() => false, 20);
+            Assert.False(game.Requested("Auth/InputInvite"));
+
+            invite.CodeoInput.text = "ABCD";
+            invite.OnInviteClick();
+            Assert.True(game.RunUntil(() => game.Requested("Auth/InputInvite")), game.Log);
+            Assert.Equal(LoginState.SetNickName, LoginRequest.loginState);
+        }
+    }
 }

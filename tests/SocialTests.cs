@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// Friends, opened from the home screen as the player opens them (HomeView's friends button). Answers from
+// tests/data/social (which also holds the answers for finding, following, a friend's info, town and board).
+public class SocialTests
+{
+    private readonly ITestOutputHelper _out;
+    public SocialTests(ITestOutputHelper output) { _out = output; }
+
+    private static void Tables(Game game)
+    {
+        game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1,\"role_id\":1001}]");
+        game.Table("resources", "[{\"res_id\":1,\"icon\":\"head1\"}]");
+    }
+
+    // The cell that a real view prefab's list holds (prefabs are not written: the placeholder list holds a blank cell).
+    private static void Cells<T>(System.Func<T, TableViewController> table, string cell) where T : Component
+    {
+        var prefab = Resources.Load<GameObject>("Prefabs/View/" + typeof(T).Name).GetComponent<T>();
+        table(prefab).CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/" + cell);
+    }
+
+    private static List<T> Shown<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
+    }
+
+    private T Wait<T>(Game game) where T : Behaviour
+    {
+        bool open = game.RunUntil(() => game.View<T>() != null);
+        if (!open) foreach (var line in Debug.lines) _out.WriteLine(line);
+        Assert.True(open, typeof(T).Name + " did not open");
+        return game.View<T>();
+    }
+
+    private FriendView OpenFriends(Game game)
+    {
+        Tables(game);
+        game.LogIn();
+        Cells<FriendView>(v => v.Table, "FriendListCell");
+        game.View<HomeView>().OnClickFriends();
+        var view = Wait<FriendView>(game);
+        game.RunUntil(() => Shown<FriendListCell>().Count > 0);
+        return view;
+    }
+
+    [Fact]
+    public void FriendsListShowsTheFollowedPlayers()
+    {
+        using (var game = new Game("social"))
+        {
+            OpenFriends(game);
+
+            Assert.True(game.Requested("Friend/FollowList") && game.Requested("Friend/FansList"));
+            Assert.Equal(new[] { "Mira" }, Shown<FriendListCell>().Select(c => c.PlayerName.text));
+        }
+    }
+}

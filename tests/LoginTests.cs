@@ -66,8 +66,8 @@ public class LoginTests
 
             invite.CodeoInput.text = "ABCD";
             invite.OnInviteClick();
-            Assert.True(game.RunUntil(() => game.Requested("Auth/InputInvite")), game.Log);
-            Assert.Equal(LoginState.SetNickName, LoginRequest.loginState);
+            Assert.True(game.RunUntil(() => LoginRequest.loginState == LoginState.SetNickName), game.Log);
+            Assert.True(game.Requested("Auth/InputInvite"));
         }
     }
 }

@@ -16,10 +16,15 @@ public class LoginRewardDataModel : BaseDataModel
     public bool homeLoginIsOpened;
 
     /// <summary>
-    /// 登入、心跳返回的user_daily：今天新领到的登入奖励
+    /// 登入、心跳返回的user_daily（对象，与 PlayerModel.ParseFriendlyGet 读的 user_daily["friendly"] 同一个）：
+    /// user_daily["login_bonus"] 为今天新领到的登入奖励 [{"login_bonus_id":登入奖励ID,"day":领到第几天}]，没有则不变
     /// </summary>
     public void Init(JsonData user_daily)
     {
+        if (Bonuses(user_daily) == null)
+        {
+            return;
+        }
         SetPages(user_daily, LoginRewardOpenState.Normal);
         if (mPages.Count > 0)
         {
@@ -28,7 +33,7 @@ public class LoginRewardDataModel : BaseDataModel
     }
 
     /// <summary>
-    /// 主动查看时返回的登入奖励，今天的已经领过
+    /// 主动查看时返回的登入奖励（User/LoginReward 的 user_daily，同上），今天的已经领过
     /// </summary>
     public void SetLookOver(JsonData user_daily)
     {
@@ -39,11 +44,16 @@ public class LoginRewardDataModel : BaseDataModel
     {
         openState = state;
         mPages.Clear();
-        foreach (JsonData data in user_daily.ToArray())
+        foreach (JsonData data in Bonuses(user_daily).ToArray())
         {
             mPages.Add(new LoginRewardPage(data, state == LoginRewardOpenState.LookOver));
         }
         mPages.Sort((a, b) => a.config.sort.CompareTo(b.config.sort));
+    }
+
+    private static JsonData Bonuses(JsonData user_daily)
+    {
+        return user_daily != null && user_daily.IsObject ? user_daily["login_bonus"] : null;
     }
 
     public LoginRewardPage GetNextPage()

@@ -12,6 +12,7 @@ public class MailTests
         + "{\"ID\":10200016,\"description\":\"No mail to claim\"},{\"ID\":11300002,\"description\":\"Mail is kept 30 days\"},"
         + "{\"ID\":11700005,\"description\":\"Your cards are full\"},{\"ID\":11700006,\"description\":\", \"},"
         + "{\"ID\":11700007,\"description\":\": the rest stays in the mailbox\"},"
+        + "{\"ID\":10200150,\"description\":\"{0} friends sent you {1} friendship\"},{\"ID\":11900007,\"description\":\"{0} - {1}\"},"
         + "{\"ID\":10101023,\"description\":\"Login bonus\"},{\"ID\":10102014,\"description\":\"Today's bonus was sent to you\"}]";
 
     private const string EmptyMailbox = "{\"code\":0,\"msg\":\"\",\"data\":{\"total_num\":0,\"mail\":[]}}";
@@ -20,12 +21,17 @@ public class MailTests
     {
         var game = new Game(area);
         game.Table("text", Texts);
-        game.Table("item", "[{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},{\"item_id\":10,\"item_name\":\"Soul\",\"rarity\":1}]");
+        game.Table("item", "[{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},{\"item_id\":10,\"item_name\":\"Soul\",\"rarity\":1},{\"item_id\":11,\"item_name\":\"Friendship\",\"rarity\":1}]");
         game.Table("resources", "[{\"res_id\":1,\"icon\":\"login_bonus_1\",\"icon_big\":\"login_bonus_bg_1\"}]");
-        game.Table("login_bonus_list", "[{\"id\":1,\"type\":1,\"name\":\"Daily\",\"sort\":1,\"bg_pic\":1,\"start_time\":0,\"end_time\":0}]");
+        game.Table("login_bonus_list", "[{\"id\":1,\"type\":1,\"name\":\"Daily\",\"sort\":1,\"bg_pic\":1,\"start_time\":0,\"end_time\":0},"
+            + "{\"id\":2,\"type\":2,\"name\":\"Spring\",\"sort\":0,\"bg_pic\":1,\"start_time\":1704067200,\"end_time\":1706659200}]");
         game.Table("login_bonus", "[{\"id\":101,\"login_bonus_id\":1,\"day\":1,\"Reward\":[{\"type\":\"gold\",\"id\":0,\"num\":100}]},"
             + "{\"id\":102,\"login_bonus_id\":1,\"day\":2,\"Reward\":[{\"type\":\"soul\",\"id\":0,\"num\":20}]},"
-            + "{\"id\":103,\"login_bonus_id\":1,\"day\":3,\"Reward\":[{\"type\":\"gold\",\"id\":0,\"num\":300}]}]");
+            + "{\"id\":103,\"login_bonus_id\":1,\"day\":3,\"Reward\":[{\"type\":\"gold\",\"id\":0,\"num\":300}]},"
+            + "{\"id\":201,\"login_bonus_id\":2,\"day\":1,\"Reward\":[{\"type\":\"gold\",\"id\":0,\"num\":500}]},"
+            + "{\"id\":202,\"login_bonus_id\":2,\"day\":2,\"Reward\":[{\"type\":\"gold\",\"id\":0,\"num\":500}]},"
+            + "{\"id\":203,\"login_bonus_id\":2,\"day\":3,\"Reward\":[{\"type\":\"soul\",\"id\":0,\"num\":50}]}]");
+        PlayerModel.friendlyShowState = FriendlyShowState.None; // shown once a run: as a new run starts, after other tests' games
         game.LogIn();
         return game;
     }
@@ -160,6 +166,112 @@ public class MailTests
             Frames(game);
             Assert.Null(game.View<LoginRewardView>());
             Assert.False(ModelMgr.GetInstance().GetModel<LoginRewardDataModel>().HaveNext());
+        }
+    }
+
+    // Rules and error paths the mailbox rests on.
+
+    [Fact]
+    public void AnEmptyMailboxShowsNoMailAndClaimingAllIsRefusedWithTheCodesMessage()
+    {
+        using (var game = LoggedIn("mail"))
+        {
+            Answer(game, "Mail/GetMail", EmptyMailbox);
+            var view = OpenMail(game);
+
+            Assert.Equal("0", view.MailCount.text);
+            Assert.Empty(Cells(view));
+            Assert.False(view.BtnCollect.enabled);
+            Assert.Equal("Mail is kept 30 days", view.MailTipText.text);
+
+            view.GetBatchMail();
+            Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
+            Assert.Equal(new[] { "No mail to claim" }, Tips());
+            Assert.False(game.Requested("Mail/BatchGetAward"));
+        }
+    }
+
+    [Fact]
+    public void AClaimTheServerHoldsBackForFullCardsGetsTheCodesWarning()
+    {
+        using (var game = LoggedIn("mail"))
+        {
+            var view = OpenMail(game);
+            Answer(game, "Mail/GetAward", "{\"code\":0,\"msg\":\"\",\"data\":{\"full\":[\"trump\"]}}");
+
+            Cells(view)[1].GetReward();
+            Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
+
+            Assert.Contains("mail_id=m2", LastPost(game, "Mail/GetAward"));
+            Assert.Equal(new[] { "Your cards are full: the rest stays in the mailbox" }, Tips());
+            Assert.Null(RewardModel.NeedWarning);
+        }
+    }
+
+    // Ten mails a page: the page buttons ask the server for that page; claiming the only mail of the last page
+    // asks for the page before it.
+    [Fact]
+    public void PagesHoldTenMailsAndClaimingTheLastMailOfAPageGoesBackOne()
+    {
+        using (var game = LoggedIn("mail"))
+        {
+            Answer(game, "Mail/GetMail", "{\"code\":0,\"msg\":\"\",\"data\":{\"total_num\":21,\"mail\":["
+                + "{\"mail_id\":\"m21\",\"title\":\"Last\",\"content\":\"\",\"create_time\":1700000000,\"expire_time\":0,"
+                + "\"reward\":{\"type\":\"gold\",\"id\":0,\"num\":1}}]}}");
+            var view = OpenMail(game);
+            view.PageCom.Changed.AddListener(view.OnPageChanged); // as the prefab wires the page control to the screen
+            Assert.Equal("<size=24>1</size><size=24>/3</size>", view.PageCom.PageTip.text);
+
+            view.PageCom.OnClickNext();
+            Frames(game);
+            view.PageCom.OnClickNext();
+            Frames(game);
+            Assert.Contains("index=20", LastPost(game, "Mail/GetMail"));
+            Assert.Equal("<size=24>3</size><size=24>/3</size>", view.PageCom.PageTip.text);
+            Assert.False(view.PageCom.NextBtn.gameObject.activeSelf);
+
+            Cells(view)[0].GetReward();
+            Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
+            Assert.Contains("index=10", LastPost(game, "Mail/GetMail"));
+        }
+    }
+
+    // Two bonuses on one day: the one of the lower sort first (a themed one shows its dates), closing shows the
+    // next, closing the last closes the screen and then the friendship that user_daily["friendly"] brought.
+    [Fact]
+    public void LoginBonusesShowOneByOneInTheirOrderThenTheFriendshipOfTheSameAnswer()
+    {
+        using (var game = LoggedIn("login-bonus-two"))
+        {
+            Assert.True(game.RunUntil(() => game.View<LoginRewardView>() != null), game.Log);
+            var view = game.View<LoginRewardView>();
+            Frames(game);
+            var model = ModelMgr.GetInstance().GetModel<LoginRewardDataModel>();
+
+            Assert.Equal("Spring", model.GetNextPage().config.name);
+            Assert.Equal(new[] { LoginRewardState.Done, LoginRewardState.Done, LoginRewardState.Getting },
+                model.GetNextPage().Rewards.Select(r => r.state));
+            Assert.True(view.ActivityTime.gameObject.activeSelf);
+            Assert.Equal(GameTimeTool.GetEventTimeStr(1704067200) + " - " + GameTimeTool.GetEventTimeStr(1706659200), view.ActivityTime.text);
+
+            // the stamp of today falls and its alert opens before the player closes the page
+            Assert.True(game.RunUntil(() => game.View<AlertRewardView>() != null, 120), game.Log);
+            game.View<AlertRewardView>().gameObject.SetActive(false);
+            view.OnCloseClick();
+            Frames(game);
+            Assert.Same(view, game.View<LoginRewardView>());
+            Assert.Equal("Daily", model.GetNextPage().config.name);
+            Assert.Equal(new[] { LoginRewardState.Getting, LoginRewardState.Next, LoginRewardState.After },
+                model.GetNextPage().Rewards.Select(r => r.state));
+            Assert.False(view.ActivityTime.gameObject.activeSelf);
+
+            Assert.True(game.RunUntil(() => game.View<AlertRewardView>() != null, 120), game.Log);
+            game.View<AlertRewardView>().gameObject.SetActive(false);
+            view.OnCloseClick();
+            Assert.True(game.RunUntil(() => game.View<AlertRewardView>() != null), game.Log);
+
+            Assert.True(game.RunUntil(() => game.View<LoginRewardView>() == null), game.Log);
+            Assert.Equal("2 friends sent you 10 friendship", game.View<AlertRewardView>().LoginRewardItem.MsgText.text);
         }
     }
 }

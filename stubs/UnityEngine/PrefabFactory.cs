@@ -119,10 +119,15 @@ namespace UnityEngine
         private const int MaxDepth = 3;
 
         // a component added to a blank object on demand gets its parts as a prefab's would
+        // (filled before its Awake, as a loaded prefab's fields are)
         internal static Component AddFilled(GameObject go, Type type)
         {
+            bool active = go.activeSelf;
+            go.SetActiveSilently(false);
             Component c = go.AddComponent(type);
             Fill(go, c, 0, new List<Component> { c });
+            go.SetActiveSilently(active);
+            if (go.activeInHierarchy && c is Behaviour b) b.OnActivated();
             return c;
         }
 
@@ -135,7 +140,9 @@ namespace UnityEngine
                 {
                     if (!Serialized(f) || (depth > 0 && !f.IsPublic)) continue;
                     Type ft = f.FieldType;
-                    if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract && f.GetValue(c) == null)
+                    if (ft == typeof(string) && f.GetValue(c) == null)
+                        f.SetValue(c, ""); // the engine loads a serialized string as empty, never null
+                    else if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract && f.GetValue(c) == null)
                         f.SetValue(c, Activator.CreateInstance(ft)); // the engine never loads a serialized event as null
                     else if (Holdable(ft))
                     {

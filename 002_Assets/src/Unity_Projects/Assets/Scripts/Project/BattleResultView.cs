@@ -58,7 +58,7 @@ public class BattleResultView : ViewController, ITableViewDataSource
         foreach (var kv in BattleECS.ECS.EntityManager.users)
         {
             GameObject go;
-            var i = kv.Key - 1;
+            var i = kv.Value.Position.posIndex; // the role's place in the team (the keys count on over battles)
             if (i == 0)
             {
                 go = RoleCells[0].gameObject;

@@ -89,6 +89,10 @@ public class BattleScreenTests
     private static void Enter(Game game)
     {
         Tables(game);
+        // a play session starts with fresh statics; the last test's session, torn down, left the resident
+        // AppBootStrap (which runs the delayed calls and AVG.Action's number rolls) marked dead for good
+        typeof(MonoSingleton<AppBootStrap>).GetField("mAlive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            .SetValue(null, true);
         game.LogIn();
         QuestRequest.SetBattleEventId(5001);
         BattleHelper.Type = BattleHelper.BattleType.QuestBattle;
@@ -203,6 +207,8 @@ public class BattleScreenTests
             Assert.All(cells, c => Assert.Equal("10", c.Level.text));
             Assert.True(game.RunUntil(() => cells.All(c => c.Played), 600), game.Log);
             Assert.Equal(60, UserModel<RoleModel, RoleConfig>.Get("1001").exp);
+            // the numbers roll up on the wall clock, a frame or so behind the game's time
+            game.RunUntil(() => cells.Select(c => c.ExpAdd.text).OrderBy(t => t).SequenceEqual(new[] { "+40", "+60" }), 60);
             Assert.Equal(new[] { "+40", "+60" }, cells.Select(c => c.ExpAdd.text).OrderBy(t => t));
             // its reward list: the rewards of the battle's begin answer
             Assert.Equal(2, result.OnCellCountGet(result.ItemTable));
@@ -230,6 +236,56 @@ public class BattleScreenTests
             BackToTheMap(game);
             Assert.Equal(1, Finishes(game, "1"));
             Assert.Null(game.View<BattleResultView>());
+        }
+    }
+
+    // Giving up asks first: cancelled, the fight goes on and nothing is sent; confirmed, the loss is sent once
+    // and the battle leads back to the map.
+    [Fact]
+    public void GivingUpAsksFirstThenSendsTheLossOnce()
+    {
+        using (var game = new Game("battle-end"))
+        {
+            Enter(game);
+            Assert.True(game.RunUntil(() => BattleECS.ECS.PublicStatus.status == Com_PublicStatus.Type.Wait, 600), game.Log);
+            BattleECS.ECS.UI.OnOptionClick();
+            Assert.True(game.RunUntil(() => game.View<BattleOptionView>() != null, 60), game.Log);
+            game.RunUntil(() => false, 2);
+
+            game.View<BattleOptionView>().OnExitBattleClick();
+            Assert.True(game.RunUntil(() => game.View<AlertView>() != null, 60), game.Log);
+            Assert.Equal("Give up the fight?", game.View<AlertView>().MsgText.text);
+            game.View<AlertView>().OnClickCancel();
+            game.RunUntil(() => false, 30);
+            Assert.False(game.Requested("Quest/QuestFinish"));
+            Assert.Equal(Com_Winner.Status.Battling, BattleECS.ECS.Winner.status);
+
+            game.View<BattleOptionView>().OnExitBattleClick();
+            Assert.True(game.RunUntil(() => game.View<AlertView>() != null, 60), game.Log);
+            game.View<AlertView>().OnClickOk();
+            BackToTheMap(game);
+            Assert.Equal(1, Finishes(game, "1"));
+            Assert.Equal(0, Finishes(game, "0"));
+        }
+    }
+
+    // The quest's end is sent once, however often the victory is tapped.
+    [Fact]
+    public void TheEndIsSentOnceForManyTaps()
+    {
+        using (var game = new Game("battle-end"))
+        {
+            Enter(game);
+            FightToTheEnd(game, Com_Winner.Status.Win, BattleECS.ECS.View.EffectView.BattleVictory);
+            var places = Resources.Load<GameObject>("Prefabs/View/BattleResultView").GetComponent<BattleResultView>().RoleCells;
+            while (places.Count < 6) places.Add(null);
+            BattleECS.ECS.View.OnSkipVictoryClick();
+            BattleECS.ECS.View.OnSkipVictoryClick();
+            Assert.True(game.RunUntil(() => game.View<BattleResultView>() != null, 300), game.Log);
+            BattleECS.ECS.View.OnSkipVictoryClick();
+            game.RunUntil(() => false, 30);
+            Assert.Equal(1, Finishes(game, "0"));
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleResultView>());
         }
     }
 }

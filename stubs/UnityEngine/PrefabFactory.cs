@@ -9,6 +9,7 @@
 // else the engine component its name ends with ("BattleCamera": Camera), as the prefab of that name would; a
 // blank button (any Selectable) has its Image. A GameObject field's blank object (often a template the code
 // copies) carries the game's components that the code asks it for (GameObject.GetComponent), as the real one would.
+// Serialized string fields are loaded empty, never null, and such an on-demand component is filled before its Awake.
 using System;
 using System.Collections;
 using System.Collections.Generic;

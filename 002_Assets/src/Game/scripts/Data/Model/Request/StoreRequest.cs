@@ -16,7 +16,26 @@ public class StoreRequest : Request
         Post("Store/BuyGoods", pd, (o) =>
         {
             UserModel<StoreModel, StoreConfig>.Get(goods_id).cur += num;
+            ApplyChanged(o);
         });
+    }
+
+    /// <summary>
+    /// 应答 changed 中的玩家数值和道具写回模型, 奖励交给 RewardModel 并显示
+    /// </summary>
+    public static void ApplyChanged(JsonData data)
+    {
+        RewardModel.LoadResponseData(data);
+        JsonData changed = data == null || !data.IsObject ? null : data["changed"];
+        if (changed != null && changed.IsObject)
+        {
+            PlayerModel.UpdateCommonValues(changed["user_base"]);
+            UserModel<ItemModel, ItemConfig>.UpdateFromJsonList(changed["user_item"], "item_id");
+        }
+        if (RewardModel.NeedShow)
+        {
+            ViewSequence.I.AddView<BatchRewardListView>(ViewHideType.None);
+        }
     }
 
     public static void BuySuccess(JsonData data)

@@ -1,0 +1,107 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Xunit.Abstractions;
+
+// The store: from HomeView's shop button into StoreMainView, a shop by tag (StoreView) and its goods by type,
+// buying with in-game currency through BuyConfirmView; the mystery shop; the recharge store.
+public class StoreTests
+{
+    private readonly ITestOutputHelper _out;
+    public StoreTests(ITestOutputHelper output) { _out = output; }
+
+    private static void Tables(Game game)
+    {
+        game.Table("user_lvup", "[{\"level_id\":1,\"max_ap\":100,\"lvup_ap\":100,\"exp\":100}]");
+        game.Table("item", "[{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},{\"item_id\":101,\"item_name\":\"Potion\",\"description\":\"Heals\",\"rarity\":1,\"item_type\":1},"
+            + "{\"item_id\":102,\"item_name\":\"Elixir\",\"description\":\"Heals all\",\"rarity\":3,\"item_type\":1}]");
+        game.Table("text", "[{\"ID\":10200020,\"description\":\"Bought\"},{\"ID\":11700009,\"description\":\"Items\"},{\"ID\":11000002,\"description\":\"{0} left\"}]");
+        game.Table("store", "[{\"goods_id\":1,\"cate_id\":1,\"parent_cate_id\":1,\"sort\":1,\"goods_name\":\"Potion\",\"Reward\":[{\"type\":\"item\",\"id\":101,\"num\":1}],"
+            + "\"Cost\":[{\"type\":\"gold\",\"id\":0,\"num\":100}],\"stock\":-1,\"stock_refresh_type\":0,\"enabled\":1},"
+            + "{\"goods_id\":2,\"cate_id\":1,\"parent_cate_id\":1,\"sort\":2,\"goods_name\":\"Elixir\",\"Reward\":[{\"type\":\"item\",\"id\":102,\"num\":1}],"
+            + "\"Cost\":[{\"type\":\"gold\",\"id\":0,\"num\":5000}],\"stock\":-1,\"stock_refresh_type\":0,\"enabled\":1},"
+            + "{\"goods_id\":3,\"cate_id\":1,\"parent_cate_id\":3,\"sort\":1,\"goods_name\":\"Potion\",\"Reward\":[{\"type\":\"item\",\"id\":101,\"num\":1}],"
+            + "\"Cost\":[{\"type\":\"friendly\",\"id\":0,\"num\":10}],\"stock\":2,\"stock_refresh_type\":0,\"enabled\":1}]");
+    }
+
+    // A view's list as its prefab holds it (the placeholder is a bare TableViewController that lays out nothing):
+    // a vertical list with a content and the cell prefab.
+    public static TableViewController RealList(ViewController view, string cell)
+    {
+        var go = new GameObject("List", typeof(RectTransform));
+        go.SetActive(false);
+        go.transform.SetParent(view.transform, false);
+        ((RectTransform)go.transform).sizeDelta = new Vector2(600, 1200);
+        var list = go.AddComponent<VListController>();
+        var content = new GameObject("Content", typeof(RectTransform));
+        content.transform.SetParent(go.transform, false);
+        var rt = (RectTransform)content.transform;
+        rt.anchorMin = new Vector2(0, 1);
+        rt.anchorMax = new Vector2(1, 1);
+        rt.pivot = new Vector2(0.5f, 1);
+        go.GetComponent<ScrollRect>().content = rt;
+        list.View = view;
+        list.DefaultPos = TableCellDefaultPos.Top;
+        list.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/" + cell);
+        go.SetActive(true);
+        return list;
+    }
+
+    // Logs in and opens the shop of a tag from StoreMainView as the player does from home.
+    private StoreView OpenShop(Game game, System.Action<StoreMainView> click)
+    {
+        Tables(game);
+        game.LogIn();
+        game.View<HomeView>().OnClickShops();
+        Assert.True(game.RunUntil(() => game.View<StoreMainView>() != null && game.Requested("Store/GoodsRecord")), game.Log);
+        game.RunUntil(() => false, 10);
+        click(game.View<StoreMainView>());
+        Assert.True(game.RunUntil(() => game.View<StoreView>() != null), game.Log);
+        game.RunUntil(() => false, 10);
+        var store = game.View<StoreView>();
+        // The prefab wires its tab header to the view; the player then taps the first tab.
+        store.TabControl.OnTabChange.AddListener(store.OnTabChanged);
+        store.Table = RealList(store, "StoreItemIcon");
+        store.TabControl.OnHeadClick(0);
+        game.RunUntil(() => false, 5);
+        return store;
+    }
+
+    [Fact]
+    public void GoldShopListsItsGoodsAndBuysOneWithGold()
+    {
+        using (var game = new Game("store"))
+        {
+            var store = OpenShop(game, m => m.OnGoldClick());
+            foreach (var line in Debug.lines) _out.WriteLine(line);
+            Assert.Equal("1000", store.Count.text);
+            var cells = store.Table.GetUsedCells().OrderBy(c => c.Index).Cast<StoreItemIcon>().ToList();
+            Assert.Equal(2, cells.Count);
+            Assert.Equal("Elixir", cells[0].Name.text); // the higher sort first
+            Assert.Equal("Potion", cells[1].Name.text);
+            Assert.Equal("100", cells[1].Price.text);
+
+            cells[1].OnCellClick();
+            Assert.True(game.RunUntil(() => game.View<BuyConfirmView>() != null), game.Log);
+            game.RunUntil(() => false, 5);
+            var buy = game.View<BuyConfirmView>();
+            Assert.Equal("Potion", buy.Name.text);
+            Assert.Equal("100", buy.Used.text);
+            Assert.Equal("1000", buy.Have.text);
+            buy.BtnOk.onClick.AddListener(buy.OnClikBuy); // wired by the prefab
+            buy.BtnOk.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(game.RunUntil(() => game.View<BatchRewardListView>() != null), game.Log);
+            Assert.True(game.Requested("Store/BuyGoods"));
+            Assert.Equal(900, PlayerModel.gold);
+            Assert.Equal(1, ItemModel.GetCount(101));
+            var rewards = game.View<BatchRewardListView>();
+            rewards.Grid = RealList(rewards, "BatchRewardIcon");
+            game.RunUntil(() => false, 3);
+            var shown = rewards.Grid.GetUsedCells().Cast<BatchRewardIcon>().ToList();
+            Assert.Equal("Items", shown[0].ResName.text);
+            Assert.Equal("x1", shown[0].ResCount.text);
+        }
+    }
+}

@@ -18,6 +18,7 @@ public class StoreTests
         game.Table("item", "[{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},{\"item_id\":101,\"item_name\":\"Potion\",\"description\":\"Heals\",\"rarity\":1,\"item_type\":1},"
             + "{\"item_id\":102,\"item_name\":\"Elixir\",\"description\":\"Heals all\",\"rarity\":3,\"item_type\":1}]");
         game.Table("text", "[{\"ID\":10200020,\"description\":\"Bought\"},{\"ID\":11700009,\"description\":\"Items\"},{\"ID\":11000002,\"description\":\"{0} left\"}]");
+        game.Table("mystery_store", "[{\"goods_id\":7,\"goods_name\":\"Elixir\",\"stock\":1,\"goods_descriptiom\":\"A rare elixir\"}]");
         game.Table("store", "[{\"goods_id\":1,\"cate_id\":1,\"parent_cate_id\":1,\"sort\":1,\"goods_name\":\"Potion\",\"Reward\":[{\"type\":\"item\",\"id\":101,\"num\":1}],"
             + "\"Cost\":[{\"type\":\"gold\",\"id\":0,\"num\":100}],\"stock\":-1,\"stock_refresh_type\":0,\"enabled\":1},"
             + "{\"goods_id\":2,\"cate_id\":1,\"parent_cate_id\":1,\"sort\":2,\"goods_name\":\"Elixir\",\"Reward\":[{\"type\":\"item\",\"id\":102,\"num\":1}],"
@@ -28,7 +29,7 @@ public class StoreTests
 
     // A view's list as its prefab holds it (the placeholder is a bare TableViewController that lays out nothing):
     // a vertical list with a content and the cell prefab.
-    public static TableViewController RealList(ViewController view, string cell)
+    public static VListController RealList(ViewController view, string cell)
     {
         var go = new GameObject("List", typeof(RectTransform));
         go.SetActive(false);
@@ -102,6 +103,51 @@ public class StoreTests
             var shown = rewards.Grid.GetUsedCells().Cast<BatchRewardIcon>().ToList();
             Assert.Equal("Items", shown[0].ResName.text);
             Assert.Equal("x1", shown[0].ResCount.text);
+        }
+    }
+
+    // The tests share one process: a MonoSingleton destroyed when an earlier game ended stays marked dead,
+    // where a newly started player would begin with it alive.
+    private static void Revive<T>() where T : MonoSingleton<T>
+    {
+        typeof(MonoSingleton<T>).GetField("mAlive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+    }
+
+    [Fact]
+    public void MysteryShopOpensFromHomeAndSellsItsItem()
+    {
+        using (var game = new Game("store"))
+        {
+            Revive<MysteryShopTime>();
+            Tables(game);
+            game.LogIn();
+            var home = game.View<HomeView>();
+            Assert.True(ModelMgr.GetInstance().GetModel<MysteryShopData>().IsOpen);
+            home.OnClickMysteryShop();
+            Assert.True(game.RunUntil(() => game.View<MysteryShopView>() != null), game.Log);
+            game.RunUntil(() => false, 5);
+            var shop = game.View<MysteryShopView>();
+            shop.ListController = RealList(shop, "MysteryShopItem");
+            game.RunUntil(() => false, 3);
+            var item = shop.ListController.GetUsedCells().Cast<MysteryShopItem>().Single();
+            Assert.Equal("Elixir", item.Name.text);
+            Assert.Equal("200", item.Cost.text);
+            Assert.Equal("1 left", item.Rest.text);
+
+            item.OnCellClick();
+            Assert.True(game.RunUntil(() => game.View<BuyConfirmView>() != null), game.Log);
+            var buy = game.View<BuyConfirmView>();
+            Assert.Equal("Elixir", buy.Name.text);
+            Assert.Equal("A rare elixir", buy.Info.text);
+            buy.BtnOk.onClick.AddListener(buy.OnClikBuy); // wired by the prefab
+            buy.BtnOk.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(game.RunUntil(() => game.View<BatchRewardListView>() != null), game.Log);
+            Assert.True(game.Requested("mystery/Buy"));
+            Assert.Equal(800, PlayerModel.gold);
+            Assert.Equal(1, ItemModel.GetCount(102));
+            var bought = ModelMgr.GetInstance().GetModel<MysteryShopData>().ItemList.Single();
+            Assert.Equal(1, bought.buyNum);
+            Assert.False(ModelMgr.GetInstance().GetModel<MysteryShopData>().HaveCanBuyItem());
         }
     }
 }

@@ -12,6 +12,12 @@ public class MysteryShopItem : TableViewCell
     public UIText Rest;
     public GameObject SoldOut;
 
+    public override void OnCreate()
+    {
+        base.OnCreate();
+        Icon.OnCreate();
+    }
+
     public void SetModel(ShopItemModel model)
     {
         Icon.SetCrUnit(model.reward.Unit);

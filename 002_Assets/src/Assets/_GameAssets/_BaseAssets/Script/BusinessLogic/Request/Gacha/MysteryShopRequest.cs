@@ -22,6 +22,7 @@ public class MysteryShopRequest:Request
         Post("mystery/Buy", postData, (JsonData json) =>
         {
             itemModel.buyNum += count;
+            StoreRequest.ApplyChanged(json);
         }, false);
     }
 

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using DrariRo.ChannelSDK;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -15,7 +16,7 @@ public class StoreTests
     private static void Tables(Game game)
     {
         game.Table("user_lvup", "[{\"level_id\":1,\"max_ap\":100,\"lvup_ap\":100,\"exp\":100}]");
-        game.Table("item", "[{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},{\"item_id\":101,\"item_name\":\"Potion\",\"description\":\"Heals\",\"rarity\":1,\"item_type\":1},"
+        game.Table("item", "[{\"item_id\":8,\"item_name\":\"Faith\",\"rarity\":1},{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},{\"item_id\":101,\"item_name\":\"Potion\",\"description\":\"Heals\",\"rarity\":1,\"item_type\":1},"
             + "{\"item_id\":102,\"item_name\":\"Elixir\",\"description\":\"Heals all\",\"rarity\":3,\"item_type\":1}]");
         game.Table("text", "[{\"ID\":10200020,\"description\":\"Bought\"},{\"ID\":11700009,\"description\":\"Items\"},{\"ID\":11000002,\"description\":\"{0} left\"}]");
         game.Table("mystery_store", "[{\"goods_id\":7,\"goods_name\":\"Elixir\",\"stock\":1,\"goods_descriptiom\":\"A rare elixir\"}]");
@@ -148,6 +149,77 @@ public class StoreTests
             var bought = ModelMgr.GetInstance().GetModel<MysteryShopData>().ItemList.Single();
             Assert.Equal(1, bought.buyNum);
             Assert.False(ModelMgr.GetInstance().GetModel<MysteryShopData>().HaveCanBuyItem());
+        }
+    }
+
+    // A tip that TextChangedView shows.
+    private static bool Tip(string text)
+    {
+        return Object.FindObjectsOfType<ChangeTextAlpha>().Any(t => t.isActiveAndEnabled && t.GetComponentsInChildren<Text>(true).Any(x => x.text == text));
+    }
+
+    [Fact]
+    public void RechargeStoreListsProductsAndCreditsOnlyAPaymentTheChannelConfirms()
+    {
+        using (var game = new Game("store"))
+        {
+            Revive<LanraLor>();
+            Revive<AppBootStrap>();
+            Tables(game);
+            game.LogIn();
+            try
+            {
+                // The faith "+" of the common top bar over the store.
+                game.View<HomeView>().OnClickShops();
+                Assert.True(game.RunUntil(() => game.View<StoreMainView>() != null && game.View<CommonTop>() != null), game.Log);
+                game.View<CommonTop>().OnClickXinYangPlus();
+                Assert.True(game.RunUntil(() => game.View<RechargeStoreView>() != null && game.Requested("Order/Product")), game.Log);
+                game.RunUntil(() => false, 10);
+                var store = game.View<RechargeStoreView>();
+                store.Table = RealList(store, "StoreItemIcon");
+                store.TabControl.OnTabChange.AddListener(store.OnTabChanged); // wired by the prefab
+                store.TabControl.OnHeadClick(0);
+                game.RunUntil(() => false, 3);
+                var cell = store.Table.GetUsedCells().Cast<StoreItemIcon>().Single();
+                Assert.Equal("60 Faith", cell.Name.text);
+                Assert.Equal(string.Format("￥ {0:N}", 6f), cell.RechargePriceText.text);
+
+                cell.OnCellClick();
+                Assert.True(game.RunUntil(() => game.View<RechargePurchaseView>() != null), game.Log);
+                var purchase = game.View<RechargePurchaseView>();
+                Assert.Equal("60 Faith", purchase.Name.text);
+                Assert.Equal("A pouch of faith", purchase.Info.text);
+                purchase.BtnOk.onClick.AddListener(purchase.OnBuyClikk); // wired by the prefab
+
+                // Not a channel build: no order, the code's message.
+                purchase.BtnOk.OnPointerClick(new PointerEventData(EventSystem.current));
+                game.RunUntil(() => false, 10);
+                Assert.False(game.Requested("Order/GenerateOrder"));
+                Assert.True(Tip("#$8eba1af2$#"), game.Log);
+
+                // A channel build: the order is made and handed to the channel's billing, which answers nothing (unpaid).
+                LanraLor.IsChannelBuild = true;
+                purchase.BtnOk.OnPointerClick(new PointerEventData(EventSystem.current));
+                Assert.True(game.RunUntil(() => game.Requested("Order/GenerateOrder")), game.Log);
+                game.RunUntil(() => false, 30);
+                Assert.False(game.Requested("Order/OrderStatus"));
+                Assert.Null(game.View<BatchRewardListView>());
+                Assert.NotNull(game.View<RechargePurchaseView>());
+
+                // The test's own call: the channel reports the order paid; the game checks it and shows the faith.
+                LanraLor.Instance.Listener.SendMessage("_Callback", "{\"status\":1,\"channel\":0,\"funcID\":\"pay\",\"res\":{\"orderid\":\"o1\"}}");
+                Assert.True(game.RunUntil(() => game.View<BatchRewardListView>() != null), game.Log);
+                Assert.True(game.Requested("Order/OrderStatus"));
+                Assert.Null(game.View<RechargePurchaseView>());
+                var rewards = game.View<BatchRewardListView>();
+                rewards.Grid = RealList(rewards, "BatchRewardIcon");
+                game.RunUntil(() => false, 3);
+                Assert.Equal("x60", rewards.Grid.GetUsedCells().Cast<BatchRewardIcon>().Single().ResCount.text);
+            }
+            finally
+            {
+                LanraLor.IsChannelBuild = false;
+            }
         }
     }
 }

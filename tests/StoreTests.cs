@@ -54,8 +54,7 @@ public class StoreTests
     // Logs in and opens the shop of a tag from StoreMainView as the player does from home.
     private StoreView OpenShop(Game game, System.Action<StoreMainView> click)
     {
-        Tables(game);
-        game.LogIn();
+        LogIn(game);
         game.View<HomeView>().OnClickShops();
         Assert.True(game.RunUntil(() => game.View<StoreMainView>() != null && game.Requested("Store/GoodsRecord")), game.Log);
         game.RunUntil(() => false, 10);
@@ -114,14 +113,21 @@ public class StoreTests
         typeof(MonoSingleton<T>).GetField("mAlive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
     }
 
+    private static void LogIn(Game game)
+    {
+        Revive<MysteryShopTime>();
+        Revive<LanraLor>();
+        Revive<AppBootStrap>();
+        Tables(game);
+        game.LogIn();
+    }
+
     [Fact]
     public void MysteryShopOpensFromHomeAndSellsItsItem()
     {
         using (var game = new Game("store"))
         {
-            Revive<MysteryShopTime>();
-            Tables(game);
-            game.LogIn();
+            LogIn(game);
             var home = game.View<HomeView>();
             Assert.True(ModelMgr.GetInstance().GetModel<MysteryShopData>().IsOpen);
             home.OnClickMysteryShop();
@@ -163,10 +169,7 @@ public class StoreTests
     {
         using (var game = new Game("store"))
         {
-            Revive<LanraLor>();
-            Revive<AppBootStrap>();
-            Tables(game);
-            game.LogIn();
+            LogIn(game);
             try
             {
                 // The faith "+" of the common top bar over the store.

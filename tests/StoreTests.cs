@@ -16,7 +16,7 @@ public class StoreTests
     private static void Tables(Game game)
     {
         game.Table("user_lvup", "[{\"level_id\":1,\"max_ap\":100,\"lvup_ap\":100,\"exp\":100}]");
-        game.Table("item", "[{\"item_id\":8,\"item_name\":\"Faith\",\"rarity\":1},{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},{\"item_id\":101,\"item_name\":\"Potion\",\"description\":\"Heals\",\"rarity\":1,\"item_type\":1},"
+        game.Table("item", "[{\"item_id\":8,\"item_name\":\"Faith\",\"rarity\":1},{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},{\"item_id\":11,\"item_name\":\"Friendship\",\"rarity\":1},{\"item_id\":101,\"item_name\":\"Potion\",\"description\":\"Heals\",\"rarity\":1,\"item_type\":1},"
             + "{\"item_id\":102,\"item_name\":\"Elixir\",\"description\":\"Heals all\",\"rarity\":3,\"item_type\":1}]");
         game.Table("text", "[{\"ID\":10200020,\"description\":\"Bought\"},{\"ID\":11700009,\"description\":\"Items\"},{\"ID\":11000002,\"description\":\"{0} left\"}]");
         game.Table("mystery_store", "[{\"goods_id\":7,\"goods_name\":\"Elixir\",\"stock\":1,\"goods_descriptiom\":\"A rare elixir\"}]");
@@ -223,6 +223,69 @@ public class StoreTests
             {
                 LanraLor.IsChannelBuild = false;
             }
+        }
+    }
+
+    private static BuyConfirmView Choose(Game game, StoreView store, string name)
+    {
+        store.Table.GetUsedCells().Cast<StoreItemIcon>().First(c => c.Name.text == name).OnCellClick();
+        Assert.True(game.RunUntil(() => game.View<BuyConfirmView>() != null), game.Log);
+        game.RunUntil(() => false, 3);
+        var buy = game.View<BuyConfirmView>();
+        buy.BtnOk.onClick.AddListener(buy.OnClikBuy); // wired by the prefab
+        return buy;
+    }
+
+    [Fact]
+    public void TooLittleGoldLeavesTheBuyButtonOffAndTheServersRefusalShowsItsMessage()
+    {
+        using (var game = new Game("store"))
+        {
+            var store = OpenShop(game, m => m.OnGoldClick());
+            var buy = Choose(game, store, "Elixir");
+            Assert.Equal("5000", buy.Used.text);
+            Assert.Equal("1000", buy.Have.text);
+            Assert.False(buy.BtnOk.enabled);
+            buy.BtnOk.OnPointerClick(new PointerEventData(EventSystem.current));
+            game.RunUntil(() => false, 20);
+            Assert.False(game.Requested("Store/BuyGoods"));
+            Assert.Equal(1000, PlayerModel.gold);
+        }
+        using (var game = new Game("store-refused"))
+        {
+            // The client let the purchase through (the gold it knew of was enough); the server refuses it.
+            var store = OpenShop(game, m => m.OnGoldClick());
+            var buy = Choose(game, store, "Potion");
+            Assert.True(buy.BtnOk.enabled);
+            buy.BtnOk.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(game.RunUntil(() => game.View<AlertView>() != null), game.Log);
+            game.RunUntil(() => false, 3);
+            Assert.Contains(game.View<AlertView>().GetComponentsInChildren<Text>(true), t => t.text == "Not enough gold");
+            Assert.Equal(1000, PlayerModel.gold);
+            Assert.Equal(0, ItemModel.GetCount(101));
+            Assert.Null(game.View<BatchRewardListView>());
+            Assert.Equal(0, UserModel<StoreModel, StoreConfig>.Get("1").cur);
+        }
+    }
+
+    [Fact]
+    public void EachShopShowsOnlyItsTagsGoodsAndTheBuyCountStopsAtTheStock()
+    {
+        using (var game = new Game("store"))
+        {
+            var store = OpenShop(game, m => m.OnFriendClick());
+            var cells = store.Table.GetUsedCells().Cast<StoreItemIcon>().ToList();
+            Assert.Single(cells);
+            Assert.Equal("10", cells[0].Price.text);
+            Assert.Equal("0", store.Count.text); // the player's friendship points
+
+            var buy = Choose(game, store, "Potion");
+            Assert.Equal("2 left", buy.RestTimeTip.text);
+            buy.CountInput.onValueChanged.AddListener(buy.InputChange); // wired by the prefab
+            buy.CountInput.text = "5";
+            Assert.Equal("2", buy.CountInput.text);
+            Assert.Equal("20", buy.Used.text);
+            Assert.False(buy.BtnOk.enabled); // no friendship points
         }
     }
 }

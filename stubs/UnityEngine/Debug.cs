@@ -41,12 +41,13 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             string line = type == LogType.Log ? text : "[" + type + "] " + text;
+            if (type == LogType.Exception && stack != null) line += "\n" + stack;
             lock (_lines)
             {
                 _lines.Add(line);
                 if (_lines.Count > maxLines) _lines.RemoveRange(0, _lines.Count - maxLines);
             }
-            if (echoToConsole) Console.WriteLine(stack == null ? line : line + "\n" + stack);
+            if (echoToConsole) Console.WriteLine(stack == null || type == LogType.Exception ? line : line + "\n" + stack);
             Application.RaiseLog(text, stack ?? "", type);
         }
     }

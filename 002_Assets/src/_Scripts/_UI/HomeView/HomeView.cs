@@ -91,6 +91,7 @@ public class HomeView : ViewController
             AlertHelper.OpenHomeFriendlyReward();
         }
 
+        UpdateOperateActivityUI();
         UpdateMysteryShopBtn();
         multyBossBtn.SetActiveEx(OpenModuleConfig.CheckOpenState("MultyBossView"));
 

@@ -1,0 +1,89 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// The quest map from home, its events (look, pick a team, enter the battle or spend energy), encounters and
+// auto quest.
+public class QuestTests
+{
+    private readonly ITestOutputHelper _out;
+    public QuestTests(ITestOutputHelper output) { _out = output; }
+
+    // The parts the QuestView prefab carries beside the view (prefabs are not written).
+    private static void Prefab()
+    {
+        var quest = Resources.Load<GameObject>("Prefabs/View/QuestView");
+        if (quest.GetComponent<QuestViewMain>() != null) return;
+        quest.AddComponent<QuestViewMain>();
+        quest.AddComponent<QuestViewExplore>();
+        quest.AddComponent<QuestViewActivity>();
+        // the main line's four steps on the event list, each with its marks
+        var events = Resources.Load<GameObject>("Prefabs/View/MapEventListView").GetComponent<MapEventListView>().Events;
+        for (int i = 0; i < 4; i++)
+        {
+            var step = new GameObject("Step" + i);
+            step.transform.SetParent(events);
+            foreach (var mark in new[] { "Clear", "NvzhuQ", "Top" }) new GameObject(mark).transform.SetParent(step.transform);
+        }
+    }
+
+    [Fact]
+    public void HomeOpensTheQuestMap()
+    {
+        using (var game = new Game("quest"))
+        {
+            game.LogIn();
+            Prefab();
+            Debug.ClearLines();
+            game.View<HomeView>().OnClickTanSuo();
+            bool ok = game.RunUntil(() => game.View<QuestView>() != null);
+            _out.WriteLine(game.Log);
+            Assert.True(ok);
+        }
+    }
+
+    private static void Tables(Game game)
+    {
+        game.Table("role", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"SkillIds\":[],\"role_bup\":0}]");
+        game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1}]");
+        game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"live2d\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1},"
+            + "{\"res_id\":1001,\"icon\":\"map1\",\"icon_big\":\"mapbg_01\"}]");
+    }
+
+    private static QuestView OpenMap(Game game)
+    {
+        game.LogIn();
+        Prefab();
+        game.View<HomeView>().OnClickTanSuo();
+        Assert.True(game.RunUntil(() => game.View<QuestView>() != null), game.Log);
+        return game.View<QuestView>();
+    }
+
+    [Fact]
+    public void AnEventIsLookedAtAndItsBattleEnteredWithATeam()
+    {
+        using (var game = new Game("quest"))
+        {
+            Tables(game);
+            var quest = OpenMap(game);
+            Debug.ClearLines();
+            quest.OnClickPoint(100101);
+            bool ok = game.RunUntil(() => game.View<MapEventListView>() != null);
+            _out.WriteLine(game.Log);
+            Assert.True(ok);
+            var list = game.View<MapEventListView>();
+            Assert.Equal("First battle", list.MainCell.Name.text);
+            list.OnCellClick(list.Grid, list.MainCell);
+            ok = game.RunUntil(() => game.View<TeamChooseView>() != null);
+            _out.WriteLine(game.Log);
+            Assert.True(ok);
+            var team = game.View<TeamChooseView>();
+            Assert.Equal("Team 1", team.TeamName.text);
+            team.OnClickConfirm();
+            ok = game.RunUntil(() => game.View<QuestHelperView>() != null);
+            _out.WriteLine(game.Log);
+            Assert.True(ok);
+        }
+    }
+}

@@ -33,6 +33,7 @@ public class QuestTests
     {
         using (var game = new Game("quest"))
         {
+            Tables(game);
             game.LogIn();
             Prefab();
             Debug.ClearLines();
@@ -46,6 +47,8 @@ public class QuestTests
     private static void Tables(Game game)
     {
         game.Table("role", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"SkillIds\":[],\"role_bup\":0}]");
+        game.Table("trump", "[{\"trump_id\":1,\"trump_name\":\"Sun\",\"rarity\":1,\"element\":1,\"skill_id\":1}]");
+        game.Table("skill", "[{\"skill_id\":1,\"skill_name\":\"Sun\"}]");
         game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1}]");
         game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"live2d\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1},"
             + "{\"res_id\":1001,\"icon\":\"map1\",\"icon_big\":\"mapbg_01\"}]");
@@ -81,9 +84,41 @@ public class QuestTests
             var team = game.View<TeamChooseView>();
             Assert.Equal("Team 1", team.TeamName.text);
             team.OnClickConfirm();
-            ok = game.RunUntil(() => game.View<QuestHelperView>() != null);
-            _out.WriteLine(game.Log);
-            Assert.True(ok);
+            Assert.True(game.RunUntil(() => game.View<QuestHelperView>() != null), game.Log);
+            var helpers = game.View<QuestHelperView>();
+            Assert.Equal(1, helpers.OnCellCountGet(helpers.Grid));
+            var first = new GameObject("Helper0").AddComponent<QuestHelperItem>(); // the list's first row
+            first.Index = 0;
+            helpers.OnCellClick(helpers.Grid, first);
+            // the battle begins on the server's answer (the battle itself: BattleTests)
+            Assert.True(game.RunUntil(() => game.Requested("Quest/QuestBegin")), game.Log);
+            string begin;
+            lock (game.Server.Requests) begin = game.Server.Requests.Last(r => r.Key == "Quest/QuestBegin").Value;
+            Assert.Contains("10010101", begin);
+            Assert.Contains("helper_user_id", begin);
+        }
+    }
+
+    // An event costs 5 energy (map_event Cost): with less the team choice does not open, the energy tip does,
+    // and no battle is begun.
+    [Fact]
+    public void TooLittleEnergyOpensTheEnergyTipInsteadOfTheBattle()
+    {
+        using (var game = new Game("quest"))
+        {
+            Tables(game);
+            var quest = OpenMap(game);
+            quest.OnClickPoint(100101);
+            Assert.True(game.RunUntil(() => game.View<MapEventListView>() != null), game.Log);
+            PlayerModel.ap = 4; // spent just now: no time to recover
+            PlayerModel.ap_updatetime = (int)GameTimeTool.ServerTime();
+
+            var list = game.View<MapEventListView>();
+            list.OnCellClick(list.Grid, list.MainCell);
+
+            Assert.True(game.RunUntil(() => game.View<EnergyTipView>() != null), game.Log);
+            Assert.Null(game.View<TeamChooseView>());
+            Assert.False(game.Requested("Quest/ChooseHelper"));
         }
     }
 }

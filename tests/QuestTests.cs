@@ -38,9 +38,11 @@ public class QuestTests
             Prefab();
             Debug.ClearLines();
             game.View<HomeView>().OnClickTanSuo();
-            bool ok = game.RunUntil(() => game.View<QuestView>() != null);
-            _out.WriteLine(game.Log);
-            Assert.True(ok);
+            Assert.True(game.RunUntil(() => game.View<QuestView>() != null), game.Log);
+            Assert.True(game.Requested("Quest/Map"));
+            Assert.Equal("Map 1", game.View<QuestView>().MapTitle.text);
+            var point = game.View<QuestView>().PointNode.GetComponentInChildren<ExplorePoint>();
+            Assert.Equal("1-1", point.PointName.text);
         }
     }
 

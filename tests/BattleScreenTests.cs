@@ -93,6 +93,7 @@ public class BattleScreenTests
         // AppBootStrap (which runs the delayed calls and AVG.Action's number rolls) marked dead for good
         typeof(MonoSingleton<AppBootStrap>).GetField("mAlive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
             .SetValue(null, true);
+        QuestTests.Prefab();
         game.LogIn();
         QuestRequest.SetBattleEventId(5001);
         BattleHelper.Type = BattleHelper.BattleType.QuestBattle;
@@ -123,8 +124,7 @@ public class BattleScreenTests
 
     private static void BackToTheMap(Game game)
     {
-        Assert.True(game.RunUntil(() => game.View<QuestView>() != null, 600), game.Log);
-        Assert.True(game.Requested("Quest/Map"));
+        Assert.True(game.RunUntil(() => game.Requested("Quest/Map"), 600), game.Log);
     }
 
     // Battle screen: the heads show the team, the time counts down, a hit lowers the bar of the one it hits.

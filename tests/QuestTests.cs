@@ -11,16 +11,18 @@ public class QuestTests
     public QuestTests(ITestOutputHelper output) { _out = output; }
 
     // The parts the QuestView prefab carries beside the view (prefabs are not written).
-    private static void Prefab()
+    internal static void Prefab()
     {
         var quest = Resources.Load<GameObject>("Prefabs/View/QuestView");
-        if (quest.GetComponent<QuestViewMain>() != null) return;
-        quest.AddComponent<QuestViewMain>();
-        quest.AddComponent<QuestViewExplore>();
-        quest.AddComponent<QuestViewActivity>();
+        if (quest.GetComponent<QuestViewMain>() == null)
+        {
+            quest.AddComponent<QuestViewMain>();
+            quest.AddComponent<QuestViewExplore>();
+            quest.AddComponent<QuestViewActivity>();
+        }
         // the main line's four steps on the event list, each with its marks
         var events = Resources.Load<GameObject>("Prefabs/View/MapEventListView").GetComponent<MapEventListView>().Events;
-        for (int i = 0; i < 4; i++)
+        for (int i = events.childCount; i < 4; i++)
         {
             var step = new GameObject("Step" + i);
             step.transform.SetParent(events);
@@ -53,7 +55,7 @@ public class QuestTests
         game.Table("skill", "[{\"skill_id\":1,\"skill_name\":\"Sun\"}]");
         game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1}]");
         game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"live2d\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1},"
-            + "{\"res_id\":1001,\"icon\":\"map1\",\"icon_big\":\"mapbg_01\"}]");
+            + "{\"res_id\":3001,\"icon\":\"map1\",\"icon_big\":\"mapbg_01\"}]");
     }
 
     private static QuestView OpenMap(Game game)

@@ -46,10 +46,15 @@ public class GameServer : IDisposable
             string file = Path.Combine(DataFolder, (route.Length > 0 ? route : "index") + ".json");
             string answer = File.Exists(file) ? File.ReadAllText(file) : EmptySuccess;
             byte[] bytes = Encoding.UTF8.GetBytes(answer);
-            ctx.Response.ContentType = "application/json; charset=utf-8";
-            ctx.Response.ContentLength64 = bytes.Length;
-            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            ctx.Response.Close();
+            try
+            {
+                ctx.Response.ContentType = "application/json; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (ObjectDisposedException) { return; }   // stopped while answering
+            catch (HttpListenerException) { }              // the game went away first
         }
     }
 

@@ -21,7 +21,6 @@ public class AppBootStrap : MonoSingleton<AppBootStrap>
     /// </summary>
     public static AppBootStrap Boot()
     {
-        mAlive = true; // a new run of the app boots it again (a run that ended left it marked as quit)
         return Instance;
     }
 

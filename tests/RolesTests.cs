@@ -1,0 +1,95 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// Roles, team and trump cards: the player (tests/data/roles/User/IntoGame.json) holds Aria (level 1) and Brio
+// (level 20, at the cap of its rarity) and the cards Sword (t1) and Shield (t2); team 1 holds Aria and Sword.
+public class RolesTests
+{
+    private readonly ITestOutputHelper _out;
+    public RolesTests(ITestOutputHelper output) { _out = output; }
+
+    private void OnLog(string text, string stack, LogType type)
+    {
+        if (type == LogType.Exception) _out.WriteLine(text + "\n" + stack);
+    }
+
+    private Game LogIn()
+    {
+        var game = new Game("roles");
+        Application.logMessageReceived -= OnLog;
+        Application.logMessageReceived += OnLog;
+        game.LogIn();
+        return game;
+    }
+
+    private T Open<T>(Game game, System.Action<HomeView> click) where T : ViewController
+    {
+        click(game.View<HomeView>());
+        bool open = game.RunUntil(() => game.View<T>() != null);
+        foreach (var line in Debug.lines) _out.WriteLine(line);
+        Assert.True(open, game.Log);
+        return game.View<T>();
+    }
+
+    // What only the screen's prefab holds: the list's cell prefab and its size on the screen.
+    private static TCell[] Cells<TCell>(Game game, TableViewController list, int columns = 4) where TCell : TableViewCell
+    {
+        list.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/" + typeof(TCell).Name);
+        ((RectTransform)list.transform).sizeDelta = new Vector2(800, 800);
+        var grid = list as GridListController;
+        if (grid != null) grid.ColumnCount = columns;
+        list.Reload();
+        game.RunUntil(() => false, 5);
+        return list.GetUsedCells().OrderBy(c => c.Index).Cast<TCell>().ToArray();
+    }
+
+    // The screen's prefab as the game loads it (Resources keeps it): a placeholder holds one element of each
+    // array, so the test gives it as many as the real prefab holds.
+    private static T Prefab<T>() where T : Component
+    {
+        return Resources.Load<GameObject>("Prefabs/View/" + typeof(T).Name).GetComponent<T>();
+    }
+
+    private static T[] Grow<T>(T[] parts, int count) where T : Object
+    {
+        var grown = new T[count];
+        for (int i = 0; i < count; i++)
+        {
+            grown[i] = i < parts.Length ? parts[i] : Object.Instantiate(parts[0], Transform(parts[0]).parent);
+        }
+        return grown;
+    }
+
+    private static Transform Transform(Object part)
+    {
+        return part is GameObject go ? go.transform : ((Component)part).transform;
+    }
+
+    private static void RoleInfoPrefab()
+    {
+        var info = Prefab<RoleInfoView>();
+        info.SkillIcons = Grow(info.SkillIcons, 6);
+        info.MemoryIcons = Grow(info.MemoryIcons, 3);
+    }
+
+    [Fact]
+    public void TheRoleListShowsThePlayersRoles()
+    {
+        using (var game = LogIn())
+        {
+            var list = Open<RoleListView>(game, h => h.OnClickRoleList());
+            Assert.Equal("2/2", list.RoleCount.text);
+            var cells = Cells<RoleIcon>(game, list.GridListView);
+            Assert.Equal(2, cells.Length);
+            _out.WriteLine(string.Join(",", cells.Select(c => c.Level.text)));
+
+            RoleInfoPrefab();
+            cells[0].OnCellClick();
+            Assert.True(game.RunUntil(() => game.View<RoleInfoView>() != null), game.Log);
+            var info = game.View<RoleInfoView>();
+            _out.WriteLine(info.LevelText.text + " " + info.HpCount.text + " " + info.RoleName.text);
+        }
+    }
+}

@@ -10,16 +10,9 @@ public class RolesTests
     private readonly ITestOutputHelper _out;
     public RolesTests(ITestOutputHelper output) { _out = output; }
 
-    private void OnLog(string text, string stack, LogType type)
-    {
-        if (type == LogType.Exception) _out.WriteLine(text + "\n" + stack);
-    }
-
     private Game LogIn()
     {
         var game = new Game("roles");
-        Application.logMessageReceived -= OnLog;
-        Application.logMessageReceived += OnLog;
         game.LogIn();
         return game;
     }
@@ -90,6 +83,73 @@ public class RolesTests
             Assert.True(game.RunUntil(() => game.View<RoleInfoView>() != null), game.Log);
             var info = game.View<RoleInfoView>();
             _out.WriteLine(info.LevelText.text + " " + info.HpCount.text + " " + info.RoleName.text);
+        }
+    }
+
+    // Home → role list → the role's info, as the player goes; the list's cells are ordered as the list sorts them.
+    private RoleInfoView RoleInfo(Game game, string name)
+    {
+        var list = Open<RoleListView>(game, h => h.OnClickRoleList());
+        var cell = Cells<RoleIcon>(game, list.GridListView).First(c => c.Level.text == name);
+        RoleInfoPrefab();
+        cell.OnCellClick();
+        game.RunUntil(() => game.View<RoleInfoView>() != null);
+        Assert.True(game.RunUntil(() => game.View<RoleInfoView>() != null), game.Log);
+        return game.View<RoleInfoView>();
+    }
+
+    private static string[] Tips()
+    {
+        return Object.FindObjectsOfType<ChangeTextAlpha>().Select(t => t.Text.text).ToArray();
+    }
+
+    private const string Texts = "[{\"ID\":10200017,\"description\":\"{0} is at the level cap\"},"
+        + "{\"ID\":10200018,\"description\":\"{0} cannot evolve\"},{\"ID\":11504001,\"description\":\" evolved\"}]";
+
+    [Fact]
+    public void StrengtheningARoleSpendsSoulAndRaisesItsLevel()
+    {
+        using (var game = LogIn())
+        {
+            var info = RoleInfo(game, "Aria");
+            Assert.Equal("1/20", info.LevelText.text);
+            info.OnQiangHuaClick();
+            Assert.True(game.RunUntil(() => game.View<RoleStrengthenView>() != null), game.Log);
+            var view = game.View<RoleStrengthenView>();
+            Assert.Equal("2", view.TargetLevelText.text);
+            Assert.Equal("1", view.SoulCost.text); // 100 exp to level 2, 100 exp a soul
+            Assert.Equal("100", view.SoulHave.text);
+            Assert.True(view.ConfirmBtn.enabled);
+
+            view.ConfirmBtn.onClick.AddListener(view.OnClickConfirm); // as the prefab wires the button
+            view.ConfirmBtn.onClick.Invoke();
+            Assert.True(game.RunUntil(() => game.Requested("Role/Strengthen") && RoleRequest.Infos[2] == "2"), game.Log);
+            Assert.Equal(2, UserModel<RoleModel, RoleConfig>.Get("1001").level);
+            game.RunUntil(() => false, 5);
+            Assert.Equal("3", view.TargetLevelText.text); // the screen stays for the next level
+            Assert.Equal("2/20", view.LevelText.text);
+        }
+    }
+
+    [Fact]
+    public void EvolvingARoleAtItsCapRaisesTheCap()
+    {
+        using (var game = LogIn())
+        {
+            game.Table("text", Texts);
+            var info = RoleInfo(game, "Brio");
+            Assert.Equal("20/20", info.LevelText.text);
+            info.OnJinHuaClick();
+            Assert.True(game.RunUntil(() => game.View<RoleEvolutionView>() != null), game.Log);
+            var view = game.View<RoleEvolutionView>();
+            Assert.True(view.ConfirmBtn.enabled);
+
+            view.OnClickConfirm();
+            Assert.True(game.RunUntil(() => game.View<RoleEvolutionView>() == null), game.Log);
+            var brio = UserModel<RoleModel, RoleConfig>.Get("1002");
+            Assert.Equal(1, brio.star);
+            Assert.Equal(40, brio.max_level); // GameConfigConfig.MaxLvRoleEup[star 1][rarity 2]
+            Assert.Equal("40", RoleRequest.Infos[2]);
         }
     }
 }

@@ -144,6 +144,12 @@ namespace UnityEngine
                             list.Add(e is Object eo && map.TryGetValue(eo, out Object n) ? n : e);
                         f.SetValue(c, list);
                     }
+                    // Unity copies no dictionary (it serializes none): the copy starts with its own, empty, as its
+                    // initializer makes it, and a list of values is copied, not shared with the original.
+                    else if (v is System.Collections.IDictionary && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                        f.SetValue(c, Activator.CreateInstance(f.FieldType, v));
                 }
             }
         }

@@ -10,9 +10,21 @@ public class RolesTests
     private readonly ITestOutputHelper _out;
     public RolesTests(ITestOutputHelper output) { _out = output; }
 
-    private Game LogIn()
+    // The game's statics live on in this process from an earlier test's game: what a new start of the program
+    // has afresh is set so here (the boot singleton that the last game's end destroyed, the tips queue).
+    private static void FreshStart()
+    {
+        const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        typeof(MonoSingleton<AppBootStrap>).GetField("mAlive", statics).SetValue(null, true);
+        ((System.Collections.Generic.Queue<string>)typeof(TextChangedView).GetField("Changeds", statics).GetValue(null)).Clear();
+        ((System.Collections.Generic.List<ChangeTextAlpha>)typeof(TextChangedView).GetField("Lists", statics).GetValue(null)).Clear();
+    }
+
+    private Game LogIn(string texts = null)
     {
         var game = new Game("roles");
+        FreshStart();
+        if (texts != null) game.Table("text", texts);
         game.LogIn();
         return game;
     }
@@ -47,6 +59,7 @@ public class RolesTests
 
     private static T[] Grow<T>(T[] parts, int count) where T : Object
     {
+        parts = parts.Where(p => p != null).ToArray(); // the copies an earlier test's game made are gone with it
         var grown = new T[count];
         for (int i = 0; i < count; i++)
         {
@@ -134,9 +147,8 @@ public class RolesTests
     [Fact]
     public void EvolvingARoleAtItsCapRaisesTheCap()
     {
-        using (var game = LogIn())
+        using (var game = LogIn(Texts))
         {
-            game.Table("text", Texts);
             var info = RoleInfo(game, "Brio");
             Assert.Equal("20/20", info.LevelText.text);
             info.OnJinHuaClick();
@@ -152,4 +164,117 @@ public class RolesTests
             Assert.Equal("40", RoleRequest.Infos[2]);
         }
     }
+
+    private const string TeamTexts = "[{\"ID\":11400001,\"description\":\"Put a role in the team first\"},"
+        + "{\"ID\":10200007,\"description\":\"A card in a team cannot be sold\"},{\"ID\":10200013,\"description\":\"Sold\"}]";
+
+    private TeamEditView Team(Game game)
+    {
+        var prefab = Prefab<TeamEditView>();
+        prefab.RolePage.Roles = Grow(prefab.RolePage.Roles, 4);
+        prefab.TrumpPage.Trumps = Grow(prefab.TrumpPage.Trumps, 10);
+        // the page's icons belong to no list: their clicks go up to the screen (SendMessageUpwards)
+        foreach (var icon in prefab.RolePage.Roles) icon.tableViewController = null;
+        foreach (var icon in prefab.TrumpPage.Trumps) icon.tableViewController = null;
+        var select = Prefab<RoleSelectView>();
+        select.RoleView.gameObject.name = "HTableView"; // the role row of the prefab, as RoleSelectView reads it
+        select.RoleView.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/RoleIcon");
+        return Open<TeamEditView>(game, h => h.OnClickBianDui());
+    }
+
+    // The team screen's role slot → the role choice → Team/SetTeam; the team's roles and the screen follow.
+    private void ChooseRole(Game game, TeamEditView team, int slot, string name)
+    {
+        team.RolePage.Roles[slot].OnCellClick();
+        Assert.True(game.RunUntil(() => game.View<RoleSelectView>() != null), game.Log);
+        var select = game.View<RoleSelectView>();
+        game.RunUntil(() => false, 40); // the choice slides in (0.3 s) before it takes a click
+        // the icon shows its role's picture only: the role it holds is read from it
+        var model = typeof(RoleIcon).GetField("_model", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Cells<RoleIcon>(game, select.RoleView).First(c => ((RoleModel)model.GetValue(c)).Config.role_name == name).OnCellClick();
+        Assert.True(game.RunUntil(() => game.Requested("Team/SetTeam") && game.View<RoleSelectView>() == null), game.Log);
+        game.RunUntil(() => false, 5);
+    }
+
+    [Fact]
+    public void ARolePutInTheTeamIsSavedAndMarkedAsInTheTeam()
+    {
+        using (var game = LogIn())
+        {
+            var team = Team(game);
+            Assert.Equal("Aria", team.RolePage.Roles[0].Name.text);
+            Assert.True(team.RolePage.Roles[1].Tips.activeSelf);
+
+            ChooseRole(game, team, 1, "Brio");
+
+            Assert.Equal(new[] { "1001", "1002" }, TeamModel.GetTeam(1).teamRoles.Select(r => r.id).ToArray());
+            Assert.Equal("Brio", team.RolePage.Roles[1].Name.text);
+            Assert.Equal(RoleUseFor.Team, RoleStateHelper.GetState(1002));
+        }
+    }
+
+    [Fact]
+    public void AnEmptyTeamGetsNoCardsAndTheCodesMessage()
+    {
+        using (var game = LogIn(TeamTexts))
+        {
+            var team = Team(game);
+            ChooseRole(game, team, 0, "Aria"); // choosing the slot's own role takes it out
+            Assert.Empty(TeamModel.GetTeam(1).teamRoles);
+
+            team.OnTagChanged(1, null); // the cards tab
+            team.OnClickTeamTrumpIcon(team.TrumpPage.Trumps[1]);
+            game.RunUntil(() => false, 5);
+            Assert.Contains("Put a role in the team first", Tips());
+            Assert.Null(game.View<TrumpListView>());
+        }
+    }
+
+    private TrumpInfoView TrumpInfo(Game game, string name)
+    {
+        var list = Open<TrumpListView>(game, h => h.OnClickTrump());
+        Assert.Equal("2/" + PlayerModel.trump_max, list.LimitCount.text);
+        var cells = Cells<TrumpIconNew>(game, list.GridListView);
+        Assert.Equal(2, cells.Length);
+        var models = list.UpdateList();
+        cells.First(c => models[c.Index].Config.trump_name == name).OnCellClick();
+        Assert.True(game.RunUntil(() => game.View<TrumpInfoView>() != null), game.Log);
+        return game.View<TrumpInfoView>();
+    }
+
+    [Fact]
+    public void ACardIsSoldFromItsInfo()
+    {
+        using (var game = LogIn(TeamTexts))
+        {
+            var info = TrumpInfo(game, "Shield");
+            Assert.Equal("Shield", info.Name.text);
+            Assert.Equal("300", info.HP.text);
+            Assert.False(info.TeamTagGo.activeSelf);
+
+            info.Sell();
+            Assert.True(game.RunUntil(() => game.View<TrumpSaleListView>() != null), game.Log);
+            game.View<TrumpSaleListView>().OnClickConfirm();
+            Assert.True(game.RunUntil(() => game.Requested("Trump/Sell") && game.View<TrumpSaleListView>() == null), game.Log);
+            game.RunUntil(() => false, 5);
+            Assert.Contains("Sold", Tips());
+        }
+    }
+
+    [Fact]
+    public void ACardInATeamIsNotSold()
+    {
+        using (var game = LogIn(TeamTexts))
+        {
+            var info = TrumpInfo(game, "Sword");
+            Assert.True(info.TeamTagGo.activeSelf);
+            info.Sell();
+            game.RunUntil(() => false, 5);
+            Assert.Null(game.View<TrumpSaleListView>());
+            Assert.Contains("A card in a team cannot be sold", Tips());
+            Assert.False(game.Requested("Trump/Sell"));
+        }
+    }
 }
+
+

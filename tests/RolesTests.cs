@@ -275,6 +275,47 @@ public class RolesTests
             Assert.False(game.Requested("Trump/Sell"));
         }
     }
+
+    [Fact]
+    public void StrengtheningPastTheSoulThePlayerHasIsNotOffered()
+    {
+        using (var game = LogIn())
+        {
+            var info = RoleInfo(game, "Aria");
+            info.OnQiangHuaClick();
+            Assert.True(game.RunUntil(() => game.View<RoleStrengthenView>() != null), game.Log);
+            var view = game.View<RoleStrengthenView>();
+            view.OnMaxClick();
+            Assert.Equal("20", view.TargetLevelText.text); // the cap of a rarity 3 role before evolving
+            Assert.Equal("190", view.SoulCost.text);       // 100 + 200 + ... + 1900 exp, 100 exp a soul
+            Assert.False(view.ConfirmBtn.enabled);         // the player holds 100
+            view.OnSubClick();
+            Assert.Equal("19", view.TargetLevelText.text);
+            Assert.Equal("171", view.SoulCost.text);
+            Assert.False(view.ConfirmBtn.enabled);
+        }
+    }
+
+    // The level cap comes from GameConfigConfig.MaxLvRoleEup[star][rarity - 1]: Brio (rarity 2) stands at 20 of 20;
+    // a role with no evolution row cannot evolve.
+    [Fact]
+    public void ARoleAtItsLevelCapIsNotStrengthenedAndOneWithoutEvolutionDoesNotEvolve()
+    {
+        using (var game = LogIn(Texts))
+        {
+            var info = RoleInfo(game, "Brio");
+            Assert.Equal("20/20", info.LevelText.text);
+            info.OnQiangHuaClick();
+            game.RunUntil(() => false, 5);
+            Assert.Null(game.View<RoleStrengthenView>());
+            Assert.Contains("Brio is at the level cap", Tips());
+
+            info.ShowNextRole();
+            Assert.Equal("1/20", info.LevelText.text);
+            info.OnJinHuaClick();
+            game.RunUntil(() => false, 5);
+            Assert.Null(game.View<RoleEvolutionView>());
+            Assert.Contains("Aria cannot evolve", Tips());
+        }
+    }
 }
-
-

@@ -75,6 +75,14 @@ public class LotteryRequest : Request
 
     static void ParseResult(JsonData json)
     {
+        // 应答带回付费后的货币、新得的卡牌和角色
+        if (json["user_base"] != null)
+        {
+            PlayerModel.UpdateCommonValues(json["user_base"]);
+        }
+        UserModel<ItemModel, ItemConfig>.UpdateFromJsonList(json["user_item"], "item_id");
+        UserModel<TrumpModel, TrumpConfig>.UpdateFromJsonList(json["user_trump"], "trump_uuid");
+        UserModel<RoleModel, RoleConfig>.UpdateFromJsonList(json["user_role"], "role_id");
         RewardModel.LoadResponseData(json);
         LotteryTrumps.Clear();
         HashSet<int> shownRoles = new HashSet<int>();
@@ -122,6 +130,10 @@ public class LotteryRequest : Request
         pd["type"] = type.ToString();
         Post("lottery/Memory", pd, (JsonData json) =>
         {
+            if (json["user_base"] != null)
+            {
+                PlayerModel.UpdateCommonValues(json["user_base"]);
+            }
             MemoryLotteryModel.UpdateResult(json);
         });
     }

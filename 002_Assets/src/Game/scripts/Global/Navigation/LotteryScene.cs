@@ -24,6 +24,10 @@ public class LotteryScene : NavigateController
     protected override void OnStart()
     {
         NavigateController.SwitchState = SceneSwitchState.MainToLottery;
-        OnStartFinished();
+        this.OpenViewAsync<LotteryEffectView>(false, (ret) =>
+        {
+            (ret as LotteryEffectView).SetIs10Lottery(LotteryRequest.LotteryTrumps.Count > 1);
+            OnStartFinished();
+        });
     }
 }

@@ -1,0 +1,117 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// The gacha (LotterySelectView, LotteryMainView, a draw through LotteryScene to LotteryResultView) and the
+// memory lottery (MemoryLotteryView, MemoryLotteryScene), opened from HomeView as the player opens them.
+// The player (tests/data/lottery/User/IntoGame.json) has the helper role 1001, 400 faith and 10 tickets (item 20);
+// the gacha tables are the game's (gacha_group, gacha_action, gacha_pool, gacha_prob).
+public class LotteryTests
+{
+    private readonly ITestOutputHelper _out;
+    public LotteryTests(ITestOutputHelper output) { _out = output; }
+
+    private static void Tables(Game game)
+    {
+        game.Table("role", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"SkillIds\":[]}]");
+        game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1}]");
+        game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1,\"live2d\":\"role1\"}]");
+        game.Table("trump", "[{\"trump_id\":3001,\"trump_name\":\"Star Blade\",\"rarity\":4,\"element\":1,\"gallery_id\":3001},"
+            + "{\"trump_id\":3002,\"trump_name\":\"Moon Shield\",\"rarity\":2,\"element\":2,\"gallery_id\":3002}]");
+        game.Table("item", "[{\"item_id\":8,\"item_name\":\"Faith\",\"rarity\":1},{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},"
+            + "{\"item_id\":20,\"item_name\":\"Ticket\",\"rarity\":1}]");
+        game.Table("user_lvup", "[{\"level_id\":1,\"exp\":100,\"max_ap\":100}]");
+        game.Table("text", "[{\"ID\":10200027,\"description\":\"Not enough to draw\"},{\"ID\":10400001,\"description\":\"Odds\"},"
+            + "{\"ID\":10400008,\"description\":\"Sun\"},{\"ID\":10400009,\"description\":\"Moon\"},{\"ID\":10400010,\"description\":\"Star\"}]");
+    }
+
+    System.Collections.Generic.HashSet<string> _seenSet = new System.Collections.Generic.HashSet<string>();
+    private Game LogIn()
+    {
+        var game = new Game("lottery");
+        Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception && _seenSet.Add(st)) { _out.WriteLine("EXC " + c + "\n" + st); } };
+        Tables(game);
+        game.LogIn();
+        return game;
+    }
+
+    // HomeView's gacha button: LotterySelectView lists the pools of Lottery/List.
+    private LotterySelectView OpenSelect(Game game)
+    {
+        game.View<HomeView>().OnClickZhaoHuan();
+        var select = game.View<LotterySelectView>();
+        Assert.NotNull(select);
+        select.Table = List(select, "Prefabs/Cell/LotterySelectCell");
+        Assert.True(game.RunUntil(() => Cells(select).Length == 2), game.Log);
+        return select;
+    }
+
+    // The vertical list with its cell that the view's prefab holds (a blank TableViewController lays out nothing).
+    private static VListController List(ViewController view, string cell)
+    {
+        var go = new GameObject("Table", typeof(RectTransform));
+        go.SetActive(false);
+        go.transform.SetParent(view.transform, false);
+        ((RectTransform)go.transform).sizeDelta = new Vector2(520, 600);
+        var list = go.AddComponent<VListController>();
+        var content = new GameObject("Content", typeof(RectTransform));
+        content.transform.SetParent(go.transform, false);
+        var rt = (RectTransform)content.transform;
+        rt.anchorMin = new Vector2(0, 1);
+        rt.anchorMax = new Vector2(1, 1);
+        rt.pivot = new Vector2(0.5f, 1);
+        go.GetComponent<UnityEngine.UI.ScrollRect>().content = rt;
+        list.View = view;
+        list.DefaultPos = TableCellDefaultPos.Top;
+        list.CellPrefab = Resources.Load<GameObject>(cell);
+        go.SetActive(true);
+        return list;
+    }
+
+    private static LotterySelectCell[] Cells(LotterySelectView select)
+    {
+        return select.Table.GetUsedCells().OrderBy(c => c.Index).Cast<LotterySelectCell>().ToArray();
+    }
+
+    // A pool's row in the list: LotteryMainView with that pool.
+    private LotteryMainView OpenPool(Game game, int index)
+    {
+        Cells(OpenSelect(game))[index].OnLotteryPoolClick();
+        Assert.True(game.RunUntil(() => game.View<LotteryMainView>() != null), game.Log);
+        return game.View<LotteryMainView>();
+    }
+
+    private void Confirm(Game game)
+    {
+        Assert.True(game.RunUntil(() => game.View<AlertRewardView>() != null), game.Log);
+        game.View<AlertRewardView>().OnClickOk();
+    }
+
+    // From the draw's answer through LotteryScene's effect (skipped as the player may) back to MainScene's result.
+    private LotteryResultView Result(Game game)
+    {
+        Assert.True(game.RunUntil(() => game.View<LotteryEffectView>() != null, 600), game.Log);
+        game.View<LotteryEffectView>().OnSkipClick();
+        Assert.True(game.RunUntil(() => game.View<LotteryResultView>() != null, 600), game.Log);
+        return game.View<LotteryResultView>();
+    }
+
+    [Fact]
+    public void ThePoolsShowInTheSelectView()
+    {
+        using (var game = LogIn())
+        {
+            var cells = Cells(OpenSelect(game));
+            Assert.Equal(new[] { "Star Pool", "Moon Pool" }, cells.Select(c => c.Name.text));
+            Assert.True(game.Requested("Lottery/List"));
+
+            cells[1].OnLotteryPoolClick();
+            Assert.True(game.RunUntil(() => game.View<LotteryMainView>() != null), game.Log);
+            var main = game.View<LotteryMainView>();
+            Assert.Equal("Moon Pool", main.Name.text);
+            Assert.Equal(201, main.OneAction.action_id);
+            Assert.Equal("500", main.OneButton.CostCount.text);
+        }
+    }
+}

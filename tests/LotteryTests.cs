@@ -17,22 +17,28 @@ public class LotteryTests
         game.Table("role", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"SkillIds\":[]}]");
         game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1}]");
         game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1,\"live2d\":\"role1\"}]");
-        game.Table("trump", "[{\"trump_id\":3001,\"trump_name\":\"Star Blade\",\"rarity\":4,\"element\":1,\"gallery_id\":3001},"
-            + "{\"trump_id\":3002,\"trump_name\":\"Moon Shield\",\"rarity\":2,\"element\":2,\"gallery_id\":3002}]");
+        game.Table("trump", "[{\"trump_id\":3001,\"trump_name\":\"Star Blade\",\"rarity\":4,\"element\":1,\"gallery_id\":3001,\"skill_id\":1,\"resource_id\":1},"
+            + "{\"trump_id\":3002,\"trump_name\":\"Moon Shield\",\"rarity\":2,\"element\":2,\"gallery_id\":3002,\"skill_id\":1,\"resource_id\":1}]");
+        game.Table("skill", "[{\"skill_id\":1,\"resource_id\":1}]");
         game.Table("item", "[{\"item_id\":8,\"item_name\":\"Faith\",\"rarity\":1},{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},"
             + "{\"item_id\":20,\"item_name\":\"Ticket\",\"rarity\":1}]");
         game.Table("user_lvup", "[{\"level_id\":1,\"exp\":100,\"max_ap\":100}]");
         game.Table("text", "[{\"ID\":10200027,\"description\":\"Not enough to draw\"},{\"ID\":10400001,\"description\":\"Odds\"},"
-            + "{\"ID\":10400008,\"description\":\"Sun\"},{\"ID\":10400009,\"description\":\"Moon\"},{\"ID\":10400010,\"description\":\"Star\"}]");
+            + "{\"ID\":10400008,\"description\":\"Sun\"},{\"ID\":10400009,\"description\":\"Moon\"},{\"ID\":10400010,\"description\":\"Star\"},"
+            + "{\"ID\":11700008,\"description\":\"Cards\"}]");
     }
 
     System.Collections.Generic.HashSet<string> _seenSet = new System.Collections.Generic.HashSet<string>();
     private Game LogIn()
     {
         var game = new Game("lottery");
-        Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception && _seenSet.Add(st)) { _out.WriteLine("EXC " + c + "\n" + st); } };
+        Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception && _seenSet.Add(st)) { try { _out.WriteLine("EXC " + c + "\n" + st); } catch { } } };
         Tables(game);
         game.LogIn();
+        // The first guide done, as user_base.guide_force tells a player past it: a draw's effect then goes back to
+        // MainScene rather than on with the guide. (PlayerModel turns guide_force into an array before reading
+        // its keys, so it reads none here: a gap of the guide's area.)
+        UserModel<GuideModel, GuideConfig>.User.Results[1] = new GuideModel.GuideResult { GuideId = 100200, GuideType = 1, Finished = true };
         return game;
     }
 
@@ -82,6 +88,17 @@ public class LotteryTests
         return game.View<LotteryMainView>();
     }
 
+    // The template that Loader instantiates a view from: what its real prefab holds is set on it here.
+    private static T Prefab<T>() where T : Component
+    {
+        return Resources.Load<GameObject>(ViewPath.GetViewPath(typeof(T).Name)).GetComponent<T>();
+    }
+
+    private static void Fill<T>(System.Collections.Generic.List<T> list, int count) where T : Component
+    {
+        while (list.Count < count) list.Add(Object.Instantiate(list[0], list[0].transform.parent));
+    }
+
     private void Confirm(Game game)
     {
         Assert.True(game.RunUntil(() => game.View<AlertRewardView>() != null), game.Log);
@@ -94,6 +111,7 @@ public class LotteryTests
         Assert.True(game.RunUntil(() => game.View<LotteryEffectView>() != null, 600), game.Log);
         game.View<LotteryEffectView>().OnSkipClick();
         Assert.True(game.RunUntil(() => game.View<LotteryResultView>() != null, 600), game.Log);
+        game.RunUntil(() => false, 3);
         return game.View<LotteryResultView>();
     }
 
@@ -112,6 +130,71 @@ public class LotteryTests
             Assert.Equal("Moon Pool", main.Name.text);
             Assert.Equal(201, main.OneAction.action_id);
             Assert.Equal("500", main.OneButton.CostCount.text);
+        }
+    }
+
+    [Fact]
+    public void TheOddsShowFromTheGachaProbTable()
+    {
+        using (var game = LogIn())
+        {
+            var main = OpenPool(game, 0);
+            // The odds view's prefab holds a reward group for each of sun, moon and star.
+            Fill(Prefab<LotteryProbabilityView>().LotteryRewardGroupItems, 3);
+
+            main.OnProbabilityClick();
+            var odds = game.View<LotteryProbabilityView>();
+            Assert.NotNull(odds);
+            Assert.Equal("Odds", odds.TitleText1.text);
+            var single = odds.LotteryProbabilityItems[0];
+            Assert.Equal(new[] { "90%", "10%" }, single.ProbabilityTextList.Select(t => t.text));
+            Assert.Equal("100%", single.StatisticsTextList[0].text);
+            Assert.Equal("Sun", odds.LotteryRewardGroupItems[0].VELDEBEXTitleText.text);
+            Assert.Equal("Star Blade", odds.LotteryRewardGroupItems[0].LotteryRewardGridItems[0].LotteryRewardItems[0].VELDEBEXText.text);
+            Assert.Equal("Moon Shield", odds.LotteryRewardGroupItems[1].LotteryRewardGridItems[0].LotteryRewardItems[0].VELDEBEXText.text);
+        }
+    }
+
+    [Fact]
+    public void ASingleDrawEndsInTheResultWithTheCardDrawn()
+    {
+        using (var game = LogIn())
+        {
+            var main = OpenPool(game, 0);
+            main.OnGetOneClick();
+            Confirm(game);
+            var result = Result(game);
+
+            Assert.True(game.Requested("Lottery/GetOneByItem"));
+            Assert.Single(LotteryRequest.LotteryTrumps);
+            Assert.Equal("Star Blade", LotteryRequest.LotteryTrumps[0].config.trump_name);
+            Assert.True(result.OneEquip.gameObject.activeSelf);
+            Assert.Contains("Cards", result.ResultText.text);
+            Assert.NotNull(UserModel<TrumpModel, TrumpConfig>.Get("g1"));
+            Assert.Equal(9, ItemModel.GetCount(20));
+        }
+    }
+
+    [Fact]
+    public void ATenDrawEndsInTheResultWithTenCards()
+    {
+        using (var game = LogIn())
+        {
+            // The result's grid holds trump icons as its cells.
+            Prefab<LotteryResultView>().GridList.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/TrumpIconNew");
+            var main = OpenPool(game, 0);
+            main.OnGetTenClick();
+            Confirm(game);
+            var result = Result(game);
+
+            Assert.True(game.Requested("Lottery/GetTenByItem"));
+            Assert.Equal(10, LotteryRequest.LotteryTrumps.Count);
+            Assert.Equal(9, LotteryRequest.LotteryTrumps.Count(t => t.config.trump_name == "Moon Shield"));
+            Assert.True(result.GridList.gameObject.activeSelf);
+            Assert.Equal(10, result.OnCellCountGet(result.GridList));
+            Assert.NotEmpty(result.GridList.GetUsedCells());
+            Assert.False(result.OneEquip.gameObject.activeSelf);
+            Assert.Equal(0, ItemModel.GetCount(20));
         }
     }
 }

@@ -19,6 +19,7 @@ public class LotteryTests
         game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1,\"live2d\":\"role1\"}]");
         game.Table("trump", "[{\"trump_id\":3001,\"trump_name\":\"Star Blade\",\"rarity\":4,\"element\":1,\"gallery_id\":3001,\"skill_id\":1,\"resource_id\":1},"
             + "{\"trump_id\":3002,\"trump_name\":\"Moon Shield\",\"rarity\":2,\"element\":2,\"gallery_id\":3002,\"skill_id\":1,\"resource_id\":1}]");
+        game.Table("memory", "[{\"memory_id\":5001,\"name\":\"First Snow\",\"rarity\":2,\"resource_id\":1,\"description\":\"A winter day\",\"Position\":[0,0]}]");
         game.Table("skill", "[{\"skill_id\":1,\"resource_id\":1}]");
         game.Table("item", "[{\"item_id\":8,\"item_name\":\"Faith\",\"rarity\":1},{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},"
             + "{\"item_id\":20,\"item_name\":\"Ticket\",\"rarity\":1}]");
@@ -97,6 +98,26 @@ public class LotteryTests
     private static void Fill<T>(System.Collections.Generic.List<T> list, int count) where T : Component
     {
         while (list.Count < count) list.Add(Object.Instantiate(list[0], list[0].transform.parent));
+    }
+
+    // An effect's loaded art (an engine asset): the objects at the paths the code looks up, under the loader.
+    private static void Art(AssetBundleLoader loader, params string[] paths)
+    {
+        var asset = new GameObject("Asset");
+        asset.transform.SetParent(loader.transform, false);
+        foreach (string path in paths) Node(asset.transform, path);
+        loader.Asset = asset;
+    }
+
+    private static Transform Node(Transform root, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = root.Find(name);
+            if (next == null) { next = new GameObject(name).transform; next.SetParent(root, false); }
+            root = next;
+        }
+        return root;
     }
 
     private void Confirm(Game game)
@@ -195,6 +216,45 @@ public class LotteryTests
             Assert.NotEmpty(result.GridList.GetUsedCells());
             Assert.False(result.OneEquip.gameObject.activeSelf);
             Assert.Equal(0, ItemModel.GetCount(20));
+        }
+    }
+
+    [Fact]
+    public void AMemoryDrawShowsTheMemoryDrawn()
+    {
+        using (var game = LogIn())
+        {
+            // The memory draw's effect prefab with its effects' art and the card face it moves onto them.
+            var effect = Prefab<MemoryLotteryEffectView>();
+            Art(effect.Idle, "My3 (1)");
+            Node(effect.Idle.Asset.transform, "My3 (1)").gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
+            Art(effect.Click1, "huangjing/zhuti/kapai", "huangjing/zhuti/1/s");
+            Node(effect.Click1.Asset.transform, "huangjing/zhuti/kapai").gameObject.AddComponent<SpriteRenderer>();
+            Art(effect.Click2, "zhuti/s", "zhuti/kaipai/Memory");
+            Art(effect.RoleCoin, "zhuti/yaohun", "r", "s", "sr", "ssr");
+            Node(effect.RoleCoin.Asset.transform, "zhuti/yaohun").gameObject.AddComponent<SpriteRenderer>();
+            Node(effect.CardForeRoot.transform, "VELDEBEXMaskImage/Icon").gameObject.AddComponent<UIImage>();
+            Node(effect.CardForeRoot.transform, "MemoryFrame").gameObject.AddComponent<UIImage>();
+
+            game.View<HomeView>().OnClickMemoryLottery();
+            var view = game.View<MemoryLotteryView>();
+            view.btns.SetActive(false); // the prefab hides the buttons until the pools have come
+            Assert.True(game.RunUntil(() => view.btns.activeSelf), game.Log);
+
+            view.LotteryByGold();
+            Confirm(game);
+            Assert.True(game.RunUntil(() => game.View<MemoryLotteryEffectView>() != null, 600), game.Log);
+            game.RunUntil(() => false, 3);
+            Assert.Equal("First Snow", game.View<MemoryLotteryEffectView>().Name.text);
+            game.View<MemoryLotteryEffectView>().Skip();
+            Assert.True(game.RunUntil(() => game.View<MemoryLotteryResultView>() != null, 600), game.Log);
+            game.RunUntil(() => false, 3);
+
+            var result = game.View<MemoryLotteryResultView>();
+            Assert.Equal("First Snow", result.Name.text);
+            Assert.Equal("5", result.RoleCoinText.text);
+            Assert.True(game.Requested("lottery/Memory"));
+            Assert.Equal(800, PlayerModel.gold);
         }
     }
 }

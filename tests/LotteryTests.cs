@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // The gacha (LotterySelectView, LotteryMainView, a draw through LotteryScene to LotteryResultView) and the
 // memory lottery (MemoryLotteryView, MemoryLotteryScene), opened from HomeView as the player opens them.
@@ -9,9 +8,6 @@ using Xunit.Abstractions;
 // the gacha tables are the game's (gacha_group, gacha_action, gacha_pool, gacha_prob).
 public class LotteryTests
 {
-    private readonly ITestOutputHelper _out;
-    public LotteryTests(ITestOutputHelper output) { _out = output; }
-
     private static void Tables(Game game)
     {
         game.Table("role", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"SkillIds\":[]}]");
@@ -29,11 +25,9 @@ public class LotteryTests
             + "{\"ID\":11700008,\"description\":\"Cards\"}]");
     }
 
-    System.Collections.Generic.HashSet<string> _seenSet = new System.Collections.Generic.HashSet<string>();
-    private Game LogIn()
+    private Game LogIn(string data = "lottery")
     {
-        var game = new Game("lottery");
-        Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception && _seenSet.Add(st)) { try { _out.WriteLine("EXC " + c + "\n" + st); } catch { } } };
+        var game = new Game(data);
         Tables(game);
         game.LogIn();
         // The first guide done, as user_base.guide_force tells a player past it: a draw's effect then goes back to
@@ -255,6 +249,49 @@ public class LotteryTests
             Assert.Equal("5", result.RoleCoinText.text);
             Assert.True(game.Requested("lottery/Memory"));
             Assert.Equal(800, PlayerModel.gold);
+        }
+    }
+
+    // The draw's cost as GachaActionConfig.GetCost rules: the ticket (Cost0) while there are enough of them,
+    // else the pool's Cost; faith can always be bought, another currency short gets the code's message.
+    [Fact]
+    public void TheTicketsArePaidWhileTheyLastThenTheCost()
+    {
+        using (var game = LogIn("lottery-few"))   // 9 tickets, 400 faith
+        {
+            var main = OpenPool(game, 0);
+            Assert.Equal(2, main.OneAction.GetCost());   // one ticket will do
+            Assert.Equal(1, main.TenAction.GetCost());   // ten will not: faith
+            main.OnGetTenClick();
+            Confirm(game);
+            Result(game);
+
+            Assert.True(game.Requested("Lottery/GetTen"));
+            Assert.False(game.Requested("Lottery/GetTenByItem"));
+            Assert.Equal(100, PlayerModel.faith);
+            Assert.Equal(9, ItemModel.GetCount(20));
+        }
+    }
+
+    [Fact]
+    public void TooLittleCurrencyGetsTheCodesMessageButFaithCanBeBought()
+    {
+        using (var game = LogIn("lottery-poor"))   // no tickets, no faith, 100 gold
+        {
+            var moon = OpenPool(game, 1);   // 500 gold a draw
+            Assert.Equal(0, moon.OneAction.GetCost());
+            moon.OnGetOneClick();
+            game.RunUntil(() => false, 10);
+            Assert.Null(game.View<AlertRewardView>());
+            Assert.Contains(Object.FindObjectsOfType<ChangeTextAlpha>(), t => t.Text.text == "Not enough to draw");
+            Assert.False(game.Requested("Lottery/GetOne"));
+
+            game.View<LotteryMainView>().SetModel(0);   // the star pool: 30 faith a draw, faith can be bought
+            var star = game.View<LotteryMainView>();
+            Assert.Equal(1, star.OneAction.GetCost());
+            star.OnGetOneClick();
+            Assert.True(game.RunUntil(() => game.View<AlertRewardView>() != null), game.Log);
+            Assert.False(game.Requested("Lottery/GetOne"));
         }
     }
 }

@@ -70,6 +70,11 @@ public class MissionListView : ViewController, ITableViewDataSource
 
     public void __Task_CompletedTask()
     {
+        if (RewardModel.NeedShow)
+        {
+            TextChangedView.AddChangedAndShow(RewardModel.Tips[0]);
+            RewardModel.ResetData();
+        }
         RefreshUI();
     }
 

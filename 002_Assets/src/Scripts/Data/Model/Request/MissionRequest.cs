@@ -34,7 +34,7 @@ public class MissionRequest : Request
         data.Add("task_id", task_id);
         Post("Task/CompletedTask", data, (ret) =>
         {
-            RewardModel.ParserRewards(ret);
+            RewardModel.LoadResponseData(ret);
             MissionModel model = UserModel<MissionModel, TaskConfig>.Get(task_id);
             if (model != null && ret["task"] != null)
             {

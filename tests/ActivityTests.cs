@@ -1,0 +1,100 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Events that HomeView opens directly. Tasks: the tasks button asks Task/TaskList and opens MissionListView; a
+// finished task is claimed through Task/CompletedTask (a tip tells what came), an unfinished one leads to where it is done.
+public class ActivityTests
+{
+    private static Game LoggedIn()
+    {
+        var game = new Game("activity");
+        game.LogIn();
+        return game;
+    }
+
+    // A vertical list under a view's prefab, with its scroll content and cells, as the editor makes one.
+    private static VListController VList(ViewController owner, string cell, Vector2 size)
+    {
+        var go = new GameObject("Grid", typeof(RectTransform));
+        go.SetActive(false); // wired before its Awake, as a loaded prefab is
+        go.transform.SetParent(owner.transform, false);
+        ((RectTransform)go.transform).sizeDelta = size;
+        var list = go.AddComponent<VListController>();
+        var content = new GameObject("Content", typeof(RectTransform));
+        content.transform.SetParent(go.transform, false);
+        var rt = (RectTransform)content.transform;
+        rt.anchorMin = new Vector2(0, 1);
+        rt.anchorMax = new Vector2(1, 1);
+        rt.pivot = new Vector2(0.5f, 1);
+        go.GetComponent<UnityEngine.UI.ScrollRect>().content = rt;
+        list.View = owner;
+        list.CellPrefab = Resources.Load<GameObject>(cell);
+        go.SetActive(true);
+        return list;
+    }
+
+    private static string[] Tips()
+    {
+        return Object.FindObjectsOfType<ChangeTextAlpha>().Select(t => t.Text.text).ToArray();
+    }
+
+    private static string LastPost(Game game, string route)
+    {
+        lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == route).Value;
+    }
+
+    private static void Frames(Game game, int n = 5) { game.RunUntil(() => false, n); }
+
+    private static MissionListView OpenTasks(Game game)
+    {
+        game.View<HomeView>().OnClickTasks();
+        Assert.True(game.RunUntil(() => game.View<MissionListView>() != null), game.Log);
+        var view = game.View<MissionListView>();
+        view.Table = VList(view, "Prefabs/Cell/MissionIconNew", new Vector2(864, 1200)); // the prefab's list of task cells
+        view.RefreshUI();
+        Frames(game);
+        return view;
+    }
+
+    private static MissionIconNew TaskCell(MissionListView view, string title)
+    {
+        return view.Table.GetUsedCells().Cast<MissionIconNew>().First(c => c.Title.text == title);
+    }
+
+    [Fact]
+    public void TasksListTheServersMissionsAndAFinishedOneIsClaimed()
+    {
+        using var game = LoggedIn();
+        var view = OpenTasks(game);
+
+        var cells = view.Table.GetUsedCells().Cast<MissionIconNew>().OrderBy(c => c.Index).ToList();
+        Assert.Equal(new[] { "Log in", "Gather roles" }, cells.Select(c => c.Title.text));
+        Assert.Equal("Have 5 roles", cells[1].Content.text);
+        Assert.True(cells[0].GatherBtn.activeSelf);
+        Assert.True(cells[0].CompleteState.activeSelf);
+        Assert.False(cells[1].GatherBtn.activeSelf);
+        Assert.True(cells[1].JumpBtn.activeSelf);
+
+        cells[0].OnGatherClick();
+        Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
+        Assert.Contains("task_id=101", LastPost(game, "Task/CompletedTask"));
+        Assert.Equal(new[] { "Gold x100" }, Tips());
+        Frames(game);
+        Assert.False(UserModel<MissionModel, TaskConfig>.Get("101").finish);
+        Assert.False(TaskCell(view, "Log in").GatherBtn.activeSelf);
+    }
+
+    [Fact]
+    public void AnUnfinishedTaskIsNotClaimedButLeadsToWhereItIsDone()
+    {
+        using var game = LoggedIn();
+        var view = OpenTasks(game);
+
+        TaskCell(view, "Gather roles").OnGatherClick();
+        Assert.True(game.RunUntil(() => game.View<RoleListView>() != null), game.Log);
+        Assert.False(game.Requested("Task/CompletedTask"));
+        Assert.True(UserModel<MissionModel, TaskConfig>.Get("101").finish);
+    }
+}

@@ -5,6 +5,7 @@ using Xunit;
 
 // Events that HomeView opens directly. Tasks: the tasks button asks Task/TaskList and opens MissionListView; a
 // finished task is claimed through Task/CompletedTask (a tip tells what came), an unfinished one leads to where it is done.
+// Daily activity: User/IntoGame's "act" lists the events on now in DailyActivityView (one that has ended is left out).
 public class ActivityTests
 {
     private static Game LoggedIn()
@@ -96,5 +97,22 @@ public class ActivityTests
         Assert.True(game.RunUntil(() => game.View<RoleListView>() != null), game.Log);
         Assert.False(game.Requested("Task/CompletedTask"));
         Assert.True(UserModel<MissionModel, TaskConfig>.Get("101").finish);
+    }
+
+    [Fact]
+    public void DailyActivityListsTheEventsOnNow()
+    {
+        using var game = LoggedIn();
+        game.View<HomeView>().OnClickDailyActivity();
+        Assert.True(game.RunUntil(() => game.View<DailyActivityView>() != null), game.Log);
+        var view = game.View<DailyActivityView>();
+        view.Table = VList(view, "Prefabs/Cell/DailyActivityCell", new Vector2(864, 1000)); // the prefab's list of events
+        view.RefreshUI();
+        Frames(game);
+        File.WriteAllText("/tmp/fA/log.txt", game.Log);
+
+        var cells = view.Table.GetUsedCells().Cast<DailyActivityCell>().ToList();
+        Assert.Equal(new[] { "Harvest festival" }, cells.Select(c => c.NameText.text));
+        Assert.Equal("Farms yield x2", cells[0].DescText.text);
     }
 }

@@ -6,6 +6,8 @@ using Xunit;
 // Events that HomeView opens directly. Tasks: the tasks button asks Task/TaskList and opens MissionListView; a
 // finished task is claimed through Task/CompletedTask (a tip tells what came), an unfinished one leads to where it is done.
 // Daily activity: User/IntoGame's "act" lists the events on now in DailyActivityView (one that has ended is left out).
+// Cooking: the cook button asks Cook/CookRecord and opens CookingView; a cookbook's default recipe is paid through
+// Cook/Cooking and CookingResultView shows the materials and the dish; too few materials get the code's message.
 public class ActivityTests
 {
     private static Game LoggedIn()
@@ -114,5 +116,90 @@ public class ActivityTests
         var cells = view.Table.GetUsedCells().Cast<DailyActivityCell>().ToList();
         Assert.Equal(new[] { "Harvest festival" }, cells.Select(c => c.NameText.text));
         Assert.Equal("Farms yield x2", cells[0].DescText.text);
+    }
+
+    private static CookingView OpenCooking(Game game)
+    {
+        game.View<HomeView>().OnClickCook();
+        Assert.True(game.RunUntil(() => game.View<CookingView>() != null), game.Log);
+        var view = game.View<CookingView>();
+        view.Table = VList(view, "Prefabs/Cell/CookBookIcon", new Vector2(864, 600)); // the prefab's shelf of cookbooks
+        view.RefreshUI();
+        Frames(game);
+        return view;
+    }
+
+    // The result screen's effect, as only its real prefab holds it: the sprites of the three materials and the dish.
+    private static void DressCookingResult()
+    {
+        var prefab = Resources.Load<GameObject>("Prefabs/View/CookingResultView").GetComponent<CookingResultView>();
+        var effect = new GameObject("cooking_result");
+        effect.transform.SetParent(prefab.cookingResult.transform, false);
+        foreach (string path in new[] { "GameObject/New Sprite (2)", "GameObject/New Sprite (3)", "GameObject/New Sprite (4)", "GameObject (1)/burstrcore (2)/New Sprite" })
+        {
+            Transform parent = effect.transform;
+            foreach (string part in path.Split('/'))
+            {
+                Transform child = parent.Find(part);
+                if (child == null)
+                {
+                    child = new GameObject(part).transform;
+                    child.SetParent(parent, false);
+                }
+                parent = child;
+            }
+            parent.gameObject.AddComponent<SpriteRenderer>();
+        }
+        prefab.cookingResult.Asset = effect;
+        prefab.MatIcons = new UISpriteRenderer[3];
+    }
+
+    [Fact]
+    public void CookingPaysTheRecipesMaterialsForTheDish()
+    {
+        using var game = LoggedIn();
+        var view = OpenCooking(game);
+
+        var books = view.Table.GetUsedCells().Cast<CookBookIcon>().ToList();
+        Assert.Equal(new[] { "Soup cookbook" }, books.Select(b => b.BookName.text));
+        books[0].OnCellClick();
+        Frames(game);
+        Assert.True(books[0].SelectedGo.activeSelf);
+
+        DressCookingResult();
+        view.OnClickCook();
+        Assert.True(game.RunUntil(() => game.View<CookingResultView>() != null), game.Log);
+        var result = game.View<CookingResultView>();
+        Assert.True(result.MatIcons[0].gameObject.activeSelf);
+        Assert.True(result.MatIcons[1].gameObject.activeSelf);
+        Assert.False(result.MatIcons[2].gameObject.activeSelf); // the recipe's third place is empty
+        File.WriteAllText("/tmp/fA/log.txt", game.Log);
+        Assert.Contains("recipe_id=501", LastPost(game, "Cook/Cooking"));
+        Assert.Contains("item_ids=601_602", LastPost(game, "Cook/Cooking"));
+        Assert.Equal(0, ItemModel.GetCount(601));
+        Assert.Equal(1, ItemModel.GetCount(701));
+    }
+
+    [Fact]
+    public void CookingWithoutTheMaterialsGetsTheCodesMessageAndSendsNothing()
+    {
+        using var game = LoggedIn();
+        var view = OpenCooking(game);
+        view.OnClickCook(); // no cookbook picked yet: nothing happens
+        Frames(game);
+        Assert.False(game.Requested("Cook/Cooking"));
+
+        view.Table.GetUsedCells()[0].OnCellClick();
+        DressCookingResult();
+        view.OnClickCook();
+        Assert.True(game.RunUntil(() => game.View<CookingResultView>() != null), game.Log);
+        int sent;
+        lock (game.Server.Requests) sent = game.Server.Requests.Count(r => r.Key == "Cook/Cooking");
+
+        view.OnClickCook(); // the carrot and the onion went into the soup
+        Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
+        Assert.Equal(new[] { "Not enough materials" }, Tips());
+        Frames(game);
+        lock (game.Server.Requests) Assert.Equal(sent, game.Server.Requests.Count(r => r.Key == "Cook/Cooking"));
     }
 }

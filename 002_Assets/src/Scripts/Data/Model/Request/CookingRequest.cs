@@ -13,7 +13,7 @@ public class CookingRequest : Request
         });
     }
 
-    // 烹饪
+    // 烹饪，返回后界面收到 __Cook_Cooking；user_item 为变化后的材料与成品数量
     public static void CookingItem(int recipe_id, string item_ids, int count, Callback cb = null)
     {
         PostData data = new PostData();
@@ -22,7 +22,8 @@ public class CookingRequest : Request
         data.Add("count", count);
         Post("Cook/Cooking", data, (ret) =>
         {
-            RewardModel.ParserRewards(ret);
+            RewardModel.LoadResponseData(ret);
+            UserModel<ItemModel, ItemConfig>.UpdateFromJsonList(ret["user_item"], "item_id");
             if (cb != null) cb();
         });
     }

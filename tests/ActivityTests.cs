@@ -8,6 +8,7 @@ using Xunit;
 // Daily activity: User/IntoGame's "act" lists the events on now in DailyActivityView (one that has ended is left out).
 // Cooking: the cook button asks Cook/CookRecord and opens CookingView; a cookbook's default recipe is paid through
 // Cook/Cooking and CookingResultView shows the materials and the dish; too few materials get the code's message.
+// Memories: the gallery button lists User/IntoGame's memories in MemoryView, rarest first, and sorts them as the player picks.
 public class ActivityTests
 {
     private static Game LoggedIn()
@@ -201,5 +202,31 @@ public class ActivityTests
         Assert.Equal(new[] { "Not enough materials" }, Tips());
         Frames(game);
         lock (game.Server.Requests) Assert.Equal(sent, game.Server.Requests.Count(r => r.Key == "Cook/Cooking"));
+    }
+
+    private static string[] Memories(MemoryView view)
+    {
+        return view.Grid.GetUsedCells().OrderBy(c => c.Index).Select(c => ((MemoryIcon)c).Name.text).ToArray();
+    }
+
+    [Fact]
+    public void MemoriesAreListedRarestFirstAndSortedAsThePlayerPicks()
+    {
+        using var game = LoggedIn();
+        game.View<HomeView>().OnClickIllustation();
+        Assert.True(game.RunUntil(() => game.View<MemoryView>() != null), game.Log);
+        var view = game.View<MemoryView>();
+        view.Grid = VList(view, "Prefabs/Cell/MemoryIcon", new Vector2(864, 1000)); // the prefab's grid of memories
+        view.RefreshUI();
+        Frames(game);
+        File.WriteAllText("/tmp/fA/log.txt", game.Log);
+
+        Assert.Equal(new[] { "Summer night", "Autumn walk", "First snow" }, Memories(view));
+        Assert.Equal("3/3", view.MemoryCount.text);
+
+        view.SortConfirm((int)MemorySortType.Element, 0); // by element, rising
+        view.RefreshUI();
+        Frames(game);
+        Assert.Equal(new[] { "First snow", "Autumn walk", "Summer night" }, Memories(view));
     }
 }

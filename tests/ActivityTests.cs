@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,6 +8,7 @@ using Xunit;
 // Cooking: the cook button asks Cook/CookRecord and opens CookingView; a cookbook's default recipe is paid through
 // Cook/Cooking and CookingResultView shows the materials and the dish; too few materials get the code's message.
 // Memories: the gallery button lists User/IntoGame's memories in MemoryView, rarest first, and sorts them as the player picks.
+// Multi-boss: the multi-boss button asks Boss/Info and opens MultyBossView with the fights left today.
 public class ActivityTests
 {
     private static Game LoggedIn()
@@ -112,7 +112,6 @@ public class ActivityTests
         view.Table = VList(view, "Prefabs/Cell/DailyActivityCell", new Vector2(864, 1000)); // the prefab's list of events
         view.RefreshUI();
         Frames(game);
-        File.WriteAllText("/tmp/fA/log.txt", game.Log);
 
         var cells = view.Table.GetUsedCells().Cast<DailyActivityCell>().ToList();
         Assert.Equal(new[] { "Harvest festival" }, cells.Select(c => c.NameText.text));
@@ -174,7 +173,6 @@ public class ActivityTests
         Assert.True(result.MatIcons[0].gameObject.activeSelf);
         Assert.True(result.MatIcons[1].gameObject.activeSelf);
         Assert.False(result.MatIcons[2].gameObject.activeSelf); // the recipe's third place is empty
-        File.WriteAllText("/tmp/fA/log.txt", game.Log);
         Assert.Contains("recipe_id=501", LastPost(game, "Cook/Cooking"));
         Assert.Contains("item_ids=601_602", LastPost(game, "Cook/Cooking"));
         Assert.Equal(0, ItemModel.GetCount(601));
@@ -219,7 +217,6 @@ public class ActivityTests
         view.Grid = VList(view, "Prefabs/Cell/MemoryIcon", new Vector2(864, 1000)); // the prefab's grid of memories
         view.RefreshUI();
         Frames(game);
-        File.WriteAllText("/tmp/fA/log.txt", game.Log);
 
         Assert.Equal(new[] { "Summer night", "Autumn walk", "First snow" }, Memories(view));
         Assert.Equal("3/3", view.MemoryCount.text);
@@ -228,5 +225,16 @@ public class ActivityTests
         view.RefreshUI();
         Frames(game);
         Assert.Equal(new[] { "First snow", "Autumn walk", "Summer night" }, Memories(view));
+    }
+
+    [Fact]
+    public void MultiBossOpensWithTheFightsLeftToday()
+    {
+        using var game = LoggedIn();
+        game.View<HomeView>().OnClickMultyBoss();
+        Assert.True(game.RunUntil(() => game.View<MultyBossView>() != null), game.Log);
+        Frames(game);
+        Assert.True(game.Requested("Boss/Info"));
+        Assert.Equal("2/3", game.View<MultyBossView>().CountText.text);
     }
 }

@@ -12,6 +12,10 @@ public class BookTests
         var game = new Game("book");
         game.Table("enemy_info", "[{\"enemy_info_id\":2001,\"enemy_name\":\"Slime\",\"description\":\"A soft slime\",\"gallery_id\":1,\"resource_id\":1},"
             + "{\"enemy_info_id\":2002,\"enemy_name\":\"Bat\",\"description\":\"A night bat\",\"gallery_id\":2,\"resource_id\":1}]");
+        game.Table("item", "[{\"item_id\":3001,\"item_name\":\"Herb\",\"description\":\"Heals a little\",\"tag_in_book\":1},"
+            + "{\"item_id\":3002,\"item_name\":\"Ore\",\"description\":\"Hard stone\",\"tag_in_book\":1},"
+            + "{\"item_id\":3003,\"item_name\":\"Stew\",\"description\":\"A recipe\",\"tag_in_book\":2},"
+            + "{\"item_id\":9,\"item_name\":\"Gold\"}]");
         game.Table("resources", "[{\"res_id\":1,\"icon\":\"head1\"}]");
         game.LogIn();
         return game;
@@ -45,6 +49,14 @@ public class BookTests
         page.BookInfoView = info.GetComponent<TInfo>();
     }
 
+    // A page's tab header as its prefab holds it: the tabs named, none of them its own page object.
+    private static void Tabs<TView>(params string[] names) where TView : Component
+    {
+        dynamic page = Resources.Load<GameObject>("Prefabs/View/" + typeof(TView).Name).GetComponent<TView>();
+        TabControl tabs = page.TabHeader;
+        tabs.TabEntrys = names.Select(n => new TabControlEntry { TabHeadTitle = n }).ToList();
+    }
+
     private static BookView OpenBook(Game game)
     {
         game.View<HomeView>().OnClickBook();
@@ -72,5 +84,34 @@ public class BookTests
             Assert.Equal("Slime", info.VELDEBEXNameText.text);
             Assert.Equal("A soft slime", info.VELDEBEXIntroduceText.text);
         }
+    }
+
+    [Fact]
+    public void PropPageListsEachTabsItemsAndShowsTheCollectedOne()
+    {
+        using (var game = LoggedIn())
+        {
+            Dress<PropBookView, PropBookItem, PropBookInfoView>();
+            Tabs<PropBookView>("Items", "Recipes");
+            OpenBook(game).OnPropClick();
+            Assert.True(game.RunUntil(() => game.View<PropBookView>() != null), game.Log);
+            Assert.True(game.RunUntil(() => Shown<PropBookItem>().Count == 2), game.Log);
+
+            var cells = Shown<PropBookItem>().OrderBy(c => c.Index).ToList();
+            Assert.True(cells[0].InfoNode.activeSelf);
+            Assert.True(cells[1].NullNode.activeSelf);
+            Assert.Equal("Herb", game.View<PropBookInfoView>().VELDEBEXNameText.text);
+            Assert.Equal("Heals a little", game.View<PropBookInfoView>().VELDEBEXIntroduceText.text);
+
+            game.View<PropBookView>().TabHeader.OnHeadClick(1);
+            Assert.True(game.RunUntil(() => Shown<PropBookItem>().Count == 1), game.Log);
+            Assert.True(Shown<PropBookItem>()[0].NullNode.activeSelf);
+            Assert.StartsWith("type=4&", LastGalleryAsk(game)); // the recipes tab asks for its own kind
+        }
+    }
+
+    private static string LastGalleryAsk(Game game)
+    {
+        lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == "Gallery/get").Value;
     }
 }

@@ -128,6 +128,7 @@ public class SubGridBookBriefInfoView<T> : ViewController, ITableViewDataSource 
         CurrBookConfig = PageBookConfigs[cell.Index];
         SelectedBookConfig = CurrBookConfig;
         SelectedBookConfig.IsNew = false;
+        BookModel.TipConfig = SelectedBookConfig; // the cell's tip, shown as it is selected, tells of this entry
         TableViewCell last = table.GetCell(SelectedIndex, false);
         if (last != null && last != cell)
         {

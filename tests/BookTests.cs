@@ -4,14 +4,15 @@ using UnityEngine;
 using Xunit;
 
 // Collection book: HomeView's book button opens BookView, whose buttons open the pages; each page lists its
-// configs and asks Gallery/get which of them the player has collected (tests/data/book: 2001 new, 3001 seen).
+// configs and asks Gallery/get which of them the player has collected (tests/data/book: monsters 2001 and 2002, the latter new, and item 3001).
 public class BookTests
 {
     private static Game LoggedIn()
     {
         var game = new Game("book");
         game.Table("enemy_info", "[{\"enemy_info_id\":2001,\"enemy_name\":\"Slime\",\"description\":\"A soft slime\",\"gallery_id\":1,\"resource_id\":1},"
-            + "{\"enemy_info_id\":2002,\"enemy_name\":\"Bat\",\"description\":\"A night bat\",\"gallery_id\":2,\"resource_id\":1}]");
+            + "{\"enemy_info_id\":2002,\"enemy_name\":\"Bat\",\"description\":\"A night bat\",\"gallery_id\":2,\"resource_id\":1},"
+            + "{\"enemy_info_id\":2003,\"enemy_name\":\"Worm\",\"description\":\"A deep worm\",\"gallery_id\":3,\"resource_id\":1}]");
         game.Table("item", "[{\"item_id\":3001,\"item_name\":\"Herb\",\"description\":\"Heals a little\",\"tag_in_book\":1},"
             + "{\"item_id\":3002,\"item_name\":\"Ore\",\"description\":\"Hard stone\",\"tag_in_book\":1},"
             + "{\"item_id\":3003,\"item_name\":\"Stew\",\"description\":\"A recipe\",\"tag_in_book\":2},"
@@ -33,7 +34,7 @@ public class BookTests
         dynamic page = prefab.GetComponent<TView>();
         var cell = Resources.Load<GameObject>("Prefabs/Cell/" + typeof(TCell).Name);
         var item = cell.GetComponent<SubBookItem>();
-        if (item != null)
+        if (item != null && item.tableViewController != null) // (prefabs are loaded once a run)
         {
             // the list sets a cell's table when it makes the cell; the prefab holds neither table
             Object.DestroyImmediate(item.tableViewController.gameObject);
@@ -43,8 +44,14 @@ public class BookTests
         }
         GridListController grid = page.GridView;
         grid.CellPrefab = cell;
+        // the engine stand-in's Instantiate copies a component's unserialized fields by reference, so every page
+        // made from this prefab shares the grid's cell pools: give this run's pages their own (Unity makes new ones)
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        typeof(TableViewController).GetField("_usedCells", flags).SetValue(grid, new Dictionary<int, TableViewCell>());
+        typeof(TableViewController).GetField("_unusedCells", flags).SetValue(grid, new List<TableViewCell>());
         grid.ColumnCount = 4; // a page's grid shows four cells a row in a window of four rows
         ((RectTransform)grid.transform).sizeDelta = new Vector2(500, 540);
+        if (page.BookInfoView is TInfo) return;
         var info = Object.Instantiate(Resources.Load<GameObject>("Prefabs/View/" + typeof(TInfo).Name), prefab.transform);
         page.BookInfoView = info.GetComponent<TInfo>();
     }
@@ -55,6 +62,15 @@ public class BookTests
         dynamic page = Resources.Load<GameObject>("Prefabs/View/" + typeof(TView).Name).GetComponent<TView>();
         TabControl tabs = page.TabHeader;
         tabs.TabEntrys = names.Select(n => new TabControlEntry { TabHeadTitle = n }).ToList();
+    }
+
+    private static List<MonsterBookItem> OpenMonsters(Game game)
+    {
+        Dress<MonsterBookView, MonsterBookItem, MonsterBookInfoView>();
+        OpenBook(game).OnMonsterClick();
+        Assert.True(game.RunUntil(() => game.View<MonsterBookView>() != null), game.Log);
+        Assert.True(game.RunUntil(() => Shown<MonsterBookItem>().Count == 3), game.Log);
+        return Shown<MonsterBookItem>().OrderBy(c => c.Index).ToList();
     }
 
     private static BookView OpenBook(Game game)
@@ -69,18 +85,14 @@ public class BookTests
     {
         using (var game = LoggedIn())
         {
-            Dress<MonsterBookView, MonsterBookItem, MonsterBookInfoView>();
-            OpenBook(game).OnMonsterClick();
-            Assert.True(game.RunUntil(() => game.View<MonsterBookView>() != null), game.Log);
-            Assert.True(game.RunUntil(() => Shown<MonsterBookItem>().Count == 2), game.Log);
+            var cells = OpenMonsters(game);
 
             Assert.True(game.Requested("Gallery/get"));
-            var cells = Shown<MonsterBookItem>().OrderBy(c => c.Index).ToList();
-            Assert.Equal(new[] { "NO.001", "NO.002" }, cells.Select(c => c.RoleName.text));
-            Assert.True(cells[0].InfoNode.activeSelf);
-            Assert.False(cells[1].InfoNode.activeSelf);
-            Assert.True(cells[1].NullNode.activeSelf);
-            var info = game.View<MonsterBookInfoView>();
+            Assert.Equal(new[] { "NO.001", "NO.002", "NO.003" }, cells.Select(c => c.RoleName.text));
+            Assert.True(cells[0].InfoNode.activeSelf && cells[1].InfoNode.activeSelf);
+            Assert.False(cells[2].InfoNode.activeSelf);
+            Assert.True(cells[2].NullNode.activeSelf);
+            var info = ((MonsterBookInfoView)game.View<MonsterBookView>().BookInfoView);
             Assert.Equal("Slime", info.VELDEBEXNameText.text);
             Assert.Equal("A soft slime", info.VELDEBEXIntroduceText.text);
         }
@@ -100,13 +112,55 @@ public class BookTests
             var cells = Shown<PropBookItem>().OrderBy(c => c.Index).ToList();
             Assert.True(cells[0].InfoNode.activeSelf);
             Assert.True(cells[1].NullNode.activeSelf);
-            Assert.Equal("Herb", game.View<PropBookInfoView>().VELDEBEXNameText.text);
-            Assert.Equal("Heals a little", game.View<PropBookInfoView>().VELDEBEXIntroduceText.text);
+            Assert.Equal("Herb", ((PropBookInfoView)game.View<PropBookView>().BookInfoView).VELDEBEXNameText.text);
+            Assert.Equal("Heals a little", ((PropBookInfoView)game.View<PropBookView>().BookInfoView).VELDEBEXIntroduceText.text);
 
             game.View<PropBookView>().TabHeader.OnHeadClick(1);
             Assert.True(game.RunUntil(() => Shown<PropBookItem>().Count == 1), game.Log);
             Assert.True(Shown<PropBookItem>()[0].NullNode.activeSelf);
             Assert.StartsWith("type=4&", LastGalleryAsk(game)); // the recipes tab asks for its own kind
+        }
+    }
+
+    [Fact]
+    public void NewMarkStaysUntilTheEntryIsLookedAt()
+    {
+        using (var game = LoggedIn())
+        {
+            var cells = OpenMonsters(game);
+            var bat = ConfigModel<EnemyInfoConfig>.Get(2002);
+            Assert.True(bat.IsGet && bat.IsNew);
+            Assert.Equal(Vector3.zero, cells[0].NewTag.transform.localScale); // seen before: no mark
+            Assert.Equal(Vector3.one, cells[1].NewTag.transform.localScale);
+
+            cells[1].OnCellClick();
+            game.RunUntil(() => false, 3);
+
+            Assert.Equal(Vector3.zero, cells[1].NewTag.transform.localScale);
+            Assert.False(bat.IsNew);
+            Assert.True(bat.IsGet);
+            Assert.Equal("Bat", ((MonsterBookInfoView)game.View<MonsterBookView>().BookInfoView).VELDEBEXNameText.text);
+        }
+    }
+
+    [Fact]
+    public void TipTellsACollectedEntrysStoryAndOnlyTheNameOfAnUncollectedOne()
+    {
+        using (var game = LoggedIn())
+        {
+            Dress<PropBookView, PropBookItem, PropBookInfoView>();
+            Tabs<PropBookView>("Items", "Recipes");
+            OpenBook(game).OnPropClick();
+            Assert.True(game.RunUntil(() => Shown<PropBookItem>().Count == 2), game.Log);
+            var cells = Shown<PropBookItem>().OrderBy(c => c.Index).ToList();
+
+            cells[1].OnCellClick();
+            Assert.Equal("Ore", cells[1].BookTipView.VELDEBEXTipText.text);
+            Assert.False(cells[0].BookTipView.gameObject.activeSelf); // one tip at a time
+
+            cells[0].OnCellClick();
+            Assert.Equal("Heals a little", cells[0].BookTipView.VELDEBEXTipText.text);
+            Assert.False(cells[1].BookTipView.gameObject.activeSelf);
         }
     }
 

@@ -91,7 +91,7 @@ public class OperateActivityPage : MonoBehaviour
 
     void UpdateByConfig()
     {
-        if (activityBannerConfigs == null || activityBannerConfigs.Count < 2)
+        if (activityBannerConfigs.Count < 2)
             return;
         if (currTime == -1)
             currTime = Time.time;

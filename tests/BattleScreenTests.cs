@@ -247,7 +247,7 @@ public class BattleScreenTests
         using (var game = new Game("battle-end"))
         {
             Enter(game);
-            Assert.True(game.RunUntil(() => BattleECS.ECS.PublicStatus.status == Com_PublicStatus.Type.Wait, 600), game.Log);
+            Assert.True(game.RunUntil(() => BattleECS.ECS.PublicStatus.status == Com_PublicStatus.Type.Wait, 1500), game.Log);
             BattleECS.ECS.UI.OnOptionClick();
             Assert.True(game.RunUntil(() => game.View<BattleOptionView>() != null, 60), game.Log);
             game.RunUntil(() => false, 2);

@@ -103,6 +103,7 @@ public sealed class Game : IDisposable
             t.BaseType.GetField("mInstance", flags).SetValue(null, null);
         }
         typeof(Request).GetProperty("PendingCount", flags).SetValue(null, 0);
+        NavigateController.SwitchState = SceneSwitchState.Normal;
     }
 
     private static void CopyDir(string from, string to)

@@ -104,6 +104,13 @@ public sealed class Game : IDisposable
         }
         typeof(Request).GetProperty("PendingCount", flags).SetValue(null, 0);
         NavigateController.SwitchState = SceneSwitchState.Normal;
+        // the tips still waiting or showing when the last session ended
+        foreach (var field in typeof(TextChangedView).GetFields(flags))
+        {
+            if (field.GetValue(null) is System.Collections.IList list) list.Clear();
+            else if (field.GetValue(null) is System.Collections.Generic.Queue<string> queue) queue.Clear();
+            else field.SetValue(null, null);
+        }
     }
 
     private static void CopyDir(string from, string to)

@@ -21,13 +21,16 @@ public class QuestTests
             quest.AddComponent<QuestViewActivity>();
         }
         // the main line's four steps on the event list, each with its marks
-        var events = Resources.Load<GameObject>("Prefabs/View/MapEventListView").GetComponent<MapEventListView>().Events;
+        var listView = Resources.Load<GameObject>("Prefabs/View/MapEventListView").GetComponent<MapEventListView>();
+        var events = listView.Events;
         for (int i = events.childCount; i < 4; i++)
         {
             var step = new GameObject("Step" + i);
             step.transform.SetParent(events);
             foreach (var mark in new[] { "Clear", "NvzhuQ", "Top" }) new GameObject(mark).transform.SetParent(step.transform);
         }
+        // the side events' list is of event cells (a blank cell holds its lock text right under it: the cell is its lock panel)
+        listView.Grid.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/MapEventCell");
     }
 
     [Fact]
@@ -125,4 +128,39 @@ public class QuestTests
             Assert.False(game.Requested("Quest/ChooseHelper"));
         }
     }
+
+    // A side event (map_event event_type 2) whose prev event is not cleared yet shows its lock, naming that event,
+    // and a click on it opens nothing: no team choice, no helper request.
+    [Fact]
+    public void ALockedEventShowsItsLockAndOpensNothing()
+    {
+        using (var game = new Game("quest"))
+        {
+            Tables(game);
+            game.Table("map_event", "[" + MainEvent + ",{\"event_id\":10010102,\"event_name\":\"Side battle\",\"map_id\":1001,"
+                + "\"explore_id\":100101,\"index\":2,\"event_type\":2,\"prev_event_id\":10010101,\"battle_id\":10010101,\"enemy_level\":1,"
+                + "\"challenge_times\":-1,\"is_repeat\":1,\"AdvElement\":[],\"IntoCondition\":[],"
+                + "\"Cost\":[{\"type\":\"ap\",\"id\":0,\"num\":5}],\"Reward\":[],\"ExtraReward\":[]}]");
+            var quest = OpenMap(game);
+            quest.OnClickPoint(100101);
+            Assert.True(game.RunUntil(() => game.View<MapEventListView>() != null), game.Log);
+            var list = game.View<MapEventListView>();
+            Assert.True(game.RunUntil(() => list.Grid.GetUsedCells().Count > 0), game.Log);
+            var side = (MapEventCell)list.Grid.GetUsedCells()[0];
+            Assert.Equal("Side battle", side.Name.text);
+            Assert.True(side.LockText.transform.parent.gameObject.activeSelf);
+            Assert.Equal("First battle", side.LockText.text);
+
+            list.OnCellClick(list.Grid, side);
+
+            game.RunUntil(() => game.View<TeamChooseView>() != null, 30);
+            Assert.Null(game.View<TeamChooseView>());
+            Assert.False(game.Requested("Quest/ChooseHelper"));
+        }
+    }
+
+    private const string MainEvent = "{\"event_id\":10010101,\"event_name\":\"First battle\",\"map_id\":1001,\"explore_id\":100101,"
+        + "\"index\":1,\"event_type\":1,\"prev_event_id\":0,\"battle_id\":10010101,\"enemy_level\":1,\"challenge_times\":-1,"
+        + "\"is_repeat\":1,\"AdvElement\":[],\"IntoCondition\":[],\"Cost\":[{\"type\":\"ap\",\"id\":0,\"num\":5}],"
+        + "\"Reward\":[{\"type\":\"gold\",\"id\":0,\"num\":100}],\"ExtraReward\":[]}";
 }

@@ -159,6 +159,59 @@ public class QuestTests
         }
     }
 
+    // A point whose main line is cleared (latest_event_id 10010101) and that takes auto quests (map_explore
+    // autoquest_type 1): its event list offers the auto quest, the dispatch screen picks the player's role, the
+    // confirm asks Quest/AutoQuest for that point, role and time, and on the answer the list shows the role away
+    // and its countdown running to the answer's end time.
+    [Fact]
+    public void AnAutoQuestIsStartedOnAClearedPointWithARole()
+    {
+        using (var game = new Game("quest-auto"))
+        {
+            Tables(game);
+            game.Table("map_explore", "[{\"explore_id\":100101,\"map_id\":1001,\"index\":1,\"description\":\"A quiet start\","
+                + "\"explore_tag\":\"1-1\",\"explore_name\":\"Start\",\"finish_event_id\":10010101,\"times\":-1,\"times_refresh_type\":0,"
+                + "\"hour\":[],\"weekday\":[],\"autoquest_type\":1,\"story_event_pic\":\"\",\"Condition\":[],\"ConditionExplore\":[],"
+                + "\"position\":[0,0],\"Reward\":[],\"BossType\":[],\"enemy_info_id\":0}]");
+            var dispatch = Resources.Load<GameObject>("Prefabs/View/AutoQuestNewView").GetComponent<AutoQuestNewView>();
+            dispatch.RoleTable.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/RoleIcon"); // the prefab's role cells
+            var quest = OpenMap(game);
+            quest.OnClickPoint(100101);
+            Assert.True(game.RunUntil(() => game.View<MapEventListView>() != null), game.Log);
+            var list = game.View<MapEventListView>();
+            Assert.True(list.AutoQuestRoot.activeSelf);
+            Assert.True(list.NoRole.activeSelf);
+
+            list.OnAutoQuestClick();
+            Assert.True(game.RunUntil(() => game.View<AutoQuestNewView>() != null), game.Log);
+            var view = game.View<AutoQuestNewView>();
+            Assert.Equal("1-1 Start", view.ExploreName.text);
+            Assert.Equal("Aria", view.SelectRoleName.text);
+
+            // the server's answer: the role is away for an hour from now
+            int end = GameTimeTool.ServerTime() + 3600;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(game.Server.DataFolder, "Quest"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(game.Server.DataFolder, "Quest", "AutoQuest.json"),
+                "{\"code\":0,\"msg\":\"\",\"data\":{\"auto_quest\":{\"explore_id\":100101,\"role_id\":\"1001\",\"endtime\":" + end
+                + ",\"time_index\":0,\"cd\":3600}}}");
+            view.OnClickConfirm();
+
+            Assert.True(game.RunUntil(() => game.View<AutoQuestNewView>() == null), game.Log);
+            string sent;
+            lock (game.Server.Requests) sent = game.Server.Requests.Last(r => r.Key == "Quest/AutoQuest").Value;
+            Assert.Contains("100101", sent);
+            Assert.Contains("1001", sent);
+            Assert.Contains("time_index", sent);
+            Assert.True(AutoQuestModel.AutoQuestDict.ContainsKey(100101));
+            Assert.True(game.RunUntil(() => list.HaveRole.activeSelf), game.Log);
+            Assert.False(list.NoRole.activeSelf);
+            Assert.Equal(end - GameTimeTool.ServerTimeOffset, list.AutoQuestTimeDown.EndTime);
+            Assert.Matches("^(01:00:00|00:59:[0-5][0-9])$", list.AutoQuestTimeDown.Text.text);
+            // and it runs: a second later it is under the hour
+            Assert.True(game.RunUntil(() => list.AutoQuestTimeDown.Text.text.StartsWith("00:59:"), 3000), list.AutoQuestTimeDown.Text.text);
+        }
+    }
+
     private const string MainEvent = "{\"event_id\":10010101,\"event_name\":\"First battle\",\"map_id\":1001,\"explore_id\":100101,"
         + "\"index\":1,\"event_type\":1,\"prev_event_id\":0,\"battle_id\":10010101,\"enemy_level\":1,\"challenge_times\":-1,"
         + "\"is_repeat\":1,\"AdvElement\":[],\"IntoCondition\":[],\"Cost\":[{\"type\":\"ap\",\"id\":0,\"num\":5}],"

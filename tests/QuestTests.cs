@@ -169,10 +169,7 @@ public class QuestTests
         using (var game = new Game("quest-auto"))
         {
             Tables(game);
-            game.Table("map_explore", "[{\"explore_id\":100101,\"map_id\":1001,\"index\":1,\"description\":\"A quiet start\","
-                + "\"explore_tag\":\"1-1\",\"explore_name\":\"Start\",\"finish_event_id\":10010101,\"times\":-1,\"times_refresh_type\":0,"
-                + "\"hour\":[],\"weekday\":[],\"autoquest_type\":1,\"story_event_pic\":\"\",\"Condition\":[],\"ConditionExplore\":[],"
-                + "\"position\":[0,0],\"Reward\":[],\"BossType\":[],\"enemy_info_id\":0}]");
+            AutoQuestPoint(game);
             var dispatch = Resources.Load<GameObject>("Prefabs/View/AutoQuestNewView").GetComponent<AutoQuestNewView>();
             dispatch.RoleTable.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/RoleIcon"); // the prefab's role cells
             var quest = OpenMap(game);
@@ -210,6 +207,45 @@ public class QuestTests
             // and it runs: a second later it is under the hour
             Assert.True(game.RunUntil(() => list.AutoQuestTimeDown.Text.text.StartsWith("00:59:"), 3000), list.AutoQuestTimeDown.Text.text);
         }
+    }
+
+    // point 1-1 of map 1001 takes auto quests (map_explore autoquest_type 1)
+    private static void AutoQuestPoint(Game game)
+    {
+        game.Table("map_explore", "[{\"explore_id\":100101,\"map_id\":1001,\"index\":1,\"description\":\"A quiet start\","
+            + "\"explore_tag\":\"1-1\",\"explore_name\":\"Start\",\"finish_event_id\":10010101,\"times\":-1,\"times_refresh_type\":0,"
+            + "\"hour\":[],\"weekday\":[],\"autoquest_type\":1,\"story_event_pic\":\"\",\"Condition\":[],\"ConditionExplore\":[],"
+            + "\"position\":[0,0],\"Reward\":[],\"BossType\":[],\"enemy_info_id\":0}]");
+    }
+
+    // The player's level allows as many auto quests at once as its user_lvup row's map_explore (2 at level 1): with
+    // two running elsewhere, the event list's dispatch says so (text 11600001) and opens no dispatch screen.
+    [Fact]
+    public void AtTheLevelsAutoQuestLimitNoDispatchOpens()
+    {
+        using (var game = new Game("quest-auto-full"))
+        {
+            Tables(game);
+            AutoQuestPoint(game);
+            game.Table("text", "[{\"ID\":11600001,\"description\":\"No more auto quests at your level\"}]");
+            var quest = OpenMap(game);
+            Assert.Equal(2, AutoQuestModel.AutoQuestDict.Count);
+            quest.OnClickPoint(100101);
+            Assert.True(game.RunUntil(() => game.View<MapEventListView>() != null), game.Log);
+
+            game.View<MapEventListView>().OnAutoQuestClick();
+
+            Assert.True(game.RunUntil(() => Tip("No more auto quests at your level")), game.Log);
+            game.RunUntil(() => game.View<AutoQuestNewView>() != null, 30);
+            Assert.Null(game.View<AutoQuestNewView>());
+            Assert.False(game.Requested("Quest/AutoQuest"));
+        }
+    }
+
+    // A tip that TextChangedView shows.
+    private static bool Tip(string text)
+    {
+        return Object.FindObjectsOfType<ChangeTextAlpha>().Any(t => t.isActiveAndEnabled && t.GetComponentsInChildren<UnityEngine.UI.Text>(true).Any(x => x.text == text));
     }
 
     private const string MainEvent = "{\"event_id\":10010101,\"event_name\":\"First battle\",\"map_id\":1001,\"explore_id\":100101,"

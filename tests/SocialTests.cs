@@ -24,6 +24,16 @@ public class SocialTests
         table(prefab).CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/" + cell);
     }
 
+    // A real FriendInfoView prefab holds one trump icon for each of the five elements (the placeholder holds one).
+    private static void TrumpIcons()
+    {
+        var view = Resources.Load<GameObject>("Prefabs/View/FriendInfoView").GetComponent<FriendInfoView>();
+        var icon = view.TeamTrumpIcon[0];
+        view.TeamTrumpIcon = Enumerable.Range(0, 5)
+            .Select(i => i == 0 ? icon : Object.Instantiate(icon.gameObject, icon.transform.parent).GetComponent<TeamTrumpIcon>())
+            .ToArray();
+    }
+
     private static List<T> Shown<T>() where T : Component
     {
         return Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
@@ -57,6 +67,24 @@ public class SocialTests
 
             Assert.True(game.Requested("Friend/FollowList") && game.Requested("Friend/FansList"));
             Assert.Equal(new[] { "Mira" }, Shown<FriendListCell>().Select(c => c.PlayerName.text));
+        }
+    }
+    [Fact]
+    public void ClickingAFriendShowsTheirInfo()
+    {
+        using (var game = new Game("social"))
+        {
+            OpenFriends(game);
+            TrumpIcons();
+            Shown<FriendListCell>()[0].OnCellClick();
+            var info = Wait<FriendInfoView>(game);
+
+            Assert.True(game.Requested("Friend/FriendInfo"));
+            Assert.Equal("Mira", info.PlayerName.text);
+            Assert.Equal("20002", info.PlayerID.text);
+            Assert.Equal("Lv.12", info.PlayerLevel.text);
+            Assert.Equal("Mira Town", info.VELDEBEXName.text);
+            Assert.DoesNotContain(Debug.lines, l => l.Contains("FriendInfoView"));
         }
     }
 }

@@ -34,6 +34,18 @@ public class SocialTests
             .ToArray();
     }
 
+    // What the real FriendFindView and FriendResultView prefabs hold: the search field's placeholder text, and
+    // the result view's vertical list (a bare TableViewController lays out nothing) with its cell.
+    private static void FindViews()
+    {
+        var find = Resources.Load<GameObject>("Prefabs/View/FriendFindView").GetComponent<FriendFindView>();
+        var placeholder = new GameObject("Placeholder", typeof(RectTransform));
+        placeholder.transform.SetParent(find.SearchInput.transform, false);
+        find.SearchInput.placeholder = placeholder.AddComponent<UIText>();
+        var result = Resources.Load<GameObject>("Prefabs/View/FriendResultView").GetComponent<FriendResultView>();
+        result.Table = StoreTests.RealList(result, "FriendSearchIcon");
+    }
+
     private static List<T> Shown<T>() where T : Component
     {
         return Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
@@ -85,6 +97,32 @@ public class SocialTests
             Assert.Equal("Lv.12", info.PlayerLevel.text);
             Assert.Equal("Mira Town", info.VELDEBEXName.text);
             Assert.DoesNotContain(Debug.lines, l => l.Contains("FriendInfoView"));
+        }
+    }
+    [Fact]
+    public void FindingAPlayerByIdAndFollowingThem()
+    {
+        using (var game = new Game("social"))
+        {
+            var friends = OpenFriends(game);
+            FindViews();
+            friends.OnClickSearch();
+            var find = Wait<FriendFindView>(game);
+            find.SearchInput.text = "30003";
+            find.OnClickConfirm();
+            Wait<FriendResultView>(game);
+            game.RunUntil(() => Shown<FriendSearchIcon>().Count > 0);
+
+            lock (game.Server.Requests)
+                Assert.Contains(game.Server.Requests, r => r.Key == "Friend/SearchByUid" && r.Value.Contains("30003"));
+            var found = Shown<FriendSearchIcon>()[0];
+            Assert.Equal("Tobin", found.PlayerName.text);
+
+            found.OnClickConfirm();
+            var data = ModelMgr.GetInstance().GetModel<FriendDataModel>();
+            Assert.True(game.RunUntil(() => data.Follows.ContainsKey(3)), "Tobin was not followed");
+            Assert.True(game.Requested("Friend/Follow"));
+            Assert.Equal(FriendRelation.Follow, data.Follows[3].Relation);
         }
     }
 }

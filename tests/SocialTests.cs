@@ -125,4 +125,52 @@ public class SocialTests
             Assert.Equal(FriendRelation.Follow, data.Follows[3].Relation);
         }
     }
+    private static int Sent(Game game, string route)
+    {
+        lock (game.Server.Requests) return game.Server.Requests.Count(r => r.Key == route);
+    }
+
+    [Fact]
+    public void TheMessageBoardSendsNoEmptyMessageAndAtMostOneInTenSeconds()
+    {
+        using (var game = new Game("social"))
+        {
+            game.Table("text", "[{\"ID\":10200068,\"description\":\"Too fast\"}]");
+            OpenFriends(game);
+            TrumpIcons();
+            Shown<FriendListCell>()[0].OnCellClick();
+            Cells<MessageBoardView>(v => v.Table, "MessageListCell");
+            Wait<FriendInfoView>(game).OnChat();
+            var board = Wait<MessageBoardView>(game);
+            Assert.True(game.Requested("message/TaMessageBoard"));
+            game.RunUntil(() => Shown<MessageListCell>().Count > 0);
+            Assert.Equal(new[] { "Welcome to my town" }, Shown<MessageListCell>().Select(c => c.Message.text));
+
+            board.inputField.text = "";
+            board.LeaveMessage();
+            game.RunUntil(() => false, 10);
+            Assert.Equal(0, Sent(game, "message/LeaveMessage"));
+
+            board.inputField.text = "Hello Mira";
+            board.LeaveMessage();
+            Assert.True(game.RunUntil(() => Sent(game, "message/LeaveMessage") == 1));
+            Assert.Equal("", board.inputField.text);
+            lock (game.Server.Requests)
+                Assert.Contains(game.Server.Requests, r => r.Key == "message/LeaveMessage" && r.Value.Contains("fUid=2") && r.Value.Contains("Hello"));
+
+            game.RunUntil(() => false, 10);
+            board.inputField.text = "Hello again";
+            board.LeaveMessage();
+            game.RunUntil(() => false, 10);
+            Assert.Equal(1, Sent(game, "message/LeaveMessage"));
+            Assert.True(Object.FindObjectsOfType<ChangeTextAlpha>().Any(t => t.isActiveAndEnabled
+                && t.GetComponentsInChildren<UnityEngine.UI.Text>(true).Any(x => x.text == "Too fast")), "the too-fast tip is not shown");
+
+            // ten seconds on, the next message goes
+            game.RunUntil(() => Time.unscaledTime - MessageBoardModel.lastMessageTime >= 10f, 2000);
+            board.inputField.text = "Hello again";
+            board.LeaveMessage();
+            Assert.True(game.RunUntil(() => Sent(game, "message/LeaveMessage") == 2));
+        }
+    }
 }

@@ -127,4 +127,68 @@ public class BattleTests
             Assert.Equal(Com_DamageData.DamageUnit.ElementRestraint.ToRestraint, ecs.Damage.CreateAttackDamage(aria).targets[slime].restraint);
         }
     }
+
+    // Aria's skill (the begin answer's skill_ids): every second attack she strikes all foes and raises her own
+    // attack by 500 for two seconds (skill_effect 4101, on herself: actor_effect_range "self").
+    private static void SkillTables(Game game)
+    {
+        game.Table("skill", "[{\"skill_id\":3101,\"skill_type\":2,\"skill_name\":\"Blaze\",\"element\":1,\"activity\":\"attack_times:2\","
+            + "\"target_range\":\"all:1\",\"effect\":1,\"skill_base\":0,\"skill_rate\":2000,\"TargetSkillEffect\":[],"
+            + "\"actor_effect_range\":\"self\",\"ActorSkillEffect\":[4101],\"power\":0,\"resource_id\":0,\"anime_id\":1,\"Opencondition\":[]}]");
+        game.Table("skill_effect", "[{\"buff_id\":4101,\"buff_name\":\"Fury\",\"description\":\"\",\"AfterEffectCondition\":[],\"type\":2,"
+            + "\"is_boss_resist\":0,\"relieve_enabled\":1,\"is_overlying\":0,\"PropertyRate\":[{\"name\":\"attack\",\"value\":500}],"
+            + "\"interval\":0,\"duration\":2000,\"priority\":0,\"resource_id\":0,\"buff_anim\":\"\",\"buffeffect_add\":\"\","
+            + "\"buffeffect_running\":\"\",\"buff_effect_remove\":\"\",\"anime_player\":0,\"anime_target\":0,\"buffeffect_trigger\":\"\"}]");
+    }
+
+    // The battle started as in Fight, without waiting for its end.
+    private static BattleECS StartFight(Game game)
+    {
+        Tables(game);
+        SkillTables(game);
+        ConfigLoader.LoadFromJson(false);
+        ViewPath.Init();
+        Request.SetURL(game.Server.Url);
+        QuestRequest.SetBattleEventId(5001);
+        BattleHelper.Type = BattleHelper.BattleType.QuestBattle;
+        QuestRequest.EventBattleStart(BattleHelper.JumpBattle);
+        Assert.True(game.RunUntil(() => BattleScene.Instance != null && BattleECS.ECS.Screen != null), game.Log);
+        Stage(BattleECS.ECS.Screen);
+        Heads(BattleECS.ECS.UI);
+        PlayerLoop.realTime = false;
+        return BattleECS.ECS;
+    }
+
+    private static bool HasFury(BattleEntity entity)
+    {
+        return entity.Buffs.Any(b => b.buff_id == 4101);
+    }
+
+    [Fact]
+    public void ARoleSkillGoesOffAndItsBuffWearsOffAfterItsDuration()
+    {
+        using (var game = new Game("battle-skill"))
+        {
+            var ecs = StartFight(game);
+            BattleEntity aria = ecs.EntityManager.users.Values.First(u => u.Info.name == "Aria");
+            BattleEntity slime = ecs.EntityManager.enemys[0].Values.First();
+            Com_Skill blaze = aria.Skills[Com_SkillTrigger.SkillActivityType.attack_times].Single();
+            Assert.Equal(2, blaze.trigger.value);
+
+            Assert.True(game.RunUntil(() => HasFury(aria), 3000), game.Log);
+            Assert.Contains(UnityEngine.Debug.lines, l => l.Contains("技能3101"));
+            Assert.True(aria.SkillTriggerValue.attackCount >= 2);
+            Assert.Equal(800, ecs.GetParam(aria, BuffType.attack));
+            Assert.True(ecs.GetHp(slime) < 6000);
+
+            int frames = 0;
+            Assert.True(game.RunUntil(() => { frames++; return !HasFury(aria); }, 3000), game.Log);
+            float lasted = frames * PlayerLoop.frameTime;
+            Assert.InRange(lasted, 1.9f, 2.5f);
+            Assert.Equal(300, ecs.GetParam(aria, BuffType.attack));
+
+            Assert.True(game.RunUntil(() => ecs.Winner.status >= Com_Winner.Status.Win, 3000), game.Log);
+            Assert.Equal(Com_Winner.Status.Win, ecs.Winner.status);
+        }
+    }
 }

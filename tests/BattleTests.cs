@@ -138,6 +138,10 @@ public class BattleTests
         game.Table("skill_effect", "[{\"buff_id\":4101,\"buff_name\":\"Fury\",\"description\":\"\",\"AfterEffectCondition\":[],\"type\":2,"
             + "\"is_boss_resist\":0,\"relieve_enabled\":1,\"is_overlying\":0,\"PropertyRate\":[{\"name\":\"attack\",\"value\":500}],"
             + "\"interval\":0,\"duration\":2000,\"priority\":0,\"resource_id\":0,\"buff_anim\":\"\",\"buffeffect_add\":\"\","
+            + "\"buffeffect_running\":\"\",\"buff_effect_remove\":\"\",\"anime_player\":0,\"anime_target\":0,\"buffeffect_trigger\":\"\"},"
+            + "{\"buff_id\":4102,\"buff_name\":\"Rage\",\"description\":\"\",\"AfterEffectCondition\":[],\"type\":2,"
+            + "\"is_boss_resist\":0,\"relieve_enabled\":1,\"is_overlying\":1,\"PropertyRate\":[{\"name\":\"attack\",\"value\":100}],"
+            + "\"interval\":0,\"duration\":2000,\"priority\":0,\"resource_id\":0,\"buff_anim\":\"\",\"buffeffect_add\":\"\","
             + "\"buffeffect_running\":\"\",\"buff_effect_remove\":\"\",\"anime_player\":0,\"anime_target\":0,\"buffeffect_trigger\":\"\"}]");
     }
 
@@ -189,6 +193,42 @@ public class BattleTests
 
             Assert.True(game.RunUntil(() => ecs.Winner.status >= Com_Winner.Status.Win, 3000), game.Log);
             Assert.Equal(Com_Winner.Status.Win, ecs.Winner.status);
+        }
+    }
+
+    // A skill's buffs as OnActionEnd puts them on: a buff that does not stack (Fury) replaces the one the unit has,
+    // so its attack is raised once; one that stacks (Rage) adds up; a fallen unit takes none.
+    [Fact]
+    public void ABuffThatDoesNotStackReplacesTheOldOneAndAFallenUnitTakesNone()
+    {
+        using (var game = new Game("battle-skill"))
+        {
+            var ecs = StartFight(game);
+            BattleEntity aria = ecs.EntityManager.users.Values.First(u => u.Info.name == "Aria");
+            BattleEntity brio = ecs.EntityManager.users.Values.First(u => u.Info.name == "Brio");
+            var fury = ConfigModel<SkillEffectConfig>.Get(4101);
+            var rage = ConfigModel<SkillEffectConfig>.Get(4102);
+            Action<BattleEntity, SkillEffectConfig> put = (target, cfg) =>
+            {
+                var damage = new Com_DamageData();
+                damage.buffs[target] = new List<SkillEffectConfig> { cfg };
+                ecs.Buff.AddBuff(aria, damage);
+            };
+
+            put(aria, fury);
+            put(aria, fury);
+            Assert.Single(aria.Buffs, b => b.buff_id == 4101);
+            Assert.Equal(800, ecs.GetParam(aria, BuffType.attack));
+
+            put(aria, rage);
+            put(aria, rage);
+            Assert.Equal(2, aria.Buffs.Count(b => b.buff_id == 4102));
+            Assert.Equal(1000, ecs.GetParam(aria, BuffType.attack));
+
+            brio.Status.action = Com_Status.Action.Death;
+            put(brio, fury);
+            Assert.Empty(brio.Buffs);
+            Assert.Equal(250, ecs.GetParam(brio, BuffType.attack));
         }
     }
 }

@@ -185,9 +185,9 @@ public class BattleTests
             Assert.Equal(800, ecs.GetParam(aria, BuffType.attack));
             Assert.True(ecs.GetHp(slime) < 6000);
 
-            int frames = 0;
-            Assert.True(game.RunUntil(() => { frames++; return !HasFury(aria); }, 3000), game.Log);
-            float lasted = frames * PlayerLoop.frameTime;
+            // game time (Time.deltaTime: the battle speed option scales it)
+            float lasted = 0f;
+            Assert.True(game.RunUntil(() => { lasted += Time.deltaTime; return !HasFury(aria); }, 3000), game.Log);
             Assert.InRange(lasted, 1.9f, 2.5f);
             Assert.Equal(300, ecs.GetParam(aria, BuffType.attack));
 

@@ -18,32 +18,6 @@ public class ActivityTests
         return game;
     }
 
-    // A vertical list under a view's prefab, with its scroll content and cells, as the editor makes one.
-    private static VListController VList(ViewController owner, string cell, Vector2 size)
-    {
-        var go = new GameObject("Grid", typeof(RectTransform));
-        go.SetActive(false); // wired before its Awake, as a loaded prefab is
-        go.transform.SetParent(owner.transform, false);
-        ((RectTransform)go.transform).sizeDelta = size;
-        var list = go.AddComponent<VListController>();
-        var content = new GameObject("Content", typeof(RectTransform));
-        content.transform.SetParent(go.transform, false);
-        var rt = (RectTransform)content.transform;
-        rt.anchorMin = new Vector2(0, 1);
-        rt.anchorMax = new Vector2(1, 1);
-        rt.pivot = new Vector2(0.5f, 1);
-        go.GetComponent<UnityEngine.UI.ScrollRect>().content = rt;
-        list.View = owner;
-        list.CellPrefab = Resources.Load<GameObject>(cell);
-        go.SetActive(true);
-        return list;
-    }
-
-    private static string[] Tips()
-    {
-        return Object.FindObjectsOfType<ChangeTextAlpha>().Select(t => t.Text.text).ToArray();
-    }
-
     private static string LastPost(Game game, string route)
     {
         lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == route).Value;
@@ -56,7 +30,7 @@ public class ActivityTests
         game.View<HomeView>().OnClickTasks();
         Assert.True(game.RunUntil(() => game.View<MissionListView>() != null), game.Log);
         var view = game.View<MissionListView>();
-        view.Table = VList(view, "Prefabs/Cell/MissionIconNew", new Vector2(864, 1200)); // the prefab's list of task cells
+        view.Table = Game.List(view, "Prefabs/Cell/MissionIconNew", new Vector2(864, 1200), TableCellDefaultPos.Bottom); // the prefab's list of task cells
         view.RefreshUI();
         Frames(game);
         return view;
@@ -82,9 +56,9 @@ public class ActivityTests
         Assert.True(cells[1].JumpBtn.activeSelf);
 
         cells[0].OnGatherClick();
-        Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
+        Assert.True(game.RunUntil(() => Game.Tips().Length > 0), game.Log);
         Assert.Contains("task_id=101", LastPost(game, "Task/CompletedTask"));
-        Assert.Equal(new[] { "Gold x100" }, Tips());
+        Assert.Equal(new[] { "Gold x100" }, Game.Tips());
         Frames(game);
         Assert.False(UserModel<MissionModel, TaskConfig>.Get("101").finish);
         Assert.False(TaskCell(view, "Log in").GatherBtn.activeSelf);
@@ -109,7 +83,7 @@ public class ActivityTests
         game.View<HomeView>().OnClickDailyActivity();
         Assert.True(game.RunUntil(() => game.View<DailyActivityView>() != null), game.Log);
         var view = game.View<DailyActivityView>();
-        view.Table = VList(view, "Prefabs/Cell/DailyActivityCell", new Vector2(864, 1000)); // the prefab's list of events
+        view.Table = Game.List(view, "Prefabs/Cell/DailyActivityCell", new Vector2(864, 1000), TableCellDefaultPos.Bottom); // the prefab's list of events
         view.RefreshUI();
         Frames(game);
 
@@ -123,7 +97,7 @@ public class ActivityTests
         game.View<HomeView>().OnClickCook();
         Assert.True(game.RunUntil(() => game.View<CookingView>() != null), game.Log);
         var view = game.View<CookingView>();
-        view.Table = VList(view, "Prefabs/Cell/CookBookIcon", new Vector2(864, 600)); // the prefab's shelf of cookbooks
+        view.Table = Game.List(view, "Prefabs/Cell/CookBookIcon", new Vector2(864, 600), TableCellDefaultPos.Bottom); // the prefab's shelf of cookbooks
         view.RefreshUI();
         Frames(game);
         return view;
@@ -196,8 +170,8 @@ public class ActivityTests
         lock (game.Server.Requests) sent = game.Server.Requests.Count(r => r.Key == "Cook/Cooking");
 
         view.OnClickCook(); // the carrot and the onion went into the soup
-        Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
-        Assert.Equal(new[] { "Not enough materials" }, Tips());
+        Assert.True(game.RunUntil(() => Game.Tips().Length > 0), game.Log);
+        Assert.Equal(new[] { "Not enough materials" }, Game.Tips());
         Frames(game);
         lock (game.Server.Requests) Assert.Equal(sent, game.Server.Requests.Count(r => r.Key == "Cook/Cooking"));
     }
@@ -214,7 +188,7 @@ public class ActivityTests
         game.View<HomeView>().OnClickIllustation();
         Assert.True(game.RunUntil(() => game.View<MemoryView>() != null), game.Log);
         var view = game.View<MemoryView>();
-        view.Grid = VList(view, "Prefabs/Cell/MemoryIcon", new Vector2(864, 1000)); // the prefab's grid of memories
+        view.Grid = Game.List(view, "Prefabs/Cell/MemoryIcon", new Vector2(864, 1000), TableCellDefaultPos.Bottom); // the prefab's grid of memories
         view.RefreshUI();
         Frames(game);
 

@@ -123,6 +123,43 @@ public sealed class Game : IDisposable
         }
     }
 
+    /// <summary>A view's list as its prefab holds it (the placeholder is a bare TableViewController that lays out
+    /// nothing): a vertical list with a scroll content and the cell prefab, wired before its Awake as a loaded
+    /// prefab is.</summary>
+    public static VListController List(ViewController view, string cell, Vector2 size, TableCellDefaultPos start = TableCellDefaultPos.Top)
+    {
+        var go = new GameObject("List", typeof(RectTransform));
+        go.SetActive(false);
+        go.transform.SetParent(view.transform, false);
+        ((RectTransform)go.transform).sizeDelta = size;
+        var list = go.AddComponent<VListController>();
+        var content = new GameObject("Content", typeof(RectTransform));
+        content.transform.SetParent(go.transform, false);
+        var rt = (RectTransform)content.transform;
+        rt.anchorMin = new Vector2(0, 1);
+        rt.anchorMax = new Vector2(1, 1);
+        rt.pivot = new Vector2(0.5f, 1);
+        go.GetComponent<UnityEngine.UI.ScrollRect>().content = rt;
+        list.View = view;
+        list.DefaultPos = start;
+        list.CellPrefab = Resources.Load<GameObject>(cell);
+        go.SetActive(true);
+        return list;
+    }
+
+    /// <summary>The texts of the tips that TextChangedView shows.</summary>
+    public static string[] Tips()
+    {
+        return UnityEngine.Object.FindObjectsOfType<ChangeTextAlpha>().Select(t => t.Text.text).ToArray();
+    }
+
+    /// <summary>Whether a shown tip reads text.</summary>
+    public static bool Tip(string text)
+    {
+        return UnityEngine.Object.FindObjectsOfType<ChangeTextAlpha>()
+            .Any(t => t.isActiveAndEnabled && t.GetComponentsInChildren<UnityEngine.UI.Text>(true).Any(x => x.text == text));
+    }
+
     public void Dispose()
     {
         Server.Dispose();

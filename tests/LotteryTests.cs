@@ -43,31 +43,9 @@ public class LotteryTests
         game.View<HomeView>().OnClickZhaoHuan();
         var select = game.View<LotterySelectView>();
         Assert.NotNull(select);
-        select.Table = List(select, "Prefabs/Cell/LotterySelectCell");
+        select.Table = Game.List(select, "Prefabs/Cell/LotterySelectCell", new Vector2(520, 600));
         Assert.True(game.RunUntil(() => Cells(select).Length == 2), game.Log);
         return select;
-    }
-
-    // The vertical list with its cell that the view's prefab holds (a blank TableViewController lays out nothing).
-    private static VListController List(ViewController view, string cell)
-    {
-        var go = new GameObject("Table", typeof(RectTransform));
-        go.SetActive(false);
-        go.transform.SetParent(view.transform, false);
-        ((RectTransform)go.transform).sizeDelta = new Vector2(520, 600);
-        var list = go.AddComponent<VListController>();
-        var content = new GameObject("Content", typeof(RectTransform));
-        content.transform.SetParent(go.transform, false);
-        var rt = (RectTransform)content.transform;
-        rt.anchorMin = new Vector2(0, 1);
-        rt.anchorMax = new Vector2(1, 1);
-        rt.pivot = new Vector2(0.5f, 1);
-        go.GetComponent<UnityEngine.UI.ScrollRect>().content = rt;
-        list.View = view;
-        list.DefaultPos = TableCellDefaultPos.Top;
-        list.CellPrefab = Resources.Load<GameObject>(cell);
-        go.SetActive(true);
-        return list;
     }
 
     private static LotterySelectCell[] Cells(LotterySelectView select)

@@ -59,33 +59,9 @@ public class MailTests
         return view;
     }
 
-    // A vertical list under a view's prefab, with its scroll content and cells, as the editor makes one.
-    private static VListController VList(ViewController owner, string cell, Vector2 size)
-    {
-        var go = new GameObject("Grid", typeof(RectTransform));
-        go.transform.SetParent(owner.transform, false);
-        ((RectTransform)go.transform).sizeDelta = size;
-        var list = go.AddComponent<VListController>();
-        var content = new GameObject("Content", typeof(RectTransform));
-        content.transform.SetParent(go.transform, false);
-        var rt = (RectTransform)content.transform;
-        rt.anchorMin = new Vector2(0, 1);
-        rt.anchorMax = new Vector2(1, 1);
-        rt.pivot = new Vector2(0.5f, 1);
-        go.GetComponent<UnityEngine.UI.ScrollRect>().content = rt;
-        list.View = owner;
-        list.CellPrefab = Resources.Load<GameObject>(cell);
-        return list;
-    }
-
     private static MailIconNew[] Cells(MailListView view)
     {
         return view.GridList.GetUsedCells().Where(c => c.isActiveAndEnabled).OrderBy(c => c.Index).Cast<MailIconNew>().ToArray();
-    }
-
-    private static string[] Tips()
-    {
-        return Object.FindObjectsOfType<ChangeTextAlpha>().Select(t => t.Text.text).ToArray();
     }
 
     private static string LastPost(Game game, string route)
@@ -109,11 +85,11 @@ public class MailTests
                 + "{\"mail_id\":\"m2\",\"title\":\"Sorry\",\"content\":\"For the downtime\",\"create_time\":1700000100,\"expire_time\":0,"
                 + "\"reward\":{\"type\":\"soul\",\"id\":0,\"num\":20}}]}}");
             Cells(view)[0].GetReward();
-            Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
+            Assert.True(game.RunUntil(() => Game.Tips().Length > 0), game.Log);
             Frames(game);
 
             Assert.Contains("mail_id=m1", LastPost(game, "Mail/GetAward"));
-            Assert.Equal(new[] { "Gold x100" }, Tips());
+            Assert.Equal(new[] { "Gold x100" }, Game.Tips());
             Assert.Equal("1", view.MailCount.text);
             Assert.Equal(new[] { "Sorry" }, Cells(view).Select(c => c.Title.text));
         }
@@ -126,7 +102,7 @@ public class MailTests
         {
             // as the reward list's prefab holds it: a vertical list of BatchRewardIcon rows
             var batch = Resources.Load<GameObject>("Prefabs/View/BatchRewardListView").GetComponent<BatchRewardListView>();
-            batch.Grid = VList(batch, "Prefabs/Cell/BatchRewardIcon", new Vector2(377, 300));
+            batch.Grid = Game.List(batch, "Prefabs/Cell/BatchRewardIcon", new Vector2(377, 300), TableCellDefaultPos.Bottom);
             var view = OpenMail(game);
 
             Answer(game, "Mail/GetMail", EmptyMailbox);
@@ -185,8 +161,8 @@ public class MailTests
             Assert.Equal("Mail is kept 30 days", view.MailTipText.text);
 
             view.GetBatchMail();
-            Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
-            Assert.Equal(new[] { "No mail to claim" }, Tips());
+            Assert.True(game.RunUntil(() => Game.Tips().Length > 0), game.Log);
+            Assert.Equal(new[] { "No mail to claim" }, Game.Tips());
             Assert.False(game.Requested("Mail/BatchGetAward"));
         }
     }
@@ -200,10 +176,10 @@ public class MailTests
             Answer(game, "Mail/GetAward", "{\"code\":0,\"msg\":\"\",\"data\":{\"full\":[\"trump\"]}}");
 
             Cells(view)[1].GetReward();
-            Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
+            Assert.True(game.RunUntil(() => Game.Tips().Length > 0), game.Log);
 
             Assert.Contains("mail_id=m2", LastPost(game, "Mail/GetAward"));
-            Assert.Equal(new[] { "Your cards are full: the rest stays in the mailbox" }, Tips());
+            Assert.Equal(new[] { "Your cards are full: the rest stays in the mailbox" }, Game.Tips());
             Assert.Null(RewardModel.NeedWarning);
         }
     }
@@ -231,7 +207,7 @@ public class MailTests
             Assert.False(view.PageCom.NextBtn.gameObject.activeSelf);
 
             Cells(view)[0].GetReward();
-            Assert.True(game.RunUntil(() => Tips().Length > 0), game.Log);
+            Assert.True(game.RunUntil(() => Game.Tips().Length > 0), game.Log);
             Assert.Contains("index=10", LastPost(game, "Mail/GetMail"));
         }
     }

@@ -235,17 +235,11 @@ public class QuestTests
 
             game.View<MapEventListView>().OnAutoQuestClick();
 
-            Assert.True(game.RunUntil(() => Tip("No more auto quests at your level")), game.Log);
+            Assert.True(game.RunUntil(() => Game.Tip("No more auto quests at your level")), game.Log);
             game.RunUntil(() => game.View<AutoQuestNewView>() != null, 30);
             Assert.Null(game.View<AutoQuestNewView>());
             Assert.False(game.Requested("Quest/AutoQuest"));
         }
-    }
-
-    // A tip that TextChangedView shows.
-    private static bool Tip(string text)
-    {
-        return Object.FindObjectsOfType<ChangeTextAlpha>().Any(t => t.isActiveAndEnabled && t.GetComponentsInChildren<UnityEngine.UI.Text>(true).Any(x => x.text == text));
     }
 
     private const string MainEvent = "{\"event_id\":10010101,\"event_name\":\"First battle\",\"map_id\":1001,\"explore_id\":100101,"

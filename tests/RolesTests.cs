@@ -111,11 +111,6 @@ public class RolesTests
         return game.View<RoleInfoView>();
     }
 
-    private static string[] Tips()
-    {
-        return Object.FindObjectsOfType<ChangeTextAlpha>().Select(t => t.Text.text).ToArray();
-    }
-
     private const string Texts = "[{\"ID\":10200017,\"description\":\"{0} is at the level cap\"},"
         + "{\"ID\":10200018,\"description\":\"{0} cannot evolve\"},{\"ID\":11504001,\"description\":\" evolved\"}]";
 
@@ -225,7 +220,7 @@ public class RolesTests
             team.OnTagChanged(1, null); // the cards tab
             team.OnClickTeamTrumpIcon(team.TrumpPage.Trumps[1]);
             game.RunUntil(() => false, 5);
-            Assert.Contains("Put a role in the team first", Tips());
+            Assert.Contains("Put a role in the team first", Game.Tips());
             Assert.Null(game.View<TrumpListView>());
         }
     }
@@ -257,7 +252,7 @@ public class RolesTests
             game.View<TrumpSaleListView>().OnClickConfirm();
             Assert.True(game.RunUntil(() => game.Requested("Trump/Sell") && game.View<TrumpSaleListView>() == null), game.Log);
             game.RunUntil(() => false, 5);
-            Assert.Contains("Sold", Tips());
+            Assert.Contains("Sold", Game.Tips());
         }
     }
 
@@ -271,7 +266,7 @@ public class RolesTests
             info.Sell();
             game.RunUntil(() => false, 5);
             Assert.Null(game.View<TrumpSaleListView>());
-            Assert.Contains("A card in a team cannot be sold", Tips());
+            Assert.Contains("A card in a team cannot be sold", Game.Tips());
             Assert.False(game.Requested("Trump/Sell"));
         }
     }
@@ -308,14 +303,14 @@ public class RolesTests
             info.OnQiangHuaClick();
             game.RunUntil(() => false, 5);
             Assert.Null(game.View<RoleStrengthenView>());
-            Assert.Contains("Brio is at the level cap", Tips());
+            Assert.Contains("Brio is at the level cap", Game.Tips());
 
             info.ShowNextRole();
             Assert.Equal("1/20", info.LevelText.text);
             info.OnJinHuaClick();
             game.RunUntil(() => false, 5);
             Assert.Null(game.View<RoleEvolutionView>());
-            Assert.Contains("Aria cannot evolve", Tips());
+            Assert.Contains("Aria cannot evolve", Game.Tips());
         }
     }
 }

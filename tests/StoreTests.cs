@@ -28,29 +28,6 @@ public class StoreTests
             + "\"Cost\":[{\"type\":\"friendly\",\"id\":0,\"num\":10}],\"stock\":2,\"stock_refresh_type\":0,\"enabled\":1}]");
     }
 
-    // A view's list as its prefab holds it (the placeholder is a bare TableViewController that lays out nothing):
-    // a vertical list with a content and the cell prefab.
-    public static VListController RealList(ViewController view, string cell)
-    {
-        var go = new GameObject("List", typeof(RectTransform));
-        go.SetActive(false);
-        go.transform.SetParent(view.transform, false);
-        ((RectTransform)go.transform).sizeDelta = new Vector2(600, 1200);
-        var list = go.AddComponent<VListController>();
-        var content = new GameObject("Content", typeof(RectTransform));
-        content.transform.SetParent(go.transform, false);
-        var rt = (RectTransform)content.transform;
-        rt.anchorMin = new Vector2(0, 1);
-        rt.anchorMax = new Vector2(1, 1);
-        rt.pivot = new Vector2(0.5f, 1);
-        go.GetComponent<ScrollRect>().content = rt;
-        list.View = view;
-        list.DefaultPos = TableCellDefaultPos.Top;
-        list.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/" + cell);
-        go.SetActive(true);
-        return list;
-    }
-
     // Logs in and opens the shop of a tag from StoreMainView as the player does from home.
     private StoreView OpenShop(Game game, System.Action<StoreMainView> click)
     {
@@ -64,7 +41,7 @@ public class StoreTests
         var store = game.View<StoreView>();
         // The prefab wires its tab header to the view; the player then taps the first tab.
         store.TabControl.OnTabChange.AddListener(store.OnTabChanged);
-        store.Table = RealList(store, "StoreItemIcon");
+        store.Table = Game.List(store, "Prefabs/Cell/StoreItemIcon", new Vector2(600, 1200));
         store.TabControl.OnHeadClick(0);
         game.RunUntil(() => false, 5);
         return store;
@@ -98,7 +75,7 @@ public class StoreTests
             Assert.Equal(900, PlayerModel.gold);
             Assert.Equal(1, ItemModel.GetCount(101));
             var rewards = game.View<BatchRewardListView>();
-            rewards.Grid = RealList(rewards, "BatchRewardIcon");
+            rewards.Grid = Game.List(rewards, "Prefabs/Cell/BatchRewardIcon", new Vector2(600, 1200));
             game.RunUntil(() => false, 3);
             var shown = rewards.Grid.GetUsedCells().Cast<BatchRewardIcon>().ToList();
             Assert.Equal("Items", shown[0].ResName.text);
@@ -134,7 +111,7 @@ public class StoreTests
             Assert.True(game.RunUntil(() => game.View<MysteryShopView>() != null), game.Log);
             game.RunUntil(() => false, 5);
             var shop = game.View<MysteryShopView>();
-            shop.ListController = RealList(shop, "MysteryShopItem");
+            shop.ListController = Game.List(shop, "Prefabs/Cell/MysteryShopItem", new Vector2(600, 1200));
             game.RunUntil(() => false, 3);
             var item = shop.ListController.GetUsedCells().Cast<MysteryShopItem>().Single();
             Assert.Equal("Elixir", item.Name.text);
@@ -158,12 +135,6 @@ public class StoreTests
         }
     }
 
-    // A tip that TextChangedView shows.
-    private static bool Tip(string text)
-    {
-        return Object.FindObjectsOfType<ChangeTextAlpha>().Any(t => t.isActiveAndEnabled && t.GetComponentsInChildren<Text>(true).Any(x => x.text == text));
-    }
-
     [Fact]
     public void RechargeStoreListsProductsAndCreditsOnlyAPaymentTheChannelConfirms()
     {
@@ -179,7 +150,7 @@ public class StoreTests
                 Assert.True(game.RunUntil(() => game.View<RechargeStoreView>() != null && game.Requested("Order/Product")), game.Log);
                 game.RunUntil(() => false, 10);
                 var store = game.View<RechargeStoreView>();
-                store.Table = RealList(store, "StoreItemIcon");
+                store.Table = Game.List(store, "Prefabs/Cell/StoreItemIcon", new Vector2(600, 1200));
                 store.TabControl.OnTabChange.AddListener(store.OnTabChanged); // wired by the prefab
                 store.TabControl.OnHeadClick(0);
                 game.RunUntil(() => false, 3);
@@ -198,7 +169,7 @@ public class StoreTests
                 purchase.BtnOk.OnPointerClick(new PointerEventData(EventSystem.current));
                 game.RunUntil(() => false, 10);
                 Assert.False(game.Requested("Order/GenerateOrder"));
-                Assert.True(Tip("#$8eba1af2$#"), game.Log);
+                Assert.True(Game.Tip("#$8eba1af2$#"), game.Log);
 
                 // A channel build: the order is made and handed to the channel's billing, which answers nothing (unpaid).
                 LanraLor.IsChannelBuild = true;
@@ -215,7 +186,7 @@ public class StoreTests
                 Assert.True(game.Requested("Order/OrderStatus"));
                 Assert.Null(game.View<RechargePurchaseView>());
                 var rewards = game.View<BatchRewardListView>();
-                rewards.Grid = RealList(rewards, "BatchRewardIcon");
+                rewards.Grid = Game.List(rewards, "Prefabs/Cell/BatchRewardIcon", new Vector2(600, 1200));
                 game.RunUntil(() => false, 3);
                 Assert.Equal("x60", rewards.Grid.GetUsedCells().Cast<BatchRewardIcon>().Single().ResCount.text);
             }

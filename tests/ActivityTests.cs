@@ -30,7 +30,7 @@ public class ActivityTests
         game.View<HomeView>().OnClickTasks();
         Assert.True(game.RunUntil(() => game.View<MissionListView>() != null), game.Log);
         var view = game.View<MissionListView>();
-        view.Table = Game.List(view, "Prefabs/Cell/MissionIconNew", new Vector2(864, 1200), TableCellDefaultPos.Bottom); // the prefab's list of task cells
+        view.Table = Game.List<VListController>(view, "Prefabs/Cell/MissionIconNew", new Vector2(864, 1200), TableCellDefaultPos.Bottom); // the prefab's list of task cells
         view.RefreshUI();
         Frames(game);
         return view;
@@ -83,7 +83,7 @@ public class ActivityTests
         game.View<HomeView>().OnClickDailyActivity();
         Assert.True(game.RunUntil(() => game.View<DailyActivityView>() != null), game.Log);
         var view = game.View<DailyActivityView>();
-        view.Table = Game.List(view, "Prefabs/Cell/DailyActivityCell", new Vector2(864, 1000), TableCellDefaultPos.Bottom); // the prefab's list of events
+        view.Table = Game.List<VListController>(view, "Prefabs/Cell/DailyActivityCell", new Vector2(864, 1000), TableCellDefaultPos.Bottom); // the prefab's list of events
         view.RefreshUI();
         Frames(game);
 
@@ -97,7 +97,7 @@ public class ActivityTests
         game.View<HomeView>().OnClickCook();
         Assert.True(game.RunUntil(() => game.View<CookingView>() != null), game.Log);
         var view = game.View<CookingView>();
-        view.Table = Game.List(view, "Prefabs/Cell/CookBookIcon", new Vector2(864, 600), TableCellDefaultPos.Bottom); // the prefab's shelf of cookbooks
+        view.Table = Game.List<VListController>(view, "Prefabs/Cell/CookBookIcon", new Vector2(864, 600), TableCellDefaultPos.Bottom); // the prefab's shelf of cookbooks
         view.RefreshUI();
         Frames(game);
         return view;
@@ -188,7 +188,7 @@ public class ActivityTests
         game.View<HomeView>().OnClickIllustation();
         Assert.True(game.RunUntil(() => game.View<MemoryView>() != null), game.Log);
         var view = game.View<MemoryView>();
-        view.Grid = Game.List(view, "Prefabs/Cell/MemoryIcon", new Vector2(864, 1000), TableCellDefaultPos.Bottom); // the prefab's grid of memories
+        view.Grid = Game.List<VListController>(view, "Prefabs/Cell/MemoryIcon", new Vector2(864, 1000), TableCellDefaultPos.Bottom); // the prefab's grid of memories
         view.RefreshUI();
         Frames(game);
 

@@ -125,20 +125,22 @@ public sealed class Game : IDisposable
 
     /// <summary>A view's list as its prefab holds it (the placeholder is a bare TableViewController that lays out
     /// nothing): a vertical list with a scroll content and the cell prefab, wired before its Awake as a loaded
-    /// prefab is.</summary>
-    public static VListController List(ViewController view, string cell, Vector2 size, TableCellDefaultPos start = TableCellDefaultPos.Top)
+    /// prefab is; an HListController lays its cells across.</summary>
+    public static T List<T>(ViewController view, string cell, Vector2 size, TableCellDefaultPos start = TableCellDefaultPos.Top)
+        where T : TableViewController
     {
-        var go = new GameObject("List", typeof(RectTransform));
+        var go = new GameObject(typeof(T).Name, typeof(RectTransform));
         go.SetActive(false);
         go.transform.SetParent(view.transform, false);
         ((RectTransform)go.transform).sizeDelta = size;
-        var list = go.AddComponent<VListController>();
+        T list = go.AddComponent<T>();
         var content = new GameObject("Content", typeof(RectTransform));
         content.transform.SetParent(go.transform, false);
         var rt = (RectTransform)content.transform;
-        rt.anchorMin = new Vector2(0, 1);
-        rt.anchorMax = new Vector2(1, 1);
-        rt.pivot = new Vector2(0.5f, 1);
+        bool across = typeof(T) == typeof(HListController);
+        rt.anchorMin = across ? new Vector2(0, 0) : new Vector2(0, 1);
+        rt.anchorMax = across ? new Vector2(0, 1) : new Vector2(1, 1);
+        rt.pivot = across ? new Vector2(0, 0.5f) : new Vector2(0.5f, 1);
         go.GetComponent<UnityEngine.UI.ScrollRect>().content = rt;
         list.View = view;
         list.DefaultPos = start;

@@ -43,7 +43,7 @@ public class LotteryTests
         game.View<HomeView>().OnClickZhaoHuan();
         var select = game.View<LotterySelectView>();
         Assert.NotNull(select);
-        select.Table = Game.List(select, "Prefabs/Cell/LotterySelectCell", new Vector2(520, 600));
+        select.Table = Game.List<VListController>(select, "Prefabs/Cell/LotterySelectCell", new Vector2(520, 600));
         Assert.True(game.RunUntil(() => Cells(select).Length == 2), game.Log);
         return select;
     }

@@ -102,7 +102,7 @@ public class MailTests
         {
             // as the reward list's prefab holds it: a vertical list of BatchRewardIcon rows
             var batch = Resources.Load<GameObject>("Prefabs/View/BatchRewardListView").GetComponent<BatchRewardListView>();
-            batch.Grid = Game.List(batch, "Prefabs/Cell/BatchRewardIcon", new Vector2(377, 300), TableCellDefaultPos.Bottom);
+            batch.Grid = Game.List<VListController>(batch, "Prefabs/Cell/BatchRewardIcon", new Vector2(377, 300), TableCellDefaultPos.Bottom);
             var view = OpenMail(game);
 
             Answer(game, "Mail/GetMail", EmptyMailbox);

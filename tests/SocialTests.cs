@@ -43,7 +43,7 @@ public class SocialTests
         placeholder.transform.SetParent(find.SearchInput.transform, false);
         find.SearchInput.placeholder = placeholder.AddComponent<UIText>();
         var result = Resources.Load<GameObject>("Prefabs/View/FriendResultView").GetComponent<FriendResultView>();
-        result.Table = Game.List(result, "Prefabs/Cell/FriendSearchIcon", new Vector2(600, 1200));
+        result.Table = Game.List<VListController>(result, "Prefabs/Cell/FriendSearchIcon", new Vector2(600, 1200));
     }
 
     private static List<T> Shown<T>() where T : Component

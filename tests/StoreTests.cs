@@ -41,7 +41,7 @@ public class StoreTests
         var store = game.View<StoreView>();
         // The prefab wires its tab header to the view; the player then taps the first tab.
         store.TabControl.OnTabChange.AddListener(store.OnTabChanged);
-        store.Table = Game.List(store, "Prefabs/Cell/StoreItemIcon", new Vector2(600, 1200));
+        store.Table = Game.List<VListController>(store, "Prefabs/Cell/StoreItemIcon", new Vector2(600, 1200));
         store.TabControl.OnHeadClick(0);
         game.RunUntil(() => false, 5);
         return store;
@@ -75,7 +75,7 @@ public class StoreTests
             Assert.Equal(900, PlayerModel.gold);
             Assert.Equal(1, ItemModel.GetCount(101));
             var rewards = game.View<BatchRewardListView>();
-            rewards.Grid = Game.List(rewards, "Prefabs/Cell/BatchRewardIcon", new Vector2(600, 1200));
+            rewards.Grid = Game.List<VListController>(rewards, "Prefabs/Cell/BatchRewardIcon", new Vector2(600, 1200));
             game.RunUntil(() => false, 3);
             var shown = rewards.Grid.GetUsedCells().Cast<BatchRewardIcon>().ToList();
             Assert.Equal("Items", shown[0].ResName.text);
@@ -111,7 +111,7 @@ public class StoreTests
             Assert.True(game.RunUntil(() => game.View<MysteryShopView>() != null), game.Log);
             game.RunUntil(() => false, 5);
             var shop = game.View<MysteryShopView>();
-            shop.ListController = Game.List(shop, "Prefabs/Cell/MysteryShopItem", new Vector2(600, 1200));
+            shop.ListController = Game.List<VListController>(shop, "Prefabs/Cell/MysteryShopItem", new Vector2(600, 1200));
             game.RunUntil(() => false, 3);
             var item = shop.ListController.GetUsedCells().Cast<MysteryShopItem>().Single();
             Assert.Equal("Elixir", item.Name.text);
@@ -150,7 +150,7 @@ public class StoreTests
                 Assert.True(game.RunUntil(() => game.View<RechargeStoreView>() != null && game.Requested("Order/Product")), game.Log);
                 game.RunUntil(() => false, 10);
                 var store = game.View<RechargeStoreView>();
-                store.Table = Game.List(store, "Prefabs/Cell/StoreItemIcon", new Vector2(600, 1200));
+                store.Table = Game.List<VListController>(store, "Prefabs/Cell/StoreItemIcon", new Vector2(600, 1200));
                 store.TabControl.OnTabChange.AddListener(store.OnTabChanged); // wired by the prefab
                 store.TabControl.OnHeadClick(0);
                 game.RunUntil(() => false, 3);
@@ -186,7 +186,7 @@ public class StoreTests
                 Assert.True(game.Requested("Order/OrderStatus"));
                 Assert.Null(game.View<RechargePurchaseView>());
                 var rewards = game.View<BatchRewardListView>();
-                rewards.Grid = Game.List(rewards, "Prefabs/Cell/BatchRewardIcon", new Vector2(600, 1200));
+                rewards.Grid = Game.List<VListController>(rewards, "Prefabs/Cell/BatchRewardIcon", new Vector2(600, 1200));
                 game.RunUntil(() => false, 3);
                 Assert.Equal("x60", rewards.Grid.GetUsedCells().Cast<BatchRewardIcon>().Single().ResCount.text);
             }

@@ -34,28 +34,6 @@ public class UiTests
         public void OnCellLongTouch(TableViewController table, TableViewCell cell) { LongTouched.Add(cell.Index); }
     }
 
-    private static T List<T>(NumberListView view, Vector2 size) where T : TableViewController
-    {
-        var go = new GameObject(typeof(T).Name, typeof(RectTransform));
-        go.SetActive(false);
-        go.transform.SetParent(view.transform, false);
-        ((RectTransform)go.transform).sizeDelta = size;
-        T list = go.AddComponent<T>();
-        var content = new GameObject("Content", typeof(RectTransform));
-        content.transform.SetParent(go.transform, false);
-        var rt = (RectTransform)content.transform;
-        bool across = typeof(T) == typeof(HListController);
-        rt.anchorMin = across ? new Vector2(0, 0) : new Vector2(0, 1);
-        rt.anchorMax = across ? new Vector2(0, 1) : new Vector2(1, 1);
-        rt.pivot = across ? new Vector2(0, 0.5f) : new Vector2(0.5f, 1);
-        go.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
-        list.View = view;
-        list.DefaultPos = TableCellDefaultPos.Top;
-        list.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/SortOption");
-        go.SetActive(true);
-        return list;
-    }
-
     private static NumberListView ListView(int count)
     {
         var view = new GameObject("NumberListView", typeof(RectTransform)).AddComponent<NumberListView>();
@@ -76,7 +54,7 @@ public class UiTests
         using (var game = new Game())
         {
             var view = ListView(100);
-            var list = List<VListController>(view, new Vector2(200, 300));
+            var list = Game.List<VListController>(view, "Prefabs/Cell/SortOption", new Vector2(200, 300));
             Frames(game);
 
             Assert.Equal(new Vector2(0, 5000), list.GetScrollRect().content.sizeDelta);
@@ -273,7 +251,7 @@ public class UiTests
         using (var game = new Game())
         {
             var view = ListView(5);
-            var list = List<VListController>(view, new Vector2(200, 300));
+            var list = Game.List<VListController>(view, "Prefabs/Cell/SortOption", new Vector2(200, 300));
             Frames(game);
             var cell = list.GetShowCell(1);
             var button = new GameObject("Button", typeof(RectTransform)).AddComponent<VELDEBEXButton>();
@@ -305,15 +283,15 @@ public class UiTests
     {
         using (var game = new Game())
         {
-            var across = List<HListController>(ListView(50), new Vector2(500, 100));
+            var across = Game.List<HListController>(ListView(50), "Prefabs/Cell/SortOption", new Vector2(500, 100));
             var free = ListView(10);
             free.Heights[0] = 120;
-            var freeList = List<VFreeListController>(free, new Vector2(200, 1000));
+            var freeList = Game.List<VFreeListController>(free, "Prefabs/Cell/SortOption", new Vector2(200, 1000));
             var changing = ListView(10);
             changing.Heights[1] = 200;
-            var changingList = List<ChangableTableController>(changing, new Vector2(200, 1000));
+            var changingList = Game.List<ChangableTableController>(changing, "Prefabs/Cell/SortOption", new Vector2(200, 1000));
             var shrinking = ListView(20);
-            var vlist = List<VListController>(shrinking, new Vector2(200, 1000));
+            var vlist = Game.List<VListController>(shrinking, "Prefabs/Cell/SortOption", new Vector2(200, 1000));
             Frames(game);
 
             Assert.Equal(10000f, across.GetScrollRect().content.sizeDelta.x);

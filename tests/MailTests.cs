@@ -103,7 +103,18 @@ public class MailTests
             // as the reward list's prefab holds it: a vertical list of BatchRewardIcon rows
             var batch = Resources.Load<GameObject>("Prefabs/View/BatchRewardListView").GetComponent<BatchRewardListView>();
             batch.Grid = Game.List<VListController>(batch, "Prefabs/Cell/BatchRewardIcon", new Vector2(377, 300), TableCellDefaultPos.Bottom);
+            // the mail button's red dot, as the home screen's prefab holds it: the heartbeat's count, then the mailbox's
+            var dot = new GameObject("MailRedDot");
+            dot.SetActive(false);
+            var tip = dot.AddComponent<RedDotTip>();
+            tip.RedDot = RedDotMold.Mail;
+            tip.RedNode = new GameObject("Node");
+            tip.VELDEBEXText = new GameObject("Num").AddComponent<UIText>();
+            dot.SetActive(true);
+            Assert.True(tip.RedNode.activeSelf);
+            Assert.Equal("3", tip.VELDEBEXText.text);
             var view = OpenMail(game);
+            Assert.Equal("2", tip.VELDEBEXText.text);
 
             Answer(game, "Mail/GetMail", EmptyMailbox);
             view.GetBatchMail();
@@ -116,6 +127,7 @@ public class MailTests
             Assert.Equal(new[] { "x100", "x20" }, rows.Select(r => r.ResCount.text));
             Assert.Equal("0", view.MailCount.text);
             Assert.Empty(Cells(view));
+            Assert.False(tip.RedNode.activeSelf);
         }
     }
 

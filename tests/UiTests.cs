@@ -246,11 +246,11 @@ public class UiTests
     }
 
     [Fact]
-    public void ALongTouchOnACellsButtonGoesToTheViewAndSwallowsTheClick()
+    public void ALongTouchOrADragOnACellsButtonGoesToTheViewOrTheListAndSwallowsTheClick()
     {
         using (var game = new Game())
         {
-            var view = ListView(5);
+            var view = ListView(20);
             var list = Game.List<VListController>(view, "Prefabs/Cell/SortOption", new Vector2(200, 300));
             Frames(game);
             var cell = list.GetShowCell(1);
@@ -275,6 +275,17 @@ public class UiTests
             button.OnPointerUp(press);
             button.OnPointerClick(press);
             Assert.Equal(new[] { 1 }, view.Clicked);
+
+            // a drag that starts on the button scrolls the list it stands in
+            button.OnPointerDown(press);
+            button.OnBeginDrag(new PointerEventData(EventSystem.current) { position = Vector2.zero });
+            button.OnDrag(new PointerEventData(EventSystem.current) { position = new Vector2(0, 500) });
+            button.OnEndDrag(new PointerEventData(EventSystem.current) { position = new Vector2(0, 500) });
+            button.OnPointerUp(press);
+            button.OnPointerClick(press);
+            Frames(game);
+            Assert.Equal(new[] { 1 }, view.Clicked);
+            Assert.DoesNotContain("Row 0", Shown(list));
         }
     }
 

@@ -21,6 +21,44 @@ public class HomeTests
     }
 }
 
+// An item's info: an item icon's click (ItemConfig.OpenInfoView) lists where to get it in MaterialView, reachable
+// sources first; an item with no source shows CommonPropInfoView with what the player holds.
+public class ItemInfoTests
+{
+    [Fact]
+    public void AnItemsSourcesAreListedReachableFirstAndOneWithoutSourcesShowsItsInfo()
+    {
+        using (var game = new Game("home-item"))
+        {
+            game.Table("building", "[{\"build_id\":300,\"build_name\":\"Mill\",\"Space\":[1,1]},{\"build_id\":301,\"build_name\":\"Farm\",\"Space\":[1,1]}]");
+            game.Table("item", "[{\"item_id\":20,\"item_name\":\"Flour\",\"description\":\"Ground wheat\",\"Source\":["
+                + "{\"sourceType\":1,\"values\":[300]},{\"sourceType\":1,\"values\":[301]}]},"
+                + "{\"item_id\":21,\"item_name\":\"Salt\",\"description\":\"From the sea\",\"Source\":[]}]");
+            // as the screen's prefab holds it: a list of ItemFromCell rows, whose jump button and tip the cell sets
+            var prefab = UnityEngine.Resources.Load<UnityEngine.GameObject>("Prefabs/View/MaterialView").GetComponent<MaterialView>();
+            prefab.Grid = Game.List<VListController>(prefab, "Prefabs/Cell/ItemFromCell", new UnityEngine.Vector2(658, 600));
+            prefab.Grid.CellPrefab.GetComponent<ItemFromCell>().TypeSprites = new SpriteInfo[3];
+            game.LogIn();
+
+            ConfigModel<ItemConfig>.Get(20).OpenInfoView();
+            Assert.True(game.RunUntil(() => game.View<MaterialView>() != null), game.Log);
+            var view = game.View<MaterialView>();
+            game.RunUntil(() => false, 5);
+            var rows = view.Grid.GetUsedCells().OrderBy(c => c.Index).Cast<ItemFromCell>().ToArray();
+            Assert.Equal("Flour", view.ItemName.text);
+            Assert.Equal(new[] { "Farm", "Mill" }, rows.Select(r => r.SubfromText.text));
+            Assert.Equal(new[] { true, false }, rows.Select(r => r.JumpBtn.enabled));
+            Assert.Equal(new[] { false, true }, rows.Select(r => r.OpenTip.activeSelf));
+
+            view.OnCloseClick();
+            ConfigModel<ItemConfig>.Get(21).OpenInfoView();
+            Assert.True(game.RunUntil(() => game.View<CommonPropInfoView>() != null), game.Log);
+            var info = game.View<CommonPropInfoView>();
+            Assert.Equal(new[] { "Salt", "From the sea", "4" }, new[] { info.Name.text, info.DesText.text, info.Count.text });
+        }
+    }
+}
+
 // Common dialogs: AlertHelper asks through AlertView and runs the answer the player clicks.
 public class DialogTests
 {

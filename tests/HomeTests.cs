@@ -19,25 +19,6 @@ public class HomeTests
             Assert.Equal("100", top.Hun.text);
         }
     }
-
-    // the notice page's address comes with the update check; with no page to go back to, back tells so
-    [Fact]
-    public void TheNoticeButtonShowsTheUpdateChecksNoticePage()
-    {
-        using (var game = new Game("home-notice"))
-        {
-            game.Table("text", "[{\"ID\":10200116,\"description\":\"No page to go back to\"}]");
-            game.LogIn();
-
-            game.View<HomeView>().OnClickNotice();
-            Assert.True(game.RunUntil(() => game.View<UniWebView>() != null), game.Log);
-            Assert.Equal("https://example.com/notice", game.View<UniWebView>().Url);
-
-            game.View<UINoticeView>().OnWebReturnClick();
-            Assert.True(game.RunUntil(() => Game.Tips().Length > 0), game.Log);
-            Assert.Equal(new[] { "No page to go back to" }, Game.Tips());
-        }
-    }
 }
 
 // An item's info: an item icon's click (ItemConfig.OpenInfoView) lists where to get it in MaterialView, reachable

@@ -44,6 +44,7 @@ namespace AVG
             _handlers["tips"] = Tips;
             _handlers["freeimage"] = FreeImage;
             _handlers["role"] = Role;
+            _handlers["nickname"] = NickName;
         }
 
         /// <summary>
@@ -262,6 +263,13 @@ namespace AVG
             AVGObjectManager.I.AddItem(name, go);
             config.UpdateLive2D(role, elm.Int("evo", 1));
             return 0;
+        }
+
+        // 新玩家起名: 打开起名界面, 起名进入游戏后由 NickNameView.__IntoGameSuccess 接着往下读
+        int NickName(KSElm elm)
+        {
+            ViewController.Navigation.OpenViewAsync<NickNameView>(false);
+            return Stop(WaitStopType.AutoNext);
         }
 
         int FreeImage(KSElm elm)

@@ -1,3 +1,6 @@
+using System.Linq;
+using DrariRo.ChannelSDK;
+using UnityEngine;
 using Xunit;
 
 // Login: the account screen, Auth/Login, then into the game.
@@ -59,14 +62,20 @@ public class LoginTests
         }
     }
 
-    // from the start screen to the account screen, as a player goes there
-    private static LoginInputView AccountScreen(Game game)
+    // from the start screen to the login screen, as a player goes there
+    private static LoginView LoginScreen(Game game)
     {
         game.Start("StartupScene");
         game.RunUntil(() => game.View<StartupView>() != null);
         game.View<StartupView>().OnOkClick();
-        game.RunUntil(() => game.View<LoginView>() != null, 600);
-        game.View<LoginView>().OnSkipSDk();
+        Assert.True(game.RunUntil(() => game.View<LoginView>() != null, 600), game.Log);
+        return game.View<LoginView>();
+    }
+
+    // on to the account screen (no channel SDK)
+    private static LoginInputView AccountScreen(Game game)
+    {
+        LoginScreen(game).OnSkipSDk();
         game.RunUntil(() => game.View<LoginInputView>() != null);
         return game.View<LoginInputView>();
     }
@@ -108,6 +117,102 @@ public class LoginTests
             Assert.Equal(1, UserModel<GuideModel, GuideConfig>.User.GuideType);
             game.View<YLAVGView>().Dialog.OnAvgTouched();
             Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log);
+        }
+    }
+
+    // the channel's native plugin as a channel build holds it: it tells its channel, keeps the calls and signs no one in
+    private class ChannelPlugin : LanraLorImpl
+    {
+        public int Channel;
+        public System.Collections.Generic.List<string> Calls = new System.Collections.Generic.List<string>();
+
+        public override void CallPlugin(string methodName, params object[] args)
+        {
+            Calls.Add(methodName);
+        }
+
+        public override T CallPluginR<T>(string methodName, params object[] args)
+        {
+            return methodName == FuncConstants.Func_GetChannel ? (T)(object)Channel : default(T);
+        }
+    }
+
+    private static string Sent(Game game, string route)
+    {
+        lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == route).Value;
+    }
+
+    [Fact]
+    public void AChannelBuildSignsInThroughTheChannelsSdk()
+    {
+        using (var game = new Game("login-channel"))
+        {
+            LanraLor.IsChannelBuild = true;
+            try
+            {
+                var login = LoginScreen(game);
+                var plugin = new ChannelPlugin { Channel = (int)ChannelType.Vivo };
+                LanraLor.Instance.Impl = plugin;
+                login.OnTouchScreenClick();
+                game.RunUntil(() => false, 30);
+                Assert.Contains(FuncConstants.Func_Login, plugin.Calls);
+                Assert.False(game.Requested("Sdk/Login"));
+                Assert.Null(game.View<LoginInputView>());
+
+                // the test's own call: the channel's SDK reports the player signed in
+                LanraLor.Instance.Listener.SendMessage("_Callback", "{\"status\":1,\"channel\":3,\"funcID\":\"login\",\"res\":{\"uid\":\"u7\",\"token\":\"t7\"}}");
+                Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log);
+                Assert.Contains("pid=u7", Sent(game, "Sdk/Login"));
+                Assert.Contains("usertoken=t7", Sent(game, "Sdk/Login"));
+            }
+            finally
+            {
+                LanraLor.IsChannelBuild = false;
+            }
+        }
+    }
+
+    [Fact]
+    public void OnThePc2144BuildTheAccountIsSignedInAtThe2144Service()
+    {
+        using (var game = new Game("login-channel"))
+        {
+            LanraLor.IsChannelBuild = true;
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            try
+            {
+                LoginScreen(game).OnTouchScreenClick();
+                Assert.True(game.RunUntil(() => game.View<Login2144View>() != null), game.Log);
+                var view = game.View<Login2144View>();
+                // a real prefab's fields show their state on their backgrounds: normal, selected, wrong
+                view.InputBgs = new[] { "input", "input_select", "input_wrong" }.Select(n => new SpriteInfo { _spriteName = n }).ToArray();
+                view.AccountInputField.targetGraphic = view.AccountInputField.gameObject.AddComponent<UIImage>();
+                view.PasswordInputField.targetGraphic = view.PasswordInputField.gameObject.AddComponent<UIImage>();
+                view.OnLoginClick();
+                Assert.True(game.RunUntil(() => Game.Tip("#$26671886$#")), game.Log);
+                Assert.Equal("input_wrong", ((UIImage)view.AccountInputField.targetGraphic).spriteInfo._spriteName);
+
+                view.AccountInputField.text = "player2144";
+                view.PasswordInputField.text = "pw";
+                view.OnLoginClick();
+                Assert.True(game.RunUntil(() => Game.Tip("not signed in")), game.Log);
+                view.OnServiceBtnClick();
+                Assert.Contains("https://static.2144.cn/shouyou/about/protocol.html", Application.openedUrls);
+
+                // the test's own call: the 2144 service, here the test's server, signs the account in
+                G2144PCSDKAPIInterface.ApiHost = game.Server.Url;
+                view.OnLoginClick();
+                Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log);
+                Assert.Contains("username=player2144", Sent(game, "user/login"));
+                Assert.Contains("pid=2144-7", Sent(game, "Sdk/Login"));
+                Assert.Equal("player2144", PlayerPrefs.GetString("PC_AUTO_USERNAME_KEY"));
+            }
+            finally
+            {
+                LanraLor.IsChannelBuild = false;
+                Application.platform = RuntimePlatform.Android;
+                G2144PCSDKAPIInterface.ApiHost = string.Empty;
+            }
         }
     }
 }

@@ -215,4 +215,39 @@ public class LoginTests
             }
         }
     }
+
+    [Fact]
+    public void SwitchingAccountInTheSettingsGoesBackToTheLoginSceneAndTheChannelsSdk()
+    {
+        using (var game = new Game())
+        {
+            game.LogIn();
+            LanraLor.IsChannelBuild = true;
+            try
+            {
+                var plugin = new ChannelPlugin { Channel = (int)ChannelType.Vivo };
+                LanraLor.Instance.Impl = plugin;
+                // a real GameOptionView prefab holds its three option buttons (the placeholder holds one)
+                Resources.Load<GameObject>("Prefabs/View/GameOptionView").GetComponent<GameOptionView>().OptionBtnRects =
+                    Enumerable.Range(0, 3).Select(i => (RectTransform)new GameObject("Option", typeof(RectTransform)).transform).ToList();
+                Assert.True(game.RunUntil(() => game.View<HomeTopView>() != null), game.Log);
+                game.View<HomeTopView>().OnClickSettings();
+                Assert.True(game.RunUntil(() => game.View<GameOptionView>() != null), game.Log);
+                game.View<GameOptionView>().OnSwitchAccountClick();
+
+                Assert.True(game.RunUntil(() => game.View<LoginView>() != null, 600), game.Log);
+                Assert.True(game.RunUntil(() => plugin.Calls.Contains(FuncConstants.Func_SwitchAccount)), game.Log);
+                Assert.Null(game.View<HomeView>());
+                // the login screen's change account: this channel's SDK does not switch accounts
+                plugin.Calls.Clear();
+                game.View<LoginView>().OnChangeAccountClick();
+                Assert.True(game.RunUntil(() => Game.Tip("#$d89992a0$#")), game.Log);
+                Assert.DoesNotContain(FuncConstants.Func_SwitchAccount, plugin.Calls);
+            }
+            finally
+            {
+                LanraLor.IsChannelBuild = false;
+            }
+        }
+    }
 }

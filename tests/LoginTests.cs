@@ -250,4 +250,25 @@ public class LoginTests
             }
         }
     }
+
+    [Fact]
+    public void TheHomeNoticeButtonShowsTheNoticePageInAWebView()
+    {
+        using (var game = new Game("login-notice"))
+        {
+            game.Table("text", "[{\"ID\":10200116,\"description\":\"No page to go back to\"}]");
+            game.LogIn();
+            game.View<HomeView>().OnClickNotice();
+            Assert.True(game.RunUntil(() => game.View<UINoticeView>() != null && game.View<UINoticeView>().GetComponent<UniWebView>() != null), game.Log);
+            var notice = game.View<UINoticeView>();
+            var page = notice.GetComponent<UniWebView>();
+            Assert.Equal("https://notice.example/today", page.Url);
+            Assert.Same(notice.WebViewRect, page.ReferenceRectTransform);
+
+            notice.OnWebReturnClick();
+            Assert.True(game.RunUntil(() => Game.Tip("No page to go back to")), game.Log);
+            notice.OnCloseClick();
+            Assert.True(game.RunUntil(() => page == null), game.Log);
+        }
+    }
 }

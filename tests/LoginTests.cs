@@ -77,6 +77,7 @@ public class LoginTests
     {
         LoginScreen(game).OnSkipSDk();
         game.RunUntil(() => game.View<LoginInputView>() != null);
+        game.RunUntil(() => false, 2); // its Start fills in the account last used
         return game.View<LoginInputView>();
     }
 
@@ -269,6 +270,40 @@ public class LoginTests
             Assert.True(game.RunUntil(() => Game.Tip("No page to go back to")), game.Log);
             notice.OnCloseClick();
             Assert.True(game.RunUntil(() => page == null), game.Log);
+        }
+    }
+
+    [Fact]
+    public void RegisteringAnAccountLogsItInAndTheAccountScreenKeepsIt()
+    {
+        using (var game = new Game())
+        {
+            var input = AccountScreen(game);
+            input.Name.text = "fresh";
+            input.PSW.text = "pw1";
+            input.OnRegistClick();
+
+            Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log);
+            Assert.Contains("username=fresh", Sent(game, "Auth/Register"));
+            Assert.Contains("username=fresh", Sent(game, "Auth/Login"));
+            Assert.Equal("fresh", LocalData.GetString(LocalDataType.Account, string.Empty));
+        }
+    }
+
+    [Fact]
+    public void TheLoginScreenShowsTheNoteAndThenTheServersMaintenance()
+    {
+        using (var game = new Game("login-stop"))
+        {
+            var login = LoginScreen(game);
+            Assert.True(game.RunUntil(() => login.NoteInfo.text == "Maintenance tonight"), game.Log);
+            Assert.True(login.NoteGo.activeSelf);
+            Assert.False(login.BtnGo.activeSelf);
+
+            login.OnConfirmNote();
+            Assert.True(login.NoServerGo.activeSelf);
+            Assert.False(login.BtnGo.activeSelf);
+            Assert.Equal("22:00 - 23:00", login.FixedTime.text);
         }
     }
 }

@@ -160,6 +160,12 @@ public class LoginTests
                 Assert.False(game.Requested("Sdk/Login"));
                 Assert.Null(game.View<LoginInputView>());
 
+                // the SDK reports a failed sign-in: the code's alert, no login
+                LanraLor.Instance.Listener.SendMessage("_Callback", "{\"status\":2,\"channel\":3,\"funcID\":\"login\",\"res\":{\"msg\":\"cancelled\"}}");
+                Assert.True(game.RunUntil(() => game.View<AlertView>() != null && game.View<AlertView>().MsgText.text == "SDK Login Failed \ncancelled"), game.Log);
+                Assert.False(game.Requested("Sdk/Login"));
+                game.View<AlertView>().OnClickOk();
+
                 // the test's own call: the channel's SDK reports the player signed in
                 LanraLor.Instance.Listener.SendMessage("_Callback", "{\"status\":1,\"channel\":3,\"funcID\":\"login\",\"res\":{\"uid\":\"u7\",\"token\":\"t7\"}}");
                 Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log);

@@ -102,6 +102,9 @@ public class LoginTests
             game.View<YLAVGView>().Dialog.OnAvgTouched();
             Assert.True(game.RunUntil(() => game.View<NickNameView>() != null), game.Log);
             var view = game.View<NickNameView>();
+            game.RunUntil(() => false, 2);
+            Assert.Equal('\0', view.NickNameInput.onValidateInput("", 0, '\uD83D')); // no emoji in a name
+            Assert.Equal('C', view.NickNameInput.onValidateInput("", 0, 'C'));
 
             view.SetNickName();
             Assert.True(game.RunUntil(() => Game.Tip("Enter a nickname")));

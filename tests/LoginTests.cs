@@ -3,7 +3,8 @@ using DrariRo.ChannelSDK;
 using UnityEngine;
 using Xunit;
 
-// Login: the account screen, Auth/Login, then into the game.
+// Login: the account screen, Auth/Login, the invite code, the new player's name in the prologue, then into the game;
+// a channel build signs in through its SDK (or the 2144 service on PC), and switching account leads back to LoginScene.
 public class LoginTests
 {
     [Fact]

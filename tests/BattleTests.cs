@@ -22,7 +22,7 @@ public class BattleTests
             + "{\"role_id\":1002,\"role_name\":\"Brio\",\"rarity\":2,\"element\":2,\"skin_default\":1002}]");
         game.Table("enemy_info", "[{\"enemy_info_id\":1001,\"enemy_name\":\"Aria\",\"element\":1,\"resource_id\":1,\"scale\":1},"
             + "{\"enemy_info_id\":1002,\"enemy_name\":\"Brio\",\"element\":2,\"resource_id\":1,\"scale\":1},"
-            + "{\"enemy_info_id\":2001,\"enemy_name\":\"Slime\",\"element\":3,\"resource_id\":2,\"scale\":1}]");
+            + "{\"enemy_info_id\":2001,\"enemy_name\":\"Slime\",\"element\":3,\"resource_id\":2,\"scale\":1,\"BossCenter\":[]}]");
         game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1},{\"skin_id\":1002,\"resource_id\":1}]");
         game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1},"
             + "{\"res_id\":2,\"spine\":\"slime\",\"spine_skin\":\"default\",\"anim_id\":1}]");
@@ -229,6 +229,118 @@ public class BattleTests
             put(brio, fury);
             Assert.Empty(brio.Buffs);
             Assert.Equal(250, ecs.GetParam(brio, BuffType.attack));
+        }
+    }
+
+    // The team's trump card (begin answer's trumps: Sword, skill Storm with power 30) and the skills that go off by
+    // other triggers: the slime's Ooze (hit_times:3), Brio's sub-skill Cheer (+100 attack to the team from the start).
+    private static void TrumpTables(Game game)
+    {
+        game.Table("skill", "[{\"skill_id\":3201,\"skill_type\":1,\"skill_name\":\"Storm\",\"element\":1,\"activity\":\"\",\"target_range\":\"all:1\","
+            + "\"effect\":1,\"skill_base\":1000,\"skill_rate\":1000,\"TargetSkillEffect\":[],\"actor_effect_range\":\"all:0\",\"ActorSkillEffect\":[4102],"
+            + "\"power\":30,\"resource_id\":0,\"anime_id\":2,\"Opencondition\":[]},"
+            + "{\"skill_id\":3103,\"skill_type\":2,\"skill_name\":\"Ooze\",\"element\":3,\"activity\":\"hit_times:3\",\"target_range\":\"all:1\","
+            + "\"effect\":1,\"skill_base\":0,\"skill_rate\":1000,\"TargetSkillEffect\":[],\"actor_effect_range\":\"\",\"ActorSkillEffect\":[],"
+            + "\"power\":0,\"resource_id\":0,\"anime_id\":1,\"Opencondition\":[]}]");
+        game.Table("sub_skill", "[{\"sub_skill_id\":5101,\"skill_type\":5,\"name\":\"Cheer\",\"remark\":\"\",\"target_range\":\"all:0\",\"description\":\"\","
+            + "\"isbattle\":0,\"PropertyRate\":[{\"name\":\"attack\",\"value\":100}],\"Condition\":[],\"Opencondition\":[],\"resource_id\":0}]");
+        game.Table("battle_anim", "[{\"anim_id\":1,\"attack_range\":200,\"src_path\":\"attack1\",\"spine_anim\":\"attack\"},"
+            + "{\"anim_id\":2,\"attack_range\":0,\"src_path\":\"trump1\",\"spine_anim\":\"skill\",\"cut_in\":1}]");
+    }
+
+    // The fight of tests/data/battle-trump; the BattleUIView prefab's trump head carries its TrumpUnit and BattleTrumpUI.
+    private static BattleECS StartTrumpFight(Game game)
+    {
+        Tables(game);
+        SkillTables(game);
+        TrumpTables(game);
+        ConfigLoader.LoadFromJson(false);
+        ViewPath.Init();
+        Request.SetURL(game.Server.Url);
+        TrumpParts();
+        QuestRequest.SetBattleEventId(5001);
+        BattleHelper.Type = BattleHelper.BattleType.QuestBattle;
+        QuestRequest.EventBattleStart(BattleHelper.JumpBattle);
+        Assert.True(game.RunUntil(() => BattleScene.Instance != null && BattleECS.ECS.Screen != null), game.Log);
+        Stage(BattleECS.ECS.Screen);
+        Heads(BattleECS.ECS.UI);
+        PlayerLoop.realTime = false;
+        return BattleECS.ECS;
+    }
+
+    // What the prefabs hold for a trump: its head in BattleUIView carries TrumpUnit and BattleTrumpUI (mask, button),
+    // BattleView's trump effect the card's picture at faqi/Faqi, BattleEffectTrans's skill name its sprite.
+    public static void TrumpParts()
+    {
+        var view = Resources.Load<GameObject>("Prefabs/View/BattleView").GetComponent<BattleView>();
+        var head = view.UIView.Trumps[0].gameObject;
+        head.AddComponent<TrumpUnit>();
+        var trumpUI = head.AddComponent<BattleTrumpUI>();
+        trumpUI.TrumpMask = new GameObject("Mask").AddComponent<UIImage>();
+        trumpUI.Btn = new GameObject("Btn").AddComponent<UnityEngine.UI.Button>();
+        trumpUI.TrumpMask.transform.SetParent(head.transform);
+        trumpUI.Btn.transform.SetParent(head.transform);
+        var effect = new GameObject("trump_skill"); // an asset: the battle scene's load leaves it
+        UnityEngine.Object.DontDestroyOnLoad(effect);
+        var faqi = new GameObject("faqi");
+        faqi.transform.SetParent(effect.transform);
+        var picture = new GameObject("Faqi");
+        picture.AddComponent<SpriteRenderer>();
+        picture.transform.SetParent(faqi.transform);
+        view.EffectView.TrumpSkill.GetComponent<AssetBundleLoader>().Asset = effect;
+        Resources.Load<GameObject>("Prefabs/Battle/View/BattleEffectTrans").GetComponent<BattleEffectTrans>().SkillNameRoot.AddComponent<SpriteRenderer>();
+        var cutIn = Resources.Load<GameObject>("Prefabs/Battle/View/CutIn").GetComponent<BattleCutIn>();
+        cutIn.Elements = Enumerable.Range(1, 5).Select(i => Child(cutIn.gameObject, "Element" + i)).ToArray();
+        var tips = Resources.Load<GameObject>("Prefabs/Battle/Unit/BattleUnit").GetComponent<BattleUnit>().SkillNameTips;
+        tips.gameObject.AddComponent<Animator>();
+        var name = Child(tips.gameObject, "Name");
+        name.AddComponent<TextMesh>();
+        name.transform.SetSiblingIndex(0);
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform);
+        return child;
+    }
+
+    // The trump's power (its hp, from 30) drops by TrumpPower[0] = 10 as each of the team's actions ends; at 0 its
+    // button lets it go: Storm cuts in with the card's picture, strikes every foe for 1000 + attack and gives the team
+    // Rage, and the power is full again.
+    [Fact]
+    public void TheTrumpCardGoesOffWhenItsPowerIsSpentAndTheButtonIsPressed()
+    {
+        using (var game = new Game("battle-trump"))
+        {
+            var ecs = StartTrumpFight(game);
+            BattleEntity trump = ecs.EntityManager.trumps[0];
+            BattleTrumpUI button = ecs.UI.Trumps[0].GetComponent<BattleTrumpUI>();
+            BattleEntity slime = ecs.EntityManager.enemys[0].Values.First();
+            Assert.Equal(30, trump.Unit.hp_max);
+            Assert.True(game.RunUntil(() => ecs.PublicStatus.status == Com_PublicStatus.Type.Wait, 1500), game.Log);
+
+            // not yet charged: the button does nothing
+            Assert.True(ecs.GetHp(trump) > 0);
+            button.OnTeamSkillClick();
+            Assert.False(trump.Skills[Com_SkillTrigger.SkillActivityType.none][0].IsWaitDone);
+            Assert.False(button.Btn.interactable);
+
+            Assert.True(game.RunUntil(() => ecs.GetHp(trump) <= 0, 3000), game.Log);
+            Assert.True(button.Btn.interactable);
+            Assert.Equal(0f, button.TrumpMask.fillAmount);
+            game.RunUntil(() => ecs.PublicStatus.status == Com_PublicStatus.Type.Wait, 600);
+            int before = ecs.GetHp(slime);
+            button.OnTeamSkillClick();
+            Assert.Equal(30, ecs.GetHp(trump));
+            Assert.False(button.Btn.interactable);
+
+            Assert.True(game.RunUntil(() => ecs.PublicStatus.status == Com_PublicStatus.Type.Cutin, 60), game.Log);
+            Assert.True(ecs.View.EffectView.TrumpSkill.activeSelf);
+            Assert.Equal("Storm", ecs.EffectTrans.SkillName.text);
+            Assert.True(game.RunUntil(() => ecs.EntityManager.users.Values.All(u => u.Buffs.Any(b => b.buff_id == 4102)), 1500), game.Log);
+            Assert.True(before - ecs.GetHp(slime) >= 1000, before + " -> " + ecs.GetHp(slime));
+            Assert.True(game.RunUntil(() => ecs.PublicStatus.status == Com_PublicStatus.Type.Wait, 600), game.Log);
         }
     }
 }

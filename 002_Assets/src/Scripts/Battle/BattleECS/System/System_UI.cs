@@ -27,5 +27,7 @@ public  class System_UI : BattleECSSystem
     public void ChangePower(BattleEntity entity)
     {
         ChangeHp(entity);
+        var trumpUI = entity.UI.InfoUI != null ? entity.UI.InfoUI.GetComponent<BattleTrumpUI>() : null;
+        if (trumpUI != null) trumpUI.UpdatePower();
     }
 }

@@ -343,4 +343,29 @@ public class BattleTests
             Assert.True(game.RunUntil(() => ecs.PublicStatus.status == Com_PublicStatus.Type.Wait, 600), game.Log);
         }
     }
+
+    // Brio's sub-skill Cheer is on the whole team from the start, for good (Aria: 300 + the trump's 50 + 100); the
+    // slime's Ooze (hit_times:3) goes off once it has been hit three times and strikes every role.
+    [Fact]
+    public void ASubSkillHoldsFromTheStartAndAHitCountSkillGoesOffAfterItsHits()
+    {
+        using (var game = new Game("battle-trump"))
+        {
+            var ecs = StartTrumpFight(game);
+            BattleEntity aria = ecs.EntityManager.users.Values.First(u => u.Info.name == "Aria");
+            BattleEntity slime = ecs.EntityManager.enemys[0].Values.First();
+            Assert.All(ecs.EntityManager.users.Values, u => Assert.Single(u.Buffs, b => b.buff_id == 5101 && b.issubskill && b.infiniteTime));
+            Assert.Equal(450, ecs.GetParam(aria, BuffType.attack));
+            Assert.Empty(slime.Buffs);
+
+            Com_Skill ooze = slime.Skills[Com_SkillTrigger.SkillActivityType.hit_times].Single();
+            Assert.Equal(3, ooze.trigger.value);
+            int hits = 0;
+            Assert.True(game.RunUntil(() => { hits = Math.Max(hits, slime.SkillTriggerValue.hitCount); return UnityEngine.Debug.lines.Any(l => l.Contains("技能3103")); }, 3000), game.Log);
+            Assert.Equal(3, hits);
+            Assert.True(slime.SkillTriggerValue.hitCount < 3);
+            Assert.True(game.RunUntil(() => ecs.EntityManager.users.Values.All(u => ecs.GetHp(u) < u.Unit.hp_max), 600), game.Log);
+            Assert.Equal(450, ecs.GetParam(aria, BuffType.attack));
+        }
+    }
 }

@@ -368,4 +368,50 @@ public class BattleTests
             Assert.Equal(450, ecs.GetParam(aria, BuffType.attack));
         }
     }
+
+    // The trump's effect (Effects/trump1) as its prefab holds it: a ShakeTool on it, a glow that grows (EffectTweenScale)
+    // drawn after the field (EffectRenderQueue), a ring that slides (TransTool). When the trump goes off they play
+    // over the frames after the cut-in: the cut-in camera shakes, the glow grows to twice its size in a second, the
+    // ring reaches its end in a second.
+    [Fact]
+    public void TheTrumpsEffectPlaysOverFramesWhenItGoesOff()
+    {
+        using (var game = new Game("battle-trump"))
+        {
+            var fx = Resources.Load<GameObject>("Effects/trump1");
+            var shake = fx.AddComponent<ShakeTool>();
+            shake.Duration = 0.5f;
+            shake.Width = 20;
+            var glow = Child(fx, "glow");
+            var grow = glow.AddComponent<EffectTweenScale>();
+            grow.offset = Vector3.one;
+            grow.animCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            glow.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+            glow.AddComponent<EffectRenderQueue>().RenderQueue = 3100;
+            var slide = Child(fx, "ring").AddComponent<TransTool>();
+            slide.IsTranslate = true;
+            slide.EndPosition = new Vector3(100f, 0f, 0f);
+
+            var ecs = StartTrumpFight(game);
+            BattleEntity trump = ecs.EntityManager.trumps[0];
+            Assert.True(game.RunUntil(() => ecs.GetHp(trump) <= 0 && ecs.PublicStatus.status == Com_PublicStatus.Type.Wait, 3000), game.Log);
+            ecs.UI.Trumps[0].GetComponent<BattleTrumpUI>().OnTeamSkillClick();
+            Func<Transform> effect = () => ecs.CutIn.transform.Cast<Transform>().FirstOrDefault(t => t.name == "trump1" && t.gameObject.activeInHierarchy);
+            Assert.True(game.RunUntil(() => effect() != null, 600), game.Log);
+
+            Anim.Shake camera = null;
+            Assert.True(game.RunUntil(() => (camera = ecs.CutIn.Camera.GetComponent<Anim.Shake>()) != null, 2), game.Log);
+            Assert.Equal(new Vector2(20, 10), camera.Wave);
+            Transform played = effect();
+            Transform glowing = played.Find("glow"), ring = played.Find("ring");
+            Assert.Equal(3100, glowing.GetComponent<MeshRenderer>().material.renderQueue);
+            float time = 0f;
+            game.RunUntil(() => (time += Time.deltaTime) >= 0.5f, 120);
+            Assert.InRange(glowing.localScale.x, 1.3f, 1.7f);
+            Assert.InRange(ring.localPosition.x, 30f, 70f);
+            game.RunUntil(() => (time += Time.deltaTime) >= 1.2f, 120);
+            Assert.Equal(2f, glowing.localScale.x, 2);
+            Assert.Equal(100f, ring.localPosition.x, 2);
+        }
+    }
 }

@@ -288,4 +288,54 @@ public class BattleScreenTests
             Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleResultView>());
         }
     }
+
+    // BattleStatisicView: from the result's statistics button, a cell for each role tells the damage it dealt, took
+    // and healed (recorded as each hit lands), its bars measured against the most any role did.
+    [Fact]
+    public void TheResultsStatisticsShowWhatEachRoleDidInTheFight()
+    {
+        using (var game = new Game("battle-end"))
+        {
+            Enter(game);
+            FightToTheEnd(game, Com_Winner.Status.Win, BattleECS.ECS.View.EffectView.BattleVictory);
+            var places = Resources.Load<GameObject>("Prefabs/View/BattleResultView").GetComponent<BattleResultView>().RoleCells;
+            while (places.Count < 6) places.Add(null);
+            // the BattleStatisicView prefab: a place for each of four roles, a cell's three bars and numbers
+            var view = Resources.Load<GameObject>("Prefabs/View/BattleStatisicView").GetComponent<BattleStatisicView>();
+            var cell = view.Cells[0];
+            view.Cells = new BattleStatisicCell[4];
+            view.Cells[0] = cell;
+            cell.bars = Enumerable.Range(0, 3).Select(i => Part<RectTransform>(cell, "Bar" + i)).ToArray();
+            cell.texts = Enumerable.Range(0, 3).Select(i => Part<VELDEBEXText>(cell, "Value" + i)).ToArray();
+
+            BattleECS.ECS.View.OnSkipVictoryClick();
+            Assert.True(game.RunUntil(() => game.View<BattleResultView>() != null, 300), game.Log);
+            Assert.True(game.View<BattleResultView>().VELDEBEXStatisticsButton.gameObject.activeSelf);
+            game.View<BattleResultView>().OnBattleStatisticsClick();
+            Assert.True(game.RunUntil(() => game.View<BattleStatisicView>() != null, 60), game.Log);
+            game.RunUntil(() => false, 2);
+
+            var users = BattleECS.ECS.EntityManager.users.Values.ToList();
+            var cells = game.View<BattleStatisicView>().Cells.Where(c => c != null).ToList();
+            Assert.Equal(2, cells.Count);
+            BattleEntity slime = BattleECS.ECS.EntityManager.enemys[0].Values.First();
+            Assert.Equal(slime.Statistics.hurt, users.Sum(u => u.Statistics.attack));
+            int top = users.Max(u => u.Statistics.attack);
+            Assert.True(top > 0);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Equal(users[i].Statistics.attack.ToString(), cells[i].texts[0].text);
+                Assert.Equal(users[i].Statistics.hurt.ToString(), cells[i].texts[1].text);
+                Assert.Equal("0", cells[i].texts[2].text);
+                Assert.Equal(400f * users[i].Statistics.attack / top + 6, cells[i].bars[0].sizeDelta.x, 2);
+            }
+        }
+    }
+
+    private static T Part<T>(Component owner, string name) where T : Component
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(owner.transform);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
 }

@@ -414,4 +414,33 @@ public class BattleTests
             Assert.Equal(100f, ring.localPosition.x, 2);
         }
     }
+
+    // The effect's flying item (EffectActionFlyItem) leaves from where its TargetConfig puts it and follows its
+    // MovePath to the foe it hits in the flight's time, and is gone.
+    [Fact]
+    public void AFlyingItemFollowsItsPathToTheFoe()
+    {
+        using (var game = new Game("battle-trump"))
+        {
+            var fly = Resources.Load<GameObject>("Effects/trump1").AddComponent<EffectActionFlyItem>();
+            fly.特效 = Resources.Load<GameObject>("Effects/arrow");
+            fly.生成坐标配置.坐标偏移 = new Vector3(-300f, 0f, 0f);
+            fly.终点配置.坐标类型 = TargetConfig.TargetType.目标方原点;
+            var ecs = StartTrumpFight(game);
+            BattleEntity trump = ecs.EntityManager.trumps[0];
+            BattleEntity slime = ecs.EntityManager.enemys[0].Values.First();
+            Assert.True(game.RunUntil(() => ecs.GetHp(trump) <= 0 && ecs.PublicStatus.status == Com_PublicStatus.Type.Wait, 3000), game.Log);
+            ecs.UI.Trumps[0].GetComponent<BattleTrumpUI>().OnTeamSkillClick();
+            Transform arrow = null;
+            Assert.True(game.RunUntil(() => (arrow = ecs.CutIn.transform.Cast<Transform>().FirstOrDefault(t => t.name == "arrow")) != null, 900), game.Log);
+            Assert.Equal(-300f, arrow.localPosition.x, 1);
+            var path = arrow.GetComponent<MovePath>();
+            Assert.Equal(0.5f, path.Duration);
+            float time = 0f;
+            game.RunUntil(() => (time += Time.deltaTime) >= 0.25f, 60);
+            float halfway = arrow.localPosition.x, end = slime.Spine.Unit.transform.localPosition.x;
+            Assert.InRange(halfway, Math.Min(-300f, end) + 1f, Math.Max(-300f, end) - 1f);
+            Assert.True(game.RunUntil(() => arrow == null, 60), game.Log);
+        }
+    }
 }

@@ -443,4 +443,28 @@ public class BattleTests
             Assert.True(game.RunUntil(() => arrow == null, 60), game.Log);
         }
     }
+
+    // A unit's attack effect (Effects/attack1) as its prefab holds it: a spark that waits its delay (EffectDelay) and a
+    // flash that goes after its time (EffectDelayedDeactive); each attack's effect plays them from its start.
+    [Fact]
+    public void AnAttacksEffectShowsItsDelayedPartsInTime()
+    {
+        using (var game = new Game("battle"))
+        {
+            var fx = Resources.Load<GameObject>("Effects/attack1");
+            Child(fx, "spark").AddComponent<EffectDelay>().delayTime = 0.3f;
+            Child(fx, "flash").AddComponent<EffectDelayedDeactive>().delayTime = 0.3f;
+            var ecs = StartFight(game);
+            Transform effect = null;
+            Assert.True(game.RunUntil(() => (effect = ecs.Screen.transform.Cast<Transform>().FirstOrDefault(t => t.name == "attack1")) != null, 3000), game.Log);
+            GameObject spark = effect.Find("spark").gameObject, flash = effect.Find("flash").gameObject;
+            float time = 0f;
+            game.RunUntil(() => (time += Time.deltaTime) >= 0.15f, 60);
+            Assert.False(spark.activeSelf);
+            Assert.True(flash.activeSelf);
+            game.RunUntil(() => (time += Time.deltaTime) >= 0.45f, 60);
+            Assert.True(spark.activeSelf);
+            Assert.False(flash.activeSelf);
+        }
+    }
 }

@@ -467,4 +467,46 @@ public class BattleTests
             Assert.False(flash.activeSelf);
         }
     }
+
+    // The triggers a skill's activity names: hp_small_once_rate goes off once when the unit's hp falls to the rate (in
+    // thousandths), first_death once in a battle when the first role falls, none (a trump's) only when set waiting;
+    // a unit already in its skill starts none.
+    [Fact]
+    public void SkillTriggersGoOffAsTheirActivitySays()
+    {
+        using (var game = new Game("battle-skill"))
+        {
+            var ecs = StartFight(game);
+            BattleEntity aria = ecs.EntityManager.users.Values.First(u => u.Info.name == "Aria");
+            BattleEntity brio = ecs.EntityManager.users.Values.First(u => u.Info.name == "Brio");
+            Func<string, Com_Skill> skill = activity => ecs.Skill.Create(new SkillConfig { skill_id = 3900, skill_name = "Test", activity = activity,
+                target_range = "all:1", effect = 1, skill_rate = 1000, TargetSkillEffect = new List<int>(), ActorSkillEffect = new List<int>(), anime_id = 1 });
+            Func<BattleEntity, Com_Skill, bool> check = (unit, s) => ecs.SkillTrigger.CheckSkill(unit, s, s.trigger.type);
+
+            Com_Skill low = skill("hp_small_once_rate:500");
+            Assert.Equal(Com_SkillTrigger.SkillActivityType.hp_small_once_rate, low.trigger.type);
+            Assert.False(check(aria, low));
+            aria.Unit.values[BuffType.hp] = aria.Unit.hp_max / 2;
+            aria.Status.action = Com_Status.Action.Skill;
+            Assert.False(check(aria, low));
+            aria.Status.action = Com_Status.Action.Wait;
+            Assert.True(check(aria, low));
+            Assert.True(low.IsWaitDone);
+            low.IsWaitDone = false;
+            aria.Unit.values[BuffType.hp] = 1;
+            Assert.False(check(aria, low));
+
+            Com_Skill grief = skill("first_death"), grief2 = skill("first_death");
+            Assert.False(check(aria, grief));
+            brio.Status.action = Com_Status.Action.Death;
+            Assert.True(check(aria, grief));
+            Assert.False(check(aria, grief2));
+
+            Com_Skill trump = skill("");
+            Assert.Equal(Com_SkillTrigger.SkillActivityType.none, trump.trigger.type);
+            Assert.False(check(aria, trump));
+            trump.IsWaitDone = true;
+            Assert.True(check(aria, trump));
+        }
+    }
 }

@@ -270,8 +270,9 @@ public class BattleTests
 
     // What the prefabs hold for a trump: its head in BattleUIView carries TrumpUnit and BattleTrumpUI (mask, button),
     // BattleView's trump effect the card's picture at faqi/Faqi, BattleEffectTrans's skill name its sprite.
-    public static void TrumpParts()
+    private static void TrumpParts()
     {
+        Fresh("Prefabs/View/BattleView", "Prefabs/Battle/View/CutIn", "Prefabs/Battle/Unit/BattleUnit", "Prefabs/Battle/View/BattleEffectTrans");
         var view = Resources.Load<GameObject>("Prefabs/View/BattleView").GetComponent<BattleView>();
         var head = view.UIView.Trumps[0].gameObject;
         head.AddComponent<TrumpUnit>();
@@ -296,6 +297,12 @@ public class BattleTests
         var name = Child(tips.gameObject, "Name");
         name.AddComponent<TextMesh>();
         name.transform.SetSiblingIndex(0);
+    }
+
+    // Loaded prefabs stay loaded from test to test: these are built anew, without an earlier test's parts.
+    private static void Fresh(params string[] paths)
+    {
+        foreach (string path in paths) UnityEngine.Object.DestroyImmediate(Resources.Load<GameObject>(path));
     }
 
     private static GameObject Child(GameObject parent, string name)
@@ -378,7 +385,8 @@ public class BattleTests
     {
         using (var game = new Game("battle-trump"))
         {
-            var fx = Resources.Load<GameObject>("Effects/trump1");
+            Fresh("Effects/trump1");
+            var fx = Resources.Load<GameObject>("Effects/trump1"); // its parts given here, dropped at the end
             var shake = fx.AddComponent<ShakeTool>();
             shake.Duration = 0.5f;
             shake.Width = 20;
@@ -412,6 +420,7 @@ public class BattleTests
             game.RunUntil(() => (time += Time.deltaTime) >= 1.2f, 120);
             Assert.Equal(2f, glowing.localScale.x, 2);
             Assert.Equal(100f, ring.localPosition.x, 2);
+            UnityEngine.Object.DestroyImmediate(fx);
         }
     }
 
@@ -422,7 +431,9 @@ public class BattleTests
     {
         using (var game = new Game("battle-trump"))
         {
-            var fly = Resources.Load<GameObject>("Effects/trump1").AddComponent<EffectActionFlyItem>();
+            Fresh("Effects/trump1");
+            var fx = Resources.Load<GameObject>("Effects/trump1");
+            var fly = fx.AddComponent<EffectActionFlyItem>();
             fly.特效 = Resources.Load<GameObject>("Effects/arrow");
             fly.生成坐标配置.坐标偏移 = new Vector3(-300f, 0f, 0f);
             fly.终点配置.坐标类型 = TargetConfig.TargetType.目标方原点;
@@ -441,6 +452,7 @@ public class BattleTests
             float halfway = arrow.localPosition.x, end = slime.Spine.Unit.transform.localPosition.x;
             Assert.InRange(halfway, Math.Min(-300f, end) + 1f, Math.Max(-300f, end) - 1f);
             Assert.True(game.RunUntil(() => arrow == null, 60), game.Log);
+            UnityEngine.Object.DestroyImmediate(fx);
         }
     }
 
@@ -451,6 +463,7 @@ public class BattleTests
     {
         using (var game = new Game("battle"))
         {
+            Fresh("Effects/attack1");
             var fx = Resources.Load<GameObject>("Effects/attack1");
             Child(fx, "spark").AddComponent<EffectDelay>().delayTime = 0.3f;
             Child(fx, "flash").AddComponent<EffectDelayedDeactive>().delayTime = 0.3f;
@@ -465,6 +478,7 @@ public class BattleTests
             game.RunUntil(() => (time += Time.deltaTime) >= 0.45f, 60);
             Assert.True(spark.activeSelf);
             Assert.False(flash.activeSelf);
+            UnityEngine.Object.DestroyImmediate(fx);
         }
     }
 

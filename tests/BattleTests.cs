@@ -277,17 +277,11 @@ public class BattleTests
         var head = view.UIView.Trumps[0].gameObject;
         head.AddComponent<TrumpUnit>();
         var trumpUI = head.AddComponent<BattleTrumpUI>();
-        trumpUI.TrumpMask = new GameObject("Mask").AddComponent<UIImage>();
-        trumpUI.Btn = new GameObject("Btn").AddComponent<UnityEngine.UI.Button>();
-        trumpUI.TrumpMask.transform.SetParent(head.transform);
-        trumpUI.Btn.transform.SetParent(head.transform);
+        trumpUI.TrumpMask = Child(head, "Mask").AddComponent<UIImage>();
+        trumpUI.Btn = Child(head, "Btn").AddComponent<UnityEngine.UI.Button>();
         var effect = new GameObject("trump_skill"); // an asset: the battle scene's load leaves it
         UnityEngine.Object.DontDestroyOnLoad(effect);
-        var faqi = new GameObject("faqi");
-        faqi.transform.SetParent(effect.transform);
-        var picture = new GameObject("Faqi");
-        picture.AddComponent<SpriteRenderer>();
-        picture.transform.SetParent(faqi.transform);
+        Child(Child(effect, "faqi"), "Faqi").AddComponent<SpriteRenderer>();
         view.EffectView.TrumpSkill.GetComponent<AssetBundleLoader>().Asset = effect;
         Resources.Load<GameObject>("Prefabs/Battle/View/BattleEffectTrans").GetComponent<BattleEffectTrans>().SkillNameRoot.AddComponent<SpriteRenderer>();
         var cutIn = Resources.Load<GameObject>("Prefabs/Battle/View/CutIn").GetComponent<BattleCutIn>();

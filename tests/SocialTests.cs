@@ -11,12 +11,6 @@ public class SocialTests
     private readonly ITestOutputHelper _out;
     public SocialTests(ITestOutputHelper output) { _out = output; }
 
-    private static void Tables(Game game)
-    {
-        game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1,\"role_id\":1001}]");
-        game.Table("resources", "[{\"res_id\":1,\"icon\":\"head1\"}]");
-    }
-
     // The cell that a real view prefab's list holds (prefabs are not written: the placeholder list holds a blank cell).
     private static void Cells<T>(System.Func<T, TableViewController> table, string cell) where T : Component
     {
@@ -61,7 +55,6 @@ public class SocialTests
 
     private FriendView OpenFriends(Game game)
     {
-        Tables(game);
         game.LogIn();
         Cells<FriendView>(v => v.Table, "FriendListCell");
         game.View<HomeView>().OnClickFriends();
@@ -123,6 +116,26 @@ public class SocialTests
             Assert.True(game.RunUntil(() => data.Follows.ContainsKey(3)), "Tobin was not followed");
             Assert.True(game.Requested("Friend/Follow"));
             Assert.Equal(FriendRelation.Follow, data.Follows[3].Relation);
+        }
+    }
+    [Fact]
+    public void EnteringAFriendsTownOpensItOnTheMap()
+    {
+        using (var game = new Game("social"))
+        {
+            OpenFriends(game);
+            TrumpIcons();
+            TownTests.DressPrefabs();
+            Shown<FriendListCell>()[0].OnCellClick();
+            Wait<FriendInfoView>(game).OnEnter();
+            Assert.True(game.RunUntil(() => game.View<TownView>() != null && TilemapInterface.I.TileManager.AllTiles.Count > 0), game.Log);
+
+            lock (game.Server.Requests)
+                Assert.Contains(game.Server.Requests, r => r.Key == "Town/GetFriendTown" && r.Value.Contains("fUid=2"));
+            Assert.Equal(VELDEBEXTownType.Friend, TownModel.User.TownType);
+            Assert.Equal("Mira", TownModel.User.username);
+            Assert.Equal("Mira Town", TownModel.User.friend_town_name);
+            Assert.Equal(new Vector3Int(3, 2, 0), BuildingModel.Get("m1").Pos);
         }
     }
     private static int Sent(Game game, string route)

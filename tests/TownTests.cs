@@ -10,7 +10,7 @@ public class TownTests
     // What only the real prefabs hold, set on the prefab assets before the town loads them: the map object carries
     // its tile layers (floors 0-5, road 6, building 7), its TileManager and its TilemapTouch (with its camera);
     // a building has its two highlight sprites and its level-up frame's four corner roots.
-    private static void DressPrefabs()
+    internal static void DressPrefabs()
     {
         var town = Resources.Load<GameObject>("Prefabs/View/TownView").GetComponent<TownView>();
         var ti = town.Tilemap;

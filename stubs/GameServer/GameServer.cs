@@ -54,6 +54,7 @@ public class GameServer : IDisposable
                 ctx.Response.Close();
             }
             catch (ObjectDisposedException) { return; }   // stopped while answering
+            catch (InvalidOperationException) { return; } // stopped while answering (the response was cut off)
             catch (HttpListenerException) { }              // the game went away first
         }
     }

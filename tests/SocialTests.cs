@@ -138,6 +138,83 @@ public class SocialTests
             Assert.Equal(new Vector3Int(3, 2, 0), BuildingModel.Get("m1").Pos);
         }
     }
+    // From a friend's info, the chat button opens their message board (in a new run of the game: no message sent yet).
+    private MessageBoardView OpenBoard(Game game)
+    {
+        MessageBoardModel.lastMessageTime = -10f;
+        OpenFriends(game);
+        TrumpIcons();
+        Shown<FriendListCell>()[0].OnCellClick();
+        Cells<MessageBoardView>(v => v.Table, "MessageListCell");
+        Wait<FriendInfoView>(game).OnChat();
+        return Wait<MessageBoardView>(game);
+    }
+
+    // The emote view's group list and emote grid, as its prefab holds them.
+    private static EmoteView EmoteLists()
+    {
+        var view = Resources.Load<GameObject>("Prefabs/View/EmoteView").GetComponent<EmoteView>();
+        view.GroupPage.Group = Game.List<HListController>(view.GroupPage, "Prefabs/Cell/EmoteGroupIcon", new Vector2(900, 80));
+        view.GridPage.Grid = Game.List<GridListController>(view.GridPage, "Prefabs/Cell/EmoteIcon", new Vector2(900, 400));
+        return view;
+    }
+
+    [Fact]
+    public void AnEmotePickedOnTheBoardIsSentAndBecomesOftenUsed()
+    {
+        using (var game = new Game("social"))
+        {
+            var board = OpenBoard(game);
+            EmoteLists();
+            board.OpenEmote();
+            var view = Wait<EmoteView>(game);
+            Assert.True(game.Requested("message/EmoteTrace"));
+            Assert.True(game.RunUntil(() => view.GridPage.Grid.GetUsedCells().Count == 2), game.Log);
+            game.RunUntil(() => view.GroupPage.Group.GetUsedCells().Count > 0);
+            // the often used group (still empty) and the free group of the emote table
+            Assert.Equal(new[] { "Often used", "Smiles" }, view.GroupPage.Group.GetUsedCells().OrderBy(c => c.Index).Select(c => ((EmoteGroupIcon)c).groupName.text));
+
+            var wave = view.GridPage.Grid.GetShowCell(1);
+            wave.OnCellClick();
+            Assert.Equal(80102, EmoteGroupModel.SelectEmote.id);
+            view.OnClickSend();
+            Assert.True(game.RunUntil(() => Sent(game, "message/LeaveMessage") == 1));
+            lock (game.Server.Requests)
+                Assert.Contains(game.Server.Requests, r => r.Key == "message/LeaveMessage" && r.Value.Contains("type=1") && r.Value.Contains("message=80102"));
+            Assert.True(game.RunUntil(() => EmoteGroupModel.GetGroupList()[0].emoteList.Count == 1));
+            Assert.Equal(80102, EmoteGroupModel.GetGroupList()[0].emoteList[0].id);
+        }
+    }
+    [Fact]
+    public void ALockedEmoteGroupIsRefusedAndAnOpenOneShowsItsEmotes()
+    {
+        using (var game = new Game("social"))
+        {
+            game.Table("emote_group", "[{\"id\":801,\"item_name\":\"Smiles\",\"EmoteCondition\":[],\"EmoteCost\":[]},"
+                + "{\"id\":802,\"item_name\":\"Party\",\"EmoteCondition\":[{\"type\":\"UserLv\",\"values\":[30]}],\"EmoteCost\":[]}]");
+            game.Table("emote", "[{\"id\":80101,\"item_id\":801,\"resource_id\":4001},{\"id\":80201,\"item_id\":802,\"resource_id\":4002}]");
+            game.Table("text", "[{\"ID\":88,\"description\":\"{0} is locked\"}]");
+            var board = OpenBoard(game);
+            EmoteLists();
+            board.OpenEmote();
+            var view = Wait<EmoteView>(game);
+            var groups = view.GroupPage.Group;
+            Assert.True(game.RunUntil(() => groups.GetUsedCells().Count == 3), game.Log);
+            Assert.Equal(801, EmoteGroupModel.selectGroup.group_id);
+
+            var party = groups.GetShowCell(2);
+            Assert.True(((EmoteGroupIcon)party).lockIcon.gameObject.activeSelf);
+            party.OnCellClick();
+            game.RunUntil(() => Game.Tip("Party is locked"));
+            Assert.True(Game.Tip("Party is locked"));
+            Assert.Equal(801, EmoteGroupModel.selectGroup.group_id);
+
+            // the often used group has no emote sent yet: the grid empties
+            groups.GetShowCell(0).OnCellClick();
+            Assert.Equal(0, EmoteGroupModel.selectGroup.group_id);
+            Assert.True(game.RunUntil(() => view.GridPage.Grid.GetUsedCells().Count == 0));
+        }
+    }
     private static int Sent(Game game, string route)
     {
         lock (game.Server.Requests) return game.Server.Requests.Count(r => r.Key == route);
@@ -149,12 +226,7 @@ public class SocialTests
         using (var game = new Game("social"))
         {
             game.Table("text", "[{\"ID\":10200068,\"description\":\"Too fast\"}]");
-            OpenFriends(game);
-            TrumpIcons();
-            Shown<FriendListCell>()[0].OnCellClick();
-            Cells<MessageBoardView>(v => v.Table, "MessageListCell");
-            Wait<FriendInfoView>(game).OnChat();
-            var board = Wait<MessageBoardView>(game);
+            var board = OpenBoard(game);
             Assert.True(game.Requested("message/TaMessageBoard"));
             game.RunUntil(() => Shown<MessageListCell>().Count > 0);
             Assert.Equal(new[] { "Welcome to my town" }, Shown<MessageListCell>().Select(c => c.Message.text));

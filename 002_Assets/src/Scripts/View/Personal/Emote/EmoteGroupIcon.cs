@@ -3,8 +3,9 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 
-public class EmoteGroupIcon : MonoBehaviour
+public class EmoteGroupIcon : TableViewCell
 {
+    public static Vector2 CellSize = new Vector2(170, 70);
     static EmoteGroupIcon SelectedIcon;
 
     public EmoteView view;
@@ -51,7 +52,7 @@ public class EmoteGroupIcon : MonoBehaviour
         }
     }
 
-    void SetSelectState(bool isSelected)
+    public void SetSelectState(bool isSelected)
     {
         if (isSelected)
         {

@@ -12,6 +12,7 @@ public class EmoteView : ViewController
     public GameObject PreviousBtn;
     public GameObject NextBtn;
     public EmoteGridPage GridPage;
+    public EmoteGroupPage GroupPage;
     public EmoteIcon ChooseIcon;
 
     [HideInInspector]
@@ -26,11 +27,12 @@ public class EmoteView : ViewController
     public override void RefreshUI()
     {
         base.RefreshUI();
-        if (EmoteGroupModel.selectGroup == null && EmoteGroupModel.GetGroupList().Count > 0)
+        if (EmoteGroupModel.SelectEmote == null)
         {
-            EmoteGroupModel.selectGroup = EmoteGroupModel.GetGroupList()[0];
+            EmoteGroupModel.ResetData();
         }
         RefreshGroups();
+        GroupPage.RefreshUI();
         GridPage.RefreshUI();
     }
 

@@ -146,6 +146,8 @@ public class SocialTests
         TrumpIcons();
         Shown<FriendListCell>()[0].OnCellClick();
         Cells<MessageBoardView>(v => v.Table, "MessageListCell");
+        var prefab = Resources.Load<GameObject>("Prefabs/View/MessageBoardView").GetComponent<MessageBoardView>();
+        prefab.inputField.placeholder = prefab.inputField.placeholder ?? prefab.inputField.gameObject.AddComponent<UnityEngine.UI.Text>();
         Wait<FriendInfoView>(game).OnChat();
         return Wait<MessageBoardView>(game);
     }
@@ -159,6 +161,31 @@ public class SocialTests
         return view;
     }
 
+    [Fact]
+    public void AMessagesRepliesAreReadAndAnsweredOnTheBoard()
+    {
+        using (var game = new Game("social"))
+        {
+            var board = OpenBoard(game);
+            game.RunUntil(() => Shown<MessageListCell>().Count > 0);
+            Shown<MessageListCell>()[0].OnCellClick();
+            Assert.True(game.RunUntil(() => Shown<MessageListCell>().Select(c => c.Message.text).SequenceEqual(new[] { "Nice place" })), game.Log);
+            lock (game.Server.Requests)
+                Assert.Contains(game.Server.Requests, r => r.Key == "message/Reply" && r.Value.Contains("message_id=11"));
+
+            board.inputField.text = "";
+            board.LeaveMessage();
+            game.RunUntil(() => false, 10);
+            Assert.Equal(0, Sent(game, "message/ReplyMessage"));
+
+            board.inputField.text = "Thanks Mira";
+            board.LeaveMessage();
+            Assert.True(game.RunUntil(() => Sent(game, "message/ReplyMessage") == 1));
+            lock (game.Server.Requests)
+                Assert.Contains(game.Server.Requests, r => r.Key == "message/ReplyMessage" && r.Value.Contains("message_id=11") && r.Value.Contains("Thanks"));
+            Assert.Equal(0, Sent(game, "message/LeaveMessage"));
+        }
+    }
     [Fact]
     public void AnEmotePickedOnTheBoardIsSentAndBecomesOftenUsed()
     {

@@ -138,6 +138,28 @@ public class SocialTests
             Assert.Equal(new Vector3Int(3, 2, 0), BuildingModel.Get("m1").Pos);
         }
     }
+    [Fact]
+    public void APlayerInMyBlackListHasNeitherTownNorBoardOpened()
+    {
+        using (var game = new Game("social-black"))
+        {
+            game.Table("text", "[{\"ID\":10200077,\"description\":\"{0} is in your black list\"},{\"ID\":10200091,\"description\":\"No chat with {0}\"}]");
+            OpenFriends(game);
+            TrumpIcons();
+            Shown<FriendListCell>()[0].OnCellClick();
+            var info = Wait<FriendInfoView>(game);
+            info.OnEnter();
+            info.OnChat();
+            game.RunUntil(() => Game.Tip("Mira is in your black list") && Game.Tip("No chat with Mira"));
+
+            Assert.True(Game.Tip("Mira is in your black list"));
+            Assert.True(Game.Tip("No chat with Mira"));
+            game.RunUntil(() => false, 10);
+            Assert.False(game.Requested("Town/GetFriendTown"));
+            Assert.False(game.Requested("message/TaMessageBoard"));
+            Assert.Null(game.View<TownView>());
+        }
+    }
     // From a friend's info, the chat button opens their message board (in a new run of the game: no message sent yet).
     private MessageBoardView OpenBoard(Game game)
     {

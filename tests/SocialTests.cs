@@ -4,8 +4,9 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 
-// Friends, opened from the home screen as the player opens them (HomeView's friends button). Answers from
-// tests/data/social (which also holds the answers for finding, following, a friend's info, town and board).
+// Friends, opened from the home screen as the player opens them (HomeView's friends button), and from a friend's
+// info their town, their message board and its emotes. Answers from tests/data/social (finding, following, a
+// friend's info, town, board and replies) and tests/data/social-black (the friend in the player's black list).
 public class SocialTests
 {
     private readonly ITestOutputHelper _out;
@@ -175,12 +176,11 @@ public class SocialTests
     }
 
     // The emote view's group list and emote grid, as its prefab holds them.
-    private static EmoteView EmoteLists()
+    private static void EmoteLists()
     {
         var view = Resources.Load<GameObject>("Prefabs/View/EmoteView").GetComponent<EmoteView>();
         view.GroupPage.Group = Game.List<HListController>(view.GroupPage, "Prefabs/Cell/EmoteGroupIcon", new Vector2(900, 80));
         view.GridPage.Grid = Game.List<GridListController>(view.GridPage, "Prefabs/Cell/EmoteIcon", new Vector2(900, 400));
-        return view;
     }
 
     [Fact]

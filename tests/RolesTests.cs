@@ -20,11 +20,12 @@ public class RolesTests
         ((System.Collections.Generic.List<ChangeTextAlpha>)typeof(TextChangedView).GetField("Lists", statics).GetValue(null)).Clear();
     }
 
-    private Game LogIn(string texts = null)
+    private Game LogIn(string texts = null, params string[] tables)
     {
         var game = new Game("roles");
         FreshStart();
         if (texts != null) game.Table("text", texts);
+        for (int i = 0; i < tables.Length; i += 2) game.Table(tables[i], tables[i + 1]);
         game.LogIn();
         return game;
     }
@@ -311,6 +312,47 @@ public class RolesTests
             game.RunUntil(() => false, 5);
             Assert.Null(game.View<RoleEvolutionView>());
             Assert.Contains("Aria cannot evolve", Game.Tips());
+        }
+    }
+
+    private const string NewRole = "[{\"role_id\":1003,\"role_name\":\"Cleo\",\"rarity\":3,\"element\":1,\"role_nature\":1,"
+        + "\"skin_default\":1001,\"attack\":90,\"hp\":400,\"speed\":60,\"DefaultSkillId\":[3001],\"SkillIds\":[3001,1],\"role_bup\":0,\"gallery_id\":1},"
+        + "{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"skin_default\":1001,\"SkillIds\":[3001,1]},"
+        + "{\"role_id\":1002,\"role_name\":\"Brio\",\"rarity\":2,\"skin_default\":1002,\"SkillIds\":[3001,1]}]";
+    private const string RoleGot = "[{\"role_id\":1003,\"level\":1,\"star\":0,\"skin_id\":1001,\"skins\":[1001]}]";
+
+    // A role that an answer brings while no draw runs: MainScene hears the model's add and shows it in RoleGetView;
+    // a click past the last new role closes it.
+    [Fact]
+    public void ANewRoleShowsInRoleGetView()
+    {
+        using (var game = LogIn("[{\"ID\":10200190,\"description\":\" joins you\"}]", "role", NewRole, "role_chara_gallery", "[{\"role_id\":1003,\"voice1\":\"get\"}]"))
+        {
+            LotteryRequest.isLottery = false; // a new run has drawn nothing yet
+            UserModel<RoleModel, RoleConfig>.UpdateFromJsonList(LitJson.JsonMapper.ToObject(RoleGot), "role_id");
+            Assert.True(game.RunUntil(() => game.View<RoleGetView>() != null), game.Log);
+            var view = game.View<RoleGetView>();
+            game.RunUntil(() => false, 300);
+            Assert.True(view.TipGo.activeSelf, game.Log); // after the glow (2.5 s)
+            Assert.StartsWith("Cleo", view.RoleTip.text);
+            Assert.Contains("joins you", view.RoleTip.text);
+
+            view.OnScreenClick();
+            Assert.True(game.RunUntil(() => game.View<RoleGetView>() == null), game.Log);
+            Assert.Empty(RoleModel.modelsAdd);
+        }
+    }
+
+    // A draw shows its new roles itself: RoleGetView stays shut.
+    [Fact]
+    public void ARoleGotInADrawIsNotShownInRoleGetView()
+    {
+        using (var game = LogIn(null, "role", NewRole))
+        {
+            LotteryRequest.isLottery = true;
+            UserModel<RoleModel, RoleConfig>.UpdateFromJsonList(LitJson.JsonMapper.ToObject(RoleGot), "role_id");
+            game.RunUntil(() => false, 20);
+            Assert.Null(game.View<RoleGetView>());
         }
     }
 }

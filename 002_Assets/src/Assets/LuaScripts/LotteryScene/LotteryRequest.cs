@@ -76,6 +76,7 @@ public class LotteryRequest : Request
     static void ParseResult(JsonData json)
     {
         // 应答带回付费后的货币、新得的卡牌和角色
+        isLottery = true; // 新得的角色由召唤自己展示, 不弹 RoleGetView
         if (json["user_base"] != null)
         {
             PlayerModel.UpdateCommonValues(json["user_base"]);
@@ -102,7 +103,6 @@ public class LotteryRequest : Request
         }
         LotteryTips = string.Join("\n", RewardModel.Tips);
         LotteryModel.AddUsed(action_id);
-        isLottery = true;
     }
 
     /// <summary>

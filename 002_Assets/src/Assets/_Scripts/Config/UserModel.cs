@@ -146,6 +146,17 @@ public class UserModel<TModel, TConfig>
         {
             return;
         }
+        int count = Datas.Count;
+        UpdateRows(json, key, updated);
+        if (Datas.Count > count)
+        {
+            // 新建了模型: 通知界面 (如 MainScene.__RoleModelAdd)
+            Notification.SendEvent(Notification.SendType.OnlyActived, typeof(TModel).Name + "Add");
+        }
+    }
+
+    private static void UpdateRows(JsonData json, string key, List<TModel> updated)
+    {
         if (json.IsArray)
         {
             for (int i = 0; i < json.Count; i++)

@@ -355,4 +355,42 @@ public class RolesTests
             Assert.Null(game.View<RoleGetView>());
         }
     }
+
+    // Aria holds her own skin, 1003 (worn only once evolved: EvoType [1]) and 1004.
+    private const string Skins = "[{\"skin_id\":1001,\"name\":\"Aria\",\"EvoType\":[0,1],\"resource_id\":1,\"role_id\":1001},"
+        + "{\"skin_id\":1003,\"name\":\"Bride\",\"EvoType\":[1],\"resource_id\":1,\"role_id\":1001},"
+        + "{\"skin_id\":1004,\"name\":\"Summer\",\"EvoType\":[0,1],\"resource_id\":1,\"role_id\":1001},"
+        + "{\"skin_id\":1002,\"name\":\"Brio\",\"EvoType\":[0,1],\"resource_id\":1,\"role_id\":1002}]";
+
+    private static string Sent(Game game, string route)
+    {
+        lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == route).Value;
+    }
+
+    // The role's info → its skins (SkinListView); a skin worn only after evolving gives the code's message, another
+    // is picked and worn through Role/SetSkin, and the list closes on the answer.
+    [Fact]
+    public void ASkinIsPickedAndWornFromTheRolesInfo()
+    {
+        using (var game = LogIn("[{\"ID\":89,\"description\":\"Evolve first\"}]", "skin", Skins))
+        {
+            var info = RoleInfo(game, "Aria");
+            var prefab = Prefab<SkinListView>();
+            prefab.Header.OnTabChange.AddListener(prefab.OnTabChanged); // as the prefab wires its tabs
+            info.OnWaiGuanClick();
+            Assert.True(game.RunUntil(() => game.View<SkinListView>() != null), game.Log);
+            var view = game.View<SkinListView>();
+            var cells = Cells<SkinListIcon>(game, view.Grid);
+            Assert.Equal(new[] { "Aria", "Bride", "Summer" }, cells.Select(c => c.Name.text).ToArray());
+
+            cells[1].OnCellClick();
+            game.RunUntil(() => false, 5);
+            Assert.Contains("Evolve first", Game.Tips());
+            cells[2].OnCellClick();
+            view.OnSetRoleSkin();
+            Assert.True(game.RunUntil(() => game.Requested("Role/SetSkin") && game.View<SkinListView>() == null), game.Log);
+            Assert.Contains("skin_id=1004", Sent(game, "Role/SetSkin"));
+            Assert.Equal(1004, UserModel<RoleModel, RoleConfig>.Get("1001").skin.skin_id);
+        }
+    }
 }

@@ -203,6 +203,12 @@ public class RoleInfoView : ViewController
 
     public void OnWaiGuanClick()
     {
+        Navigation.OpenViewAsync<SkinListView>(true,
+            (ret) =>
+            {
+                var view = ret as SkinListView;
+                view.SetRoleModel(_model);
+            });
     }
 
     public void OnJuQingClick()

@@ -113,7 +113,8 @@ public class RolesTests
     }
 
     private const string Texts = "[{\"ID\":10200017,\"description\":\"{0} is at the level cap\"},"
-        + "{\"ID\":10200018,\"description\":\"{0} cannot evolve\"},{\"ID\":11504001,\"description\":\" evolved\"}]";
+        + "{\"ID\":10200018,\"description\":\"{0} cannot evolve\"},{\"ID\":11504001,\"description\":\" evolved\"},"
+        + "{\"ID\":10200019,\"description\":\"No break left\"}]";
 
     [Fact]
     public void StrengtheningARoleSpendsSoulAndRaisesItsLevel()
@@ -293,9 +294,9 @@ public class RolesTests
     }
 
     // The level cap comes from GameConfigConfig.MaxLvRoleEup[star][rarity - 1]: Brio (rarity 2) stands at 20 of 20;
-    // a role with no evolution row cannot evolve.
+    // a role with no evolution row cannot evolve, one with no break (role_bup 0) cannot break.
     [Fact]
-    public void ARoleAtItsLevelCapIsNotStrengthenedAndOneWithoutEvolutionDoesNotEvolve()
+    public void ARoleAtItsLevelCapIsNotStrengthenedAndOneWithoutEvolutionOrBreakDoesNeither()
     {
         using (var game = LogIn(Texts))
         {
@@ -312,6 +313,10 @@ public class RolesTests
             game.RunUntil(() => false, 5);
             Assert.Null(game.View<RoleEvolutionView>());
             Assert.Contains("Aria cannot evolve", Game.Tips());
+            info.OnClickBrokeThrough(); // role_bup 0: no break
+            game.RunUntil(() => false, 5);
+            Assert.Null(game.View<RoleBreakView>());
+            Assert.Contains("No break left", Game.Tips());
         }
     }
 
@@ -391,6 +396,58 @@ public class RolesTests
             Assert.True(game.RunUntil(() => game.Requested("Role/SetSkin") && game.View<SkinListView>() == null), game.Log);
             Assert.Contains("skin_id=1004", Sent(game, "Role/SetSkin"));
             Assert.Equal(1004, UserModel<RoleModel, RoleConfig>.Get("1001").skin.skin_id);
+        }
+    }
+
+    // Brio may break once (role_bup 1): its row's cost and rises.
+    private static readonly string[] Breakable = { "role", System.IO.File.ReadAllText(System.IO.Path.Combine(Game.RepoRoot,
+        "002_Assets", "Resources", "Config", "role.json")).Replace("\"role_bup\":0,\"gallery_id\":2", "\"role_bup\":1,\"gallery_id\":2"),
+        "role_bup", "[{\"id\":1,\"star\":0,\"role_id\":1002,\"Cost\":[{\"type\":\"gold\",\"id\":0,\"num\":100}],\"attack_up\":5,\"hp_up\":20,\"speed_up\":1}]" };
+
+    // The role's info → its break (RoleBreakView): the rises of role_bup's row, Role/Broke, and the screen closes when
+    // no break is left.
+    [Fact]
+    public void ARoleIsBrokenThroughFromItsInfo()
+    {
+        using (var game = LogIn(null, Breakable))
+        {
+            var info = RoleInfo(game, "Brio");
+            info.OnClickBrokeThrough();
+            Assert.True(game.RunUntil(() => game.View<RoleBreakView>() != null), game.Log);
+            var view = game.View<RoleBreakView>();
+            Assert.Equal("0/1", view.BrokeText.text);
+            Assert.Equal("+20", view.HpUp.text);
+            Assert.True(view.ConfirmBtn.enabled);
+
+            view.OnClickConfirm();
+            Assert.True(game.RunUntil(() => game.Requested("Role/Broke") && game.View<RoleBreakView>() == null), game.Log);
+            Assert.Contains("role_id=1002", Sent(game, "Role/Broke"));
+            Assert.Equal(1, UserModel<RoleModel, RoleConfig>.Get("1002").broke);
+        }
+    }
+
+    // The role's info → its gifts (RoleFeedView): the player's gift goes to the role through Role/TakeItem and the
+    // love it gains is told.
+    [Fact]
+    public void AGiftIsGivenToARoleFromItsInfo()
+    {
+        using (var game = LogIn("[{\"ID\":11504003,\"description\":\"'s love\"}]"))
+        {
+            var info = RoleInfo(game, "Aria");
+            var prefab = Prefab<RoleFeedView>();
+            prefab.Table = Game.List<GridListController>(prefab, "Prefabs/Cell/ItemIconNew", new Vector2(800, 800)); // the prefab's grid
+            info.OnSongLiClick();
+            Assert.True(game.RunUntil(() => game.View<RoleFeedView>() != null), game.Log);
+            var view = game.View<RoleFeedView>();
+            var cells = Cells<ItemIconNew>(game, view.Table);
+            Assert.Single(cells);
+
+            cells[0].OnCellClick();
+            Assert.True(game.RunUntil(() => game.Requested("Role/TakeItem")), game.Log);
+            game.RunUntil(() => false, 5);
+            Assert.Contains("item_id=811", Sent(game, "Role/TakeItem"));
+            Assert.Equal(15, UserModel<RoleModel, RoleConfig>.Get("1001").love);
+            Assert.Contains("Aria's love 10→15", Game.Tips());
         }
     }
 }

@@ -4,7 +4,7 @@ using Xunit;
 using Xunit.Abstractions;
 
 // Roles, team and trump cards: the player (tests/data/roles/User/IntoGame.json) holds Aria (level 1) and Brio
-// (level 20, at the cap of its rarity) and the cards Sword (t1) and Shield (t2); team 1 holds Aria and Sword.
+// (level 20, at the cap of its rarity), the cards Sword (t1) and Shield (t2, t3) and a gift; team 1 holds Aria and Sword.
 public class RolesTests
 {
     private readonly ITestOutputHelper _out;
@@ -230,9 +230,9 @@ public class RolesTests
     private TrumpInfoView TrumpInfo(Game game, string name)
     {
         var list = Open<TrumpListView>(game, h => h.OnClickTrump());
-        Assert.Equal("2/" + PlayerModel.trump_max, list.LimitCount.text);
+        Assert.Equal("3/" + PlayerModel.trump_max, list.LimitCount.text);
         var cells = Cells<TrumpIconNew>(game, list.GridListView);
-        Assert.Equal(2, cells.Length);
+        Assert.Equal(3, cells.Length);
         var models = list.UpdateList();
         cells.First(c => models[c.Index].Config.trump_name == name).OnCellClick();
         Assert.True(game.RunUntil(() => game.View<TrumpInfoView>() != null), game.Log);
@@ -448,6 +448,44 @@ public class RolesTests
             Assert.Contains("item_id=811", Sent(game, "Role/TakeItem"));
             Assert.Equal(15, UserModel<RoleModel, RoleConfig>.Get("1001").love);
             Assert.Contains("Aria's love 10→15", Game.Tips());
+        }
+    }
+
+    // Shield may break once (trump_bup 1), paying its row's soul and a card of its own kind.
+    private static readonly string[] BreakableCard = { "trump", System.IO.File.ReadAllText(System.IO.Path.Combine(Game.RepoRoot,
+        "002_Assets", "Resources", "Config", "trump.json")).Replace("\"trump_bup\":0,\"star\":2", "\"trump_bup\":1,\"star\":2"),
+        "trump_bup", "[{\"id\":1,\"star\":0,\"trump_id\":2002,\"hp_up\":30,\"Cost\":[{\"type\":\"soul\",\"id\":0,\"num\":10}]},"
+        + "{\"id\":2,\"star\":1,\"trump_id\":2002,\"hp_up\":30,\"Cost\":[{\"type\":\"soul\",\"id\":0,\"num\":20}]}]" };
+
+    // The card's info → its break (TrumpBreakView): the other Shield is the material, the player confirms, Trump/Evolution
+    // is asked with both cards and the card comes back a star higher, its material gone.
+    [Fact]
+    public void ACardIsBrokenWithACardOfItsKind()
+    {
+        using (var game = LogIn(null, BreakableCard))
+        {
+            var info = TrumpInfo(game, "Shield");
+            var prefab = Prefab<TrumpBreakView>();
+            prefab.Grid = Game.List<GridListController>(prefab, "Prefabs/Cell/TrumpIconNew", new Vector2(800, 800)); // the prefab's grid
+            info.Evolution();
+            Assert.True(game.RunUntil(() => game.View<TrumpBreakView>() != null), game.Log);
+            var view = game.View<TrumpBreakView>();
+            Assert.Equal("300", view.CurHp.text);
+            Assert.Equal("330", view.NextHp.text);
+            Assert.Equal("10", view.CostCount.text);
+            var cells = Cells<TrumpIconNew>(game, view.Grid);
+            Assert.Single(cells); // the other Shield
+            Assert.False(view.GrayBtn.enabled);
+
+            cells[0].OnCellClick();
+            Assert.True(view.GrayBtn.enabled);
+            view.OnClickConfirm();
+            Assert.True(game.RunUntil(() => game.View<AlertView>() != null), game.Log);
+            game.View<AlertView>().OnClickOk();
+            Assert.True(game.RunUntil(() => game.View<TrumpBreakResultView>() != null), game.Log);
+            Assert.Contains("trump_uuid=t3&merge_trump_uuid=t2", Sent(game, "Trump/Evolution")); // the newest first
+            Assert.Equal(1, TrumpModel.Get("t3").star);
+            Assert.Null(TrumpModel.Get("t2"));
         }
     }
 }

@@ -105,7 +105,11 @@ public class TrumpRequest : Request
         PostData data = new PostData();
         data.Add("trump_uuid", trump_uuid);
         data.Add("merge_trump_uuid", merge_trump_uuid);
-        Post("Trump/Evolution", data, TrumpEvolutionRes);
+        Post("Trump/Evolution", data, (json) =>
+        {
+            TrumpModel.Delete(merge_trump_uuid); // 作为材料的卡牌已消耗
+            TrumpEvolutionRes(json);
+        });
     }
 
     public static void TrumpEvolutionRes(JsonData data)

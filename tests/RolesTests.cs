@@ -488,4 +488,38 @@ public class RolesTests
             Assert.Null(TrumpModel.Get("t2"));
         }
     }
+
+    // Home → the warehouse (WareHouseListView): the gifts tab lists the player's gift; the cards tab's page
+    // (WareHouseTrumpPage) sells a batch: Shield t2 is picked, TrumpBatchView shows it and the gold it brings,
+    // Trump/Sell is asked and the card leaves the page.
+    [Fact]
+    public void CardsAreSoldInABatchFromTheWarehouse()
+    {
+        using (var game = LogIn(TeamTexts))
+        {
+            var house = Open<WareHouseListView>(game, h => h.OnClickWareHouse());
+            house.OnTabChanged(1, null); // the gifts tab
+            Assert.Single(Cells<ItemIconNew>(game, house.GridListView));
+
+            // the cards tab's page, as the prefab holds it
+            var page = Object.Instantiate(Resources.Load<GameObject>("Prefabs/View/WareHouseTrumpPage"), house.transform).GetComponent<WareHouseTrumpPage>();
+            house.OnTabChanged(6, page.gameObject);
+            Assert.Equal("3/" + PlayerModel.trump_max, page.LimitCount.text);
+            page.OnClickBatchSell();
+            var models = (System.Collections.Generic.List<TrumpModel>)typeof(WareHouseTrumpPage)
+                .GetField("_models", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+            Cells<TrumpIconNew>(game, page.GridListView).First(c => models[c.Index].id == "t2").OnCellClick();
+            Assert.Equal("1/3", page.SelectCount.text);
+            page.OnOkClick();
+            Assert.True(game.RunUntil(() => game.View<TrumpBatchView>() != null), game.Log);
+            var batch = game.View<TrumpBatchView>();
+            Assert.Equal("Gold x200", Cells<GetIcon>(game, batch.GetPage.Gird).Single().TipText.text); // TrumpSellGold of rarity 2
+
+            batch.OnClickConfirm();
+            Assert.True(game.RunUntil(() => game.Requested("Trump/Sell") && game.View<TrumpBatchView>() == null), game.Log);
+            Assert.Contains("t2", Sent(game, "Trump/Sell"));
+            Assert.Null(TrumpModel.Get("t2"));
+            Assert.Equal("2/" + PlayerModel.trump_max, page.LimitCount.text);
+        }
+    }
 }

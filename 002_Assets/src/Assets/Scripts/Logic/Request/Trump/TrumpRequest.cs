@@ -17,7 +17,7 @@ public class TrumpRequest : Request
         string sell_trump_uuid = "[\"" + trump_uuid + "\"]";
         data.Add("trump_uuid", sell_trump_uuid);
 
-        Post("Trump/Sell", data, null);
+        Post("Trump/Sell", data, (json) => TrumpModel.Delete(trump_uuid));
     }
 
     public static void TrumpDecompose(string trump_uuid)
@@ -28,7 +28,7 @@ public class TrumpRequest : Request
         string decompose_uuid = "[\"" + trump_uuid+"\"]";
         data.Add("trump_uuid", decompose_uuid);
 
-        Post("Trump/Decompose", data, null);
+        Post("Trump/Decompose", data, (json) => TrumpModel.Delete(trump_uuid));
     }
     //多条批量
     public static void TrumpSell(List<TrumpModel> trumps)
@@ -42,7 +42,7 @@ public class TrumpRequest : Request
         }
         data.Add("trump_uuid", trump_uuids.ToJson());
 
-        Post("Trump/Sell", data, null);
+        Post("Trump/Sell", data, (json) => trumps.ForEach(t => TrumpModel.Delete(t.id)));
     }
 
     public static void TrumpDecompose(List<TrumpModel> trumps)
@@ -56,7 +56,7 @@ public class TrumpRequest : Request
         }
         data.Add("trump_uuid", trump_uuids.ToJson());
 
-        Post("Trump/Decompose", data, null);
+        Post("Trump/Decompose", data, (json) => trumps.ForEach(t => TrumpModel.Delete(t.id)));
     }
 
     /// <summary>

@@ -61,6 +61,8 @@ public class WareHouseListView : ViewController, ITableViewDataSource
     {
         this.PageIndex = index;
         this.RefreshUI();
+        ViewController page = go != null ? go.GetComponent<ViewController>() : null;
+        if (page != null) page.RefreshUI(); // 页签自带的页面 (如 WareHouseTrumpPage)
     }
 
     public void OnCellClick(TableViewController table, TableViewCell cell)

@@ -54,6 +54,7 @@ public class WareHouseTrumpPage : ViewController, ITableViewDataSource
 		int @int = LocalData.GetInt(LocalDataType.WareHouseTrumpSortType, 0);
 		this._sortType = (TrumpSortType)@int;
 		this._increase = LocalData.GetInt(LocalDataType.WareHouseTrumpIncrease, -1);
+		TrumpModel.ResetBatchProperty(); // 打开时不在批量状态, 筛选为全部
 	}
 
 	public void Sort()

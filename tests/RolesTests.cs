@@ -522,4 +522,36 @@ public class RolesTests
             Assert.Equal("2/" + PlayerModel.trump_max, page.LimitCount.text);
         }
     }
+
+    // A home button's UnlockEffect (the home prefab carries it): an open module plays its unlock effect once and no
+    // more the next time; a locked one shows its lock.
+    [Fact]
+    public void AnOpenModulePlaysItsUnlockEffectOnceAndALockedOneShowsItsLock()
+    {
+        using (var game = LogIn(null, "open_module", "[{\"id\":1,\"module\":\"StoreMainView\",\"Condition\":[{\"type\":\"UserLv\",\"values\":[1]}]},"
+            + "{\"id\":2,\"module\":\"CookingView\",\"Condition\":[{\"type\":\"UserLv\",\"values\":[5]}]}]"))
+        {
+            UnlockEffect Button(UnlockEffect.UnlockModule module)
+            {
+                var go = new GameObject("Button");
+                go.SetActive(false);
+                go.transform.SetParent(game.View<HomeView>().transform, false);
+                var effect = go.AddComponent<UnlockEffect>();
+                effect.lockObj = new GameObject("Lock");
+                effect.effectObj = new GameObject("Effect");
+                effect.moduleName = module;
+                go.SetActive(true);
+                return effect;
+            }
+            var store = Button(UnlockEffect.UnlockModule.StoreMainView);
+            Assert.True(store.effectObj.activeSelf);
+            Assert.False(store.lockObj.activeSelf);
+            Assert.True(game.RunUntil(() => !store.effectObj.activeSelf), game.Log); // after 1.5 s
+            Assert.False(Button(UnlockEffect.UnlockModule.StoreMainView).effectObj.activeSelf);
+
+            var cooking = Button(UnlockEffect.UnlockModule.CookingView); // level 5 needed
+            Assert.True(cooking.lockObj.activeSelf);
+            Assert.False(cooking.effectObj.activeSelf);
+        }
+    }
 }

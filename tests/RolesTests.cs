@@ -163,7 +163,8 @@ public class RolesTests
     }
 
     private const string TeamTexts = "[{\"ID\":11400001,\"description\":\"Put a role in the team first\"},"
-        + "{\"ID\":10200007,\"description\":\"A card in a team cannot be sold\"},{\"ID\":10200013,\"description\":\"Sold\"}]";
+        + "{\"ID\":10200007,\"description\":\"A card in a team cannot be sold\"},{\"ID\":10200013,\"description\":\"Sold\"},"
+        + "{\"ID\":10200005,\"description\":\"Choose the cards to sell\"}]";
 
     private TeamEditView Team(Game game)
     {
@@ -489,6 +490,15 @@ public class RolesTests
         }
     }
 
+    // The warehouse's cards tab: its page as the warehouse prefab holds it, with its cells.
+    private static WareHouseTrumpPage CardsPage(WareHouseListView house)
+    {
+        var page = Object.Instantiate(Resources.Load<GameObject>("Prefabs/View/WareHouseTrumpPage"), house.transform).GetComponent<WareHouseTrumpPage>();
+        page.GridListView.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/TrumpIconNew");
+        house.OnTabChanged(6, page.gameObject);
+        return page;
+    }
+
     // Home → the warehouse (WareHouseListView): the gifts tab lists the player's gift; the cards tab's page
     // (WareHouseTrumpPage) sells a batch: Shield t2 is picked, TrumpBatchView shows it and the gold it brings,
     // Trump/Sell is asked and the card leaves the page.
@@ -501,9 +511,7 @@ public class RolesTests
             house.OnTabChanged(1, null); // the gifts tab
             Assert.Single(Cells<ItemIconNew>(game, house.GridListView));
 
-            // the cards tab's page, as the prefab holds it
-            var page = Object.Instantiate(Resources.Load<GameObject>("Prefabs/View/WareHouseTrumpPage"), house.transform).GetComponent<WareHouseTrumpPage>();
-            house.OnTabChanged(6, page.gameObject);
+            var page = CardsPage(house);
             Assert.Equal("3/" + PlayerModel.trump_max, page.LimitCount.text);
             page.OnClickBatchSell();
             var models = (System.Collections.Generic.List<TrumpModel>)typeof(WareHouseTrumpPage)
@@ -552,6 +560,29 @@ public class RolesTests
             var cooking = Button(UnlockEffect.UnlockModule.CookingView); // level 5 needed
             Assert.True(cooking.lockObj.activeSelf);
             Assert.False(cooking.effectObj.activeSelf);
+        }
+    }
+
+    // The warehouse's batch sale asks for no sale without a card chosen, and a card in a team is not chosen.
+    [Fact]
+    public void ABatchSaleNeedsACardAndTakesNoneFromATeam()
+    {
+        using (var game = LogIn(TeamTexts))
+        {
+            var house = Open<WareHouseListView>(game, h => h.OnClickWareHouse());
+            var page = CardsPage(house);
+            page.OnClickBatchSell();
+            page.OnOkClick();
+            game.RunUntil(() => false, 5);
+            Assert.Contains("Choose the cards to sell", Game.Tips());
+            Assert.Null(game.View<TrumpBatchView>());
+
+            var models = (System.Collections.Generic.List<TrumpModel>)typeof(WareHouseTrumpPage)
+                .GetField("_models", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+            Cells<TrumpIconNew>(game, page.GridListView).First(c => models[c.Index].id == "t1").OnCellClick(); // Sword, in team 1
+            game.RunUntil(() => false, 5);
+            Assert.Contains("A card in a team cannot be sold", Game.Tips());
+            Assert.Equal("0/3", page.SelectCount.text);
         }
     }
 }

@@ -585,4 +585,28 @@ public class RolesTests
             Assert.Equal("0/3", page.SelectCount.text);
         }
     }
+
+    // A card the player locked is not used up to break another: the code's message, no confirmation, no request.
+    [Fact]
+    public void ALockedCardIsNotUsedToBreakAnother()
+    {
+        using (var game = LogIn("[{\"ID\":10200111,\"description\":\"A locked card cannot be used\"}]", BreakableCard))
+        {
+            var info = TrumpInfo(game, "Shield"); // t3
+            info.Lock();
+            Assert.True(game.RunUntil(() => game.Requested("Trump/SetLock") && TrumpModel.Get("t3").is_lock), game.Log);
+            info.OnRightClick(); // t2
+            var prefab = Prefab<TrumpBreakView>();
+            prefab.Grid = Game.List<GridListController>(prefab, "Prefabs/Cell/TrumpIconNew", new Vector2(800, 800));
+            info.Evolution();
+            Assert.True(game.RunUntil(() => game.View<TrumpBreakView>() != null), game.Log);
+            var view = game.View<TrumpBreakView>();
+            Cells<TrumpIconNew>(game, view.Grid).Single().OnCellClick(); // t3, locked
+            view.OnClickConfirm();
+            game.RunUntil(() => false, 5);
+            Assert.Contains("A locked card cannot be used", Game.Tips());
+            Assert.Null(game.View<AlertView>());
+            Assert.False(game.Requested("Trump/Evolution"));
+        }
+    }
 }

@@ -609,4 +609,22 @@ public class RolesTests
             Assert.False(game.Requested("Trump/Evolution"));
         }
     }
+
+    // The warehouse's items page (WareHouseItemPage, a tab's page as the cards page is) lists the items of the kind
+    // its tags choose: the gift under the cost tag, nothing under evolution.
+    [Fact]
+    public void TheWarehousesItemPageListsItemsByKind()
+    {
+        using (var game = LogIn())
+        {
+            var house = Open<WareHouseListView>(game, h => h.OnClickWareHouse());
+            var page = Object.Instantiate(Resources.Load<GameObject>("Prefabs/View/WareHouseItemPage"), house.transform).GetComponent<WareHouseItemPage>();
+            page.Table = Game.List<GridListController>(page, "Prefabs/Cell/ItemIcon", new Vector2(800, 800)); // the page's grid
+            house.OnTabChanged(7, page.gameObject);
+            page.OnClickTypeTag(1, null); // ItemModelType.Cost: item_type 2
+            Assert.Single(Cells<ItemIcon>(game, page.Table));
+            page.OnClickTypeTag(2, null); // ItemModelType.Evo: item_type 3
+            Assert.Empty(Cells<ItemIcon>(game, page.Table));
+        }
+    }
 }

@@ -212,3 +212,73 @@ public class ActivityTests
         Assert.Equal("2/3", game.View<MultyBossView>().CountText.text);
     }
 }
+
+// Multi-boss, past its entry: a boss is searched by its id and fought with a team (Boss/BeginFight, not a quest's begin),
+// help is sent to the kinds the player picks, the fight record lists each fighter, the reward screen claims the rewards.
+public class MultiBossTests
+{
+    private static Game LoggedIn()
+    {
+        var game = new Game("multiboss");
+        game.Table("enemy", "[{\"enemy_id\":9001,\"enemy_info_id\":9001,\"level\":10,\"hp\":1000}]");
+        game.Table("enemy_info", "[{\"enemy_info_id\":9001,\"enemy_name\":\"Dragon\",\"description\":\"A big dragon\",\"element\":2,\"resource_id\":1001}]");
+        game.Table("trump", "[{\"trump_id\":1,\"trump_name\":\"Sun\",\"rarity\":1,\"element\":1,\"skill_id\":3001}]"); // the helper's
+        game.Table("multiple_boss", "[{\"map_event_id\":20010101,\"boss_damage\":200,\"boss_time\":3600,\"enemy_id\":9001}]");
+        string events = System.IO.File.ReadAllText(System.IO.Path.Combine(game.DataPath, "Resources", "Config", "map_event.json")).TrimEnd().TrimEnd(']');
+        game.Table("map_event", events + ",{\"event_id\":20010101,\"event_name\":\"Dragon nest\",\"map_id\":1001,\"explore_id\":100101,\"event_type\":1,\"battle_id\":10010101,\"enemy_level\":10,\"challenge_times\":-1}]");
+        game.Table("text", "[{\"ID\":10200087,\"description\":\"Enter a boss id\"},{\"ID\":10200117,\"description\":\"Pick whom to ask\"},"
+            + "{\"ID\":10200085,\"description\":\"Help asked\"},{\"ID\":10200088,\"description\":\"No reports left\"}]");
+        game.LogIn();
+        game.View<HomeView>().OnClickMultyBoss();
+        Assert.True(game.RunUntil(() => game.View<MultyBossView>() != null), game.Log);
+        return game;
+    }
+
+    private static string LastPost(Game game, string route)
+    {
+        lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == route).Value;
+    }
+
+    // the boss the player fought, from the fights tab, looked at
+    private static MultyBossInfoView Info(Game game)
+    {
+        var view = game.View<MultyBossView>();
+        view.SetTabIndex(2);
+        Assert.True(game.RunUntil(() => view.OnCellCountGet(view.Table) == 1), game.Log);
+        view.OnCellClick(view.Table, new GameObject("Boss0").AddComponent<MultyBossHistoryCell>());
+        Assert.True(game.RunUntil(() => game.View<MultyBossInfoView>() != null), game.Log);
+        return game.View<MultyBossInfoView>();
+    }
+
+    [Fact]
+    public void ABossFoundByItsIdIsFoughtWithATeam()
+    {
+        using var game = LoggedIn();
+        game.View<MultyBossView>().OnSearchClick();
+        Assert.True(game.RunUntil(() => game.View<MultyBossSearchView>() != null), game.Log);
+        var search = game.View<MultyBossSearchView>();
+        search.OnOkClick(); // no id typed: the code's message, nothing asked
+        Assert.True(game.RunUntil(() => Game.Tip("Enter a boss id")), game.Log);
+        Assert.False(game.Requested("Boss/Search"));
+
+        search.Input.text = "B100";
+        search.OnOkClick();
+        Assert.True(game.RunUntil(() => game.View<MultyBossEnterView>() != null), game.Log);
+        var enter = game.View<MultyBossEnterView>();
+        Assert.Contains("boss_oid=B100", LastPost(game, "Boss/Search"));
+        Assert.Equal("Dragon", enter.NameText.text);
+        Assert.Equal("600/1000", enter.HpText.text);
+
+        enter.OnBattleClick();
+        Assert.True(game.RunUntil(() => game.View<TeamChooseView>() != null), game.Log);
+        game.View<TeamChooseView>().OnClickConfirm();
+        Assert.True(game.RunUntil(() => game.View<QuestHelperView>() != null), game.Log);
+        var helpers = game.View<QuestHelperView>();
+        var first = new GameObject("Helper0").AddComponent<QuestHelperItem>();
+        helpers.OnCellClick(helpers.Grid, first);
+        Assert.True(game.RunUntil(() => game.Requested("Boss/BeginFight")), game.Log);
+        Assert.Contains("boss_oid=B100", LastPost(game, "Boss/BeginFight"));
+        Assert.False(game.Requested("Quest/QuestBegin"));
+        Assert.Equal(20010101, QuestRequest.BattleEventId);
+    }
+}

@@ -32,8 +32,7 @@ public class MultyBossEnterView : ViewController
     {
         if (_model == null)
             return;
-        MultyBossRequest.SetBattleBegin(_model);
         OnCloseClick();
-        Navigation.OpenViewAsync<TeamChooseView>(true, null);
+        TeamChooseView.OpenWithMultyBoss(_model);
     }
 }

@@ -281,4 +281,105 @@ public class MultiBossTests
         Assert.False(game.Requested("Quest/QuestBegin"));
         Assert.Equal(20010101, QuestRequest.BattleEventId);
     }
+
+    // the three kinds to ask as the send prefab holds them: a toggle whose graphic holds its two marks, a sent stamp
+    private static void DressSend()
+    {
+        var prefab = Resources.Load<GameObject>("Prefabs/View/MultyBossSendView").GetComponent<MultyBossSendView>();
+        prefab.SelectImgs = new UnityEngine.UI.Toggle[3];
+        prefab.Sended = new UIImage[3];
+        for (int i = 0; i < 3; i++)
+        {
+            var toggle = new GameObject("Kind" + i).AddComponent<UnityEngine.UI.Toggle>();
+            toggle.transform.SetParent(prefab.transform, false);
+            var graphic = new GameObject("Bg").AddComponent<UIImage>();
+            graphic.transform.SetParent(toggle.transform, false);
+            new GameObject("Mark").transform.SetParent(graphic.transform, false);
+            new GameObject("Frame").transform.SetParent(graphic.transform, false);
+            toggle.targetGraphic = graphic;
+            prefab.SelectImgs[i] = toggle;
+            prefab.Sended[i] = new GameObject("Sent" + i).AddComponent<UIImage>();
+            prefab.Sended[i].transform.SetParent(prefab.transform, false);
+        }
+    }
+
+    [Fact]
+    public void HelpIsAskedOfTheKindsPickedAndOfNoneGetsTheCodesMessage()
+    {
+        using var game = LoggedIn();
+        DressSend();
+        Info(game).OnSendClick();
+        Assert.True(game.RunUntil(() => game.View<MultyBossSendView>() != null), game.Log);
+        var send = game.View<MultyBossSendView>();
+        Assert.Equal("B100", send.Id.text);
+        Assert.True(send.Sended[0].gameObject.activeSelf); // friends were asked already
+        Assert.False(send.Sended[1].gameObject.activeSelf);
+        Assert.True(send.SelectImgs[0].isOn);
+
+        send.SelectImgs[0].isOn = false;
+        send.OnOkClick();
+        Assert.True(game.RunUntil(() => Game.Tip("Pick whom to ask")), game.Log);
+        Assert.False(game.Requested("Boss/Invite"));
+
+        send.SelectImgs[0].isOn = true;
+        send.SelectImgs[2].isOn = true;
+        send.OnOkClick();
+        Assert.True(game.RunUntil(() => Game.Tip("Help asked")), game.Log);
+        Assert.Contains("type=[1,3]", System.Uri.UnescapeDataString(LastPost(game, "Boss/Invite")));
+        Assert.Equal(new[] { 1, 3 }, MultyBossFightList.List[0].inviteType);
+    }
+
+    [Fact]
+    public void TheFightRecordListsEachFighterAndOnlyAnothersFightIsReportedWhileReportsAreLeft()
+    {
+        using var game = LoggedIn();
+        Info(game).OnHistoryClick();
+        Assert.True(game.RunUntil(() => game.View<MultyBossHistoryView>() != null), game.Log);
+        var view = game.View<MultyBossHistoryView>();
+        Assert.Contains("boss_oid=B100", LastPost(game, "Boss/FightRecord"));
+        var damage = Resources.Load<GameObject>("Prefabs/Cell/MultyBossHistoryCell").GetComponent<MultyBossHistoryCell>().Damage;
+        damage.format = "{0}"; // a text as the prefab's
+        damage.gameObject.AddComponent<UIText>();
+        var list = Game.List<VListController>(view, "Prefabs/Cell/MultyBossHistoryCell", new Vector2(660, 600));
+        game.RunUntil(() => false, 5);
+        var cells = list.GetUsedCells().Cast<MultyBossHistoryCell>().OrderBy(c => c.Index).ToList();
+        Assert.Equal(new[] { "120", "180" }, cells.Select(c => c.Damage.GetComponent<UnityEngine.UI.Text>().text));
+        Assert.False(cells[0].ReportBtn.gameObject.activeSelf); // the player's own fight
+        Assert.True(cells[0].ShareBtn.gameObject.activeSelf);
+        Assert.True(cells[1].ReportBtn.gameObject.activeSelf);
+
+        cells[1].OnReportClick(); // Boss/Info: no reports left today
+        Assert.True(game.RunUntil(() => Game.Tip("No reports left")), game.Log);
+        Assert.False(game.Requested("Boss/Report"));
+        MultyBossUser.User.reportTimes = 1;
+        cells[1].OnReportClick();
+        Assert.True(game.RunUntil(() => game.View<AlertView>() != null), game.Log);
+        Assert.Contains("fUid=2", LastPost(game, "Boss/Report"));
+        Assert.Equal(0, MultyBossUser.User.reportTimes);
+        Assert.False(cells[1].ReportBtn.enabled);
+    }
+
+    [Fact]
+    public void TheRewardScreenTellsTheBossLivesListsFirstAndKillRewardsAndClaimsThem()
+    {
+        using var game = LoggedIn();
+        var tips = Resources.Load<GameObject>("Prefabs/View/MultyBossRewardView").GetComponent<MultyBossRewardView>().Tips;
+        tips.gameObject.AddComponent<UIText>(); // its text and formats, as the prefab's
+        tips.formats = new[] { "killed {0}/{1}", "killed, too little {0}/{1}", "alive, dealt {0}", "last {0}/{1}", "last, too little {0}/{1}" };
+        Info(game).OnRewardClick();
+        Assert.True(game.RunUntil(() => game.View<MultyBossRewardView>() != null), game.Log);
+        var view = game.View<MultyBossRewardView>();
+        game.RunUntil(() => false, 3);
+        Assert.Equal("alive, dealt 300", view.Tips.GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("Friend", view.SourceName.text);
+        Assert.Equal(2, view.OnCellCountGet(null)); // the first-fight exp, then the gold
+        var model = MultyBossFightList.List[0];
+        Assert.Equal(CRUnit.Type.exp, model.firstReward[0].type);
+        Assert.Equal(500, model.overReward[0].num);
+
+        view.OnRewardClick();
+        Assert.True(game.RunUntil(() => game.View<MultyBossRewardView>() == null), game.Log);
+        Assert.Contains("boss_oid=B100", LastPost(game, "Boss/Reward"));
+        Assert.Equal(0, model.reward);
+    }
 }

@@ -383,3 +383,109 @@ public class MultiBossTests
         Assert.Equal(0, model.reward);
     }
 }
+
+// The boss activity: User/IntoGame's operate_act holds the boss activity on now (OperateActivityData asks BossAct/ActInfo for
+// its boss and rank rewards); the home banner opens BossActivityEntryView, whose fight goes through the team choice to
+// BossAct/BeginFight; back from the fight MainScene opens the entry again; the explainer steps through the act's rules.
+public class BossActivityTests
+{
+    private static Game LoggedIn()
+    {
+        var game = new Game("bossact");
+        game.Table("enemy", "[{\"enemy_id\":9001,\"enemy_info_id\":9001,\"level\":10,\"hp\":1000}]");
+        game.Table("enemy_info", "[{\"enemy_info_id\":9001,\"enemy_name\":\"Dragon\",\"element\":2,\"resource_id\":1001},{\"enemy_info_id\":3101,\"enemy_name\":\"Guide\",\"resource_id\":1001}]");
+        game.Table("trump", "[{\"trump_id\":1,\"trump_name\":\"Sun\",\"rarity\":1,\"element\":1,\"skill_id\":3001}]"); // the helper's
+        game.Table("activity_banner", "[{\"id\":1,\"event_name\":\"Raid\",\"enable\":1,\"sort\":1,\"resources\":0,\"Jump\":[],\"event_id\":9,"
+            + "\"start_time\":0,\"end_time\":2000000000,\"Condition\":[]}]");
+        game.Table("rule", "[{\"id\":2,\"event_type\":2,\"rule_description\":\"Hit it hard.\",\"pic\":\"\"},{\"id\":1,\"event_type\":2,\"rule_description\":\"A boss comes.\",\"pic\":\"\"},"
+            + "{\"id\":3,\"event_type\":1,\"rule_description\":\"Other.\",\"pic\":\"\"}]");
+        game.Table("text", "[{\"ID\":10200095,\"description\":\"The event is over\"}]");
+        game.LogIn();
+        return game;
+    }
+
+    private static BossActivityEntryView OpenFromBanner(Game game)
+    {
+        Assert.True(game.RunUntil(() => BossActivityModel.currModel != null), game.Log);
+        var cell = new GameObject("Banner0").AddComponent<PageViewCell>();
+        game.View<HomeView>().OperateActivityUI.OnClickActivity(cell);
+        Assert.True(game.RunUntil(() => game.View<BossActivityEntryView>() != null), game.Log);
+        return game.View<BossActivityEntryView>();
+    }
+
+    [Fact]
+    public void TheBannerOpensTheBossActivityAndItsFightBeginsWithATeam()
+    {
+        using var game = LoggedIn();
+        var entry = OpenFromBanner(game);
+        Assert.Equal("Dragon raid", entry.ActName.text);
+        Assert.Equal("Dragon", entry.BossName.text);
+        Assert.Equal("600/1000", entry.Hp.text);
+
+        entry.OnBattleClick();
+        Assert.True(game.RunUntil(() => game.View<TeamChooseView>() != null), game.Log);
+        game.View<TeamChooseView>().OnClickConfirm();
+        Assert.True(game.RunUntil(() => game.View<QuestHelperView>() != null), game.Log);
+        var helpers = game.View<QuestHelperView>();
+        helpers.OnCellClick(helpers.Grid, new GameObject("Helper0").AddComponent<QuestHelperItem>());
+        Assert.True(game.RunUntil(() => game.Requested("BossAct/BeginFight")), game.Log);
+        lock (game.Server.Requests) Assert.Contains("act_id=9", game.Server.Requests.Last(r => r.Key == "BossAct/BeginFight").Value);
+        Assert.Equal(9001, BattleHelper.CurrentBoss.bossId);
+    }
+
+    [Fact]
+    public void BackFromItsFightTheMainSceneOpensTheBossActivityAgain()
+    {
+        using var game = LoggedIn();
+        OpenFromBanner(game).OnCloseClick();
+        game.RunUntil(() => game.View<BossActivityEntryView>() == null);
+        NavigateController.SwitchState = SceneSwitchState.BossActivityToBattle;
+        NavigateController.SwitchScene<MainScene>();
+        Assert.True(game.RunUntil(() => game.View<BossActivityEntryView>() != null && game.View<HomeView>() != null, 600), game.Log);
+        Assert.Equal("Dragon raid", game.View<BossActivityEntryView>().ActName.text);
+        Assert.Equal(SceneSwitchState.Normal, NavigateController.SwitchState);
+    }
+
+    [Fact]
+    public void TheExplainerStepsThroughTheActsRulesAndAnEndedActivityIsNotFought()
+    {
+        using var game = LoggedIn();
+        var entry = OpenFromBanner(game);
+        entry.OnExplainClick();
+        Assert.True(game.RunUntil(() => game.View<BossActivityExplainView>() != null), game.Log);
+        var explain = game.View<BossActivityExplainView>();
+        System.Func<string> shown = () => string.Concat(explain.dialog.ChRect.GetComponentsInChildren<UIText>(true).Select(t => t.text));
+        Assert.True(game.RunUntil(() => shown() == "A boss comes."), shown() + game.Log);
+        explain.Next();
+        Assert.True(game.RunUntil(() => shown() == "Hit it hard."), shown());
+        explain.Next();
+        Assert.True(game.RunUntil(() => game.View<BossActivityExplainView>() == null), game.Log);
+
+        ModelMgr.GetInstance().GetModel<OperateActivityData>().currAct.end_time = 1; // over since
+        entry.OnBattleClick();
+        Assert.True(game.RunUntil(() => Game.Tip("The event is over")), game.Log);
+        Assert.Null(game.View<TeamChooseView>());
+    }
+
+    [Fact]
+    public void RankRewardsAreListedByRankWithTheRanksBetweenAsARange()
+    {
+        using var game = LoggedIn();
+        var prefab = Resources.Load<GameObject>("Prefabs/Cell/RankRewardCell").GetComponent<RankRewardCell>();
+        prefab.rankText.gameObject.AddComponent<UIText>(); // its text and formats, as the prefab's
+        prefab.rankText.formats = new[] { "No.{0}", "No.{0}-{1}" };
+        OpenFromBanner(game).OnRankRewardClick();
+        Assert.True(game.RunUntil(() => game.View<RankRewardView>() != null), game.Log);
+        var view = game.View<RankRewardView>();
+        view.Table = Game.List<VListController>(view, "Prefabs/Cell/RankRewardCell", new Vector2(640, 1000));
+        view.RefreshUI();
+        game.RunUntil(() => false, 5);
+
+        var cells = view.Table.GetUsedCells().Cast<RankRewardCell>().OrderBy(c => c.Index).ToList();
+        Assert.Equal(new[] { "No.1", "No.2", "No.3-10" }, cells.Select(c => c.rankText.GetComponent<UIText>().text));
+        Assert.True(cells[0].moreRewardBtn.gameObject.activeSelf); // six rewards: more than a row
+        Assert.False(cells[1].moreRewardBtn.gameObject.activeSelf);
+        Assert.Equal(6, cells[0].rewardNode.GetComponentsInChildren<ResourceIcon>().Length);
+    }
+}
+

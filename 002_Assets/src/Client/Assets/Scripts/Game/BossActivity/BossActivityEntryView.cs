@@ -53,6 +53,11 @@ public class BossActivityEntryView : ViewController
         Navigation.OpenViewAsync<BossActivityExplainView>();
     }
 
+    public void OnRankRewardClick()
+    {
+        Navigation.OpenViewAsync<RankRewardView>(false, ret => (ret as RankRewardView).SetModel(_model.rankRewardList));
+    }
+
     public void OnBattleClick()
     {
         if (!_model.IsValid())

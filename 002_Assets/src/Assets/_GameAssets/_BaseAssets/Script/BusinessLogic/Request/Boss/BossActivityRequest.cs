@@ -12,6 +12,11 @@ public class BossActivityRequest : Request
         {
             BossActivityModel.currActId = act_id;
             BossActivityModel.UpdateActInfo(act_id, ret);
+            var act = ModelMgr.GetInstance().GetModel<OperateActivityData>().GetActivityById(act_id);
+            if (act != null && ret["rank_reward"] != null)
+            {
+                act.ParserRankReward(ret);
+            }
             if (cb != null) cb();
         }, ignoreMessage);
     }

@@ -171,3 +171,63 @@ public class StoryTests
         }
     }
 }
+
+// The guide: User/IntoGame's guide_force holds the step a player's guide stopped at; after the login the step (GuideConfig)
+// shows in GuideView over its scene: its mask uncovers the object the step's label names and its talk (GuideTalkConfig)
+// tells what to do; the touch goes on to that object, guide/Trigger saves the step and the next step (pre_id) shows,
+// the stage's last one finishes the guide.
+public class GuideTests
+{
+    // the guide screen as its prefab holds it: the mask's five panes around the hole, the talk's two sides
+    private static void DressGuide()
+    {
+        var prefab = Resources.Load<GameObject>("Prefabs/View/GuideView").GetComponent<GuideView>();
+        prefab.Mask.Masks = Enumerable.Range(0, 5).Select(i => (RectTransform)new GameObject("Mask" + i, typeof(RectTransform)).transform).ToArray();
+        foreach (var pane in prefab.Mask.Masks) pane.SetParent(prefab.Mask.transform, false);
+        prefab.Tips.Root = new[] { new GameObject("Left"), new GameObject("Right") };
+        prefab.Tips.Head = new[] { new GameObject("HeadL").AddComponent<UIImage>(), new GameObject("HeadR").AddComponent<UIImage>() };
+        prefab.Tips.Str = new Text[] { new GameObject("TextL").AddComponent<UIText>(), new GameObject("TextR").AddComponent<UIText>() };
+    }
+
+    [Fact]
+    public void ANewPlayersGuideShowsEachStepAndSavesItWhenFollowed()
+    {
+        using (var game = new Game("guide"))
+        {
+            game.Table("guide", "[{\"guide_id\":100001,\"pre_id\":0,\"stage\":1,\"guide_type\":0,\"scene_name\":\"MainScene\",\"view_name\":\"\",\"story\":\"1\",\"label\":\"MoreInfo\",\"finish\":0,\"stage_finish\":0},"
+                + "{\"guide_id\":100002,\"pre_id\":100001,\"stage\":1,\"guide_type\":0,\"scene_name\":\"MainScene\",\"view_name\":\"\",\"story\":\"2\",\"label\":\"Tasks\",\"finish\":1,\"stage_finish\":1}]");
+            game.Table("guide_talk", "[{\"talk_id\":1,\"pre_talk_id\":0,\"role_id\":1001,\"left_right\":0,\"dialogue\":\"Open the menu here.\"},"
+                + "{\"talk_id\":2,\"pre_talk_id\":1,\"role_id\":1001,\"left_right\":1,\"dialogue\":\"Your tasks are here.\"}]");
+            DressGuide();
+            game.LogIn();
+            Assert.True(game.RunUntil(() => game.View<GuideView>() != null), game.Log);
+            var guide = game.View<GuideView>();
+            var home = game.View<HomeView>();
+            Assert.Same(home.MoreInfo.transform, guide.Mask.Target);
+            Assert.Equal("Open the menu here.", guide.Tips.Str[0].text);
+            Assert.True(guide.Tips.Root[0].activeSelf);
+            Assert.False(game.Requested("guide/Trigger"));
+
+            Assert.Equal(0, home.MoreInfoTrans.localPosition.x);
+            home.MoreInfo.onClick.AddListener(home.OnClickMoreInfo); // as the home prefab wires its buttons
+            home.Tasks.onClick.AddListener(home.OnClickTasks);
+            guide.Mask.OnRectClick(); // the touch on the uncovered menu button
+            Assert.True(game.RunUntil(() => game.View<GuideView>() != null && game.View<GuideView>().Mask.Target == home.Tasks.transform), game.Log);
+            Assert.Contains("id=100001", LastPost(game, "guide/Trigger"));
+            Assert.Equal(100001, UserModel<GuideModel, GuideConfig>.User.StageGuideId);
+            Assert.Equal("Your tasks are here.", game.View<GuideView>().Tips.Str[1].text);
+            Assert.True(game.RunUntil(() => home.MoreInfoTrans.localPosition.x < -449), game.Log); // the touch went on: the menu folded
+            Assert.False(UserModel<GuideModel, GuideConfig>.User.Finished);
+
+            game.View<GuideView>().Mask.OnRectClick(); // the stage's last step: the tasks button
+            Assert.True(game.RunUntil(() => UserModel<GuideModel, GuideConfig>.User.Finished && game.View<MissionListView>() != null), game.Log);
+            Assert.Contains("id=100002", LastPost(game, "guide/Trigger"));
+            Assert.Null(game.View<GuideView>());
+        }
+    }
+
+    private static string LastPost(Game game, string route)
+    {
+        lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == route).Value;
+    }
+}

@@ -81,6 +81,11 @@ public static class ExtendMethods
             foreach (string key in data.Keys)
                 dict[key] = data[key];
         }
+        else if (data != null && data.IsArray)
+        {
+            for (int i = 0; i < data.Count; i++)
+                dict[i.ToString()] = data[i];
+        }
         return dict;
     }
 

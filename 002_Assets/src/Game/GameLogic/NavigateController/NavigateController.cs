@@ -133,6 +133,8 @@ public class NavigateController : MonoBehaviour
     /// </summary>
     public static void JumpTo(JumpUnit unit, bool hideLast)
     {
+        // 引导条目：界面打开后显示引导
+        Callback_Object opened = (ret) => { if (unit.guide != null) GuideView.Show(unit.guide); };
         string current = ViewController.Navigation.GetType().Name;
         if (!string.IsNullOrEmpty(unit.scenename) && unit.scenename != current)
         {
@@ -140,14 +142,22 @@ public class NavigateController : MonoBehaviour
             {
                 if (!string.IsNullOrEmpty(unit.viewname))
                 {
-                    ViewController.Navigation.OpenViewAsync(unit.viewname, hideLast, null);
+                    ViewController.Navigation.OpenViewAsync(unit.viewname, hideLast, opened);
+                }
+                else
+                {
+                    opened(null);
                 }
             });
             return;
         }
         if (!string.IsNullOrEmpty(unit.viewname))
         {
-            ViewController.Navigation.OpenViewAsync(unit.viewname, hideLast, null);
+            ViewController.Navigation.OpenViewAsync(unit.viewname, hideLast, opened);
+        }
+        else
+        {
+            opened(null);
         }
     }
 

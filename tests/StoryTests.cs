@@ -226,6 +226,31 @@ public class GuideTests
         }
     }
 
+    // where the next login goes on: a stage stopped midway starts again at its first step, a finished one goes on to the
+    // next stage's first step, the last finished stage leaves no guide
+    [Fact]
+    public void AStageStoppedMidwayStartsAgainAndAFinishedOneGoesOnToTheNext()
+    {
+        using (var game = new Game())
+        {
+            game.Table("guide", "[{\"guide_id\":100001,\"pre_id\":0,\"stage\":1,\"guide_type\":1},{\"guide_id\":100002,\"pre_id\":100001,\"stage\":1,\"guide_type\":1},"
+                + "{\"guide_id\":100101,\"pre_id\":0,\"stage\":2,\"guide_type\":1}]");
+            game.Start("StartupScene");
+            Assert.True(game.RunUntil(() => game.View<StartupView>() != null));
+            ConfigLoader.LoadFromJson(false);
+            var model = UserModel<GuideModel, GuideConfig>.User;
+
+            model.Results[1] = new GuideModel.GuideResult { GuideId = 100002, GuideType = 1, Finished = false };
+            Assert.Equal(100001, model.GetEnableGuide().guide_id);
+            Assert.True(model.CheckFinished(100002)); // not done yet
+            model.Results[1].Finished = true;
+            Assert.Equal(100101, model.GetEnableGuide().guide_id);
+            Assert.False(model.CheckFinished(100001));
+            model.Results[1].GuideId = 100101;
+            Assert.True(model.Finished);
+        }
+    }
+
     private static string LastPost(Game game, string route)
     {
         lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == route).Value;

@@ -13,7 +13,7 @@ public class BattleTests
     private readonly ITestOutputHelper _out;
     public BattleTests(ITestOutputHelper output) { _out = output; }
 
-    private static void Tables(Game game)
+    internal static void Tables(Game game)
     {
         game.Table("game_config", "[{\"url_id\":1,\"TrumpPower\":[10,5],\"battle_unit_entry_time\":1000}]");
         game.Table("battle", "[{\"wave_id\":1,\"battle_id\":101,\"enemy_ids\":[1],\"bg\":\"bg1\",\"bgm\":\"\"}]");
@@ -31,7 +31,7 @@ public class BattleTests
     }
 
     // The stand points that the BattleScreen prefab holds (prefabs are not written): four a side, team * 4 + place.
-    private static void Stage(BattleScreen screen)
+    internal static void Stage(BattleScreen screen)
     {
         screen.Positions = new Transform[8];
         for (int i = 0; i < 8; i++)
@@ -44,7 +44,7 @@ public class BattleTests
     }
 
     // The four heads of the team that the BattleUIView prefab holds.
-    private static void Heads(BattleUIView ui)
+    internal static void Heads(BattleUIView ui)
     {
         while (ui.Heads.Count < 4) ui.Heads.Add(UnityEngine.Object.Instantiate(ui.Heads[0], ui.Heads[0].transform.parent));
     }

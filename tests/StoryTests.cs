@@ -256,3 +256,39 @@ public class GuideTests
         lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == route).Value;
     }
 }
+
+// The object actions of Scripts/Animation where the game uses them: a battle's units walk in to their places (Anim.MoveTo,
+// delayed by the unit's entry delay, over the entry time) and the action is released when it ends.
+public class AnimationTests
+{
+    [Fact]
+    public void BattleUnitsWalkInToTheirPlacesOverTheEntryTimeAndTheMoveIsReleased()
+    {
+        using (var game = new Game("battle"))
+        {
+            BattleTests.Tables(game);
+            ConfigLoader.LoadFromJson(false);
+            ViewPath.Init();
+            QuestRequest.SetBattleEventId(5001);
+            BattleHelper.Type = BattleHelper.BattleType.QuestBattle;
+            QuestRequest.EventBattleStart(BattleHelper.JumpBattle);
+            Assert.True(game.RunUntil(() => BattleScene.Instance != null && BattleECS.ECS.Screen != null));
+            BattleTests.Stage(BattleECS.ECS.Screen);
+            BattleTests.Heads(BattleECS.ECS.UI);
+            PlayerLoop.realTime = false;
+
+            Assert.True(game.RunUntil(() => Object.FindObjectsOfType<Anim.MoveTo>().Any()), game.Log);
+            var move = Object.FindObjectsOfType<Anim.MoveTo>().First();
+            Transform unit = move.transform;
+            Vector3 start = unit.localPosition, end = move.EndPos;
+            Assert.NotEqual(start, end);
+            Assert.Equal(1f, move.Duration + BattleECS.ECS.EntityManager.users.Values.Concat(BattleECS.ECS.EntityManager.GetEnemys().Values)
+                .First(e => e.Spine.Unit.transform == unit).Info.entry_delay, 3); // battle_unit_entry_time 1000 ms
+
+            Assert.True(game.RunUntil(() => unit.localPosition != start), game.Log);
+            Assert.NotEqual(end, unit.localPosition); // on its way
+            Assert.True(game.RunUntil(() => move == null), game.Log);
+            Assert.Equal(end, unit.localPosition);
+        }
+    }
+}

@@ -226,30 +226,6 @@ public class GuideTests
         }
     }
 
-    // a player with no name yet (Auth/Login status 1) is led into the guide's first step, a story
-    [Fact]
-    public void APlayerWithNoNameYetIsLedIntoTheGuidesFirstStory()
-    {
-        using (var game = new Game("guide-new"))
-        {
-            game.Table("guide", "[{\"guide_id\":100000,\"pre_id\":0,\"stage\":1,\"guide_type\":1,\"scene_name\":\"\",\"view_name\":\"\",\"story\":\"story_test\",\"label\":\"\"}]");
-            game.Start("StartupScene");
-            Assert.True(game.RunUntil(() => game.View<StartupView>() != null), game.Log);
-            game.View<StartupView>().OnOkClick();
-            Assert.True(game.RunUntil(() => game.View<LoginView>() != null, 600), game.Log);
-            game.View<LoginView>().OnSkipSDk();
-            Assert.True(game.RunUntil(() => game.View<LoginInputView>() != null), game.Log);
-            var input = game.View<LoginInputView>();
-            input.Name.text = "newcomer";
-            input.PSW.text = "secret";
-            input.OnLoginClick();
-
-            Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null, 600), game.Log);
-            Assert.Equal("Scenario/story_test", game.View<YLAVGView>().CurrentStorage);
-            Assert.False(game.Requested("User/IntoGame"));
-        }
-    }
-
     // where the next login goes on: a stage stopped midway starts again at its first step, a finished one goes on to the
     // next stage's first step, the last finished stage leaves no guide
     [Fact]

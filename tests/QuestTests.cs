@@ -218,7 +218,7 @@ public class QuestTests
             + "\"position\":[0,0],\"Reward\":[],\"BossType\":[],\"enemy_info_id\":0}]");
     }
 
-    // The player's level allows as many auto quests at once as its user_lvup row's map_explore (2 at level 1): with
+    // The player's level allows as many auto quests at once as its user_lvup row's map_explore (1 at level 1): with
     // two running elsewhere, the event list's dispatch says so (text 11600001) and opens no dispatch screen.
     [Fact]
     public void AtTheLevelsAutoQuestLimitNoDispatchOpens()
@@ -240,6 +240,66 @@ public class QuestTests
             Assert.Null(game.View<AutoQuestNewView>());
             Assert.False(game.Requested("Quest/AutoQuest"));
         }
+    }
+
+    // Two dispatches from User/IntoGame (tests/data/quest-auto-done): 1-1's is done, 1-2's runs until 2033. The quest
+    // map's auto button lists them in AutoQuestListView, each cell's timer running from its end time; a click on the
+    // done one asks Quest/FinishAutoQuest for its point, the role comes back and its result (changed.reward) opens
+    // in the reward list.
+    [Fact]
+    public void TheAutoQuestListShowsTheDispatchesAndADoneOnesResultIsTaken()
+    {
+        using (var game = new Game("quest-auto-done"))
+        {
+            var list = OpenAutoQuestList(game);
+            var done = list.Grid.GetUsedCells().Cast<AutoQuestIcon>().First(c => c.Name.text == "1-1 Start");
+            var running = list.Grid.GetUsedCells().Cast<AutoQuestIcon>().First(c => c.Name.text == "1-2 Woods");
+            Assert.True(game.RunUntil(() => done.RestTime.text == "Done"), done.RestTime.text);
+            Assert.True(done.CompletedTag.activeSelf);
+            Assert.False(running.CompletedTag.activeSelf);
+            string first = running.RestTime.text;
+            Assert.StartsWith("Back in ", first);
+            Assert.True(game.RunUntil(() => running.RestTime.text != first, 3000), first);
+
+            list.OnCellClick(list.Grid, done);
+
+            Assert.True(game.RunUntil(() => game.View<BatchRewardListView>() != null), game.Log);
+            string sent;
+            lock (game.Server.Requests) sent = game.Server.Requests.Last(r => r.Key == "Quest/FinishAutoQuest").Value;
+            Assert.Contains("100101", sent);
+            Assert.False(AutoQuestModel.AutoQuestDict.ContainsKey(100101));
+            Assert.False(AutoQuestModel.RoleInAutoQuest("1001"));
+            Assert.Equal(500, RewardModel.m_Gold.num);
+            // the list now holds the one still away
+            Assert.True(game.RunUntil(() => list.Grid.GetUsedCells().Cast<AutoQuestIcon>().Count(c => c.InfoGo.activeSelf) == 1), game.Log);
+            Assert.Equal("1-2 Woods", list.Grid.GetUsedCells().Cast<AutoQuestIcon>().Single(c => c.InfoGo.activeSelf).Name.text);
+        }
+    }
+
+    private static AutoQuestListView OpenAutoQuestList(Game game)
+    {
+        Tables(game);
+        game.Table("role", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"SkillIds\":[],\"role_bup\":0},"
+            + "{\"role_id\":1002,\"role_name\":\"Bram\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"SkillIds\":[],\"role_bup\":0}]");
+        game.Table("map_explore", "[" + Point(100101, 1, "1-1", "Start") + "," + Point(100102, 2, "1-2", "Woods") + "]");
+        game.Table("text", "[{\"ID\":11600025,\"description\":\"Done\"},{\"ID\":11600010,\"description\":\"Back in \"},"
+            + "{\"ID\":11600011,\"description\":\"Opens at Lv.{0}\"}]");
+        var quest = OpenMap(game);
+        quest.OnClickAutos();
+        Assert.True(game.RunUntil(() => game.View<AutoQuestListView>() != null), game.Log);
+        var list = game.View<AutoQuestListView>();
+        list.Grid = Game.List<VListController>(list, "Prefabs/Cell/AutoQuestIcon", new Vector2(464, 700)); // the prefab's dispatch cells
+        list.RefreshUI();
+        Assert.True(game.RunUntil(() => list.Grid.GetUsedCells().Count == 3), game.Log);
+        return list;
+    }
+
+    private static string Point(int id, int index, string tag, string name)
+    {
+        return "{\"explore_id\":" + id + ",\"map_id\":1001,\"index\":" + index + ",\"description\":\"\",\"explore_tag\":\"" + tag
+            + "\",\"explore_name\":\"" + name + "\",\"finish_event_id\":10010101,\"times\":-1,\"times_refresh_type\":0,\"hour\":[],"
+            + "\"weekday\":[],\"autoquest_type\":1,\"story_event_pic\":\"\",\"Condition\":[],\"ConditionExplore\":[],"
+            + "\"position\":[0," + index + "],\"Reward\":[],\"BossType\":[],\"enemy_info_id\":0}";
     }
 
     private const string MainEvent = "{\"event_id\":10010101,\"event_name\":\"First battle\",\"map_id\":1001,\"explore_id\":100101,"

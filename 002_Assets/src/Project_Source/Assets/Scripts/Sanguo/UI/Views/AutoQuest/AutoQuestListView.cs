@@ -76,6 +76,21 @@ public class AutoQuestListView : ViewController, ITableViewDataSource
         }
     }
 
+    public void __Quest_FinishAutoQuest()
+    {
+        RefreshUI();
+    }
+
+    public void __Quest_CancelAutoQuest()
+    {
+        RefreshUI();
+    }
+
+    public void __Quest_SkipAutoQuest()
+    {
+        RefreshUI();
+    }
+
     #region Grid
 
     public Vector2 OnCellSizeGet(TableViewController table, int index)

@@ -276,6 +276,35 @@ public class QuestTests
         }
     }
 
+    // A dispatch not yet done is not finished: its cell opens AutoQuestOverView with its time left (no finish button)
+    // and asks nothing; a slot above the player's level (user_lvup map_explore 3 at level 3) shows its lock and a click
+    // on it opens nothing.
+    [Fact]
+    public void ARunningDispatchIsNotFinishedAndALockedSlotOpensNothing()
+    {
+        using (var game = new Game("quest-auto-done"))
+        {
+            var list = OpenAutoQuestList(game);
+            var cells = list.Grid.GetUsedCells().Cast<AutoQuestIcon>().ToList();
+            var running = cells.First(c => c.Name.text == "1-2 Woods");
+            var locked = cells.Single(c => c.LockGo.activeSelf);
+            Assert.Equal("Opens at Lv.3", locked.LockTip.text);
+
+            list.OnCellClick(list.Grid, locked);
+            game.RunUntil(() => game.View<CanAutoQuestView>() != null, 30);
+            Assert.Null(game.View<CanAutoQuestView>());
+
+            list.OnCellClick(list.Grid, running);
+            Assert.True(game.RunUntil(() => game.View<AutoQuestOverView>() != null), game.Log);
+            var over = game.View<AutoQuestOverView>();
+            Assert.Equal("Bram", over.RoleName.text);
+            Assert.Matches("^[0-9]", over.RestTime.text);
+            Assert.False(over.FinishBtn.gameObject.activeSelf);
+            Assert.True(AutoQuestModel.AutoQuestDict.ContainsKey(100102));
+            Assert.False(game.Requested("Quest/FinishAutoQuest"));
+        }
+    }
+
     private static AutoQuestListView OpenAutoQuestList(Game game)
     {
         Tables(game);

@@ -305,6 +305,60 @@ public class QuestTests
         }
     }
 
+    // A finished dispatch may meet an encounter (the answer's encounter, map_encounter 9001 on map 1001): the map opens
+    // again with the encounter's point, its countdown running and its opening animation (EncounterAnimView) playing
+    // into its loop; the point opens EncounterBattleEnterView telling the fight, and its enter picks a team and a
+    // helper and begins it through Quest/EncounterBegin.
+    [Fact]
+    public void AnEncounterMetOnADispatchShowsOnTheMapAndItsBattleIsEntered()
+    {
+        using (var game = new Game("quest-auto-done"))
+        {
+            game.Table("map_encounter", "[{\"event_id\":9001,\"map_id\":1001,\"name\":\"Wild boar\",\"description\":\"It charges\","
+                + "\"enemy_level\":7,\"enemy_wave\":2,\"is_rare\":1,\"pic_name_bg\":\"\",\"pic_name_fg\":\"\",\"position\":[10,20],"
+                + "\"script_after\":\"\",\"times\":-1,\"times_limit\":1000000000,\"Cost\":[{\"type\":\"ap\",\"id\":0,\"num\":5}]}]");
+            var point = Resources.Load<GameObject>("Prefabs/View/QuestView").GetComponent<QuestView>().PointTemple2; // the prefab's encounter point
+            if (point.transform.Find("open") == null)
+            {
+                foreach (var effect in new[] { "open", "loop" }) new GameObject(effect).transform.SetParent(point.transform);
+            }
+            var list = OpenAutoQuestList(game);
+            string encounter = "{\"event_id\":9001,\"trigger_time\":1000000000,\"try_times\":0}";
+            string quest = System.IO.Path.Combine(game.Server.DataFolder, "Quest");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(quest, "FinishAutoQuest.json"),
+                "{\"code\":0,\"msg\":\"\",\"data\":{\"changed\":{\"reward\":{\"gold\":500}},\"encounter\":" + encounter + "}}");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(quest, "Map.json"), "{\"code\":0,\"msg\":\"\",\"data\":{\"user_encounter\":" + encounter + "}}");
+
+            list.OnCellClick(list.Grid, list.Grid.GetUsedCells().Cast<AutoQuestIcon>().First(c => c.Name.text == "1-1 Start"));
+
+            Assert.True(game.RunUntil(() => game.View<EncounterAnimView>() != null), game.Log);
+            var shown = game.View<EncounterAnimView>().EncounterPoint;
+            Assert.True(shown.Find("open").gameObject.activeSelf);
+            Assert.Equal(new Vector3(10, 20, 0), shown.localPosition);
+            Assert.Matches("^[0-9]+:[0-9]{2}:[0-9]{2}$", shown.GetComponentInChildren<CoolDown>().Text.text);
+            Assert.True(game.RunUntil(() => game.View<EncounterAnimView>() == null, 3000), game.Log);
+            Assert.True(shown.Find("loop").gameObject.activeSelf);
+
+            game.View<QuestView>().OnClickEncounter();
+            Assert.True(game.RunUntil(() => game.View<EncounterBattleEnterView>() != null), game.Log);
+            var enter = game.View<EncounterBattleEnterView>();
+            Assert.True(game.RunUntil(() => enter.Title.text == "Wild boar"), game.Log);
+            Assert.Equal("7", enter.Level.text);
+            Assert.Equal("5", enter.Cost.text);
+
+            enter.OnEnterClick();
+            Assert.True(game.RunUntil(() => game.View<TeamChooseView>() != null), game.Log);
+            game.View<TeamChooseView>().OnClickConfirm();
+            Assert.True(game.RunUntil(() => game.View<QuestHelperView>() != null), game.Log);
+            var helper = new GameObject("Helper0").AddComponent<QuestHelperItem>();
+            game.View<QuestHelperView>().OnCellClick(game.View<QuestHelperView>().Grid, helper);
+            Assert.True(game.RunUntil(() => game.Requested("Quest/EncounterBegin")), game.Log);
+            string begin;
+            lock (game.Server.Requests) begin = game.Server.Requests.Last(r => r.Key == "Quest/EncounterBegin").Value;
+            Assert.Contains("9001", begin);
+        }
+    }
+
     private static AutoQuestListView OpenAutoQuestList(Game game)
     {
         Tables(game);

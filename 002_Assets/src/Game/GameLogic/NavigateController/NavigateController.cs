@@ -335,6 +335,7 @@ public class NavigateController : MonoBehaviour
         foreach (ViewController v in views)
         {
             Destroy(v.gameObject);
+            ViewSequence.I.OnViewClosed(v);
         }
         UpdateCommonViews();
     }

@@ -359,6 +359,48 @@ public class QuestTests
         }
     }
 
+    // An encounter lasts its times_limit from its trigger (an hour here): while it lasts its point is on the map and the
+    // entry a prefab's SysMonitor (Encounter) watches shows, and with too little energy its enter opens the energy tip;
+    // once past, the entry hides and its enter tells that time is up (text 10102052): no team choice.
+    [Fact]
+    public void AnEncounterPastItsTimeIsGoneAndCannotBeEntered()
+    {
+        using (var game = new Game("quest"))
+        {
+            Tables(game);
+            game.Table("text", "[{\"ID\":10102052,\"description\":\"Time is up\"}]");
+            game.Table("map_encounter", "[{\"event_id\":9001,\"map_id\":1001,\"name\":\"Wild boar\",\"description\":\"\",\"enemy_level\":7,"
+                + "\"enemy_wave\":2,\"is_rare\":0,\"pic_name_bg\":\"\",\"pic_name_fg\":\"\",\"position\":[10,20],\"script_after\":\"\","
+                + "\"times\":1,\"times_limit\":3600,\"Cost\":[{\"type\":\"ap\",\"id\":0,\"num\":5}]}]");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(game.Server.DataFolder, "Quest", "Map.json"), "{\"code\":0,\"msg\":\"\",\"data\":"
+                + "{\"user_encounter\":{\"event_id\":9001,\"trigger_time\":" + GameTimeTool.ServerTime() + ",\"try_times\":0}}}");
+            var left = Resources.Load<GameObject>("Prefabs/View/EncounterBattleEnterView").GetComponent<EncounterBattleEnterView>().LeftCount;
+            if (left.GetComponent<UnityEngine.UI.Text>() == null) left.gameObject.AddComponent<UIText>(); // the prefab's tries-left text
+            left.format = "{0}";
+            var quest = OpenMap(game);
+            var entry = new GameObject("EncounterEntry");
+            entry.SetActive(false);
+            var monitor = entry.AddComponent<SysMonitor>();
+            monitor.SysName = SysMonitor.SysClassName.Encounter;
+            monitor.Target = new GameObject("EncounterButton");
+            entry.SetActive(true);
+            Assert.True(game.RunUntil(() => monitor.Target.activeSelf), game.Log);
+            Assert.Contains(quest.PointNode.GetComponentsInChildren<CoolDown>(), c => c.name == "PointTemple2(Clone)"); // its point
+            PlayerModel.ap = 4;
+            PlayerModel.ap_updatetime = (int)GameTimeTool.ServerTime();
+            quest.OnClickEncounter();
+            Assert.True(game.RunUntil(() => game.View<EncounterBattleEnterView>() != null), game.Log);
+            game.View<EncounterBattleEnterView>().OnEnterClick();
+            Assert.True(game.RunUntil(() => game.View<EnergyTipView>() != null), game.Log);
+
+            PlayerModel.encounter.trigger_time -= 3600; // an hour on
+            Assert.True(game.RunUntil(() => !monitor.Target.activeSelf), game.Log);
+            game.View<EncounterBattleEnterView>().OnEnterClick();
+            Assert.True(game.RunUntil(() => game.View<AlertView>() != null && game.View<AlertView>().MsgText.text == "Time is up"), game.Log);
+            Assert.Null(game.View<TeamChooseView>());
+        }
+    }
+
     private static AutoQuestListView OpenAutoQuestList(Game game)
     {
         Tables(game);

@@ -401,6 +401,46 @@ public class QuestTests
         }
     }
 
+    // An explore map's (map_type 1) point refreshed daily (times_refresh_type 1, times 3) is a daily boss: the quest map
+    // switches to the explore map, the point's event opens DailyBossView telling the boss of its battle (battle, enemy,
+    // enemy_info) and the tries it has, and its OK picks a team for that event.
+    [Fact]
+    public void ADailyBossPointOpensTheDailyBossAndItsFight()
+    {
+        using (var game = new Game("quest"))
+        {
+            Tables(game);
+            game.Table("map", "[{\"map_id\":1001,\"map_name\":\"Map 1\",\"map_type\":0,\"Condition\":[],\"hour\":[],\"weekday\":[],\"resource_id\":3001,"
+                + "\"sort\":1},{\"map_id\":4001,\"map_name\":\"Caves\",\"map_type\":1,\"Condition\":[],\"hour\":[],\"weekday\":[],\"resource_id\":3001,\"sort\":2}]");
+            game.Table("map_explore", "[" + Point(100101, 1, "1-1", "Start") + "," + Point(400101, 1, "D-1", "Golem's den")
+                .Replace("\"map_id\":1001", "\"map_id\":4001").Replace("\"times\":-1,\"times_refresh_type\":0", "\"times\":3,\"times_refresh_type\":1") + "]");
+            game.Table("map_event", "[" + MainEvent + "," + MainEvent.Replace("10010101", "40010101").Replace("\"map_id\":1001,\"explore_id\":100101", "\"map_id\":4001,\"explore_id\":400101")
+                .Replace("\"event_type\":1", "\"event_type\":2").Replace("First battle", "Golem") + "]");
+            game.Table("battle", "[{\"wave_id\":1,\"battle_id\":40010101,\"enemy_ids\":[1],\"bg\":\"\",\"bgm\":\"\"}]");
+            game.Table("enemy", "[{\"enemy_id\":1,\"enemy_info_id\":2001,\"level\":5,\"hp\":100}]");
+            game.Table("enemy_info", "[{\"enemy_info_id\":2001,\"enemy_name\":\"Golem\",\"description\":\"A stone guard\",\"resource_id\":1}]");
+            var quest = OpenMap(game);
+            quest.OnSwitchExplore();
+            Assert.True(game.RunUntil(() => game.View<QuestView>() != null && game.View<QuestView>().MapTitle.text == "Caves"), game.Log);
+            game.View<QuestView>().OnClickPoint(400101);
+            Assert.True(game.RunUntil(() => game.View<MapEventListView>() != null), game.Log);
+            var list = game.View<MapEventListView>();
+            Assert.True(game.RunUntil(() => list.Grid.GetUsedCells().Count > 0), game.Log);
+
+            list.OnCellClick(list.Grid, list.Grid.GetUsedCells()[0]);
+
+            Assert.True(game.RunUntil(() => game.View<DailyBossView>() != null), game.Log);
+            var boss = game.View<DailyBossView>();
+            Assert.Equal("Golem", boss.bossName.text);
+            Assert.Equal("A stone guard", boss.introduce.text);
+            Assert.Equal("3", boss.haveCount.text);
+            Assert.Equal("3", boss.count.text);
+            boss.OnOkClick();
+            Assert.True(game.RunUntil(() => game.View<TeamChooseView>() != null), game.Log);
+            Assert.Equal(40010101, QuestRequest.BattleEventId);
+        }
+    }
+
     private static AutoQuestListView OpenAutoQuestList(Game game)
     {
         Tables(game);

@@ -106,6 +106,39 @@ public class QuestTests
         }
     }
 
+    // The helpers Quest/ChooseHelper offers (QuestEventHelper: a friend one follows, with a fire trump) are listed for
+    // the team's element: each row tells the helper's name, level, the friendship points they give (game_config
+    // Friendly by relation) and, as one follows them, their trump's skill; for another element they are not offered.
+    [Fact]
+    public void TheHelpersAreListedForTheTeamsElement()
+    {
+        using (var game = new Game("quest"))
+        {
+            Tables(game);
+            game.Table("trump", "[{\"trump_id\":1,\"trump_name\":\"Sun\",\"rarity\":1,\"element\":1,\"skill_id\":1,\"resource_id\":1,\"sub_skill_remark\":\"Burns\"}]");
+            game.Table("text", "[{\"ID\":10000005,\"description\":\"Lv.\"}]");
+            var quest = OpenMap(game);
+            quest.OnClickPoint(100101);
+            Assert.True(game.RunUntil(() => game.View<MapEventListView>() != null), game.Log);
+            game.View<MapEventListView>().OnCellClick(game.View<MapEventListView>().Grid, game.View<MapEventListView>().MainCell);
+            Assert.True(game.RunUntil(() => game.View<TeamChooseView>() != null), game.Log);
+            game.View<TeamChooseView>().OnClickConfirm();
+            Assert.True(game.RunUntil(() => game.View<QuestHelperView>() != null), game.Log);
+            var helpers = game.View<QuestHelperView>();
+            helpers.Grid = Game.List<VListController>(helpers, "Prefabs/Cell/QuestHelperItem", new Vector2(708, 800)); // the prefab's helper rows
+            helpers.RefreshUI();
+            Assert.True(game.RunUntil(() => helpers.Grid.GetUsedCells().Count == 1), game.Log);
+            var row = (QuestHelperItem)helpers.Grid.GetUsedCells()[0];
+            Assert.True(game.RunUntil(() => row.HelperName.text == "Friend"), game.Log);
+            Assert.Equal("Lv.5", row.Level.text);
+            Assert.Equal("5", row.Reward.text);
+            Assert.Equal("Burns", row.HelperInfo2.text);
+
+            helpers.OnSelectElement(1); // water
+            Assert.Equal(0, helpers.OnCellCountGet(helpers.Grid));
+        }
+    }
+
     // An event costs 5 energy (map_event Cost): with less the team choice does not open, the energy tip does,
     // and no battle is begun.
     [Fact]

@@ -193,7 +193,7 @@ public class QuestTests
     }
 
     // A point whose main line is cleared (latest_event_id 10010101) and that takes auto quests (map_explore
-    // autoquest_type 1): its event list offers the auto quest, the dispatch screen picks the player's role, the
+    // autoquest_type 1): its event list offers the auto quest, the dispatch screen picks the player's role and a time, the
     // confirm asks Quest/AutoQuest for that point, role and time, and on the answer the list shows the role away
     // and its countdown running to the answer's end time.
     [Fact]
@@ -217,6 +217,15 @@ public class QuestTests
             var view = game.View<AutoQuestNewView>();
             Assert.Equal("1-1 Start", view.ExploreName.text);
             Assert.Equal("Aria", view.SelectRoleName.text);
+            // the times of game_config MapExploreTime (1 h, 4 h), the first picked; the player picks 4 h
+            view.TimeTable = Game.List<HListController>(view, "Prefabs/Cell/QuestTimeIcon", new Vector2(300, 100)); // the prefab's time cells
+            view.RefreshUI();
+            Assert.True(game.RunUntil(() => view.TimeTable.GetUsedCells().Count == 2), game.Log);
+            var times = view.TimeTable.GetUsedCells().Cast<QuestTimeIcon>().OrderBy(c => c.Index).ToList();
+            Assert.Equal(new[] { "1", "4" }, times.Select(c => c.timeTxt.text));
+            Assert.True(times[0].SelectedTip.activeSelf);
+            view.OnCellClick(view.TimeTable, times[1]);
+            Assert.True(game.RunUntil(() => view.TimeTable.GetUsedCells().Cast<QuestTimeIcon>().Where(c => c.SelectedTip.activeSelf).Select(c => c.Index).SequenceEqual(new[] { 1 })), game.Log);
 
             // the server's answer: the role is away for an hour from now
             int end = GameTimeTool.ServerTime() + 3600;
@@ -231,7 +240,7 @@ public class QuestTests
             lock (game.Server.Requests) sent = game.Server.Requests.Last(r => r.Key == "Quest/AutoQuest").Value;
             Assert.Contains("100101", sent);
             Assert.Contains("1001", sent);
-            Assert.Contains("time_index", sent);
+            Assert.Contains("time_index=1", sent);
             Assert.True(AutoQuestModel.AutoQuestDict.ContainsKey(100101));
             Assert.True(game.RunUntil(() => list.HaveRole.activeSelf), game.Log);
             Assert.False(list.NoRole.activeSelf);

@@ -11,12 +11,13 @@ public class AutoQuestNewView : ViewController, ITableViewDataSource
     public UIText SelectRoleName;
     public TableViewController RoleTable;
     public GridListController RewardGrid;
-    public SwitchButton[] TimeBts;
+    public TableViewController TimeTable;
     public VELDEBEXButton ConfirmBtn;
 
     private MapExploreModel _explore;
     private List<RoleModel> _roles;
     private RoleModel _selectRole;
+    private List<int> _times = new List<int>();
 
     public override ViewQueue MyViewQueue
     {
@@ -42,23 +43,20 @@ public class AutoQuestNewView : ViewController, ITableViewDataSource
             _selectRole = _roles[0];
         }
         RoleTable.Reload();
+        //派遣时长(秒): MapExploreTime 的键, 由短到长
+        _times.Clear();
+        foreach (var key in ConfigModel<GameConfigConfig>.User.MapExploreTime.Keys)
+        {
+            _times.Add(key.ToInt());
+        }
+        _times.Sort();
         ChooseTime(QuestRequest.time_index);
     }
 
     public void ChooseTime(int index)
     {
         QuestRequest.time_index = index;
-        for (int i = 0; i < TimeBts.Length; i++)
-        {
-            if (i == index)
-            {
-                TimeBts[i].OnNormalClick();
-            }
-            else
-            {
-                TimeBts[i].OnSelectedClick();
-            }
-        }
+        TimeTable.Reload();
         UpdateSelect();
     }
 
@@ -86,11 +84,19 @@ public class AutoQuestNewView : ViewController, ITableViewDataSource
         {
             return _roles == null ? 0 : _roles.Count;
         }
+        if (table == TimeTable)
+        {
+            return _times.Count;
+        }
         return _explore == null ? 0 : _explore.Config.Reward.Count;
     }
 
     public Vector2 OnCellSizeGet(TableViewController table, int index)
     {
+        if (table == TimeTable)
+        {
+            return new Vector2(150, 100);
+        }
         return table == RoleTable ? RoleIcon.CellSize : ResourceIcon.CellSize;
     }
 
@@ -99,6 +105,10 @@ public class AutoQuestNewView : ViewController, ITableViewDataSource
         if (table == RoleTable)
         {
             (cell as RoleIcon).SetModelInQuest(_roles[cell.Index], RoleSortType.QuestAbility);
+        }
+        else if (table == TimeTable)
+        {
+            (cell as QuestTimeIcon).SetTime(_times[cell.Index], cell.Index == QuestRequest.time_index);
         }
         else
         {
@@ -112,6 +122,10 @@ public class AutoQuestNewView : ViewController, ITableViewDataSource
         {
             _selectRole = _roles[cell.Index];
             UpdateSelect();
+        }
+        else if (table == TimeTable)
+        {
+            ChooseTime(cell.Index);
         }
     }
 

@@ -287,7 +287,7 @@ public class QuestTests
     // Two dispatches from User/IntoGame (tests/data/quest-auto-done): 1-1's is done, 1-2's runs until 2033. The quest
     // map's auto button lists them in AutoQuestListView, each cell's timer running from its end time; a click on the
     // done one asks Quest/FinishAutoQuest for its point, the role comes back and its result (changed.reward) opens
-    // in the reward list.
+    // in the reward list; the slot it leaves opens CanAutoQuestView, the maps to dispatch to.
     [Fact]
     public void TheAutoQuestListShowsTheDispatchesAndADoneOnesResultIsTaken()
     {
@@ -315,6 +315,13 @@ public class QuestTests
             // the list now holds the one still away
             Assert.True(game.RunUntil(() => list.Grid.GetUsedCells().Cast<AutoQuestIcon>().Count(c => c.InfoGo.activeSelf) == 1), game.Log);
             Assert.Equal("1-2 Woods", list.Grid.GetUsedCells().Cast<AutoQuestIcon>().Single(c => c.InfoGo.activeSelf).Name.text);
+            // and its free slot opens the choice of maps to dispatch to: map 1, its one cleared point (1-1) free again
+            list.OnCellClick(list.Grid, list.Grid.GetUsedCells().Cast<AutoQuestIcon>().Single(c => c.NoInfo.activeSelf));
+            Assert.True(game.RunUntil(() => game.View<CanAutoQuestView>() != null), game.Log);
+            var maps = game.View<CanAutoQuestView>();
+            Assert.True(game.RunUntil(() => maps.mapCell.PointCount.text == "0/1"), game.Log);
+            Assert.Equal("Map 1", maps.mapCell.MapName.text);
+            Assert.Equal("1/2", maps.questNum.text);
         }
     }
 

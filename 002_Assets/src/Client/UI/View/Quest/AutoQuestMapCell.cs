@@ -30,9 +30,19 @@ public class AutoQuestMapCell : MonoBehaviour
         return maps.Exists(HaveExplorePoint);
     }
 
+    /// <summary>
+    /// model 为 null 时是首页上空着的格子
+    /// </summary>
     public void SetInfo(MapModel model)
     {
         _model = model;
+        if (model == null)
+        {
+            MapName.text = string.Empty;
+            PointCount.text = string.Empty;
+            MapImage.spriteInfo = null;
+            return;
+        }
         MapName.text = model.Config.map_name;
         MapImage.spriteInfo = model.Config.GetAutoExploreBg();
         List<MapExploreModel> points = GetExplorePoints(model);

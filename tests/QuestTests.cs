@@ -450,36 +450,15 @@ public class QuestTests
         }
     }
 
-    // An explore map's (map_type 1) point refreshed daily (times_refresh_type 1, times 3) is a daily boss: the quest map
-    // switches to the explore map, the point's event opens DailyBossView telling the boss of its battle (battle, enemy,
-    // enemy_info) and the tries it has, and its OK picks a team for that event.
+    // An explore map's (map_type 1) point refreshed daily (times_refresh_type 1) is a daily boss: the quest map
+    // switches to the explore map, the point's event (challenge_times 3) opens DailyBossView telling the boss of its
+    // battle (battle, enemy, enemy_info) and the tries it has, and its OK picks a team for that event.
     [Fact]
     public void ADailyBossPointOpensTheDailyBossAndItsFight()
     {
         using (var game = new Game("quest"))
         {
-            Tables(game);
-            game.Table("map", "[{\"map_id\":1001,\"map_name\":\"Map 1\",\"map_type\":0,\"Condition\":[],\"hour\":[],\"weekday\":[],\"resource_id\":3001,"
-                + "\"sort\":1},{\"map_id\":4001,\"map_name\":\"Caves\",\"map_type\":1,\"Condition\":[],\"hour\":[],\"weekday\":[],\"resource_id\":3001,\"sort\":2}]");
-            game.Table("map_explore", "[" + Point(100101, 1, "1-1", "Start") + "," + Point(400101, 1, "D-1", "Golem's den")
-                .Replace("\"map_id\":1001", "\"map_id\":4001").Replace("\"times\":-1,\"times_refresh_type\":0", "\"times\":3,\"times_refresh_type\":1") + "]");
-            game.Table("map_event", "[" + MainEvent + "," + MainEvent.Replace("10010101", "40010101").Replace("\"map_id\":1001,\"explore_id\":100101", "\"map_id\":4001,\"explore_id\":400101")
-                .Replace("\"event_type\":1", "\"event_type\":2").Replace("First battle", "Golem") + "]");
-            game.Table("battle", "[{\"wave_id\":1,\"battle_id\":40010101,\"enemy_ids\":[1],\"bg\":\"\",\"bgm\":\"\"}]");
-            game.Table("enemy", "[{\"enemy_id\":1,\"enemy_info_id\":2001,\"level\":5,\"hp\":100}]");
-            game.Table("enemy_info", "[{\"enemy_info_id\":2001,\"enemy_name\":\"Golem\",\"description\":\"A stone guard\",\"resource_id\":1}]");
-            var quest = OpenMap(game);
-            quest.OnSwitchExplore();
-            Assert.True(game.RunUntil(() => game.View<QuestView>() != null && game.View<QuestView>().MapTitle.text == "Caves"), game.Log);
-            game.View<QuestView>().OnClickPoint(400101);
-            Assert.True(game.RunUntil(() => game.View<MapEventListView>() != null), game.Log);
-            var list = game.View<MapEventListView>();
-            Assert.True(game.RunUntil(() => list.Grid.GetUsedCells().Count > 0), game.Log);
-
-            list.OnCellClick(list.Grid, list.Grid.GetUsedCells()[0]);
-
-            Assert.True(game.RunUntil(() => game.View<DailyBossView>() != null), game.Log);
-            var boss = game.View<DailyBossView>();
+            var boss = OpenDailyBoss(game);
             Assert.Equal("Golem", boss.bossName.text);
             Assert.Equal("A stone guard", boss.introduce.text);
             Assert.Equal("3", boss.haveCount.text);
@@ -488,6 +467,50 @@ public class QuestTests
             Assert.True(game.RunUntil(() => game.View<TeamChooseView>() != null), game.Log);
             Assert.Equal(40010101, QuestRequest.BattleEventId);
         }
+    }
+
+    // With its three tries used today (Quest/Map: the event done 3 times) the daily boss shows none left, and its OK
+    // says so (text 10200044) and picks no team.
+    [Fact]
+    public void ADailyBossWithNoTriesLeftPicksNoTeam()
+    {
+        using (var game = new Game("quest"))
+        {
+            game.Table("text", "[{\"ID\":10200044,\"description\":\"No tries left today\"}]");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(game.Server.DataFolder, "Quest", "Map.json"),
+                "{\"code\":0,\"msg\":\"\",\"data\":{\"400101\":{\"40010101\":3}}}");
+            var boss = OpenDailyBoss(game);
+            Assert.Equal("0", boss.count.text);
+
+            boss.OnOkClick();
+
+            Assert.True(game.RunUntil(() => Game.Tip("No tries left today")), game.Log);
+            Assert.Null(game.View<TeamChooseView>());
+        }
+    }
+
+    private static DailyBossView OpenDailyBoss(Game game)
+    {
+        Tables(game);
+        game.Table("map", "[{\"map_id\":1001,\"map_name\":\"Map 1\",\"map_type\":0,\"Condition\":[],\"hour\":[],\"weekday\":[],\"resource_id\":3001,"
+            + "\"sort\":1},{\"map_id\":4001,\"map_name\":\"Caves\",\"map_type\":1,\"Condition\":[],\"hour\":[],\"weekday\":[],\"resource_id\":3001,\"sort\":2}]");
+        game.Table("map_explore", "[" + Point(100101, 1, "1-1", "Start") + "," + Point(400101, 1, "D-1", "Golem's den")
+            .Replace("\"map_id\":1001", "\"map_id\":4001").Replace("\"times_refresh_type\":0", "\"times_refresh_type\":1") + "]");
+        game.Table("map_event", "[" + MainEvent + "," + MainEvent.Replace("10010101", "40010101").Replace("\"map_id\":1001,\"explore_id\":100101", "\"map_id\":4001,\"explore_id\":400101")
+            .Replace("\"event_type\":1", "\"event_type\":2").Replace("\"challenge_times\":-1", "\"challenge_times\":3").Replace("First battle", "Golem") + "]");
+        game.Table("battle", "[{\"wave_id\":1,\"battle_id\":40010101,\"enemy_ids\":[1],\"bg\":\"\",\"bgm\":\"\"}]");
+        game.Table("enemy", "[{\"enemy_id\":1,\"enemy_info_id\":2001,\"level\":5,\"hp\":100}]");
+        game.Table("enemy_info", "[{\"enemy_info_id\":2001,\"enemy_name\":\"Golem\",\"description\":\"A stone guard\",\"resource_id\":1}]");
+        var quest = OpenMap(game);
+        quest.OnSwitchExplore();
+        Assert.True(game.RunUntil(() => game.View<QuestView>() != null && game.View<QuestView>().MapTitle.text == "Caves"), game.Log);
+        game.View<QuestView>().OnClickPoint(400101);
+        Assert.True(game.RunUntil(() => game.View<MapEventListView>() != null), game.Log);
+        var list = game.View<MapEventListView>();
+        Assert.True(game.RunUntil(() => list.Grid.GetUsedCells().Count > 0), game.Log);
+        list.OnCellClick(list.Grid, list.Grid.GetUsedCells()[0]);
+        Assert.True(game.RunUntil(() => game.View<DailyBossView>() != null), game.Log);
+        return game.View<DailyBossView>();
     }
 
     private static AutoQuestListView OpenAutoQuestList(Game game)

@@ -58,6 +58,7 @@ public class DailyBossView : ViewController
         {
             this.haveCount.text = max.ToString();
             this.count.text = cur.ToString();
+            num = cur;
         }
         this.tip.text = TextConfig.Tr(11900027);
     }

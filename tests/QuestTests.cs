@@ -157,6 +157,9 @@ public class QuestTests
             list.OnCellClick(list.Grid, list.MainCell);
 
             Assert.True(game.RunUntil(() => game.View<EnergyTipView>() != null), game.Log);
+            // it offers the energy item of game_config ApBuy (item 1), which the player has none of
+            Assert.True(game.RunUntil(() => game.View<EnergyTipView>().TipText1.text == "Energy drink x1"), game.Log);
+            Assert.False(game.View<EnergyTipView>().Btn1.enabled);
             Assert.Null(game.View<TeamChooseView>());
             Assert.False(game.Requested("Quest/ChooseHelper"));
         }

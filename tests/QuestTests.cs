@@ -329,7 +329,7 @@ public class QuestTests
     }
 
     // A dispatch not yet done is not finished: its cell opens AutoQuestOverView with its time left (no finish button)
-    // and asks nothing; a slot above the player's level (user_lvup map_explore 3 at level 3) shows its lock and a click
+    // and asks nothing, and its cancel calls the role back; a slot above the player's level (user_lvup map_explore 3 at level 3) shows its lock and a click
     // on it opens nothing.
     [Fact]
     public void ARunningDispatchIsNotFinishedAndALockedSlotOpensNothing()
@@ -354,6 +354,13 @@ public class QuestTests
             Assert.False(over.FinishBtn.gameObject.activeSelf);
             Assert.True(AutoQuestModel.AutoQuestDict.ContainsKey(100102));
             Assert.False(game.Requested("Quest/FinishAutoQuest"));
+
+            // called back early: Quest/CancelAutoQuest, the role is free and the list shows the slot free
+            over.OnClickCancel();
+            Assert.True(game.RunUntil(() => game.View<AutoQuestOverView>() == null), game.Log);
+            Assert.True(game.Requested("Quest/CancelAutoQuest"));
+            Assert.False(AutoQuestModel.RoleInAutoQuest("1002"));
+            Assert.True(game.RunUntil(() => list.Grid.GetUsedCells().Cast<AutoQuestIcon>().All(c => c.Name.text != "1-2 Woods" || !c.InfoGo.activeSelf)), game.Log);
         }
     }
 

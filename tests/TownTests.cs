@@ -27,9 +27,19 @@ public class TownTests
         ti.TileManager = layers.Manager = map.GetComponent<TileManager>() ?? map.AddComponent<TileManager>();
         ti.TilemapTouch = layers.Touch = map.GetComponent<TilemapTouch>() ?? map.AddComponent<TilemapTouch>();
         if (ti.TilemapTouch.Camera == null) ti.TilemapTouch.Camera = map.AddComponent<Camera>();
+        // what the town sets while it runs is empty in the prefab: no selected building, no roles yet
+        foreach (var stray in town.GetComponentsInChildren<BuildingUnit>(true)) Object.DestroyImmediate(stray.gameObject);
+        foreach (var stray in town.GetComponentsInChildren<RoleUnit>(true)) Object.DestroyImmediate(stray.gameObject);
+        ti.SelectBuilding = null;
+        ti.AllRoles.Clear();
+        foreach (var stray in town.GetComponentsInChildren<BuildMenus>(true).Where(m => m != ti.BuildMenus)) Object.DestroyImmediate(stray.gameObject);
+        ti.BuildMenus.Roots = Enumerable.Range(0, 9).Select(i => Part<Transform>(ti.BuildMenus, "Root" + i).gameObject).ToArray();
 
         var unit = Resources.Load<GameObject>("Prefabs/Town/BuildingUnit").GetComponent<BuildingUnit>();
         unit.Highlights = new[] { Part<UISpriteRenderer>(unit, "Highlight0"), Part<UISpriteRenderer>(unit, "Highlight1") };
+        // the 3x3 tile highlights under the building ("x,y") and its sort size
+        for (int i = 0; i < 9; i++) Part<UISpriteRenderer>(unit.TileHighlights, i / 3 + "," + i % 3);
+        if (unit.GetComponent<SortSize>() == null) unit.gameObject.AddComponent<SortSize>();
         // the farm's art (Prefabs/Town/Buildings/<fg>) carries its BuildingIcon with the touch area
         var art = Resources.Load<GameObject>("Prefabs/Town/Buildings/build_121001");
         var icon = art.GetComponent<BuildingIcon>() ?? art.AddComponent<BuildingIcon>();
@@ -82,6 +92,47 @@ public class TownTests
             Assert.Equal("Farm", farm.Config.build_name);
             Assert.Equal(new Vector3Int(1, 1, 0), farm.Pos);
             Assert.Equal(new Vector2Int(2, 2), farm.Space);
+        }
+    }
+    // a touch on a building's art, as the event system hands it to its touch area
+    private static void Touch(BuildingUnit unit)
+    {
+        var touch = unit.Image.TouchRect.GetComponent<BuildingTouch>();
+        touch.OnPointerDown(null);
+        touch.OnPointerUp(null);
+    }
+
+    [Fact]
+    public void TouchingAFarmSelectsItAndMovingItSendsItsNewPlace()
+    {
+        using (var game = new Game("town"))
+        {
+            EnterTown(game);
+            // the farm from user_build stands on the map at its tiles
+            var farm = TilemapInterface.I.GetBuilding("b1");
+            Assert.Same(farm, TilemapInterface.I.TileManager.Get(1, 1).Build.Building);
+            Assert.False(TilemapInterface.I.TileManager.Get(2, 2).CanBuild());
+
+            Touch(farm);
+            var menus = TilemapInterface.I.BuildMenus;
+            Assert.True(menus.gameObject.activeSelf);
+            Assert.Equal("Farm", menus.Name.text);
+            Assert.True(menus.Roots[1].activeSelf); // a function building's menu
+
+            menus.OnMoveClick();
+            Assert.True(TilemapInterface.I.BuildingMoving);
+            Assert.True(TilemapInterface.I.TileManager.Get(2, 2).CanBuild()); // lifted off its tiles
+            farm.OnBuildMoved(new Vector3Int(4, 3, 0));
+            menus.OnOkClick();
+            Assert.True(Run(game, () => farm.Model.Pos.x == 4), game.Log);
+
+            Assert.Equal(3, farm.Model.Pos.y);
+            Assert.Contains("\"b1\":[4,3,", System.Uri.UnescapeDataString(game.Server.Requests.Last(r => r.Key == "Town/Design").Value));
+            // the answer closes the menus and sets the farm down on its new tiles
+            Assert.True(Run(game, () => !menus.gameObject.activeSelf), game.Log);
+            Assert.False(TilemapInterface.I.BuildingMoving);
+            Assert.Same(farm, TilemapInterface.I.TileManager.Get(4, 3).Build.Building);
+            Assert.True(TilemapInterface.I.TileManager.Get(2, 2).CanBuild());
         }
     }
 }

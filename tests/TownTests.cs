@@ -135,4 +135,74 @@ public class TownTests
             Assert.True(TilemapInterface.I.TileManager.Get(2, 2).CanBuild());
         }
     }
+
+    // the building list as its prefab holds it: a vertical list of BuildingListCells
+    private static BuildingView OpenBuildingList(Game game)
+    {
+        Assert.True(Run(game, () => game.View<BuildingView>() != null), game.Log);
+        var view = game.View<BuildingView>();
+        var prefab = Resources.Load<GameObject>("Prefabs/Cell/BuildingListCell").GetComponent<BuildingListCell>();
+        prefab.CostIcons = Enumerable.Range(0, 3).Select(i => Part<UIImage>(prefab, "CostIcon" + i)).ToArray(); // its three cost slots
+        prefab.CostValues = Enumerable.Range(0, 3).Select(i => Part<UIText>(prefab, "CostValue" + i)).ToArray();
+        view.Grid = Game.List<VListController>(view, "Prefabs/Cell/BuildingListCell", new Vector2(800, 1000));
+        view.OnTabChanged(0, null); // the function tab that JumpTab chose
+        Assert.True(Run(game, () => view.GetComponentsInChildren<BuildingListCell>().Any()), game.Log);
+        return view;
+    }
+
+    [Fact]
+    public void ABuildingNotYetBuiltIsChosenFromTheListAndPlacedOnTheMap()
+    {
+        using (var game = new Game("town-build"))
+        {
+            EnterTown(game);
+            // a farm's source (no farm yet): the town's building list on the farm's tab
+            VELDEBEXTownHelper.JumpSourceBuilding(121001);
+            var cell = OpenBuildingList(game).GetComponentsInChildren<BuildingListCell>().Single();
+            Assert.Equal("Farm", cell.Name.text);
+            Assert.Equal("100", cell.CostValues[0].text); // build cost of level 0 (building_lvup)
+            Assert.True(cell.BtnEnter.gameObject.activeSelf);
+
+            cell.OnEnterClick();
+            var unit = TilemapInterface.I.SelectBuilding;
+            Assert.NotNull(unit);
+            Assert.Null(unit.Model);
+            Assert.True(TilemapInterface.I.BuildingMoving);
+            unit.OnBuildMoved(new Vector3Int(3, 2, 0));
+            TilemapInterface.I.BuildMenus.OnOkClick();
+            Assert.True(Run(game, () => unit.Model != null), game.Log);
+            var sent = System.Uri.UnescapeDataString(game.Server.Requests.Last(r => r.Key == "Town/Build").Value);
+            Assert.Contains("build_id=121001", sent);
+            Assert.Contains("x=3", sent);
+            Assert.Contains("y=2", sent);
+            Assert.Same(unit, TilemapInterface.I.GetBuilding("b2"));
+            Assert.Same(unit, TilemapInterface.I.TileManager.Get(3, 2).Build.Building);
+            Assert.False(TilemapInterface.I.BuildingMoving);
+        }
+    }
+
+    [Fact]
+    public void TooLittleGoldHidesTheBuildButtonAndABlockedPlaceIsRefused()
+    {
+        using (var game = new Game("town-build"))
+        {
+            // the farm's level 0 costs more gold than the player's 1000; the tile errors' texts are their numbers
+            game.Table("building_lvup", "[{\"id\":1210010,\"build_id\":121001,\"build_lv\":0,\"BuildCost\":[{\"type\":\"gold\",\"id\":0,\"num\":5000}],\"build_cd\":0,"
+                + "\"BuildEffect\":{},\"Resource\":[],\"VisitReward\":[],\"Condition\":[]}]");
+            game.Table("text", "[{\"ID\":10200027,\"description\":\"Not enough materials\"},{\"ID\":2,\"description\":\"Blocked\"}]");
+            EnterTown(game);
+            VELDEBEXTownHelper.JumpSourceBuilding(121001);
+            var cell = OpenBuildingList(game).GetComponentsInChildren<BuildingListCell>().Single();
+            Assert.False(cell.BtnEnter.gameObject.activeSelf);
+            Assert.Equal("Not enough materials", cell.DisableText.text);
+
+            // placed where the map is closed, the building is refused with the tile error and nothing is sent
+            cell.OnEnterClick();
+            TilemapInterface.I.SelectBuilding.OnBuildMoved(new Vector3Int(9, 9, 0));
+            TilemapInterface.I.BuildMenus.OnOkClick();
+            Assert.True(Run(game, () => Game.Tip("Blocked")), game.Log);
+            Assert.False(game.Requested("Town/Build"));
+            Assert.True(TilemapInterface.I.BuildingMoving);
+        }
+    }
 }

@@ -205,4 +205,75 @@ public class TownTests
             Assert.True(TilemapInterface.I.BuildingMoving);
         }
     }
+
+    // the server's answer to a route, written into the test's server folder
+    private static void Answer(Game game, string route, string json)
+    {
+        var file = System.IO.Path.Combine(game.Server.DataFolder, route + ".json");
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+        System.IO.File.WriteAllText(file, json);
+    }
+
+    private static string FarmUpgrading(int level, int until)
+    {
+        return "{\"code\":0,\"msg\":\"\",\"data\":{\"user_build\":[{\"build_uuid\":\"b1\",\"build_id\":121001,\"level\":" + level
+            + ",\"isLeft\":1,\"next_level_time\":" + until + ",\"last_gather_time\":0,\"x\":1,\"y\":1}]}}";
+    }
+
+    [Fact]
+    public void AFarmLevelsUpForTheCostItsConfigSetsAndItsWaitIsSkippedForFaith()
+    {
+        using (var game = new Game("town"))
+        {
+            EnterTown(game);
+            var farm = TilemapInterface.I.GetBuilding("b1");
+            Touch(farm);
+            TilemapInterface.I.BuildMenus.OnLevelUpClick();
+            Assert.True(Run(game, () => game.View<BuildingStrengthenView>() != null), game.Log);
+            var view = game.View<BuildingStrengthenView>();
+            Assert.Equal("Farm", view.BuildName.text);
+            Assert.Equal("600", view.Costs[0].CostCount.text); // building_lvup: level 2 costs 600 gold, takes 120 s
+
+            Answer(game, "Town/LvBuild", FarmUpgrading(1, GameTimeTool.ServerTime() + 120));
+            view.OnConfirmClick();
+            Assert.True(Run(game, () => farm.Model.next_level_time > 0), game.Log);
+            Assert.True(game.Requested("Town/LvBuild"));
+            Assert.True(farm.LvUp.gameObject.activeSelf); // the building site's countdown
+            Touch(farm);
+            Assert.True(TilemapInterface.I.BuildMenus.Roots[0].activeSelf); // the upgrading menu
+
+            // 120 s left at 60 s a faith: 2 of the player's 10
+            TilemapInterface.I.BuildMenus.OnSkipLvupClick();
+            Assert.True(Run(game, () => game.View<AlertRewardView>() != null), game.Log);
+            game.View<AlertRewardView>().OnClickOk();
+            Assert.True(Run(game, () => farm.Model.level == 2), game.Log);
+            Assert.True(game.Requested("Town/QuickLvBuild"));
+            Assert.Equal(0, farm.Model.next_level_time);
+            Assert.False(farm.LvUp.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AnUpgradingFarmCannotLevelAgainAndItsSkipNeedsEnoughFaith()
+    {
+        using (var game = new Game("town"))
+        {
+            game.Table("text", "[{\"ID\":10200051,\"description\":\"Cannot level up\"},{\"ID\":10200047,\"description\":\"Not enough faith\"}]");
+            EnterTown(game);
+            var farm = TilemapInterface.I.GetBuilding("b1");
+            Answer(game, "Town/LvBuild", FarmUpgrading(1, GameTimeTool.ServerTime() + 3600));
+            TownRequest.UpgradeBuilding(farm.Model);
+            Assert.True(Run(game, () => farm.Model.next_level_time > 0), game.Log);
+
+            Touch(farm);
+            TilemapInterface.I.BuildMenus.OnLevelUpClick();
+            Assert.True(Run(game, () => Game.Tip("Cannot level up")), game.Log);
+            Assert.Null(game.View<BuildingStrengthenView>());
+            // an hour left is 60 faith, the player holds 10
+            TilemapInterface.I.BuildMenus.OnSkipLvupClick();
+            Assert.True(Run(game, () => Game.Tip("Not enough faith")), game.Log);
+            Assert.Null(game.View<AlertRewardView>());
+            Assert.False(game.Requested("Town/QuickLvBuild"));
+        }
+    }
 }

@@ -276,4 +276,72 @@ public class TownTests
             Assert.False(game.Requested("Town/QuickLvBuild"));
         }
     }
+
+    // HomeView's merge button opens the workshop's merges; its lists as the prefabs hold them: the merges down the
+    // left (MergeItemIconNew), the materials of the chosen one across the item page (ItemIconNew)
+    private static BuildingMergeView OpenMerges(Game game)
+    {
+        game.LogIn();
+        game.View<HomeView>().OnClickMerge();
+        Assert.True(Run(game, () => game.View<BuildingMergeView>() != null), game.Log);
+        var view = game.View<BuildingMergeView>();
+        view.Grid = Game.List<VListController>(view, "Prefabs/Cell/MergeItemIconNew", new Vector2(200, 800));
+        view.ItemPage.ItemGrid = Game.List<HListController>(view.ItemPage, "Prefabs/Cell/ItemIconNew", new Vector2(600, 140));
+        view.OnTagChanged(0, null); // the materials tab
+        Assert.True(Run(game, () => view.ItemPage.GetComponentsInChildren<ItemIconNew>().Any()), game.Log);
+        return view;
+    }
+
+    [Fact]
+    public void TheWorkshopMergesMaterialsForTheirCost()
+    {
+        using (var game = new Game("town-merge"))
+        {
+            var view = OpenMerges(game);
+            Assert.EndsWith("1", view.LevelText.text); // the workshop's level
+            Assert.Single(view.Grid.GetComponentsInChildren<MergeItemIconNew>());
+            // combine row 1: 2 carrots and 50 gold make an onion; 5 carrots held make at most 2
+            var page = view.ItemPage;
+            Assert.Equal("Onion", page.ItemName.text);
+            Assert.Contains("50", page.CostGold.text);
+            page.AddOne();
+            Assert.Equal("2", page.MergeCount.text);
+            Assert.Contains("100", page.CostGold.text);
+            Assert.False(page.AddBtn.enabled);
+            Assert.True(Run(game, () => page.ItemGrid.GetComponentsInChildren<ItemIconNew>().Any(i => i.Num.text.Contains("4"))), game.Log);
+
+            page.OnConfirm();
+            Assert.True(Run(game, () => game.View<BuildingMergeResultView>() != null), game.Log);
+            var sent = game.Server.Requests.Last(r => r.Key == "Combine/Combine").Value;
+            Assert.Contains("id=1", sent);
+            Assert.Contains("count=2", sent);
+            // the result plays for two seconds and closes itself
+            Assert.True(Run(game, () => game.View<BuildingMergeResultView>() == null, 600), game.Log);
+        }
+    }
+
+    [Fact]
+    public void AMergeBeyondTheGoldOrTheWorkshopsLevelCannotBeConfirmed()
+    {
+        using (var game = new Game("town-merge"))
+        {
+            // an onion for 5000 gold (1000 held), and a second onion merge that needs the workshop at level 2
+            const string merge = "{{\"id\":{0},\"type\":1,\"build_id\":121003,\"build_lv\":{1},\"day_limit\":0,\"ItemCost\":[{{\"type\":\"item\",\"id\":601,\"num\":1}}],"
+                + "\"ExtraCost\":[{{\"type\":\"gold\",\"id\":0,\"num\":{2}}}],\"Reward\":[{{\"type\":\"item\",\"id\":602,\"num\":1}}]}}";
+            game.Table("combine", "[" + string.Format(merge, 1, 1, 5000) + "," + string.Format(merge, 2, 2, 10) + "]");
+            game.Table("text", "[{\"ID\":10800001,\"description\":\"Needs {0}\"},{\"ID\":10800002,\"description\":\"at Lv{0}\"}]");
+            var view = OpenMerges(game);
+            var page = view.ItemPage;
+            Assert.Equal("<color=#FF0000>5000</color>", page.CostGold.text);
+            Assert.False(page.ConfirmBtn.enabled);
+            Assert.False(view.NoOpenTip.activeSelf);
+
+            Assert.True(Run(game, () => view.Grid.GetComponentsInChildren<MergeItemIconNew>().Length == 2), game.Log);
+            view.OnCellClick(view.Grid, view.Grid.GetCell(1, true));
+            Assert.True(view.NoOpenTip.activeSelf);
+            Assert.Equal("Needs Workshop", view.BuildName.text);
+            Assert.Equal("at Lv2", view.BuildLevel.text);
+            Assert.False(page.ConfirmBtn.gameObject.activeSelf);
+        }
+    }
 }

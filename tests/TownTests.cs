@@ -344,4 +344,35 @@ public class TownTests
             Assert.False(page.ConfirmBtn.gameObject.activeSelf);
         }
     }
+
+    [Fact]
+    public void TheMerchantTradesItemsForWhatThePlayerHolds()
+    {
+        using (var game = new Game("town-merge"))
+        {
+            game.LogIn();
+            game.View<HomeView>().OnClickShops();
+            Assert.True(Run(game, () => game.View<StoreMainView>() != null), game.Log);
+            game.View<StoreMainView>().OnChangeClick();
+            Assert.True(Run(game, () => game.View<BusinessView>() != null), game.Log);
+            var view = game.View<BusinessView>();
+            var prefab = Resources.Load<GameObject>("Prefabs/Cell/BusinessCell").GetComponent<BusinessCell>();
+            prefab.Btns = Enumerable.Range(0, 3).Select(i => Part<Transform>(prefab, "Btn" + i).gameObject).ToArray(); // trade, too few, traded
+            view.Table = Game.List<VListController>(view, "Prefabs/Cell/BusinessCell", new Vector2(800, 600));
+            view.RefreshUI();
+            Assert.True(Run(game, () => view.GetComponentsInChildren<BusinessCell>().Length == 2), game.Log);
+            Assert.Equal("20", view.RefreshCost.text);
+            var cells = view.GetComponentsInChildren<BusinessCell>().OrderBy(c => c.Index).ToArray();
+            // o1: 2 carrots (5 held) for an onion; o2: 10 carrots, too many
+            Assert.Equal("Carrot", cells[0].CostName.text);
+            Assert.Equal("X2", cells[0].CostCount.text);
+            Assert.Equal("X1", cells[0].RewardCount.text);
+            Assert.True(cells[0].Btns[0].activeSelf);
+            Assert.True(cells[1].Btns[1].activeSelf);
+
+            cells[0].OnChangeClick();
+            Assert.True(Run(game, () => view.GetComponentsInChildren<BusinessCell>().Any(c => c.Index == 0 && c.Btns[2].activeSelf)), game.Log);
+            Assert.Contains("item_id=o1", game.Server.Requests.Last(r => r.Key == "business/ExchangeObject").Value);
+        }
+    }
 }

@@ -40,6 +40,8 @@ public class TownTests
         // the 3x3 tile highlights under the building ("x,y") and its sort size
         for (int i = 0; i < 9; i++) Part<UISpriteRenderer>(unit.TileHighlights, i / 3 + "," + i % 3);
         if (unit.GetComponent<SortSize>() == null) unit.gameObject.AddComponent<SortSize>();
+        unit.BubbleIcons = Enumerable.Range(0, 3).Select(i => Part<UISpriteRenderer>(unit.Bubble.transform, "BubbleIcon" + i)).ToArray(); // little, half, full
+        unit.BubbleSlider.Bar.sprite = Resources.Load<Sprite>("Textures/Town/bubble_bar"); // its bar's art
         // the farm's art (Prefabs/Town/Buildings/<fg>) carries its BuildingIcon with the touch area
         var art = Resources.Load<GameObject>("Prefabs/Town/Buildings/build_121001");
         var icon = art.GetComponent<BuildingIcon>() ?? art.AddComponent<BuildingIcon>();
@@ -146,7 +148,7 @@ public class TownTests
         prefab.CostValues = Enumerable.Range(0, 3).Select(i => Part<UIText>(prefab, "CostValue" + i)).ToArray();
         view.Grid = Game.List<VListController>(view, "Prefabs/Cell/BuildingListCell", new Vector2(800, 1000));
         view.OnTabChanged(0, null); // the function tab that JumpTab chose
-        Assert.True(Run(game, () => view.GetComponentsInChildren<BuildingListCell>().Any()), game.Log);
+        Assert.True(Run(game, () => view.GetComponentsInChildren<BuildingListCell>().Any(c => c.Name.text == "Farm")), game.Log);
         return view;
     }
 
@@ -158,7 +160,7 @@ public class TownTests
             EnterTown(game);
             // a farm's source (no farm yet): the town's building list on the farm's tab
             VELDEBEXTownHelper.JumpSourceBuilding(121001);
-            var cell = OpenBuildingList(game).GetComponentsInChildren<BuildingListCell>().Single();
+            var cell = OpenBuildingList(game).GetComponentsInChildren<BuildingListCell>().Single(c => c.Name.text == "Farm");
             Assert.Equal("Farm", cell.Name.text);
             Assert.Equal("100", cell.CostValues[0].text); // build cost of level 0 (building_lvup)
             Assert.True(cell.BtnEnter.gameObject.activeSelf);
@@ -192,7 +194,7 @@ public class TownTests
             game.Table("text", "[{\"ID\":10200027,\"description\":\"Not enough materials\"},{\"ID\":2,\"description\":\"Blocked\"}]");
             EnterTown(game);
             VELDEBEXTownHelper.JumpSourceBuilding(121001);
-            var cell = OpenBuildingList(game).GetComponentsInChildren<BuildingListCell>().Single();
+            var cell = OpenBuildingList(game).GetComponentsInChildren<BuildingListCell>().Single(c => c.Name.text == "Farm");
             Assert.False(cell.BtnEnter.gameObject.activeSelf);
             Assert.Equal("Not enough materials", cell.DisableText.text);
 
@@ -373,6 +375,38 @@ public class TownTests
             cells[0].OnChangeClick();
             Assert.True(Run(game, () => view.GetComponentsInChildren<BusinessCell>().Any(c => c.Index == 0 && c.Btns[2].activeSelf)), game.Log);
             Assert.Contains("item_id=o1", game.Server.Requests.Last(r => r.Key == "business/ExchangeObject").Value);
+        }
+    }
+
+    [Fact]
+    public void AGoldMinesBubbleGathersItsGoldAndItsInfoTellsWhatItMakes()
+    {
+        using (var game = new Game("town-gather"))
+        {
+            EnterTown(game);
+            // gold mine g1 last gathered long ago: its bubble is up and full (60 gold an hour, 100 at most)
+            var mine = TilemapInterface.I.GetBuilding("g1");
+            Assert.True(mine.Bubble.activeSelf);
+            Assert.Equal(1f, mine.BubbleSlider.FillAmount);
+            Assert.True(mine.BubbleIcons[2].gameObject.activeSelf);
+
+            mine.OnBubbleClick();
+            Assert.True(Run(game, () => game.Requested("Town/Gather") && !mine.Bubble.activeSelf), game.Log);
+            Assert.Contains("build_uuid=g1", game.Server.Requests.Last(r => r.Key == "Town/Gather").Value);
+            var gathered = TownRequest.m_Gathers.Single();
+            Assert.Equal("g1", gathered.build_uuid);
+            Assert.Equal(100, gathered.reward.Unit.num);
+
+            // its info lists the gold it makes
+            Touch(mine);
+            TilemapInterface.I.BuildMenus.OnInfoClick();
+            Assert.True(Run(game, () => game.View<BuildingInfoView>() != null), game.Log);
+            var info = game.View<BuildingInfoView>();
+            Assert.Equal("Gold mine", info.BuildName.text);
+            info.ProductGrid = Game.List<HListController>(info, "Prefabs/Cell/ProductIcon", new Vector2(600, 120));
+            info.ProductGrid.Reload();
+            Assert.True(Run(game, () => info.GetComponentsInChildren<ProductIcon>().Any()), game.Log);
+            Assert.Equal("Gold", info.GetComponentsInChildren<ProductIcon>().Single().Item.item_name);
         }
     }
 }

@@ -409,4 +409,61 @@ public class TownTests
             Assert.Equal("Gold", info.GetComponentsInChildren<ProductIcon>().Single().Item.item_name);
         }
     }
+
+    // the prosperity ranking opened in the town, its list as the prefab holds it, on its world tab
+    private static VELDEBEXProsperityRankView OpenProsperityRank(Game game)
+    {
+        EnterTown(game);
+        ViewController.Navigation.OpenViewAsync<VELDEBEXProsperityRankView>(false);
+        Assert.True(Run(game, () => game.View<VELDEBEXProsperityRankView>() != null), game.Log);
+        var view = game.View<VELDEBEXProsperityRankView>();
+        view.ListController = Game.List<VListController>(view, "Prefabs/Cell/VELDEBEXProsperityRankItem", new Vector2(650, 800));
+        view.TabControl.OnTabChange.AddListener(view.OnTabChanged);
+        view.TabControl.OnHeadClick(0);
+        Assert.True(Run(game, () => view.GetComponentsInChildren<VELDEBEXProsperityRankItem>().Count(i => i != view.SelfVELDEBEXProsperityRankItem) == 3), game.Log);
+        return view;
+    }
+
+    private static VELDEBEXProsperityRankItem RankOf(VELDEBEXProsperityRankView view, string name)
+    {
+        return view.ListController.GetComponentsInChildren<VELDEBEXProsperityRankItem>().Single(i => i.NameText.text == name);
+    }
+
+    [Fact]
+    public void TheProsperityRankListsTownsAndATapVisitsOne()
+    {
+        using (var game = new Game("town"))
+        {
+            var view = OpenProsperityRank(game);
+            Assert.True(game.Requested("town/TownBoomRankWorld"));
+            var ann = RankOf(view, "Ann");
+            Assert.Equal("1", ann.RankText.text);
+            Assert.Equal("Rivertown", ann.TownNameText.text);
+            Assert.Equal("500", ann.BoomText.text);
+            Assert.Equal("3", view.SelfVELDEBEXProsperityRankItem.RankText.text); // the player's own row
+
+            ann.OnCellClick();
+            Assert.True(Run(game, () => TownModel.User.IsFriendTown && TilemapInterface.I.GetBuilding("f1") != null), game.Log);
+            Assert.Contains("fUid=2", game.Server.Requests.Last(r => r.Key == "Town/GetFriendTown").Value);
+            Assert.Equal("Rivertown", TownModel.User.friend_town_name);
+            Assert.Equal(TownNavigationState.TownProsperityToFriendTown, VELDEBEXTownHelper.NavigationState);
+            Assert.False(game.View<TownView>().TownMenus.activeSelf); // no building menus in a friend's town
+        }
+    }
+
+    [Fact]
+    public void ATownOnTheBlacklistOrThePlayersOwnIsNotVisitedFromTheRank()
+    {
+        using (var game = new Game("town"))
+        {
+            game.Table("text", "[{\"ID\":10200077,\"description\":\"{0} is blacklisted\"}]");
+            var view = OpenProsperityRank(game);
+            RankOf(view, "Bob").OnCellClick();
+            Assert.True(Run(game, () => Game.Tip("Bob is blacklisted")), game.Log);
+            RankOf(view, "Player").OnCellClick();
+            Run(game, () => false, 10);
+            Assert.False(game.Requested("Town/GetFriendTown"));
+            Assert.False(TownModel.User.IsFriendTown);
+        }
+    }
 }

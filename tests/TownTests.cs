@@ -466,4 +466,72 @@ public class TownTests
             Assert.False(TownModel.User.IsFriendTown);
         }
     }
+
+    [Fact]
+    public void TheTownLevelsUpAndItsWaitIsSkippedAfterAsking()
+    {
+        using (var game = new Game("town"))
+        {
+            // town level 1 levels up (town_lvup), level 2 is the last
+            game.Table("town_lvup", "[{\"town_id\":1,\"Cost\":[],\"cd\":600,\"role_stay\":0,\"Condition\":[],\"town_grade\":1}]");
+            game.Table("text", "[{\"ID\":10300012,\"description\":\"Town Lv\"},{\"ID\":10300001,\"description\":\"Level up\"},"
+                + "{\"ID\":10300004,\"description\":\"Max\"},{\"ID\":10200065,\"description\":\"Finish now for {0} faith?\"}]");
+            EnterTown(game);
+            ViewController.Navigation.OpenViewAsync<TownTopView>(false);
+            Assert.True(Run(game, () => game.View<TownTopView>() != null), game.Log);
+            var top = game.View<TownTopView>();
+            Run(game, () => false, 2);
+            Assert.Equal("Town", top.VELDEBEXName.text);
+            Assert.Equal("Town Lv1", top.VELDEBEXLevel.text);
+            Assert.Equal("Level up", top.VELDEBEXCd.Text.text);
+
+            top.OnLevelupClick();
+            Assert.True(Run(game, () => TownModel.User.next_level_time == 2000000000), game.Log);
+            Assert.Equal(2000000000, top.VELDEBEXCd.EndTime);
+            // while it builds, the button asks to finish it for faith
+            top.OnLevelupClick();
+            Assert.True(Run(game, () => game.View<AlertView>() != null), game.Log);
+            Assert.StartsWith("Finish now for ", game.View<AlertView>().MsgText.text);
+            game.View<AlertView>().OnClickOk();
+            Assert.True(Run(game, () => TownModel.User.level == 2), game.Log);
+            Assert.True(game.Requested("Town/QuickLvTown"));
+            Assert.Equal("Town Lv2", top.VELDEBEXLevel.text);
+            Assert.Equal("Max", top.VELDEBEXCd.Text.text);
+            top.OnLevelupClick(); // at the last level nothing is asked
+            Run(game, () => false, 10);
+            Assert.Single(game.Server.Requests, r => r.Key == "Town/LvTown");
+        }
+    }
+
+    [Fact]
+    public void TheTownIsRenamedAndAnEmptyRudeOrLongNameIsRefused()
+    {
+        using (var game = new Game("town"))
+        {
+            game.Table("text", "[{\"ID\":10200043,\"description\":\"Enter a name\"},{\"ID\":10200033,\"description\":\"Name is empty\"},"
+                + "{\"ID\":10200001,\"description\":\"Rude word\"},{\"ID\":10102017,\"description\":\"Six letters at most\"}]");
+            EnterTown(game);
+            ViewController.Navigation.OpenViewAsync<ModifyTownNameView>(false);
+            Assert.True(Run(game, () => game.View<ModifyTownNameView>() != null), game.Log);
+            var rename = game.View<ModifyTownNameView>();
+            rename.OnModifyTownNameClick();
+            Assert.True(Run(game, () => Game.Tip("Enter a name")), game.Log);
+            rename.NameInput.text = "Rivers";
+            rename.OnModifyTownNameClick();
+            Assert.True(Run(game, () => TownModel.User.town_name == "Rivers" && game.View<ModifyTownNameView>() == null), game.Log);
+            Assert.Contains("name=Rivers", game.Server.Requests.Last(r => r.Key == "Town/SetTownName").Value);
+
+            // the town's name field on its top bar checks a name the same way, and its length
+            ViewController.Navigation.OpenViewAsync<TownTopView>(false);
+            Assert.True(Run(game, () => game.View<TownTopView>() != null), game.Log);
+            var top = game.View<TownTopView>();
+            top.OnEndEdit("");
+            Assert.True(Run(game, () => Game.Tip("Name is empty")), game.Log);
+            top.OnEndEdit("badword");
+            Assert.True(Run(game, () => Game.Tip("Rude word")), game.Log);
+            top.OnEndEdit("Longtown");
+            Assert.True(Run(game, () => Game.Tip("Six letters at most")), game.Log);
+            Assert.Single(game.Server.Requests, r => r.Key == "Town/SetTownName");
+        }
+    }
 }

@@ -534,4 +534,26 @@ public class TownTests
             Assert.Single(game.Server.Requests, r => r.Key == "Town/SetTownName");
         }
     }
+
+    [Fact]
+    public void ABatchGatherListsWhatEachBuildingGave()
+    {
+        using (var game = new Game("town-gather"))
+        {
+            game.Table("text", "[{\"ID\":10000005,\"description\":\"Lv\"}]");
+            EnterTown(game);
+            TownRequest.BuildingGatherBatch();
+            Assert.True(Run(game, () => game.Requested("Town/GatherBatch") && TownRequest.m_Gathers.Count == 1 && !TilemapInterface.I.GetBuilding("g1").Bubble.activeSelf), game.Log);
+            ViewController.Navigation.OpenViewAsync<TownGatherBatchView>(false);
+            Assert.True(Run(game, () => game.View<TownGatherBatchView>() != null), game.Log);
+            var view = game.View<TownGatherBatchView>();
+            view.GetItemPrefab = Resources.Load<GameObject>("Prefabs/Cell/TownGatherItemIcon"); // the icon each reward gets
+            view.Grid = Game.List<VListController>(view, "Prefabs/Cell/TownGatherResCell", new Vector2(650, 800));
+            view.RefreshUI();
+            Assert.True(Run(game, () => view.GetComponentsInChildren<TownGatherResCell>().Any()), game.Log);
+            var cell = view.GetComponentsInChildren<TownGatherResCell>().Single();
+            Assert.Equal("「Gold mine」   Lv1", cell.BuildingName.text);
+            Assert.Equal("X100", cell.GetComponentsInChildren<TownGatherItemIcon>().Single().Count.text);
+        }
+    }
 }

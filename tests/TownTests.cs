@@ -556,4 +556,29 @@ public class TownTests
             Assert.Equal("X100", cell.GetComponentsInChildren<TownGatherItemIcon>().Single().Count.text);
         }
     }
+
+    [Fact]
+    public void ABuildingEventsRankListsTheWorldAndFriendsByBuildingLevel()
+    {
+        using (var game = new Game("town"))
+        {
+            EnterTown(game);
+            ViewController.Navigation.OpenViewAsync<BuildingActivityRankView>(false, ret => (ret as BuildingActivityRankView).SetActId(7, 121001));
+            Assert.True(Run(game, () => game.View<BuildingActivityRankView>() != null), game.Log);
+            var view = game.View<BuildingActivityRankView>();
+            view.ListController = Game.List<VListController>(view, "Prefabs/Cell/BuildingActivityRankItem", new Vector2(650, 800));
+            view.TabControl.OnTabChange.AddListener(view.OnTabChanged);
+            Assert.True(Run(game, () => TownActivityRankPageModel.curActId == 7 && TownActivityRankPageModel.friendPageData != null), game.Log);
+            Assert.Contains("act_id=7", game.Server.Requests.Last(r => r.Key == "Town/BuildLvRankWorld").Value);
+            Assert.Equal("Farm", view.TitleText.text);
+            view.TabControl.OnHeadClick(0);
+            System.Func<string[]> names = () => view.ListController.GetComponentsInChildren<BuildingActivityRankItem>().OrderBy(i => i.Index).Select(i => i.NameText.text + ":" + i.BuildLevelText.text).ToArray();
+            Assert.True(Run(game, () => names().Length == 2), game.Log);
+            Assert.Equal(new[] { "Ann:3", "Player:1" }, names());
+            Assert.Equal("2", view.SelfRankItem.RankText.text);
+            view.TabControl.OnHeadClick(1);
+            Assert.True(Run(game, () => names().Length == 1), game.Log);
+            Assert.Equal("1", view.SelfRankItem.RankText.text);
+        }
+    }
 }

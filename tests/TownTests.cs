@@ -35,6 +35,23 @@ public class TownTests
         foreach (var stray in town.GetComponentsInChildren<BuildMenus>(true).Where(m => m != ti.BuildMenus)) Object.DestroyImmediate(stray.gameObject);
         ti.BuildMenus.Roots = Enumerable.Range(0, 9).Select(i => Part<Transform>(ti.BuildMenus, "Root" + i).gameObject).ToArray();
 
+        // the design menus' pages of five tile buttons
+        var design = ti.TilemapDesignMenus;
+        var pageObject = new GameObject("Page");
+        pageObject.SetActive(false); // wired before its Awake, as a loaded prefab is
+        pageObject.transform.SetParent(design.transform, false);
+        var page = pageObject.AddComponent<PageViewController>();
+        page.Content = Part<RectTransform>(page, "Content").gameObject;
+        var cell = Part<TownDesignCell>(page.Content.transform, "DesignCell");
+        cell.Btns = Enumerable.Range(0, 5).Select(i => Part<VELDEBEXButton>(cell, "Btn" + i)).ToList();
+        cell.Builds = Enumerable.Range(0, 5).Select(i => Part<UIImage>(cell.Btns[i], "Build")).ToList();
+        cell.Masks = Enumerable.Range(0, 5).Select(i => Part<UIImage>(cell.Btns[i], "Mask")).ToList();
+        page.PagePrefab = cell.gameObject;
+        page.OnPageChengeComplete = new UnityEngine.Events.UnityEvent();
+        if (design.Page != null) Object.DestroyImmediate(design.Page.gameObject);
+        design.Page = page;
+        pageObject.SetActive(true);
+
         var unit = Resources.Load<GameObject>("Prefabs/Town/BuildingUnit").GetComponent<BuildingUnit>();
         unit.Highlights = new[] { Part<UISpriteRenderer>(unit, "Highlight0"), Part<UISpriteRenderer>(unit, "Highlight1") };
         // the 3x3 tile highlights under the building ("x,y") and its sort size
@@ -579,6 +596,38 @@ public class TownTests
             view.TabControl.OnHeadClick(1);
             Assert.True(Run(game, () => names().Length == 1), game.Log);
             Assert.Equal("1", view.SelfRankItem.RankText.text);
+        }
+    }
+
+    [Fact]
+    public void TheFloorIsRedrawnFromTheDesignMenusAndSent()
+    {
+        using (var game = new Game("town"))
+        {
+            game.Table("text", "[{\"ID\":1,\"description\":\"Outside the town\"}]");
+            EnterTown(game);
+            var design = TilemapInterface.I.TilemapDesignMenus;
+            design.Page.OnPageChange = new PageViewController.ScrollPageEvent(); // as the prefab wires its pages to the menus
+            design.Page.OnPageChange.AddListener(design.OnPageChanged);
+            TilemapInterface.I.OnDesignFloorClick();
+            Assert.True(design.gameObject.activeSelf);
+            Assert.False(TilemapInterface.I.TownView.TownMenus.activeSelf);
+            // the floor page: river first, then the floor tiles (building.json)
+            var cell = design.Page.CurrentPage as TownDesignCell;
+            Assert.Equal(new[] { "River", "Mud", "Locked", "Disabled" }, cell._configs.Where(c => c != null).Select(c => c.build_name).ToArray());
+
+            cell.Btns[0].onClick.Invoke(); // the river brush
+            Assert.Equal("River", design.DrawName.text);
+            TilemapInterface.I.OnDrawFloor(new Vector3Int(4, 4, 0)); // a touch on a tile of the map
+            Assert.Equal(100004, TilemapInterface.I.TileManager.Get(4, 4).FloorConfig.build_id);
+            TilemapInterface.I.OnDrawFloor(new Vector3Int(9, 9, 0));
+            Assert.True(Run(game, () => Game.Tip("Outside the town")), game.Log);
+
+            design.OnOkClick();
+            Assert.True(Run(game, () => TownModel.User.Find(4, 4) != null), game.Log);
+            Assert.Equal(100004, TownModel.User.Find(4, 4).floor_id);
+            Assert.Contains("\"x\":4,\"y\":4", System.Uri.UnescapeDataString(game.Server.Requests.Last(r => r.Key == "Town/Design").Value));
+            Assert.Empty(TilemapInterface.I.TileManager.Changes);
         }
     }
 }

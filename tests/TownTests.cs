@@ -630,4 +630,39 @@ public class TownTests
             Assert.Empty(TilemapInterface.I.TileManager.Changes);
         }
     }
+
+    [Fact]
+    public void AnUpgradeWhoseTimeHasComeIsConfirmedByATouch()
+    {
+        using (var game = new Game("town"))
+        {
+            EnterTown(game);
+            var farm = TilemapInterface.I.GetBuilding("b1");
+            Answer(game, "Town/LvBuild", FarmUpgrading(1, GameTimeTool.ServerTime()));
+            TownRequest.UpgradeBuilding(farm.Model);
+            Assert.True(Run(game, () => farm.Model.next_level_time > 0), game.Log);
+            Touch(farm);
+            Assert.True(Run(game, () => farm.Model.level == 2), game.Log);
+            Assert.Contains("build_uuid=b1", game.Server.Requests.Last(r => r.Key == "Town/AffirmLvBuild").Value);
+            Assert.Equal(0, farm.Model.next_level_time);
+            Assert.True(farm.LvUpFinished.activeSelf); // the finished level-up's effect
+        }
+    }
+
+    [Fact]
+    public void AFarmIsRemovedFromTheMapAfterAsking()
+    {
+        using (var game = new Game("town"))
+        {
+            EnterTown(game);
+            var farm = TilemapInterface.I.GetBuilding("b1");
+            Touch(farm);
+            TilemapInterface.I.BuildMenus.OnDeleteClick();
+            Assert.True(Run(game, () => game.View<AlertView>() != null), game.Log);
+            game.View<AlertView>().OnClickOk();
+            Assert.True(Run(game, () => BuildingModel.Get("b1") == null && TilemapInterface.I.GetBuilding("b1") == null), game.Log);
+            Assert.Contains("build_uuid=b1", game.Server.Requests.Last(r => r.Key == "Town/Destroy").Value);
+            Assert.True(TilemapInterface.I.TileManager.Get(1, 1).CanBuild()); // its tiles are free again
+        }
+    }
 }

@@ -304,6 +304,7 @@ public class TownTests
         game.View<HomeView>().OnClickMerge();
         Assert.True(Run(game, () => game.View<BuildingMergeView>() != null), game.Log);
         var view = game.View<BuildingMergeView>();
+        foreach (var blank in new TableViewController[] { view.Grid, view.ItemPage.ItemGrid, view.TrumpPage.TrumpGrid }) Object.Destroy(blank.gameObject);
         view.Grid = Game.List<VListController>(view, "Prefabs/Cell/MergeItemIconNew", new Vector2(200, 800));
         view.ItemPage.ItemGrid = Game.List<HListController>(view.ItemPage, "Prefabs/Cell/ItemIconNew", new Vector2(600, 140));
         view.OnTagChanged(0, null); // the materials tab
@@ -339,15 +340,39 @@ public class TownTests
         }
     }
 
+    // a combine row: id, page (MergeType + 1), workshop level, gold, what it makes; one carrot each
+    private const string Merge = "{{\"id\":{0},\"type\":{1},\"build_id\":121003,\"build_lv\":{2},\"day_limit\":0,\"ItemCost\":[{{\"type\":\"item\",\"id\":601,\"num\":1}}],"
+        + "\"ExtraCost\":[{{\"type\":\"gold\",\"id\":0,\"num\":{3}}}],\"Reward\":[{{\"type\":\"{4}\",\"id\":{5},\"num\":1}}]}}";
+
+    [Fact]
+    public void TheWorkshopsTrumpPageMergesACard()
+    {
+        using (var game = new Game("town-merge"))
+        {
+            game.Table("combine", "[" + string.Format(Merge, 1, 1, 1, 50, "item", 602) + "," + string.Format(Merge, 3, 3, 1, 100, "trump", 2001) + "]");
+            var view = OpenMerges(game);
+            var page = view.TrumpPage;
+            page.TrumpGrid = Game.List<HListController>(page, "Prefabs/Cell/ItemIconNew", new Vector2(600, 140));
+            view.OnTagChanged((int)MergeType.Trump, null);
+            Assert.True(page.gameObject.activeSelf);
+            Assert.False(view.ItemPage.gameObject.activeSelf);
+            Assert.Equal("Sword", page.ItemName.text); // trump 2001
+            Assert.Contains("100", page.CostGold.text);
+            Assert.True(Run(game, () => page.TrumpGrid.GetComponentsInChildren<ItemIconNew>().Any()), game.Log);
+
+            page.OnConfirm();
+            Assert.True(Run(game, () => game.View<BuildingMergeResultView>() != null), game.Log);
+            Assert.Contains("id=3", game.Server.Requests.Last(r => r.Key == "Combine/Combine").Value);
+        }
+    }
+
     [Fact]
     public void AMergeBeyondTheGoldOrTheWorkshopsLevelCannotBeConfirmed()
     {
         using (var game = new Game("town-merge"))
         {
             // an onion for 5000 gold (1000 held), and a second onion merge that needs the workshop at level 2
-            const string merge = "{{\"id\":{0},\"type\":1,\"build_id\":121003,\"build_lv\":{1},\"day_limit\":0,\"ItemCost\":[{{\"type\":\"item\",\"id\":601,\"num\":1}}],"
-                + "\"ExtraCost\":[{{\"type\":\"gold\",\"id\":0,\"num\":{2}}}],\"Reward\":[{{\"type\":\"item\",\"id\":602,\"num\":1}}]}}";
-            game.Table("combine", "[" + string.Format(merge, 1, 1, 5000) + "," + string.Format(merge, 2, 2, 10) + "]");
+            game.Table("combine", "[" + string.Format(Merge, 1, 1, 1, 5000, "item", 602) + "," + string.Format(Merge, 2, 1, 2, 10, "item", 602) + "]");
             game.Table("text", "[{\"ID\":10800001,\"description\":\"Needs {0}\"},{\"ID\":10800002,\"description\":\"at Lv{0}\"}]");
             var view = OpenMerges(game);
             var page = view.ItemPage;

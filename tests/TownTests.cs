@@ -181,6 +181,11 @@ public class TownTests
             Assert.Equal("Farm", cell.Name.text);
             Assert.Equal("100", cell.CostValues[0].text); // build cost of level 0 (building_lvup)
             Assert.True(cell.BtnEnter.gameObject.activeSelf);
+            cell.OnInfoClick(); // the farm's preview
+            Assert.True(Run(game, () => game.View<BuildingPreView>() != null), game.Log);
+            Assert.Equal("Farm", game.View<BuildingPreView>().BuildName.text);
+            game.View<BuildingPreView>().OnCloseClick();
+            Assert.True(Run(game, () => game.View<BuildingPreView>() == null), game.Log);
 
             cell.OnEnterClick();
             var unit = TilemapInterface.I.SelectBuilding;

@@ -695,4 +695,25 @@ public class TownTests
             Assert.True(TilemapInterface.I.TileManager.Get(1, 1).CanBuild()); // its tiles are free again
         }
     }
+
+    [Fact]
+    public void ARolesFeedRecordsComeWithTheLoginAndKeepTheFirstFeelOfEachItem()
+    {
+        using (var game = new Game("town-feed"))
+        {
+            game.LogIn(); // feed_record: role 1001 hates onions
+            Assert.Equal(FeedRecordType.Hate, FeedRecordModel.GetRecord(1001, 602));
+            Assert.Equal(FeedRecordType.None, FeedRecordModel.GetRecord(1001, 601));
+
+            var role = RoleModel.Get("1001");
+            RoleRequest.TakeItem(role, ItemModel.Get("601")); // a carrot; the answer's feel 2
+            Assert.True(Run(game, () => FeedRecordModel.GetRecord(1001, 601) != FeedRecordType.None), game.Log);
+            Assert.Equal(FeedRecordType.Like, FeedRecordModel.GetRecord(1001, 601));
+            Answer(game, "Role/TakeItem", "{\"code\":0,\"msg\":\"\",\"data\":{\"feel\":4}}");
+            RoleRequest.TakeItem(role, ItemModel.Get("601"));
+            Assert.True(Run(game, () => game.Server.Requests.Count(r => r.Key == "Role/TakeItem") == 2), game.Log);
+            Run(game, () => false, 5);
+            Assert.Equal(FeedRecordType.Like, FeedRecordModel.GetRecord(1001, 601));
+        }
+    }
 }

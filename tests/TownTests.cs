@@ -716,4 +716,22 @@ public class TownTests
             Assert.Equal(FeedRecordType.Like, FeedRecordModel.GetRecord(1001, 601));
         }
     }
+
+    [Fact]
+    public void ARoleStayingInTheTownTalksWhenTapped()
+    {
+        using (var game = new Game("town-roles"))
+        {
+            // the town's role 1001 (GetTown role) and what it says when tapped (town_talk 1)
+            game.Table("town_talk", "[{\"id\":1,\"type\":1,\"role_id\":1001,\"Condition\":[],\"des\":\"Nice day!\",\"role_talk_id\":\"\",\"Reward\":[],\"voice\":\"\"}]");
+            EnterTown(game);
+            var role = TilemapInterface.I.TileManager.AllRoles.Single();
+            Assert.Equal(1001, role.ConfigId);
+            role.OnClick();
+            Assert.True(Run(game, () => role.Talk.text == "Nice day!"), game.Log);
+            Assert.Contains("role_id=1001", game.Server.Requests.Last(r => r.Key == "Town/HitRole").Value);
+            Assert.False(TownModel.User.roles["1001"]);
+            Assert.Equal(15, RoleModel.Get("1001").love);
+        }
+    }
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace Spine.Unity
 {
+    [RequireComponent(typeof(MeshRenderer), typeof(MeshFilter))] // as Spine's SkeletonRenderer, which draws with them
     public class SkeletonAnimation : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;

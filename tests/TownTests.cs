@@ -634,7 +634,7 @@ public class TownTests
     {
         using (var game = new Game("town"))
         {
-            game.Table("text", "[{\"ID\":1,\"description\":\"Outside the town\"}]");
+            game.Table("text", "[{\"ID\":1,\"description\":\"Outside the town\"},{\"ID\":3,\"description\":\"A building stands there\"}]");
             EnterTown(game);
             var design = TilemapInterface.I.TilemapDesignMenus;
             design.Page.OnPageChange = new PageViewController.ScrollPageEvent(); // as the prefab wires its pages to the menus
@@ -652,6 +652,9 @@ public class TownTests
             Assert.Equal(100004, TilemapInterface.I.TileManager.Get(4, 4).FloorConfig.build_id);
             TilemapInterface.I.OnDrawFloor(new Vector3Int(9, 9, 0));
             Assert.True(Run(game, () => Game.Tip("Outside the town")), game.Log);
+            TilemapInterface.I.OnDrawFloor(new Vector3Int(1, 1, 0)); // under the farm
+            Assert.True(Run(game, () => Game.Tip("A building stands there")), game.Log);
+            Assert.NotEqual(100004, TilemapInterface.I.TileManager.Get(1, 1).FloorConfig.build_id);
 
             design.OnOkClick();
             Assert.True(Run(game, () => TownModel.User.Find(4, 4) != null), game.Log);
@@ -732,6 +735,37 @@ public class TownTests
             Assert.Contains("role_id=1001", game.Server.Requests.Last(r => r.Key == "Town/HitRole").Value);
             Assert.False(TownModel.User.roles["1001"]);
             Assert.Equal(15, RoleModel.Get("1001").love);
+        }
+    }
+
+    [Fact]
+    public void ARoadIsDrawnTileByTileFromItsEnd()
+    {
+        using (var game = new Game("town"))
+        {
+            game.Table("text", "[{\"ID\":4,\"description\":\"Draw from the road's end\"}]");
+            EnterTown(game);
+            var design = TilemapInterface.I.TilemapDesignMenus;
+            design.Page.OnPageChange = new PageViewController.ScrollPageEvent(); // as the prefab wires its pages to the menus
+            design.Page.OnPageChange.AddListener(design.OnPageChanged);
+            TilemapInterface.I.OnDesignRoadClick();
+            var cell = design.Page.CurrentPage as TownDesignCell;
+            Assert.Equal(new[] { "TearDown", "Path" }, cell._configs.Where(c => c != null).Select(c => c.build_name).ToArray());
+
+            cell.Btns[1].onClick.Invoke(); // the path
+            TilemapInterface.I.OnDrawRoad(new Vector3Int(4, 4, 0));
+            TilemapInterface.I.OnDrawRoad(new Vector3Int(4, 5, 0));
+            TilemapInterface.I.OnDrawRoad(new Vector3Int(5, 5, 0));
+            TilemapInterface.I.OnDrawRoad(new Vector3Int(2, 5, 0)); // not next to the road's end
+            Assert.True(Run(game, () => Game.Tip("Draw from the road's end")), game.Log);
+            Assert.Equal(3, TilemapInterface.I.RoadLink.Count);
+            Assert.Equal("Path", TilemapInterface.I.TileManager.Get(4, 5).Road.Config.build_name);
+            Assert.Null(TilemapInterface.I.TileManager.Get(2, 5).Road.Config);
+
+            design.OnOkClick();
+            Assert.True(Run(game, () => TownModel.User.Find(5, 5) != null), game.Log);
+            Assert.Equal(100101, TownModel.User.Find(4, 5).road_id);
+            Assert.Empty(TilemapInterface.I.RoadLink);
         }
     }
 }

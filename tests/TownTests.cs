@@ -278,7 +278,7 @@ public class TownTests
     }
 
     [Fact]
-    public void AnUpgradingFarmCannotLevelAgainAndItsSkipNeedsEnoughFaith()
+    public void AnUpgradingFarmCannotLevelAgainItsSkipNeedsEnoughFaithAndItCanBeCalledOff()
     {
         using (var game = new Game("town"))
         {
@@ -298,6 +298,12 @@ public class TownTests
             Assert.True(Run(game, () => Game.Tip("Not enough faith")), game.Log);
             Assert.Null(game.View<AlertRewardView>());
             Assert.False(game.Requested("Town/QuickLvBuild"));
+            // the upgrade can be called off instead
+            TilemapInterface.I.BuildMenus.OnCancelLvupClick();
+            Assert.True(Run(game, () => farm.Model.next_level_time == 0), game.Log);
+            Assert.True(game.Requested("Town/Cancel"));
+            Assert.Equal(1, farm.Model.level);
+            Assert.False(farm.LvUp.gameObject.activeSelf);
         }
     }
 

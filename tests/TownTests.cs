@@ -5,6 +5,8 @@ using Xunit;
 
 // The town: HomeView's town button (VELDEBEXTownHelper.JumpToTown) asks Town/GetTown and opens TownView,
 // whose TileManager lays out the map (Config/veldebex_map.json) and puts up the player's buildings (user_build).
+// Then: buildings selected, moved, built, levelled up and removed (BuildMenus), the workshop's merges, the merchant,
+// gathering, prosperity and building-event ranks, the town's level and name, its roles, and the island editor.
 public class TownTests
 {
     // What only the real prefabs hold, set on the prefab assets before the town loads them: the map object carries

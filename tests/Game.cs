@@ -104,6 +104,7 @@ public sealed class Game : IDisposable
         }
         typeof(Request).GetProperty("PendingCount", flags).SetValue(null, 0);
         NavigateController.SwitchState = SceneSwitchState.Normal;
+        typeof(ViewSequence).GetField("_instance", flags).SetValue(null, null);
         // the tips still waiting or showing when the last session ended
         foreach (var field in typeof(TextChangedView).GetFields(flags))
         {
@@ -166,5 +167,6 @@ public sealed class Game : IDisposable
     {
         Server.Dispose();
         PlayerLoop.realTime = false;
+        try { Directory.Delete(Path.GetDirectoryName(DataPath), true); } catch (IOException) { }
     }
 }

@@ -7,7 +7,7 @@ using Xunit;
 // configs and asks Gallery/get which of them the player has collected (tests/data/book: monsters 2001 and 2002, the latter new, and item 3001).
 public class BookTests
 {
-    private static Game LoggedIn()
+    private static Game LoggedIn(System.Action<Game> tables = null)
     {
         var game = new Game("book");
         game.Table("enemy_info", "[{\"enemy_info_id\":2001,\"enemy_name\":\"Slime\",\"description\":\"A soft slime\",\"gallery_id\":1,\"resource_id\":1},"
@@ -18,6 +18,7 @@ public class BookTests
             + "{\"item_id\":3003,\"item_name\":\"Stew\",\"description\":\"A recipe\",\"tag_in_book\":2},"
             + "{\"item_id\":9,\"item_name\":\"Gold\"}]");
         game.Table("resources", "[{\"res_id\":1,\"icon\":\"head1\"}]");
+        if (tables != null) tables(game);
         game.LogIn();
         return game;
     }
@@ -161,6 +162,65 @@ public class BookTests
             cells[0].OnCellClick();
             Assert.Equal("Heals a little", cells[0].BookTipView.VELDEBEXTipText.text);
             Assert.False(cells[1].BookTipView.gameObject.activeSelf);
+        }
+    }
+
+    // twenty memories, the first and the last collected (tests/data/book), the last one with its story
+    private static void Memories(Game game)
+    {
+        game.Table("memory", "[" + string.Join(",", Enumerable.Range(1, 20).Select(i => "{\"memory_id\":" + (900 + i)
+            + ",\"main_id\":" + (900 + i) + ",\"gallery_id\":" + i + ",\"name\":\"Memory " + i + "\",\"description\":\"Story of " + i
+            + "\",\"WearRoleIds\":[],\"SubSkillIds\":[],\"Cost\":[],\"Position\":[],\"resource_id\":1,\"origin\":\"Found in " + i
+            + "\",\"call_memory\":\"" + (i == 20 ? "story_test" : "") + "\"}")) + "]");
+    }
+
+    private static List<MemoryBookItem> OpenMemories(Game game)
+    {
+        Dress<MemoryBookView, MemoryBookItem, MemoryBookInfoView>();
+        OpenBook(game).OnMemoryClick();
+        Assert.True(game.RunUntil(() => game.View<MemoryBookView>() != null && Shown<MemoryBookItem>().Count > 0), game.Log);
+        return Shown<MemoryBookItem>().OrderBy(c => c.Index).ToList();
+    }
+
+    [Fact]
+    public void MemoryPageTellsACollectedMemoryAndWhereToFindAnother()
+    {
+        using (var game = LoggedIn(Memories))
+        {
+            var cells = OpenMemories(game);
+            var info = (MemoryBookInfoView)game.View<MemoryBookView>().BookInfoView;
+
+            Assert.Equal(16, cells.Count); // four rows of the twenty
+            Assert.True(cells[0].InfoNode.activeSelf && cells[1].NullNode.activeSelf);
+            Assert.Equal("Memory 1", info.MemoryName.text); // the first collected one is selected
+            Assert.Equal("Story of 1", info.MemoryDes.text);
+
+            cells[1].OnCellClick();
+            Assert.False(info.MemoryDetailsArea.activeSelf);
+            Assert.Equal("Found in 2", info.MemorySourceDes.text);
+        }
+    }
+
+    [Fact]
+    public void BackFromAMemorysStoryTheBookLandsOnThatMemory()
+    {
+        using (var game = LoggedIn(Memories))
+        {
+            OpenMemories(game);
+            var view = game.View<MemoryBookView>();
+            view.GridView.MoveToIndex(19);
+            Assert.True(game.RunUntil(() => Shown<MemoryBookItem>().Any(c => c.Index == 19)), game.Log);
+            Shown<MemoryBookItem>().First(c => c.Index == 19).OnCellClick();
+            ((MemoryBookInfoView)view.BookInfoView).GoStory();
+
+            Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null, 600), game.Log);
+            Assert.True(game.RunUntil(() =>
+            {
+                if (AVG.Config.Parser.WaitType == AVG.WaitStopType.WaitClearPage) game.View<YLAVGView>()?.Dialog.OnAvgTouched();
+                return game.View<MemoryBookView>() != null;
+            }, 1500), game.Log);
+
+            Assert.True(game.RunUntil(() => Shown<MemoryBookItem>().Any(c => c.Index == 19)), game.Log);
         }
     }
 

@@ -65,6 +65,12 @@ public class BookView : ViewController
             {
                 tab.OnHeadClick(tabIndex);
             }
+            MemoryBookView memory = ret as MemoryBookView;
+            if (memory != null && BookModel.NeedMoveMemoryConfig != null)
+            {
+                memory.MoveTo(BookModel.NeedMoveMemoryConfig);
+                BookModel.NeedMoveMemoryConfig = null;
+            }
         });
     }
 }

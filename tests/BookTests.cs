@@ -16,8 +16,10 @@ public class BookTests
         game.Table("item", "[{\"item_id\":3001,\"item_name\":\"Herb\",\"description\":\"Heals a little\",\"tag_in_book\":1},"
             + "{\"item_id\":3002,\"item_name\":\"Ore\",\"description\":\"Hard stone\",\"tag_in_book\":1},"
             + "{\"item_id\":3003,\"item_name\":\"Stew\",\"description\":\"A recipe\",\"tag_in_book\":2},"
+            + "{\"item_id\":3101,\"item_name\":\"Flower\",\"description\":\"Smells sweet\",\"tag_in_book\":5},"
+            + "{\"item_id\":3102,\"item_name\":\"Cake\",\"description\":\"A dish\",\"tag_in_book\":6},"
             + "{\"item_id\":9,\"item_name\":\"Gold\"}]");
-        game.Table("resources", "[{\"res_id\":1,\"icon\":\"head1\"}]");
+        game.Table("resources", "[{\"res_id\":1,\"icon\":\"head1\"},{\"res_id\":2,\"fg\":\"BuildingIcon\"}]");
         if (tables != null) tables(game);
         game.LogIn();
         return game;
@@ -221,6 +223,67 @@ public class BookTests
             }, 1500), game.Log);
 
             Assert.True(game.RunUntil(() => Shown<MemoryBookItem>().Any(c => c.Index == 19)), game.Log);
+        }
+    }
+
+    // rows laid over a table of the game's (the town needs its own buildings)
+    private static void AddRows(Game game, string name, string rows)
+    {
+        string path = System.IO.Path.Combine(game.DataPath, "Resources", "Config", name + ".json");
+        game.Table(name, System.IO.File.ReadAllText(path).TrimEnd().TrimEnd(']') + "," + rows + "]");
+    }
+
+    [Fact]
+    public void BuildingPageListsEachTabsBuildingsAndShowsTheBuiltOne()
+    {
+        using (var game = LoggedIn(g => AddRows(g, "building",
+            "{\"build_id\":5001,\"build_type\":1,\"build_name\":\"Bakery\",\"build_des\":\"Bakes bread\",\"Space\":[1,1],\"resource_id\":2,\"tag_in_book\":0},"
+            + "{\"build_id\":5002,\"build_type\":1,\"build_name\":\"Forge\",\"build_des\":\"Makes tools\",\"Space\":[1,1],\"resource_id\":2,\"tag_in_book\":0},"
+            + "{\"build_id\":5003,\"build_type\":6,\"build_name\":\"Fountain\",\"build_des\":\"Splashes\",\"Space\":[1,1],\"resource_id\":2,\"tag_in_book\":1}")))
+        {
+            Dress<BuildingBookView, BuildingBookItem, BuildingBookInfoView>();
+            // the building's art as a real prefab holds it: its unit's highlights, tile marks (3x3) and sort size,
+            // the touch area of its picture
+            var unit = Resources.Load<GameObject>("Prefabs/Town/BuildingUnit").GetComponent<BuildingUnit>();
+            unit.Highlights = new[] { new GameObject().AddComponent<UISpriteRenderer>(), new GameObject().AddComponent<UISpriteRenderer>() };
+            for (int i = 0; i < 9 && unit.TileHighlights.childCount < 9; i++) new GameObject(i / 3 + "," + i % 3).transform.SetParent(unit.TileHighlights, false);
+            if (unit.GetComponent<SortSize>() == null) unit.gameObject.AddComponent<SortSize>();
+            var art = Resources.Load<GameObject>("Prefabs/Town/Buildings/BuildingIcon").GetComponent<BuildingIcon>();
+            if (art.TouchRect.GetComponent<BuildingTouch>() == null) art.TouchRect.gameObject.AddComponent<BuildingTouch>();
+            Tabs<BuildingBookView>("Function", "Decoration");
+            OpenBook(game).OnBuildingClick();
+            Assert.True(game.RunUntil(() => Shown<BuildingBookItem>().Count == 3), game.Log); // with the town's farm
+
+            var cells = Shown<BuildingBookItem>().OrderBy(c => c.Index).ToList();
+            var info = (BuildingBookInfoView)game.View<BuildingBookView>().BookInfoView;
+            Assert.True(cells.Count(c => c.InfoNode.activeSelf) == 1 && cells.Count(c => c.NullNode.activeSelf) == cells.Count - 1);
+            Assert.Equal("Bakery", info.VELDEBEXNameText.text);
+            Assert.Equal("Bakes bread", info.VELDEBEXIntroduceText.text);
+            Assert.Equal(5001, info.Icon.GetComponentInChildren<BuildingUnit>().Config.build_id); // the building drawn
+            Assert.StartsWith("type=6&", LastGalleryAsk(game));
+
+            game.View<BuildingBookView>().TabHeader.OnHeadClick(1);
+            Assert.True(game.RunUntil(() => Shown<BuildingBookItem>().Count == 1), game.Log);
+            Assert.True(Shown<BuildingBookItem>()[0].NullNode.activeSelf);
+            Assert.StartsWith("type=7&", LastGalleryAsk(game));
+        }
+    }
+
+    [Fact]
+    public void GiftPageShowsTheGivenGiftAndTheDishTab()
+    {
+        using (var game = LoggedIn())
+        {
+            Dress<GiftBookView, PropBookItem, PropBookInfoView>();
+            Tabs<GiftBookView>("Gifts", "Dishes");
+            OpenBook(game).OnGiftClick();
+            Assert.True(game.RunUntil(() => game.View<GiftBookView>() != null && Shown<PropBookItem>().Count == 1), game.Log);
+            Assert.True(Shown<PropBookItem>()[0].InfoNode.activeSelf);
+            Assert.Equal("Flower", ((PropBookInfoView)game.View<GiftBookView>().BookInfoView).VELDEBEXNameText.text);
+
+            game.View<GiftBookView>().TabHeader.OnHeadClick(1);
+            Assert.True(game.RunUntil(() => Shown<PropBookItem>().Count == 1 && Shown<PropBookItem>()[0].NullNode.activeSelf), game.Log);
+            Assert.StartsWith("type=9&", LastGalleryAsk(game));
         }
     }
 

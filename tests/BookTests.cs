@@ -19,8 +19,12 @@ public class BookTests
             + "{\"item_id\":3101,\"item_name\":\"Flower\",\"description\":\"Smells sweet\",\"tag_in_book\":5},"
             + "{\"item_id\":3102,\"item_name\":\"Cake\",\"description\":\"A dish\",\"tag_in_book\":6},"
             + "{\"item_id\":9,\"item_name\":\"Gold\"}]");
-        game.Table("resources", "[{\"res_id\":1,\"icon\":\"head1\"},{\"res_id\":2,\"fg\":\"BuildingIcon\"}]");
+        // the roles' skin resource with the live2d that the story page's picture draws
+        AddRows(game, "resources", "{\"res_id\":1,\"icon\":\"role1001\",\"fg\":\"character_1001\",\"spine\":\"role1\",\"live2d\":\"lina\"},{\"res_id\":2,\"fg\":\"BuildingIcon\"}");
         if (tables != null) tables(game);
+        // a new run starts without the last run's rows: these two tables' own Reset (which the loader calls) keeps them
+        ConfigModel<MemoryConfig>.Reset();
+        ConfigModel<StoryTownConfig>.Reset();
         game.LogIn();
         return game;
     }
@@ -215,12 +219,7 @@ public class BookTests
             Shown<MemoryBookItem>().First(c => c.Index == 19).OnCellClick();
             ((MemoryBookInfoView)view.BookInfoView).GoStory();
 
-            Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null, 600), game.Log);
-            Assert.True(game.RunUntil(() =>
-            {
-                if (AVG.Config.Parser.WaitType == AVG.WaitStopType.WaitClearPage) game.View<YLAVGView>()?.Dialog.OnAvgTouched();
-                return game.View<MemoryBookView>() != null;
-            }, 1500), game.Log);
+            Assert.True(ReadStoryUntil(game, () => game.View<MemoryBookView>() != null), game.Log);
 
             Assert.True(game.RunUntil(() => Shown<MemoryBookItem>().Any(c => c.Index == 19)), game.Log);
         }
@@ -284,6 +283,39 @@ public class BookTests
             game.View<GiftBookView>().TabHeader.OnHeadClick(1);
             Assert.True(game.RunUntil(() => Shown<PropBookItem>().Count == 1 && Shown<PropBookItem>()[0].NullNode.activeSelf), game.Log);
             Assert.StartsWith("type=9&", LastGalleryAsk(game));
+        }
+    }
+
+    // plays the story shown to its end, a touch a page, until the condition holds
+    private static bool ReadStoryUntil(Game game, System.Func<bool> condition)
+    {
+        Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null, 600), game.Log);
+        return game.RunUntil(() =>
+        {
+            if (AVG.Config.Parser.WaitType == AVG.WaitStopType.WaitClearPage) game.View<YLAVGView>()?.Dialog.OnAvgTouched();
+            return condition();
+        }, 1500);
+    }
+
+    [Fact]
+    public void TownStoryPagePlaysACollectedStoryAndTheBookComesBackToIt()
+    {
+        using (var game = LoggedIn(g => g.Table("story_town",
+            "[{\"id\":7001,\"type_son\":1,\"index\":1,\"gallery_story\":1,\"file_name\":\"story_test\",\"name\":\"Harbor morning\",\"remark\":\"Lina wakes you\",\"Condition\":[],\"Reward\":[]},"
+            + "{\"id\":7002,\"type_son\":1,\"index\":2,\"gallery_story\":1,\"file_name\":\"story_test\",\"name\":\"Night market\",\"condition_remark\":\"Build a market\",\"Condition\":[],\"Reward\":[]},"
+            + "{\"id\":7003,\"type_son\":1,\"index\":3,\"gallery_story\":2,\"file_name\":\"story_test\",\"name\":\"Festival\",\"Condition\":[],\"Reward\":[]}]")))
+        {
+            Dress<BYTownStoryBookView, MainStoryBookItem, StoryBookInfoView>();
+            OpenBook(game).OnStoryClick();
+            Assert.True(game.RunUntil(() => Shown<MainStoryBookItem>().Count == 2), game.Log); // not the activity's story
+            var cells = Shown<MainStoryBookItem>().OrderBy(c => c.Index).ToList();
+            Assert.Equal(new[] { "Harbor morning", "Night market" }, cells.Select(c => c.RoleName.text));
+            Assert.True(cells[0].InfoNode.activeSelf && cells[1].NullNode.activeSelf);
+
+            cells[0].OnCellClick();
+
+            Assert.True(ReadStoryUntil(game, () => game.View<BYTownStoryBookView>() != null), game.Log);
+            Assert.True(game.RunUntil(() => Shown<MainStoryBookItem>().Count == 2), game.Log);
         }
     }
 

@@ -21,6 +21,7 @@ public class BookTests
             + "{\"item_id\":9,\"item_name\":\"Gold\"}]");
         // the roles' skin resource with the live2d that the story page's picture draws
         AddRows(game, "resources", "{\"res_id\":1,\"icon\":\"role1001\",\"fg\":\"character_1001\",\"spine\":\"role1\",\"live2d\":\"lina\"},{\"res_id\":2,\"fg\":\"BuildingIcon\"}");
+        AddRows(game, "role_eup", "{\"id\":2,\"star\":0,\"role_id\":1001,\"Cost\":[]}"); // the player's role has evolved once
         if (tables != null) tables(game);
         // a new run starts without the last run's rows: these two tables' own Reset (which the loader calls) keeps them
         ConfigModel<MemoryConfig>.Reset();
@@ -316,6 +317,73 @@ public class BookTests
 
             Assert.True(ReadStoryUntil(game, () => game.View<BYTownStoryBookView>() != null), game.Log);
             Assert.True(game.RunUntil(() => Shown<MainStoryBookItem>().Count == 2), game.Log);
+        }
+    }
+
+    [Fact]
+    public void RolePageShowsTheOwnedRolesFormsSkillsAndFoods()
+    {
+        using (var game = LoggedIn(g =>
+        {
+            AddRows(g, "role", "{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"description\":\"A swordswoman\","
+                + "\"DefaultSkillId\":[3001],\"SkillIds\":[3001,1],\"gallery_id\":1,\"FoodOffset\":{\"3001\":1,\"3002\":2}}");
+            g.Table("role_chara_gallery", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"synopsis\":\"The town's sword\"}]");
+        }))
+        {
+            Dress<RoleBookView, RoleBookItem, RoleBookInfoView>();
+            var page = Resources.Load<GameObject>("Prefabs/View/RoleBookView").GetComponent<RoleBookView>();
+            if (!(page.SkillList is VListController)) // the three detail lists of the prefab
+            {
+                page.ShapeList = Game.List<HListController>(page, "Prefabs/Cell/RoleDetailsBookItem", new Vector2(300, 120));
+                page.SkillList = Game.List<VListController>(page, "Prefabs/Cell/RoleBookSkillItem", new Vector2(500, 300));
+                page.FoodList = Game.List<HListController>(page, "Prefabs/Cell/RoleBookFoodIcon", new Vector2(400, 120));
+            }
+            OpenBook(game).OnRoleClick();
+            Assert.True(game.RunUntil(() => Shown<RoleBookItem>().Count == 2 && Shown<RoleBookSkillItem>().Count == 1), game.Log);
+
+            var cells = Shown<RoleBookItem>().OrderBy(c => c.Index).ToList();
+            var info = (RoleBookInfoView)game.View<RoleBookView>().BookInfoView;
+            Assert.True(cells[0].InfoNode.activeSelf && cells[1].NullNode.activeSelf);
+            Assert.Equal("Aria", cells[0].RoleName.text);
+            Assert.Equal("The town's sword", info.VELDEBEXIntroduceText.text);
+            Assert.Equal("Slash", Shown<RoleBookSkillItem>()[0].SkillName.text);
+            Assert.Equal(new[] { "Herb" }, Shown<RoleBookFoodIcon>().Select(f => f.VELDEBEXNameText.text)); // the loved food, not the other
+            var shapes = Shown<RoleDetailsBookItem>().OrderBy(c => c.Index).ToList();
+            Assert.True(shapes[0].IsSelected && !shapes[1].IsSelected);
+
+            string first = ViewController.Navigation.Bg.Live2D.ModelName;
+            shapes[1].OnCellClick(); // her star lets her evolved form show
+            Assert.True(game.RunUntil(() => ViewController.Navigation.Bg.Live2D.ModelName != first), game.Log);
+            Assert.True(game.RunUntil(() => Shown<RoleDetailsBookItem>().Any(c => c.Index == 1 && c.IsSelected)), game.Log);
+
+            cells[1].OnCellClick(); // a role not had has no details
+            Assert.True(game.RunUntil(() => Shown<RoleBookSkillItem>().Count == 0), game.Log);
+            Assert.Equal("", info.VELDEBEXIntroduceText.text);
+        }
+    }
+
+    [Fact]
+    public void TrumpPageShowsTheCollectedCardsStatsAndSkill()
+    {
+        using (var game = LoggedIn(g => AddRows(g, "trump",
+            "{\"trump_id\":2001,\"trump_name\":\"Sword\",\"rarity\":1,\"element\":1,\"role_skin_id\":1001,\"role_id\":1001,\"attack\":30,\"hp\":100,\"speed\":5,"
+            + "\"star\":1,\"skill_id\":3001,\"SubSkillId\":[],\"resource_id\":1,\"description\":\"A card\",\"Sell\":[],\"Decompose\":[],\"gallery_id\":1},"
+            + "{\"trump_id\":2003,\"trump_name\":\"Shield\",\"rarity\":2,\"element\":2,\"role_skin_id\":1002,\"role_id\":1002,\"attack\":10,\"hp\":300,\"speed\":2,"
+            + "\"star\":2,\"skill_id\":3001,\"SubSkillId\":[],\"resource_id\":1,\"description\":\"A wall\",\"Sell\":[],\"Decompose\":[],\"gallery_id\":2}")))
+        {
+            Dress<TrumpBookView, TrumpBookItem, TrumpBookInfoView>();
+            OpenBook(game).OnTrumpClick();
+            Assert.True(game.RunUntil(() => Shown<TrumpBookItem>().Count == 2), game.Log);
+
+            var cells = Shown<TrumpBookItem>().OrderBy(c => c.Index).ToList();
+            var info = (TrumpBookInfoView)game.View<TrumpBookView>().BookInfoView;
+            Assert.Equal(new[] { "NO.001", "NO.002" }, cells.Select(c => c.RoleName.text));
+            Assert.True(cells[0].InfoNode.activeSelf && cells[1].NullNode.activeSelf);
+            Assert.StartsWith("type=1&", LastGalleryAsk(game));
+            Assert.Equal("Sword", info.VELDEBEXNameText.text);
+            Assert.Equal(new[] { "100", "30", "5" }, new[] { info.HP.text, info.ATK.text, info.SPD.text });
+            Assert.Equal("Slash", info.SkillName.text);
+            Assert.Equal("A card", info.TrumpDes.text);
         }
     }
 

@@ -53,6 +53,8 @@ public class BookModel
     public static BookType SelectedBookType = BookType.Role;
     public static BookTabType SelectedBookTabType = BookTabType.Monster;
 
+    public static BookConfigs<RoleConfig> RoleBookConfigs = new BookConfigs<RoleConfig>();
+    public static BookConfigs<TrumpConfig> TrumpBookConfigs = new BookConfigs<TrumpConfig>();
     public static BookConfigs<ItemConfig> PropBookConfigs = new BookConfigs<ItemConfig>();
     public static BookConfigs<ItemConfig> GiftBookConfigs = new BookConfigs<ItemConfig>();
     public static BookConfigs<BuildingConfig> BuildingBookConfigs = new BookConfigs<BuildingConfig>();
@@ -76,6 +78,32 @@ public class BookModel
     /// 当前选中显示提示的配置
     /// </summary>
     public static object TipConfig;
+
+    public static void SetRoleBookInfos()
+    {
+        RoleBookConfigs.Clear();
+        foreach (var config in ConfigModel<RoleConfig>.Datas.Values)
+        {
+            if (config.gallery_id > 0)
+            {
+                RoleBookConfigs.Add(config);
+            }
+        }
+        RoleBookConfigs.Sort((a, b) => a.gallery_id != b.gallery_id ? a.gallery_id.CompareTo(b.gallery_id) : a.role_id.CompareTo(b.role_id));
+    }
+
+    public static void SetTrumpBookInfos()
+    {
+        TrumpBookConfigs.Clear();
+        foreach (var config in ConfigModel<TrumpConfig>.Datas.Values)
+        {
+            if (config.gallery_id > 0)
+            {
+                TrumpBookConfigs.Add(config);
+            }
+        }
+        TrumpBookConfigs.Sort((a, b) => a.gallery_id != b.gallery_id ? a.gallery_id.CompareTo(b.gallery_id) : a.trump_id.CompareTo(b.trump_id));
+    }
 
     public static void SetPropBookInfos()
     {
@@ -165,6 +193,12 @@ public class BookModel
         JsonData gallery = json["gallery"];
         switch (SelectedBookType)
         {
+            case BookType.Role:
+                Mark(RoleBookConfigs, gallery);
+                break;
+            case BookType.Trump:
+                Mark(TrumpBookConfigs, gallery);
+                break;
             case BookType.Prop:
                 Mark(PropBookConfigs, gallery);
                 break;
@@ -252,6 +286,11 @@ public class BookModel
     /// </summary>
     public static string GetTipContent()
     {
+        if (TipConfig is RoleConfig)
+        {
+            var role = (RoleConfig)TipConfig;
+            return role.IsGet ? role.description : role.role_name;
+        }
         if (TipConfig is ItemConfig)
         {
             var item = (ItemConfig)TipConfig;

@@ -3,6 +3,8 @@
 /// </summary>
 public enum BookTabType
 {
+    Role = 0,
+    Trump = 1,
     Monster = 2,
     Item_Common = 3,
     Item_Recipes = 4,

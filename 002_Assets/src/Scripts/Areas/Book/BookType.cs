@@ -10,4 +10,5 @@ public enum BookType
     Gift = 4,
     Memory = 5,
     Story = 6,
+    Trump = 7,
 }

@@ -7,6 +7,16 @@ public class BookView : ViewController
     public override ViewQueue MyViewQueue { get { return ViewQueue.NeedCommonView; } }
     public override AidViewType MyAidType { get { return AidViewType.TopLeft; } }
 
+    public void OnRoleClick()
+    {
+        Navigation.OpenViewAsync<RoleBookView>();
+    }
+
+    public void OnTrumpClick()
+    {
+        Navigation.OpenViewAsync<TrumpBookView>();
+    }
+
     public void OnMonsterClick()
     {
         Navigation.OpenViewAsync<MonsterBookView>();

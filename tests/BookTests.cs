@@ -387,6 +387,34 @@ public class BookTests
         }
     }
 
+    [Fact]
+    public void ActivityStoryPageListsTheActivitysStoriesAndPlaysOne()
+    {
+        using (var game = LoggedIn(g =>
+        {
+            g.Table("story_town", "[{\"id\":7003,\"type_son\":1,\"index\":1,\"gallery_story\":2,\"file_name\":\"story_test\",\"name\":\"Festival\",\"Condition\":[],\"Reward\":[]}]");
+            g.Table("activity_icon", "[{\"id\":1,\"name\":\"Summer\",\"resources\":1}]");
+        }))
+        {
+            Dress<ActivityStoryBookView, ActivityStoryBookItem, StoryBookInfoView>();
+            // the prefab's story list beside the activities' grid, and its three kinds' tab names
+            var page = Resources.Load<GameObject>("Prefabs/View/ActivityStoryBookView").GetComponent<ActivityStoryBookView>();
+            page.SubGridView.View = page;
+            page.SubGridView.CellPrefab = page.GridView.CellPrefab;
+            page.defTabNames = new List<string> { "Quests", "Buildings", "Greetings" };
+            OpenBook(game).OnActivityStoryClick();
+            Assert.True(game.RunUntil(() => Shown<ActivityStoryBookItem>().Count == 1), game.Log);
+            Assert.StartsWith("type=12&", LastGalleryAsk(game));
+
+            Shown<ActivityStoryBookItem>()[0].OnCellClick(); // the activity
+            Assert.True(game.RunUntil(() => Shown<ActivityStoryBookItem>().Any(c => c.RoleName.text == "Festival")), game.Log);
+            Assert.Equal("Buildings", game.View<ActivityStoryBookView>().Header.TabEntrys.Single().TabHeadTitle);
+
+            Shown<ActivityStoryBookItem>().First(c => c.RoleName.text == "Festival").OnCellClick();
+            Assert.True(ReadStoryUntil(game, () => game.View<ActivityStoryBookView>() != null), game.Log);
+        }
+    }
+
     private static string LastGalleryAsk(Game game)
     {
         lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == "Gallery/get").Value;

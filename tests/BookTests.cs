@@ -415,6 +415,29 @@ public class BookTests
         }
     }
 
+    [Fact]
+    public void BackToTheBookAPageOpensOnTheTabLeft()
+    {
+        using (var game = LoggedIn())
+        {
+            Dress<PropBookView, PropBookItem, PropBookInfoView>();
+            Tabs<PropBookView>("Items", "Recipes");
+            OpenBook(game).OnPropClick();
+            Assert.True(game.RunUntil(() => Shown<PropBookItem>().Count == 2), game.Log);
+            game.View<PropBookView>().TabHeader.OnHeadClick(1);
+            Assert.True(game.RunUntil(() => Shown<PropBookItem>().Count == 1), game.Log);
+
+            // as a story played from the book ends: its switch state, back to MainScene
+            NavigateController.SwitchState = SceneSwitchState.BookToAvg;
+            NavigateController.SwitchScene<MainScene>(true);
+            Assert.True(game.RunUntil(() => game.View<PropBookView>() != null && Shown<PropBookItem>().Count == 1, 600), game.Log);
+
+            Assert.Equal(1, game.View<PropBookView>().TabHeader.TabIndex);
+            Assert.True(Shown<PropBookItem>()[0].NullNode.activeSelf); // the recipe, not the two items
+            Assert.StartsWith("type=4&", LastGalleryAsk(game));
+        }
+    }
+
     private static string LastGalleryAsk(Game game)
     {
         lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == "Gallery/get").Value;

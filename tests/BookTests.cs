@@ -438,6 +438,68 @@ public class BookTests
         }
     }
 
+    // seventeen maps of one explore point and one story each (map i: 9000+i, its point 9100+i, its story 9200+i); the first
+    // map's point has a second story, 9218; the stories of the first and the last map were seen (tests/data/book)
+    private static void ExploreStories(Game game)
+    {
+        var ids = Enumerable.Range(1, 17);
+        AddRows(game, "map", string.Join(",", ids.Select(i => "{\"map_id\":" + (9000 + i) + ",\"map_name\":\"Land " + i + "\",\"Condition\":[],"
+            + "\"hour\":[],\"weekday\":[],\"resource_id\":3001,\"sort\":" + (10 + i) + "}")));
+        AddRows(game, "map_explore", string.Join(",", ids.Select(i => "{\"explore_id\":" + (9100 + i) + ",\"map_id\":" + (9000 + i)
+            + ",\"index\":1,\"explore_name\":\"Cave " + i + "\",\"hour\":[],\"weekday\":[],\"Condition\":[],\"ConditionExplore\":[],"
+            + "\"position\":[0,0],\"Reward\":[],\"BossType\":[]}")));
+        AddRows(game, "map_event", string.Join(",", ids.Concat(new[] { 18 }).Select(i => "{\"event_id\":" + (9200 + i) + ",\"event_name\":\"Tale " + i
+            + "\",\"map_id\":" + (9000 + (i == 18 ? 1 : i)) + ",\"explore_id\":" + (9100 + (i == 18 ? 1 : i)) + ",\"index\":" + i
+            + ",\"script_begin\":\"story_test\",\"script_after\":\"\",\"AdvElement\":[],\"IntoCondition\":[],\"Cost\":[],\"Reward\":[],\"ExtraReward\":[]}")));
+    }
+
+    [Fact]
+    public void ExploreStoryBookPagesTheMapsAndListsASeenPointsStories()
+    {
+        using (var game = LoggedIn(ExploreStories))
+        {
+            var page = Resources.Load<GameObject>("Prefabs/View/ExploreStoryBookView").GetComponent<ExploreStoryBookView>();
+            if (!(page.ExploreList is VListController)) // the prefab's map grid (four a row) and explore point list
+            {
+                page.MapGrid = Game.List<GridListController>(page, "Prefabs/Cell/ExploreStoryBookMapItem", new Vector2(500, 540));
+                page.MapGrid.ColumnCount = 4;
+                page.ExploreList = Game.List<VListController>(page, "Prefabs/Cell/ExploreStoryExploreBookItem", new Vector2(500, 300));
+            }
+            Dress<ExploreStoryListView, ExploreStoryBookItem, SubBookInfoView>();
+            OpenBook(game).OnExploreStoryClick();
+            Assert.True(game.RunUntil(() => Shown<ExploreStoryBookMapItem>().Count == 16), game.Log); // a page of sixteen
+            Assert.StartsWith("type=13&", LastGalleryAsk(game));
+            var view = game.View<ExploreStoryBookView>();
+            var maps = Shown<ExploreStoryBookMapItem>().OrderBy(c => c.Index).ToList();
+            Assert.Equal("Land 1", maps[0].RoleName.text);
+            Assert.True(maps[0].InfoNode.activeSelf && maps[1].NullNode.activeSelf);
+
+            view.OnNextClick();
+            Assert.True(game.RunUntil(() => Shown<ExploreStoryBookMapItem>().Count == 1), game.Log);
+            Assert.Equal("2", view.PageText.text);
+            Assert.True(Shown<ExploreStoryBookMapItem>()[0].InfoNode.activeSelf); // the last map, its story seen
+            view.OnNextClick(); // no third page
+            view.OnPrevClick();
+            Assert.True(game.RunUntil(() => Shown<ExploreStoryBookMapItem>().Count == 16), game.Log);
+            Assert.Equal("1", view.PageText.text);
+
+            Shown<ExploreStoryBookMapItem>().Single(c => c.Index == 1).OnCellClick();
+            game.RunUntil(() => false, 3);
+            Assert.Empty(Shown<ExploreStoryExploreBookItem>()); // a map not seen shows no points
+            Shown<ExploreStoryBookMapItem>().Single(c => c.Index == 0).OnCellClick();
+            Assert.True(game.RunUntil(() => Shown<ExploreStoryExploreBookItem>().Count == 1), game.Log);
+            Assert.Equal("Cave 1", Shown<ExploreStoryExploreBookItem>()[0].RoleName.text);
+            Shown<ExploreStoryExploreBookItem>()[0].OnCellClick();
+            Assert.True(game.RunUntil(() => Shown<ExploreStoryBookItem>().Count == 2), game.Log);
+            var stories = Shown<ExploreStoryBookItem>().OrderBy(c => c.Index).ToList();
+            Assert.Equal(new[] { "Tale 1", "Tale 18" }, stories.Select(c => c.RoleName.text));
+            Assert.True(stories[0].InfoNode.activeSelf && stories[1].NullNode.activeSelf);
+
+            stories[0].OnCellClick();
+            Assert.True(ReadStoryUntil(game, () => game.View<ExploreStoryBookView>() != null), game.Log);
+        }
+    }
+
     private static string LastGalleryAsk(Game game)
     {
         lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == "Gallery/get").Value;

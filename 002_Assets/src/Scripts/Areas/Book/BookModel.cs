@@ -61,6 +61,7 @@ public class BookModel
     public static BookConfigs<MemoryConfig> MemoryBookConfigs = new BookConfigs<MemoryConfig>();
     public static BookConfigs<EnemyInfoConfig> MonsterBookConfigs = new BookConfigs<EnemyInfoConfig>();
     public static BookConfigs<StoryTownConfig> BYTownStoryBookConfigs = new BookConfigs<StoryTownConfig>();
+    public static BookConfigs<MapEventConfig> ExploreStoryBookConfigs = new BookConfigs<MapEventConfig>();
     public static ActivityBookList ActivityBookDatas = new ActivityBookList();
 
     /// <summary>
@@ -184,6 +185,22 @@ public class BookModel
     }
 
     /// <summary>
+    /// 探索剧情：有剧情的地图事件
+    /// </summary>
+    public static void SetExploreStoryBookInfos()
+    {
+        ExploreStoryBookConfigs.Clear();
+        foreach (var config in ConfigModel<MapEventConfig>.Datas.Values)
+        {
+            if (!string.IsNullOrEmpty(config.script_begin) || !string.IsNullOrEmpty(config.script_after))
+            {
+                ExploreStoryBookConfigs.Add(config);
+            }
+        }
+        ExploreStoryBookConfigs.Sort((a, b) => a.event_id.CompareTo(b.event_id));
+    }
+
+    /// <summary>
     /// Gallery/get 的返回：gallery 为 {配置ID: 1已获得 / 2已获得且是新的}（或已获得的ID数组），
     /// 活动剧情分页另有 activity 数组
     /// </summary>
@@ -215,6 +232,11 @@ public class BookModel
                 Mark(MonsterBookConfigs, gallery);
                 break;
             case BookType.Story:
+                if (SelectedBookTabType == BookTabType.Story_Explore)
+                {
+                    Mark(ExploreStoryBookConfigs, gallery);
+                    break;
+                }
                 Mark(BYTownStoryBookConfigs, gallery);
                 break;
         }

@@ -16,4 +16,5 @@ public enum BookTabType
     Memory = 10,
     Story_BYTown = 11,
     Story_Activity_Main = 12,
+    Story_Explore = 13,
 }

@@ -54,7 +54,7 @@ public class BookView : ViewController
 
     public void OnExploreStoryClick()
     {
-        Navigation.OpenViewAsync<ExploreStoryListView>();
+        Navigation.OpenViewAsync<ExploreStoryBookView>();
     }
 
     /// <summary>

@@ -500,6 +500,43 @@ public class BookTests
         }
     }
 
+    [Fact]
+    public void RoleStoryPageShowsAnOwnedRolesStoriesStepByStepAndPlaysAnOpenOne()
+    {
+        // Aria's stories: three at the first step, two at the last; the player read 8001 and 8004 is open (tests/data/book)
+        var stories = new[] { "8001,1,Meeting", "8002,1,Quarrel", "8003,1,Silence", "8004,2,Promise", "8005,2,Farewell" }.Select(r => r.Split(','));
+        using (var game = LoggedIn(g => g.Table("story", "[" + string.Join(",", stories.Select(r => "{\"id\":" + r[0] + ",\"type\":1,\"step\":" + r[1]
+            + ",\"role_id\":1001,\"file_name\":\"story_test\",\"name\":\"" + r[2] + "\",\"yinyang\":[],\"yinyang_range\":[],\"Condition\":[],"
+            + "\"Cost\":[],\"Favor\":[],\"Reward\":[],\"resource_id\":1}")) + "]")))
+        {
+            Dress<RoleStoryBookView, RoleStoryBookItem, SubBookInfoView>();
+            var page = Resources.Load<GameObject>("Prefabs/View/RoleStoryBookView").GetComponent<RoleStoryBookView>();
+            var group = Resources.Load<GameObject>("Prefabs/Cell/RoleStoryGroupItem").GetComponent<RoleStoryGroupItem>();
+            if (!(page.StoryList is VListController)) // the prefab's list of steps, each step's three story buttons
+            {
+                page.StoryList = Game.List<VListController>(page, "Prefabs/Cell/RoleStoryGroupItem", new Vector2(500, 450));
+                var story = Resources.Load<GameObject>("Prefabs/Cell/SubRoleStoryBookItem");
+                group.SubRoleStoryBookItems = Enumerable.Range(0, 3).Select(i => Object.Instantiate(story, group.transform).GetComponent<SubRoleStoryBookItem>()).ToArray();
+            }
+            OpenBook(game).OnRoleStoryClick();
+            Assert.True(game.RunUntil(() => Shown<RoleStoryGroupItem>().Count == 2), game.Log);
+            Assert.True(game.Requested("Story/RoleStoryView"));
+
+            var roles = Shown<RoleStoryBookItem>().OrderBy(c => c.Index).ToList();
+            Assert.True(roles[0].InfoNode.activeSelf && roles[1].NullNode.activeSelf);
+            var steps = Shown<RoleStoryGroupItem>().OrderBy(c => c.Index).ToList();
+            Assert.Equal(new[] { "Meeting", "Quarrel", "Silence" }, steps[0].SubRoleStoryBookItems.Select(s => s.VELDEBEXStoryNameText.text));
+            Assert.Equal(new[] { true, false, false }, steps[0].SubRoleStoryBookItems.Select(s => s.VELDEBEXButton.enabled)); // read, not taken
+            var last = steps[1].SubRoleStoryBookItems;
+            Assert.Equal(new[] { "Promise", "Farewell" }, new[] { last[0], last[2] }.Select(s => s.VELDEBEXStoryNameText.text)); // the end's two sides
+            Assert.False(last[1].gameObject.activeSelf);
+            Assert.True(last[0].VELDEBEXButton.enabled && !last[2].VELDEBEXButton.enabled);
+
+            last[0].OnCellClick();
+            Assert.True(ReadStoryUntil(game, () => game.View<RoleStoryBookView>() != null), game.Log);
+        }
+    }
+
     private static string LastGalleryAsk(Game game)
     {
         lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == "Gallery/get").Value;

@@ -12,6 +12,11 @@ public class BookView : ViewController
         Navigation.OpenViewAsync<RoleBookView>();
     }
 
+    public void OnRoleStoryClick()
+    {
+        Navigation.OpenViewAsync<RoleStoryBookView>();
+    }
+
     public void OnTrumpClick()
     {
         Navigation.OpenViewAsync<TrumpBookView>();

@@ -538,6 +538,27 @@ public class BookTests
         }
     }
 
+    [Fact]
+    public void GalleryAnswerMarksWhatWasGotAndClearsWhatIsNoLonger()
+    {
+        ConfigModel<TrumpConfig>.Reset();
+        ConfigModel<TrumpConfig>.LoadFromJson("[{\"trump_id\":1,\"gallery_id\":1},{\"trump_id\":2,\"gallery_id\":2},{\"trump_id\":3,\"gallery_id\":0}]");
+        BookModel.SetTrumpBookInfos();
+        BookModel.SelectedBookType = BookType.Trump;
+        BookModel.SelectedBookTabType = BookTabType.Trump;
+
+        BookModel.ParsePage(LitJson.JsonMapper.ToObject("{\"gallery\":{\"1\":2,\"3\":1}}")); // id: state (1 got, 2 got and new)
+        Assert.Equal(new[] { 1, 2 }, BookModel.TrumpBookConfigs.Select(t => t.trump_id)); // the one without a book number is not in the book
+        Assert.True(ConfigModel<TrumpConfig>.Get(1).IsGet && ConfigModel<TrumpConfig>.Get(1).IsNew);
+        Assert.False(ConfigModel<TrumpConfig>.Get(2).IsGet);
+        Assert.False(ConfigModel<TrumpConfig>.Get(3).IsGet);
+
+        BookModel.ParsePage(LitJson.JsonMapper.ToObject("{\"gallery\":[2]}")); // a plain list of got ids
+        Assert.False(ConfigModel<TrumpConfig>.Get(1).IsGet);
+        Assert.True(ConfigModel<TrumpConfig>.Get(2).IsGet && !ConfigModel<TrumpConfig>.Get(2).IsNew);
+        ConfigModel<TrumpConfig>.Reset();
+    }
+
     private static string LastGalleryAsk(Game game)
     {
         lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == "Gallery/get").Value;

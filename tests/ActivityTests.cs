@@ -221,8 +221,11 @@ public class MultiBossTests
     {
         var game = new Game("multiboss");
         game.Table("enemy", "[{\"enemy_id\":9001,\"enemy_info_id\":9001,\"level\":10,\"hp\":1000}]");
-        game.Table("enemy_info", "[{\"enemy_info_id\":9001,\"enemy_name\":\"Dragon\",\"description\":\"A big dragon\",\"element\":2,\"resource_id\":1001}]");
+        game.Table("enemy_info", "[{\"enemy_info_id\":9001,\"enemy_name\":\"Dragon\",\"description\":\"A big dragon\",\"element\":2,\"resource_id\":1,\"scale\":1},"
+            + "{\"enemy_info_id\":1001,\"enemy_name\":\"Aria\",\"element\":1,\"resource_id\":1,\"scale\":1}]");
         game.Table("trump", "[{\"trump_id\":1,\"trump_name\":\"Sun\",\"rarity\":1,\"element\":1,\"skill_id\":3001}]"); // the helper's
+        game.Table("battle_anim", "[{\"anim_id\":1,\"attack_range\":200,\"src_path\":\"attack1\",\"spine_anim\":\"attack\"}]");
+        game.Table("battle", "[{\"wave_id\":1,\"battle_id\":101,\"enemy_ids\":[1],\"bg\":\"bg1\",\"bgm\":\"\"}]"); // Boss/BeginFight's
         game.Table("multiple_boss", "[{\"map_event_id\":20010101,\"boss_damage\":200,\"boss_time\":3600,\"enemy_id\":9001}]");
         string events = System.IO.File.ReadAllText(System.IO.Path.Combine(game.DataPath, "Resources", "Config", "map_event.json")).TrimEnd().TrimEnd(']');
         game.Table("map_event", events + ",{\"event_id\":20010101,\"event_name\":\"Dragon nest\",\"map_id\":1001,\"explore_id\":100101,\"event_type\":1,\"battle_id\":10010101,\"enemy_level\":10,\"challenge_times\":-1}]");
@@ -280,6 +283,12 @@ public class MultiBossTests
         Assert.Contains("boss_oid=B100", LastPost(game, "Boss/BeginFight"));
         Assert.False(game.Requested("Quest/QuestBegin"));
         Assert.Equal(20010101, QuestRequest.BattleEventId);
+
+        // the answer's fight against the boss (600 hp left) runs in the battle scene, which leads back to the boss
+        Assert.True(game.RunUntil(() => BattleScene.Instance != null && BattleECS.ECS != null && BattleECS.ECS.Screen != null, 600), game.Log);
+        Assert.Equal(SceneSwitchState.MultyBossToBattle, NavigateController.SwitchState);
+        var boss = BattleECS.ECS.EntityManager.GetEnemys().Values.Single();
+        Assert.Equal(600, BattleECS.ECS.GetHp(boss));
     }
 
     // the three kinds to ask as the send prefab holds them: a toggle whose graphic holds its two marks, a sent stamp

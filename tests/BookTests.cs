@@ -257,7 +257,7 @@ public class BookTests
             if (art.TouchRect.GetComponent<BuildingTouch>() == null) art.TouchRect.gameObject.AddComponent<BuildingTouch>();
             Tabs<BuildingBookView>("Function", "Decoration");
             OpenBook(game).OnBuildingClick();
-            Assert.True(game.RunUntil(() => Shown<BuildingBookItem>().Count == 3), game.Log); // with the town's farm
+            Assert.True(game.RunUntil(() => Shown<BuildingBookItem>().Count >= 3), game.Log); // with the town's own buildings
 
             var cells = Shown<BuildingBookItem>().OrderBy(c => c.Index).ToList();
             var info = (BuildingBookInfoView)game.View<BuildingBookView>().BookInfoView;

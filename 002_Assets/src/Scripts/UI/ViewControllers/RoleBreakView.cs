@@ -37,19 +37,7 @@ public class RoleBreakView : ViewController
         HpUp.text = bup != null ? "+" + bup.hp_up : string.Empty;
         AtkUp.text = bup != null ? "+" + bup.attack_up : string.Empty;
         SpdUp.text = bup != null ? "+" + bup.speed_up : string.Empty;
-        for (int i = 0; i < CostIcons.Length; i++)
-        {
-            CRUnit unit = bup != null && i < bup.Cost.Count ? bup.Cost[i] : null;
-            if (unit != null && unit.type != CRUnit.Type.item)
-            {
-                CostIcons[i].gameObject.SetActiveEx(true);
-                CostIcons[i].SetModelRes(null, unit.type, unit.num);
-            }
-            else
-            {
-                CostIcons[i].SetRoleEvolution(unit);
-            }
-        }
+        RoleEvolutionView.ShowCost(CostIcons, bup != null ? bup.Cost : null);
         ConfirmBtn.SetEnabled(bup != null);
     }
 

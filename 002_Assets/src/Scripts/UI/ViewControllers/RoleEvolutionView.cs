@@ -31,20 +31,28 @@ public class RoleEvolutionView : ViewController
         RoleName.text = _model.Config.role_name;
         MaxLevelText.text = _model.level + "/" + _model.max_level;
         Cost cost = RoleEupConfig.Get(_model.config_id, _model.star);
-        for (int i = 0; i < CostIcons.Length; i++)
+        ShowCost(CostIcons, cost);
+        ConfirmBtn.SetEnabled(cost != null && _model.CanEvolutionLevel);
+    }
+
+    /// <summary>
+    /// 消耗图标: 道具显示数量与持有, 货币只显示数量, 多出的图标隐藏
+    /// </summary>
+    public static void ShowCost(ItemIconNew[] icons, Cost cost)
+    {
+        for (int i = 0; i < icons.Length; i++)
         {
             CRUnit unit = cost != null && i < cost.Count ? cost[i] : null;
             if (unit != null && unit.type != CRUnit.Type.item)
             {
-                CostIcons[i].gameObject.SetActiveEx(true);
-                CostIcons[i].SetModelRes(null, unit.type, unit.num);
+                icons[i].gameObject.SetActiveEx(true);
+                icons[i].SetModelRes(null, unit.type, unit.num);
             }
             else
             {
-                CostIcons[i].SetRoleEvolution(unit);
+                icons[i].SetRoleEvolution(unit);
             }
         }
-        ConfirmBtn.SetEnabled(cost != null && _model.CanEvolutionLevel);
     }
 
     public void OnClickConfirm()

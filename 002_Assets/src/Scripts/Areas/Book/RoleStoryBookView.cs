@@ -53,11 +53,12 @@ public class RoleStoryBookView : SubGridBookBriefInfoView<RoleConfig>
         mSteps.Clear();
         if (SelectedBookConfig != null && SelectedBookConfig.IsGet && StoryModel.RoleStorys.ContainsKey(SelectedBookConfig.role_id))
         {
-            var steps = new List<int>(RoleStoryHelper.GetStorysByStep(SelectedBookConfig.role_id).Keys);
+            var byStep = RoleStoryHelper.GetStorysByStep(SelectedBookConfig.role_id);
+            var steps = new List<int>(byStep.Keys);
             steps.Sort();
             foreach (int step in steps)
             {
-                mSteps.Add(RoleStoryHelper.GetStorysByStep(SelectedBookConfig.role_id)[step]);
+                mSteps.Add(byStep[step]);
             }
         }
         StoryList.Reload();

@@ -54,25 +54,6 @@ public class BattleScreenTests
         game.Table(table, all.ToString());
     }
 
-    // The stand points that the BattleScreen prefab holds (prefabs are not written): four a side.
-    private static void Stage(BattleScreen screen)
-    {
-        screen.Positions = new Transform[8];
-        for (int i = 0; i < 8; i++)
-        {
-            var point = new GameObject("Pos" + i).transform;
-            point.SetParent(screen.transform);
-            point.localPosition = new Vector3(i < 4 ? -100 - 60 * i : 100 + 60 * (i - 4), -40 * (i % 4), 0);
-            screen.Positions[i] = point;
-        }
-    }
-
-    // The four heads of the team that the BattleUIView prefab holds.
-    private static void Heads(BattleUIView ui)
-    {
-        while (ui.Heads.Count < 4) ui.Heads.Add(UnityEngine.Object.Instantiate(ui.Heads[0], ui.Heads[0].transform.parent));
-    }
-
     // The effect that the BattleView prefab's TrumpSkill loader loads: the trump's picture at faqi/Faqi.
     private static void TrumpEffect(BattleEffectView effects)
     {
@@ -99,8 +80,8 @@ public class BattleScreenTests
         BattleHelper.Type = BattleHelper.BattleType.QuestBattle;
         QuestRequest.EventBattleStart(BattleHelper.JumpBattle);
         Assert.True(game.RunUntil(() => BattleScene.Instance != null && BattleECS.ECS.Screen != null), game.Log);
-        Stage(BattleECS.ECS.Screen);
-        Heads(BattleECS.ECS.UI);
+        BattleTests.Stage(BattleECS.ECS.Screen);
+        BattleTests.Heads(BattleECS.ECS.UI);
         TrumpEffect(BattleECS.ECS.View.EffectView);
         // the BattleUIView prefab's switches call its handlers
         var ui = BattleECS.ECS.UI;

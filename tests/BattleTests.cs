@@ -249,6 +249,14 @@ public class BattleTests
     }
 
     // The fight of tests/data/battle-trump; the BattleUIView prefab's trump head carries its TrumpUnit and BattleTrumpUI.
+    // the trump's power spent and the fight waiting for it, the player presses the trump
+    private static void PressTrumpWhenCharged(Game game, BattleECS ecs)
+    {
+        BattleEntity trump = ecs.EntityManager.trumps[0];
+        Assert.True(game.RunUntil(() => ecs.GetHp(trump) <= 0 && ecs.PublicStatus.status == Com_PublicStatus.Type.Wait, 3000), game.Log);
+        ecs.UI.Trumps[0].GetComponent<BattleTrumpUI>().OnTeamSkillClick();
+    }
+
     private static BattleECS StartTrumpFight(Game game)
     {
         Tables(game);
@@ -395,9 +403,7 @@ public class BattleTests
             slide.EndPosition = new Vector3(100f, 0f, 0f);
 
             var ecs = StartTrumpFight(game);
-            BattleEntity trump = ecs.EntityManager.trumps[0];
-            Assert.True(game.RunUntil(() => ecs.GetHp(trump) <= 0 && ecs.PublicStatus.status == Com_PublicStatus.Type.Wait, 3000), game.Log);
-            ecs.UI.Trumps[0].GetComponent<BattleTrumpUI>().OnTeamSkillClick();
+            PressTrumpWhenCharged(game, ecs);
             Func<Transform> effect = () => ecs.CutIn.transform.Cast<Transform>().FirstOrDefault(t => t.name == "trump1" && t.gameObject.activeInHierarchy);
             Assert.True(game.RunUntil(() => effect() != null, 600), game.Log);
 
@@ -432,10 +438,8 @@ public class BattleTests
             fly.生成坐标配置.坐标偏移 = new Vector3(-300f, 0f, 0f);
             fly.终点配置.坐标类型 = TargetConfig.TargetType.目标方原点;
             var ecs = StartTrumpFight(game);
-            BattleEntity trump = ecs.EntityManager.trumps[0];
             BattleEntity slime = ecs.EntityManager.enemys[0].Values.First();
-            Assert.True(game.RunUntil(() => ecs.GetHp(trump) <= 0 && ecs.PublicStatus.status == Com_PublicStatus.Type.Wait, 3000), game.Log);
-            ecs.UI.Trumps[0].GetComponent<BattleTrumpUI>().OnTeamSkillClick();
+            PressTrumpWhenCharged(game, ecs);
             Transform arrow = null;
             Assert.True(game.RunUntil(() => (arrow = ecs.CutIn.transform.Cast<Transform>().FirstOrDefault(t => t.name == "arrow")) != null, 900), game.Log);
             Assert.Equal(-300f, arrow.localPosition.x, 1);

@@ -75,6 +75,27 @@ public class SocialTests
             Assert.Equal(new[] { "Mira" }, Shown<FriendListCell>().Select(c => c.PlayerName.text));
         }
     }
+    // A row's own button changes the relation, and the list shows it at once: unfollowed, Mira leaves the followed
+    // page; on the fans page, followed back, her row reads friends.
+    [Fact]
+    public void AFriendsRowShowsItsNewRelationAfterItsButton()
+    {
+        using (var game = new Game("social"))
+        {
+            game.Table("text", "[{\"ID\":11200005,\"description\":\"Fan\"},{\"ID\":11200006,\"description\":\"Friends\"}]");
+            var friends = OpenFriends(game);
+            Shown<FriendListCell>()[0].OnClickConfirm();
+            Assert.True(game.RunUntil(() => Shown<FriendListCell>().Count == 0), game.Log);
+            Assert.True(friends.EmptyText.gameObject.activeSelf);
+
+            friends.OnClickFans();
+            game.RunUntil(() => Shown<FriendListCell>().Count > 0);
+            Assert.Equal("[Fan]", Shown<FriendListCell>()[0].FriendRelationDes.text);
+            Shown<FriendListCell>()[0].OnClickConfirm();
+            Assert.True(game.RunUntil(() => Shown<FriendListCell>().Any(c => c.FriendRelationDes.text == "[Friends]")), game.Log);
+            Assert.True(game.Requested("Friend/UnFollow") && game.Requested("Friend/Follow"));
+        }
+    }
     [Fact]
     public void ClickingAFriendShowsTheirInfo()
     {

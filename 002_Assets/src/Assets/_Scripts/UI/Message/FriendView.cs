@@ -40,6 +40,31 @@ public class FriendView : ViewController, ITableViewDataSource
 		SetFriendInfos();
 	}
 
+	public void __Friend_Follow()
+	{
+		SetFriendInfos();
+	}
+
+	public void __Friend_ForceFollow()
+	{
+		SetFriendInfos();
+	}
+
+	public void __Friend_UnFollow()
+	{
+		SetFriendInfos();
+	}
+
+	public void __Friend_Black()
+	{
+		SetFriendInfos();
+	}
+
+	public void __Friend_UnBlack()
+	{
+		SetFriendInfos();
+	}
+
 	public void OnClickConcerned()
 	{
 		SwitchPage(FriendViewPage.Concerned);

@@ -192,7 +192,7 @@ public class LotteryTests
     }
 
     [Fact]
-    public void AMemoryDrawShowsTheMemoryDrawn()
+    public void AMemoryDrawShowsTheMemoryDrawnAndAddsItToThePlayers()
     {
         using (var game = LogIn())
         {
@@ -227,6 +227,7 @@ public class LotteryTests
             Assert.Equal("5", result.RoleCoinText.text);
             Assert.True(game.Requested("lottery/Memory"));
             Assert.Equal(800, PlayerModel.gold);
+            Assert.Equal(new[] { "First Snow" }, MemoryModel.List(false).Select(m => m.Config.name)); // the answer's user_memory
         }
     }
 

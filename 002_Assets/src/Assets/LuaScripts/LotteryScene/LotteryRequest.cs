@@ -134,6 +134,7 @@ public class LotteryRequest : Request
             {
                 PlayerModel.UpdateCommonValues(json["user_base"]);
             }
+            UserModel<MemoryModel, MemoryConfig>.UpdateFromJsonList(json["user_memory"], "memory_id");
             MemoryLotteryModel.UpdateResult(json);
         });
     }

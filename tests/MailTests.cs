@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Mail: HomeView's mail button asks Mail/GetMail and opens MailListView; one mail is claimed through
-// Mail/GetAward (a tip tells what came), all through Mail/BatchGetAward (BatchRewardListView lists it).
+// Mail/GetAward (a tip tells what came), all through Mail/BatchGetAward (BatchRewardListView lists it); the
+// answers' changed values are the player's.
 // Login bonus: User/IntoGame's user_daily["login_bonus"] opens LoginRewardView on the home screen.
 public class MailTests
 {
@@ -90,6 +91,7 @@ public class MailTests
 
             Assert.Contains("mail_id=m1", LastPost(game, "Mail/GetAward"));
             Assert.Equal(new[] { "Gold x100" }, Game.Tips());
+            Assert.Equal(1100, PlayerModel.gold); // the answer's changed user_base
             Assert.Equal("1", view.MailCount.text);
             Assert.Equal(new[] { "Sorry" }, Cells(view).Select(c => c.Title.text));
         }
@@ -125,6 +127,8 @@ public class MailTests
             var rows = game.View<BatchRewardListView>().Grid.GetUsedCells().OrderBy(c => c.Index).Cast<BatchRewardIcon>().ToArray();
             Assert.Equal(new[] { "Gold", "Soul" }, rows.Select(r => r.ResName.text));
             Assert.Equal(new[] { "x100", "x20" }, rows.Select(r => r.ResCount.text));
+            Assert.Equal(1100, PlayerModel.gold);
+            Assert.Equal(120, PlayerModel.soul);
             Assert.Equal("0", view.MailCount.text);
             Assert.Empty(Cells(view));
             Assert.False(tip.RedNode.activeSelf);

@@ -26,15 +26,23 @@ public class StoreRequest : Request
     public static void ApplyChanged(JsonData data)
     {
         RewardModel.LoadResponseData(data);
+        UpdateChanged(data);
+        if (RewardModel.NeedShow)
+        {
+            ViewSequence.I.AddView<BatchRewardListView>(ViewHideType.None);
+        }
+    }
+
+    /// <summary>
+    /// 应答 changed 中的玩家数值和道具写回模型 (商店、邮件领取)
+    /// </summary>
+    public static void UpdateChanged(JsonData data)
+    {
         JsonData changed = data == null || !data.IsObject ? null : data["changed"];
         if (changed != null && changed.IsObject)
         {
             PlayerModel.UpdateCommonValues(changed["user_base"]);
             UserModel<ItemModel, ItemConfig>.UpdateFromJsonList(changed["user_item"], "item_id");
-        }
-        if (RewardModel.NeedShow)
-        {
-            ViewSequence.I.AddView<BatchRewardListView>(ViewHideType.None);
         }
     }
 

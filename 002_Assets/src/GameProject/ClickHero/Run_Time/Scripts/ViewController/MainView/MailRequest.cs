@@ -42,6 +42,7 @@ public class MailRequest : Request
         {
             RewardModel.LoadResponseData(json);
             RewardModel.ParseMailTips(json);
+            StoreRequest.UpdateChanged(json);
             Data.DeleteOneMail();
             GetMails(() => SendMessage("GetAwardOver", "__"));
         });
@@ -60,6 +61,7 @@ public class MailRequest : Request
         {
             RewardModel.LoadResponseData(json);
             RewardModel.ParseMailTips(json);
+            StoreRequest.UpdateChanged(json);
             data.DeleteBatchMail();
             GetMails(() => SendMessage("BatchGetAwardOver", "__"));
         });

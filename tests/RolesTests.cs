@@ -428,12 +428,15 @@ public class RolesTests
     }
 
     // The role's info → its gifts (RoleFeedView): the player's gift goes to the role through Role/TakeItem and the
-    // love it gains is told.
+    // love it gains is told; the gift's cell shows how the role took it (FeedRecordModel, feed_0 before any record).
     [Fact]
     public void AGiftIsGivenToARoleFromItsInfo()
     {
         using (var game = LogIn("[{\"ID\":11504003,\"description\":\"'s love\"}]"))
         {
+            // the feed record icons of the game's sprite list, as a build ships them
+            System.IO.File.WriteAllText(System.IO.Path.Combine(game.DataPath, "Resources", "Atlas", "spriteinfolist.bytes"), "Other/feed_0\tother\tfeed_0\nOther/feed_1\tother\tfeed_1\n");
+            AtlasLoadMgr.I.LoadSpriteInfo();
             var info = RoleInfo(game, "Aria");
             var prefab = Prefab<RoleFeedView>();
             prefab.Table = Game.List<GridListController>(prefab, "Prefabs/Cell/ItemIconNew", new Vector2(800, 800)); // the prefab's grid
@@ -442,6 +445,7 @@ public class RolesTests
             var view = game.View<RoleFeedView>();
             var cells = Cells<ItemIconNew>(game, view.Table);
             Assert.Single(cells);
+            Assert.Equal("feed_0", cells[0].Element.spriteInfo._spriteName);
 
             cells[0].OnCellClick();
             Assert.True(game.RunUntil(() => game.Requested("Role/TakeItem")), game.Log);
@@ -449,6 +453,9 @@ public class RolesTests
             Assert.Contains("item_id=811", Sent(game, "Role/TakeItem"));
             Assert.Equal(15, UserModel<RoleModel, RoleConfig>.Get("1001").love);
             Assert.Contains("Aria's love 10→15", Game.Tips());
+            var cell = view.Table.GetUsedCells().Cast<ItemIconNew>().Single(); // the answer's feel 1: favoured
+            Assert.True(cell.Element.gameObject.activeSelf);
+            Assert.Equal("feed_1", cell.Element.spriteInfo._spriteName);
         }
     }
 

@@ -57,7 +57,11 @@ public class RoleFeedView : ViewController, ITableViewDataSource
 
     public void OnCellUpdate(TableViewController table, TableViewCell cell)
     {
-        (cell as ItemIconNew).SetModel(_items[cell.Index]);
+        ItemIconNew icon = cell as ItemIconNew;
+        icon.SetModel(_items[cell.Index]);
+        // 角色对该物品的喂食记录 (喜欢、讨厌…), 没有记录时为 feed_0
+        icon.Element.gameObject.SetActiveEx(true);
+        icon.Element.spriteInfo = FeedRecordModel.GetRecordSprite(_model.config_id, _items[cell.Index].config_id);
     }
 
     public void OnCellClick(TableViewController table, TableViewCell cell)

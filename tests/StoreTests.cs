@@ -25,7 +25,9 @@ public class StoreTests
             + "{\"goods_id\":2,\"cate_id\":1,\"parent_cate_id\":1,\"sort\":2,\"goods_name\":\"Elixir\",\"Reward\":[{\"type\":\"item\",\"id\":102,\"num\":1}],"
             + "\"Cost\":[{\"type\":\"gold\",\"id\":0,\"num\":5000}],\"stock\":-1,\"stock_refresh_type\":0,\"enabled\":1},"
             + "{\"goods_id\":3,\"cate_id\":1,\"parent_cate_id\":3,\"sort\":1,\"goods_name\":\"Potion\",\"Reward\":[{\"type\":\"item\",\"id\":101,\"num\":1}],"
-            + "\"Cost\":[{\"type\":\"friendly\",\"id\":0,\"num\":10}],\"stock\":2,\"stock_refresh_type\":0,\"enabled\":1}]");
+            + "\"Cost\":[{\"type\":\"friendly\",\"id\":0,\"num\":10}],\"stock\":2,\"stock_refresh_type\":0,\"enabled\":1},"
+            + "{\"goods_id\":4,\"cate_id\":1,\"parent_cate_id\":2,\"sort\":1,\"goods_name\":\"Aria's dress\",\"Reward\":[{\"type\":\"skin\",\"id\":1001,\"num\":1}],"
+            + "\"Cost\":[{\"type\":\"faith\",\"id\":0,\"num\":10}],\"stock\":1,\"stock_refresh_type\":0,\"enabled\":1}]");
     }
 
     // Logs in and opens the shop of a tag from StoreMainView as the player does from home.
@@ -236,6 +238,19 @@ public class StoreTests
             Assert.Equal(0, ItemModel.GetCount(101));
             Assert.Null(game.View<BatchRewardListView>());
             Assert.Equal(0, UserModel<StoreModel, StoreConfig>.Get("1").cur);
+        }
+    }
+
+    // A skin's confirm names the skin and tells its role (the game's skin 1001 and role 1001), as a reward's does.
+    [Fact]
+    public void ASkinsConfirmTellsItsRole()
+    {
+        using (var game = new Game("store"))
+        {
+            var buy = Choose(game, OpenShop(game, m => m.OnFaithClick()), "Aria's dress");
+            Assert.Equal("Aria", buy.Name.text);
+            Assert.Equal("A swordswoman", buy.Info.text);
+            Assert.Equal("10", buy.Used.text);
         }
     }
 

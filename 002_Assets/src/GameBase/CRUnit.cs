@@ -154,6 +154,7 @@ public class CRUnit
             case Type.role: return ConfigModel<RoleConfig>.Get(id).description;
             case Type.trump: return ConfigModel<TrumpConfig>.Get(id).description;
             case Type.memory: return ConfigModel<MemoryConfig>.Get(id).description;
+            case Type.skin: return ConfigModel<RoleConfig>.Get(ConfigModel<SkinConfig>.Get(id).role_id).description;
             default: return GetItemConfig().description;
         }
     }

@@ -65,6 +65,7 @@ public sealed class Game : IDisposable
         Assert.True(RunUntil(() => View<LoginView>() != null, 600), Log);
         View<LoginView>().OnSkipSDk();
         Assert.True(RunUntil(() => View<LoginInputView>() != null), Log);
+        RunUntil(() => false, 2); // its Start fills in the account last used, then the player types
         var input = View<LoginInputView>();
         input.Name.text = name;
         input.PSW.text = password;

@@ -14,7 +14,7 @@ public class LoginTests
         {
             game.LogIn("player", "secret");
 
-            Assert.True(game.Requested("Auth/Login"));
+            Assert.Contains("username=player&password=secret", Sent(game, "Auth/Login"));
             Assert.True(game.Requested("User/IntoGame"));
         }
     }
@@ -60,6 +60,24 @@ public class LoginTests
             invite.OnInviteClick();
             Assert.True(game.RunUntil(() => LoginRequest.loginState == LoginState.SetNickName), game.Log);
             Assert.True(game.Requested("Auth/InputInvite"));
+        }
+    }
+
+    [Fact]
+    public void AFailedRequestIdSendsThePlayerBackToTheStart()
+    {
+        using (var game = new Game("login-requestid-error"))
+        {
+            var input = AccountScreen(game);
+            input.Name.text = "player";
+            input.PSW.text = "secret";
+            input.OnLoginClick();
+
+            // LoginView's Error_Common_GetRequestId: its own alert, whose OK starts again
+            Assert.True(game.RunUntil(() => game.View<AlertView>() != null && game.View<AlertView>().MsgText.text == "#$80bcd21b$#"), game.Log);
+            game.View<AlertView>().OnClickOk();
+            Assert.True(game.RunUntil(() => game.View<StartupView>() != null), game.Log);
+            Assert.False(game.Requested("Auth/Login"));
         }
     }
 

@@ -49,6 +49,13 @@ public class AssetUpdateHelper
         bool gotVersion = false;
         UpdateRequest.GetVersion(() => gotVersion = true);
         yield return new WaitUntil(() => gotVersion || Request.PendingCount == 0);
+        if (!gotVersion)
+        {
+            UpdateState = AssetUpdateState.None;
+            _running = false;
+            AlertHelper.ErrorToUpdate(Request.LastError);
+            yield break;
+        }
 
         if (gotVersion && UpdateModel.Server.CDNVersion > UpdateModel.Client.CDNVersion && !string.IsNullOrEmpty(UpdateModel.Server.CDNUrl))
         {

@@ -30,6 +30,11 @@ public class Request
     public static string NoticeUrl = string.Empty;
 
     /// <summary>
+    /// 最近一次出错请求的提示
+    /// </summary>
+    public static string LastError = string.Empty;
+
+    /// <summary>
     /// 已发出尚未结束的请求数
     /// </summary>
     public static int PendingCount { get; private set; }
@@ -189,14 +194,19 @@ public class Request
 
     private static void ShowError(RequestEvent evt, string msg)
     {
+        LastError = msg;
         if (!evt.ignoreError)
         {
             AlertHelper.Open(msg);
         }
+        if (!string.IsNullOrEmpty(evt.route))
+        {
+            SendMessage(evt.route.Replace('/', '_'), "Error_");
+        }
     }
 
     /// <summary>
-    /// 通知场景中激活的对象: 调用名为 prefix + msg 的方法 (请求 Auth/Login 成功后调用 __Auth_Login)
+    /// 通知场景中激活的对象: 调用名为 prefix + msg 的方法 (请求 Auth/Login 成功后调用 __Auth_Login, 出错时调用 Error_Auth_Login)
     /// </summary>
     public static void SendMessage(string msg, string prefix)
     {

@@ -39,9 +39,9 @@ public class RulesTests
     [Fact]
     public void ALockedModuleTellsItsTipsForEachUnmetCondition()
     {
-        using (var game = LoggedIn("server"))   // a new player: level 1, no roles, no event cleared
+        using (var game = LoggedIn("server"))   // a new player: level 1, only the helper role 1001, no event cleared
         {
-            foreach (int id in new[] { 1, 2, 3 })
+            foreach (int id in new[] { 1, 3, 4 })
             {
                 Assert.False(OpenModuleConfig.Check(id));
                 Assert.True(game.RunUntil(() => game.View<AlertView>() != null), game.Log);

@@ -3,9 +3,11 @@
 // loads the first scene through SceneManager, runs the player loop, then prints the log and the texts that the
 // open views show.
 // The game runs in its local-server mode (Utils.IsLocalServer), whose start screen takes the server address
-// from PlayerPrefs; --send View.Method plays a player's button press on an open view after a second.
+// from PlayerPrefs; --send View.Method plays a player's button press on an open view after a second (or, if that
+// view is not open yet, as soon as it opens, within ten seconds more), and --type View.Field=text types into that
+// input field of an open view after the same wait, each in the order given.
 //   dotnet run --project stubs/UnityPlayer -- [Scene] [--seconds S | --frames N] [--data <server data folder>]
-//                                             [--send View.Method]...
+//                                             [--send View.Method | --type View.Field=text]...
 using System;
 using System.IO;
 using System.Linq;
@@ -29,6 +31,7 @@ public static class UnityPlayer
             else if (args[i] == "--frames") frames = int.Parse(args[++i]);
             else if (args[i] == "--data") data = args[++i];
             else if (args[i] == "--send") sends.Add(args[++i]);
+            else if (args[i] == "--type") sends.Add("=" + args[++i]);
             else scene = args[i];
         }
 
@@ -40,7 +43,8 @@ public static class UnityPlayer
             foreach (var send in sends)
             {
                 PlayerLoop.RunSeconds(1);
-                Send(send);
+                PlayerLoop.RunUntil(() => OpenView(send.TrimStart('=').Split('.')[0]) != null, 300);
+                if (send.StartsWith("=")) Type(send.Substring(1)); else Send(send);
             }
             if (frames >= 0) PlayerLoop.Run(frames); else PlayerLoop.RunSeconds(seconds);
             Console.WriteLine("== Open views ==");
@@ -70,9 +74,27 @@ public static class UnityPlayer
     public static void Send(string viewMethod)
     {
         string[] parts = viewMethod.Split('.');
-        var view = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == parts[0] && b.isActiveAndEnabled);
+        var view = OpenView(parts[0]);
         if (view == null) Console.WriteLine("No open " + parts[0]);
         else view.SendMessage(parts[1]);
+    }
+
+    /// <summary>
+    /// A player typing into an input field of the first open view of that class: "View.Field=text".
+    /// </summary>
+    public static void Type(string viewFieldText)
+    {
+        int eq = viewFieldText.IndexOf('=');
+        string[] parts = viewFieldText.Substring(0, eq).Split('.');
+        var view = OpenView(parts[0]);
+        var field = view == null ? null : view.GetType().GetField(parts[1], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.GetValue(view) as UnityEngine.UI.InputField;
+        if (field == null) Console.WriteLine("No open " + parts[0] + " with an input field " + parts[1]);
+        else field.text = viewFieldText.Substring(eq + 1);
+    }
+
+    private static MonoBehaviour OpenView(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == name && b.isActiveAndEnabled);
     }
 
     /// <summary>

@@ -502,7 +502,8 @@ public class TownTests
             Assert.Contains("fUid=2", game.Server.Requests.Last(r => r.Key == "Town/GetFriendTown").Value);
             Assert.Equal("Rivertown", TownModel.User.friend_town_name);
             Assert.Equal(TownNavigationState.TownProsperityToFriendTown, VELDEBEXTownHelper.NavigationState);
-            Assert.False(game.View<TownView>().TownMenus.activeSelf); // no building menus in a friend's town
+            Assert.False(game.View<TownView>().TownMenus.activeSelf); // no building menus in a friend's town, nor the top bar
+            Assert.Null(game.View<TownTopView>());
         }
     }
 
@@ -531,8 +532,7 @@ public class TownTests
             game.Table("town_lvup", "[{\"town_id\":1,\"Cost\":[],\"cd\":600,\"role_stay\":0,\"Condition\":[],\"town_grade\":1}]");
             game.Table("text", "[{\"ID\":10300012,\"description\":\"Town Lv\"},{\"ID\":10300001,\"description\":\"Level up\"},"
                 + "{\"ID\":10300004,\"description\":\"Max\"},{\"ID\":10200065,\"description\":\"Finish now for {0} faith?\"}]");
-            EnterTown(game);
-            ViewController.Navigation.OpenViewAsync<TownTopView>(false);
+            EnterTown(game); // the town opens its top bar
             Assert.True(Run(game, () => game.View<TownTopView>() != null), game.Log);
             var top = game.View<TownTopView>();
             Run(game, () => false, 2);
@@ -576,9 +576,7 @@ public class TownTests
             Assert.True(Run(game, () => TownModel.User.town_name == "Rivers" && game.View<ModifyTownNameView>() == null), game.Log);
             Assert.Contains("name=Rivers", game.Server.Requests.Last(r => r.Key == "Town/SetTownName").Value);
 
-            // the town's name field on its top bar checks a name the same way, and its length
-            ViewController.Navigation.OpenViewAsync<TownTopView>(false);
-            Assert.True(Run(game, () => game.View<TownTopView>() != null), game.Log);
+            // the town's name field on its top bar (the town opens it) checks a name the same way, and its length
             var top = game.View<TownTopView>();
             top.OnEndEdit("");
             Assert.True(Run(game, () => Game.Tip("Name is empty")), game.Log);
@@ -587,6 +585,8 @@ public class TownTests
             top.OnEndEdit("Longtown");
             Assert.True(Run(game, () => Game.Tip("Six letters at most")), game.Log);
             Assert.Single(game.Server.Requests, r => r.Key == "Town/SetTownName");
+            top.OnEndEdit("Bay");
+            Assert.True(Run(game, () => TownModel.User.town_name == "Bay" && top.VELDEBEXName.text == "Bay"), game.Log);
         }
     }
 

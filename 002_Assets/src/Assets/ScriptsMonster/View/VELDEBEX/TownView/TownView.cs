@@ -25,6 +25,15 @@ public class TownView : ViewController
         }
     }
 
+    void Start()
+    {
+        // 自己小镇的顶栏（名字、等级、升级），如 HomeView 打开 HomeTopView
+        if (!TownModel.User.IsFriendTown)
+        {
+            Navigation.OpenViewAsync<TownTopView>(false);
+        }
+    }
+
     public override void RefreshUI()
     {
         base.RefreshUI();

@@ -74,7 +74,7 @@ public class RolesTests
         return part is GameObject go ? go.transform : ((Component)part).transform;
     }
 
-    private static void RoleInfoPrefab()
+    internal static void RoleInfoPrefab()
     {
         var info = Prefab<RoleInfoView>();
         info.SkillIcons = Grow(info.SkillIcons, 6);

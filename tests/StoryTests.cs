@@ -141,33 +141,85 @@ public class StoryTests
         }
     }
 
+    // the story lists' prefabs: a list of story cells (the placeholder's lays out nothing), cells without the role head
+    private static void DressList<T>() where T : ViewController
+    {
+        dynamic view = Resources.Load<GameObject>("Prefabs/View/" + typeof(T).Name).GetComponent<T>();
+        if (!(view.Table is VListController)) view.Table = Game.List<VListController>(view, "Prefabs/Cell/MainStoryIcon", new Vector2(530, 600));
+        Resources.Load<GameObject>("Prefabs/Cell/MainStoryIcon").GetComponent<MainStoryIcon>().RoleGo = null;
+    }
+
+    // the two story cells of the open list T once the condition holds
+    private static MainStoryIcon[] Cells<T>(Game game, System.Func<bool> condition = null) where T : ViewController
+    {
+        System.Func<TableViewController> list = () => ((dynamic)game.View<T>())?.Table;
+        Assert.True(game.RunUntil(() => list() != null && (condition == null || condition()) && list().GetUsedCells().Count == 2), game.Log);
+        return list().GetUsedCells().OrderBy(c => c.Index).Cast<MainStoryIcon>().ToArray();
+    }
+
+    private static void ReadStory(Game game)
+    {
+        Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null && PageRead()), game.Log);
+        game.View<YLAVGView>().Dialog.OnAvgTouched();
+    }
+
     [Fact]
-    public void AMainStoryReadFromTheListIsMarkedDoneOpensTheNextAndReturnsToTheList()
+    public void AMainStoryPickedFromTheListPlaysAndTheListShowsAgainWithTheNextOpen()
     {
         using (var game = new Game())
         {
-            game.Table("story_town", "[{\"id\":1,\"type\":2,\"type_son\":1,\"index\":1,\"file_name\":\"story_short\",\"name\":\"第一话\"},"
-                + "{\"id\":2,\"type\":2,\"type_son\":1,\"index\":2,\"file_name\":\"story_short\",\"name\":\"第二话\"}]");
-            StartGame(game);
+            game.Table("story_town", "[{\"id\":1,\"type\":2,\"type_son\":1,\"index\":1,\"file_name\":\"story_short\",\"name\":\"第一话\",\"Condition\":[],\"Reward\":[]},"
+                + "{\"id\":2,\"type\":2,\"type_son\":1,\"index\":2,\"file_name\":\"story_short\",\"name\":\"第二话\",\"Condition\":[],\"Reward\":[]}]");
+            game.Table("text", "[{\"ID\":10900002,\"description\":\"Read the one before\"}]");
             Story(game, "story_short", "短句。[p]\n");
-            StoryModel.InitWithConfig();
-            bool loaded = false;
-            StoryRequest.GetAllTownStories(() => loaded = true);
-            Assert.True(game.RunUntil(() => loaded));
-            Assert.Equal(StoryState.Opend, StoryModel.MainStorys[1].State);
-            Assert.Equal(StoryState.Locked, StoryModel.MainStorys[2].State);
+            ConfigModel<StoryTownConfig>.Reset();
+            DressList<RolesStoryView>();
+            game.LogIn();
+            game.View<HomeView>().OnClickRoleStory();
+            var cells = Cells<RolesStoryView>(game);
+            Assert.Equal("第二话", cells[1].StoryName.text);
+            Assert.True(cells[1].LockGo.activeSelf);
+            cells[1].OnCellClick();
+            Assert.True(game.RunUntil(() => Game.Tip("Read the one before")), game.Log);
 
-            StoryModel model = StoryModel.MainStorys[1];
-            StoryRequest.CurrentAVG = model;
-            NavigateController.SwitchState = SceneSwitchState.StoryListToAvg;
-            Assert.True(YLAVGView.SwitchToAVG(model.Config.get_file_name()));
-            Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null && PageRead()));
-            game.View<YLAVGView>().Dialog.OnAvgTouched();
+            cells[0].OnCellClick();
+            ReadStory(game);
 
-            Assert.True(game.RunUntil(() => game.View<RolesStoryView>() != null && model.State == StoryState.Done, 300));
+            cells = Cells<RolesStoryView>(game, () => StoryModel.MainStorys[1].State == StoryState.Done);
             Assert.True(game.Requested("Story/TownStoryMark"));
-            Assert.Equal(StoryState.Opend, StoryModel.MainStorys[2].State);
+            Assert.False(cells[1].LockGo.activeSelf);
             Assert.Equal(SceneSwitchState.Normal, NavigateController.SwitchState);
+        }
+    }
+
+    // Aria's two steps (tests/data/roles: she holds her first, Story/StoryList; reading it opens the second, Story/StoryLineDone)
+    [Fact]
+    public void ARolesStoryPickedFromHerListPlaysAndHerListShowsAgain()
+    {
+        using (var game = new Game("roles"))
+        {
+            game.Table("story", "[" + string.Join(",", new[] { "8001,1,Meeting", "8002,2,Promise" }.Select(r => r.Split(',')).Select(r => "{\"id\":" + r[0]
+                + ",\"type\":1,\"step\":" + r[1] + ",\"role_id\":1001,\"file_name\":\"story_short\",\"name\":\"" + r[2]
+                + "\",\"yinyang\":[],\"yinyang_range\":[],\"Condition\":[],\"Cost\":[],\"Favor\":[],\"Reward\":[],\"resource_id\":1}")) + "]");
+            game.Table("text", "[{\"ID\":65,\"description\":\"Finish her story first\"}]");
+            Story(game, "story_short", "短句。[p]\n");
+            DressList<StoryView>();
+            RolesTests.RoleInfoPrefab();
+            game.LogIn();
+            var aria = UserModel<RoleModel, RoleConfig>.Get("1001");
+            ViewController.Navigation.OpenViewAsync<RoleInfoView>(true, v => ((RoleInfoView)v).SetModelID(aria, new System.Collections.Generic.List<RoleModel> { aria }));
+            Assert.True(game.RunUntil(() => game.View<RoleInfoView>() != null), game.Log);
+            game.View<RoleInfoView>().OnJuQingClick();
+            var cells = Cells<StoryView>(game);
+            Assert.Equal("Promise", cells[1].StoryName.text);
+            cells[1].OnCellClick(); // not open, beyond her current one, and her line is not finished: no cost asked
+            Assert.True(game.RunUntil(() => Game.Tip("Finish her story first")), game.Log);
+
+            cells[0].OnCellClick();
+            ReadStory(game);
+
+            Cells<StoryView>(game, () => StoryModel.Get(8002).isOpen && StoryModel.Get(8001).State == StoryState.Done);
+            lock (game.Server.Requests) Assert.Contains("story_id=8001", game.Server.Requests.Last(r => r.Key == "Story/StoryLineDone").Value);
         }
     }
 }

@@ -15,12 +15,6 @@ public class ActivityStorySubPage : MonoBehaviour, ITableViewDataSource
         Table.Reload();
     }
 
-    private bool IsUnlocked(StoryModel model)
-    {
-        StoryModel pre = model.GetLastStory();
-        return model.Config.CanEnter() && (pre == null || pre.State == StoryState.Done);
-    }
-
     public Vector2 OnCellSizeGet(TableViewController table, int index)
     {
         return MainStoryIcon.CellSize;
@@ -38,16 +32,7 @@ public class ActivityStorySubPage : MonoBehaviour, ITableViewDataSource
 
     public void OnCellClick(TableViewController table, TableViewCell cell)
     {
-        StoryModel model = s_mainModel.Storys[cell.Index];
-        if (!IsUnlocked(model))
-        {
-            TextChangedView.AddChangedAndShow(model.Config.GetConditionTip());
-            return;
-        }
-        StoryRequest.CurrentAVG = model;
-        StoryTownConfig.SetConfigToAVG(model.StoryTownConfig);
-        NavigateController.SwitchState = SceneSwitchState.ActivityStoryToAvg;
-        YLAVGView.SwitchToAVG(model.Config.get_file_name());
+        RolesStoryView.Play(s_mainModel.Storys[cell.Index], SceneSwitchState.ActivityStoryToAvg);
     }
 
     public void OnCellLongTouch(TableViewController table, TableViewCell cell)

@@ -60,13 +60,33 @@ public class RolesStoryView : ViewController, ITableViewDataSource
 
     public void OnCellClick(TableViewController table, TableViewCell cell)
     {
-        StoryModel model = m_Storys[cell.Index];
-        if (model.State == StoryState.Locked)
+        Play(m_Storys[cell.Index], SceneSwitchState.StoryListToAvg);
+    }
+
+    /// <summary>
+    /// 点一条剧情（如 SpecialStoryPage）：未解锁的提示原因，解锁的播放，看完 MainScene 按 state 回到列表
+    /// </summary>
+    public static void Play(StoryModel model, SceneSwitchState state)
+    {
+        StoryModel pre = model.GetLastStory();
+        if (!model.Config.CanEnter() || (pre != null && pre.State != StoryState.Done))
+        {
+            TextChangedView.AddChangedAndShow(model.Config.CanEnter() ? TextConfig.Tr(10900002) : model.Config.GetConditionTip());
             return;
-        StoryRequest.StoryOpen(model);
+        }
+        StoryRequest.CurrentAVG = model;
+        StoryTownConfig.SetConfigToAVG(model.StoryTownConfig);
+        NavigateController.SwitchState = state;
+        YLAVGView.SwitchToAVG(model.Config.get_file_name());
     }
 
     public void OnCellLongTouch(TableViewController table, TableViewCell cell)
     {
+    }
+
+    // 回到列表时剧情的完成可能还没应答
+    public void __Story_TownStoryMark()
+    {
+        RefreshUI();
     }
 }

@@ -40,7 +40,7 @@ public class RolesTests
     }
 
     // What only the screen's prefab holds: the list's cell prefab and its size on the screen.
-    private static TCell[] Cells<TCell>(Game game, TableViewController list, int columns = 4) where TCell : TableViewCell
+    internal static TCell[] Cells<TCell>(Game game, TableViewController list, int columns = 4) where TCell : TableViewCell
     {
         list.CellPrefab = Resources.Load<GameObject>("Prefabs/Cell/" + typeof(TCell).Name);
         ((RectTransform)list.transform).sizeDelta = new Vector2(800, 800);

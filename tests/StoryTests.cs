@@ -206,8 +206,9 @@ public class StoryTests
             DressList<StoryView>();
             RolesTests.RoleInfoPrefab();
             game.LogIn();
-            var aria = UserModel<RoleModel, RoleConfig>.Get("1001");
-            ViewController.Navigation.OpenViewAsync<RoleInfoView>(true, v => ((RoleInfoView)v).SetModelID(aria, new System.Collections.Generic.List<RoleModel> { aria }));
+            game.View<HomeView>().OnClickRoleList();
+            Assert.True(game.RunUntil(() => game.View<RoleListView>() != null), game.Log);
+            RolesTests.Cells<RoleIcon>(game, game.View<RoleListView>().GridListView).First(c => c.Level.text == "Aria").OnCellClick();
             Assert.True(game.RunUntil(() => game.View<RoleInfoView>() != null), game.Log);
             game.View<RoleInfoView>().OnJuQingClick();
             var cells = Cells<StoryView>(game);

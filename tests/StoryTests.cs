@@ -198,9 +198,9 @@ public class StoryTests
     {
         using (var game = new Game("roles"))
         {
-            game.Table("story", "[" + string.Join(",", new[] { "8001,1,Meeting", "8002,2,Promise" }.Select(r => r.Split(',')).Select(r => "{\"id\":" + r[0]
-                + ",\"type\":1,\"step\":" + r[1] + ",\"role_id\":1001,\"file_name\":\"story_short\",\"name\":\"" + r[2]
-                + "\",\"yinyang\":[],\"yinyang_range\":[],\"Condition\":[],\"Cost\":[],\"Favor\":[],\"Reward\":[],\"resource_id\":1}")) + "]");
+            game.Table("story", "[" + string.Join(",", new[] { "8001,1,Meeting,", "8002,2,Promise,{\"type\":\"UserLv\",\"values\":[5]}" }.Select(r => r.Split(',', 4))
+                .Select(r => "{\"id\":" + r[0] + ",\"type\":1,\"step\":" + r[1] + ",\"role_id\":1001,\"file_name\":\"story_short\",\"name\":\"" + r[2]
+                + "\",\"yinyang\":[],\"yinyang_range\":[],\"Condition\":[" + r[3] + "],\"Cost\":[],\"Favor\":[],\"Reward\":[],\"resource_id\":1}")) + "]");
             game.Table("text", "[{\"ID\":65,\"description\":\"Finish her story first\"}]");
             Story(game, "story_short", "短句。[p]\n");
             DressList<StoryView>();

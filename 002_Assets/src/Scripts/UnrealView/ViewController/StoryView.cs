@@ -57,40 +57,10 @@ public class StoryView : ViewController, ITableViewDataSource
         (cell as MainStoryIcon).SetModel(m_Storys[cell.Index]);
     }
 
-    // 如 StoryIcon.OnCellClick：未开的剧情要道具开启或提示原因，开着的播放，看完 MainScene 回到此列表
     public void OnCellClick(TableViewController table, TableViewCell cell)
     {
-        StoryModel model = m_Storys[cell.Index];
-        RoleStoryModel rsm = StoryModel.GetRoleStory(model.Config.get_role_id());
-        if (model.isOpen && model.Config.CanEnter())
-        {
-            StoryRequest.CurrentAVG = model;
-            NavigateController.SwitchState = Index == 0 ? SceneSwitchState.NormalStoryToAvg : SceneSwitchState.SpecialStoryToAvg;
-            YLAVGView.SwitchToAVG(model.Config.get_file_name());
-        }
-        else if (!model.NeedUseItem(rsm.Current))
-        {
-            if (model.Config.get_step() > rsm.StoryLines.Count + 1)
-                TextChangedView.AddChangedAndShow(TextConfig.Tr(51));
-            else
-                AlertHelper.Open(AlertBtnType.Confirm, new string[] { TextConfig.Tr(49), model.Config.GetConditionTip() }, null);
-        }
-        else if (!model.GetRoleModel().story_line)
-        {
-            TextChangedView.AddChangedAndShow(TextConfig.Tr(65));
-        }
-        else
-        {
-            CRUnit cost = model.Config.get_cost().Unit;
-            ItemConfig config = ConfigModel<ItemConfig>.Get(cost.id);
-            AlertHelper.Open(AlertBtnType.OkAndCancel, new string[] { TextConfig.Tr(49), TextConfig.Tr(50, config.item_name) }, () =>
-            {
-                if (cost.num > ItemModel.GetCount(cost.id))
-                    TextChangedView.AddChangedAndShow(TextConfig.Tr(20, config.item_name));
-                else
-                    StoryRequest.StoryOpen(model);
-            }, null);
-        }
+        // 如 StoryIcon：未开的剧情要道具开启或提示原因，开着的播放，看完 MainScene 回到此列表
+        StoryIcon.Click(m_Storys[cell.Index], Index == 0 ? SceneSwitchState.NormalStoryToAvg : SceneSwitchState.SpecialStoryToAvg);
     }
 
     public void OnCellLongTouch(TableViewController table, TableViewCell cell)

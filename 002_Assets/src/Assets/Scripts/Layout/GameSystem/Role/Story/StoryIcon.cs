@@ -73,6 +73,12 @@ public class StoryIcon : MonoBehaviour {
 
 	public void OnCellClick()
 	{
+		Click(_model, SceneSwitchState.NormalStoryToAvg);
+	}
+
+	// 点一条角色剧情: 未开的要道具开启或提示原因, 开着的播放, 看完 MainScene 按 state 回到列表 (StoryView 的列表也用)
+	public static void Click(StoryModel _model, SceneSwitchState state)
+	{
         if (!_model.Config.CanEnter())
         {
             if (_model.NeedUseItem(StoryModel.GetRoleStory(_model.Config.get_role_id()).Current))
@@ -85,7 +91,7 @@ public class StoryIcon : MonoBehaviour {
                     AlertHelper.Open(AlertBtnType.OkAndCancel, new string[] {
 						TextConfig.Tr(49),
 						TextConfig.Tr(50 , config.item_name) },
-                        OpenOtherStory, null);
+                        () => OpenOtherStory(_model), null);
                 }
                 else
                 {
@@ -110,12 +116,17 @@ public class StoryIcon : MonoBehaviour {
         else
         {
             StoryRequest.CurrentAVG = _model;
-            NavigateController.SwitchState = SceneSwitchState.NormalStoryToAvg;
+            NavigateController.SwitchState = state;
             YLAVGView.SwitchToAVG(_model.Config.get_file_name());
         }
 	}
 
 	public void OpenOtherStory()
+	{
+		OpenOtherStory(_model);
+	}
+
+	static void OpenOtherStory(StoryModel _model)
 	{
 		int consumeID = _model.Config.get_cost().Unit.id;
 		long count = _model.Config.get_cost().Unit.num;

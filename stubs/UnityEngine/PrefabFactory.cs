@@ -9,7 +9,7 @@
 // else the engine component its name ends with ("BattleCamera": Camera), as the prefab of that name would; a
 // blank button (any Selectable) has its Image. A GameObject field's blank object (often a template the code
 // copies) carries the game's components that the code asks it for (GameObject.GetComponent), as the real one would.
-// Serialized string fields are loaded empty, never null, and such an on-demand component is filled before its Awake.
+// Serialized string fields, arrays and lists are loaded empty, never null, and such an on-demand component is filled before its Awake.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -163,6 +163,8 @@ namespace UnityEngine
                         list.Add(Blank(root, f.Name, ft.GetGenericArguments()[0], depth, owners));
                         f.SetValue(c, list);
                     }
+                    else if (f.GetValue(c) == null && (ft.IsArray && ft.GetArrayRank() == 1 || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                        f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); // loaded empty, never null
                 }
             }
         }

@@ -224,6 +224,7 @@ public class MultiBossTests
         game.Table("enemy_info", "[{\"enemy_info_id\":9001,\"enemy_name\":\"Dragon\",\"description\":\"A big dragon\",\"element\":2,\"resource_id\":1,\"scale\":1},"
             + "{\"enemy_info_id\":1001,\"enemy_name\":\"Aria\",\"element\":1,\"resource_id\":1,\"scale\":1}]");
         game.Table("trump", "[{\"trump_id\":1,\"trump_name\":\"Sun\",\"rarity\":1,\"element\":1,\"skill_id\":3001}]"); // the helper's
+        game.Table("trump_bup", "[]"); // the shipped break steps are for the shipped cards
         game.Table("battle_anim", "[{\"anim_id\":1,\"attack_range\":200,\"src_path\":\"attack1\",\"spine_anim\":\"attack\"}]");
         game.Table("battle", "[{\"wave_id\":1,\"battle_id\":101,\"enemy_ids\":[1],\"bg\":\"bg1\",\"bgm\":\"\"}]"); // Boss/BeginFight's
         game.Table("multiple_boss", "[{\"map_event_id\":20010101,\"boss_damage\":200,\"boss_time\":3600,\"enemy_id\":9001}]");
@@ -404,6 +405,7 @@ public class BossActivityTests
         game.Table("enemy", "[{\"enemy_id\":9001,\"enemy_info_id\":9001,\"level\":10,\"hp\":1000}]");
         game.Table("enemy_info", "[{\"enemy_info_id\":9001,\"enemy_name\":\"Dragon\",\"element\":2,\"resource_id\":1001},{\"enemy_info_id\":3101,\"enemy_name\":\"Guide\",\"resource_id\":1001}]");
         game.Table("trump", "[{\"trump_id\":1,\"trump_name\":\"Sun\",\"rarity\":1,\"element\":1,\"skill_id\":3001}]"); // the helper's
+        game.Table("trump_bup", "[]"); // the shipped break steps are for the shipped cards
         game.Table("activity_banner", "[{\"id\":1,\"event_name\":\"Raid\",\"enable\":1,\"sort\":1,\"resources\":0,\"Jump\":[],\"event_id\":9,"
             + "\"start_time\":0,\"end_time\":2000000000,\"Condition\":[]}]");
         game.Table("rule", "[{\"id\":2,\"event_type\":2,\"rule_description\":\"Hit it hard.\",\"pic\":\"\"},{\"id\":1,\"event_type\":2,\"rule_description\":\"A boss comes.\",\"pic\":\"\"},"

@@ -15,6 +15,7 @@ public class LotteryTests
         game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1,\"live2d\":\"role1\"}]");
         game.Table("trump", "[{\"trump_id\":3001,\"trump_name\":\"Star Blade\",\"rarity\":4,\"element\":1,\"gallery_id\":3001,\"skill_id\":1,\"resource_id\":1},"
             + "{\"trump_id\":3002,\"trump_name\":\"Moon Shield\",\"rarity\":2,\"element\":2,\"gallery_id\":3002,\"skill_id\":1,\"resource_id\":1}]");
+        game.Table("trump_bup", "[]"); // the shipped break steps are for the shipped cards
         game.Table("memory", "[{\"memory_id\":5001,\"name\":\"First Snow\",\"rarity\":2,\"resource_id\":1,\"description\":\"A winter day\",\"Position\":[0,0]}]");
         game.Table("skill", "[{\"skill_id\":1,\"resource_id\":1}]");
         game.Table("item", "[{\"item_id\":8,\"item_name\":\"Faith\",\"rarity\":1},{\"item_id\":9,\"item_name\":\"Gold\",\"rarity\":1},"

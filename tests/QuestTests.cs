@@ -55,6 +55,7 @@ public class QuestTests
     {
         game.Table("role", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"SkillIds\":[],\"role_bup\":0}]");
         game.Table("trump", "[{\"trump_id\":1,\"trump_name\":\"Sun\",\"rarity\":1,\"element\":1,\"skill_id\":1}]");
+        game.Table("trump_bup", "[]"); // the shipped break steps are for the shipped cards
         game.Table("skill", "[{\"skill_id\":1,\"skill_name\":\"Sun\"}]");
         game.Table("skin", "[{\"skin_id\":1001,\"resource_id\":1}]");
         game.Table("resources", "[{\"res_id\":1,\"spine\":\"role1\",\"live2d\":\"role1\",\"spine_skin\":\"default\",\"anim_id\":1},"

@@ -452,18 +452,13 @@ public class RolesTests
         }
     }
 
-    // Shield may break once (trump_bup 1), paying its row's soul and a card of its own kind.
-    private static readonly string[] BreakableCard = { "trump", System.IO.File.ReadAllText(System.IO.Path.Combine(Game.RepoRoot,
-        "002_Assets", "Resources", "Config", "trump.json")).Replace("\"trump_bup\":0,\"star\":2", "\"trump_bup\":1,\"star\":2"),
-        "trump_bup", "[{\"id\":1,\"star\":0,\"trump_id\":2002,\"hp_up\":30,\"Cost\":[{\"type\":\"soul\",\"id\":0,\"num\":10}]},"
-        + "{\"id\":2,\"star\":1,\"trump_id\":2002,\"hp_up\":30,\"Cost\":[{\"type\":\"soul\",\"id\":0,\"num\":20}]}]" };
-
-    // The card's info → its break (TrumpBreakView): the other Shield is the material, the player confirms, Trump/Evolution
+    // The card's info → its break (TrumpBreakView), on the shipped tables: Shield breaks twice (trump.json), its first step
+    // (trump_bup.json) adds 30 hp for 10 soul; the other Shield is the material, the player confirms, Trump/Evolution
     // is asked with both cards and the card comes back a star higher, its material gone.
     [Fact]
     public void ACardIsBrokenWithACardOfItsKind()
     {
-        using (var game = LogIn(null, BreakableCard))
+        using (var game = LogIn())
         {
             var info = TrumpInfo(game, "Shield");
             var prefab = Prefab<TrumpBreakView>();
@@ -471,6 +466,7 @@ public class RolesTests
             info.Evolution();
             Assert.True(game.RunUntil(() => game.View<TrumpBreakView>() != null), game.Log);
             var view = game.View<TrumpBreakView>();
+            Assert.Equal("2", view.BreakTimes.text);
             Assert.Equal("300", view.CurHp.text);
             Assert.Equal("330", view.NextHp.text);
             Assert.Equal("10", view.CostCount.text);
@@ -590,7 +586,7 @@ public class RolesTests
     [Fact]
     public void ALockedCardIsNotUsedToBreakAnother()
     {
-        using (var game = LogIn("[{\"ID\":10200111,\"description\":\"A locked card cannot be used\"}]", BreakableCard))
+        using (var game = LogIn("[{\"ID\":10200111,\"description\":\"A locked card cannot be used\"}]"))
         {
             var info = TrumpInfo(game, "Shield"); // t3
             info.Lock();

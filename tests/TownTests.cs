@@ -357,13 +357,16 @@ public class TownTests
     private const string Merge = "{{\"id\":{0},\"type\":{1},\"build_id\":121003,\"build_lv\":{2},\"day_limit\":0,\"ItemCost\":[{{\"type\":\"item\",\"id\":601,\"num\":1}}],"
         + "\"ExtraCost\":[{{\"type\":\"gold\",\"id\":0,\"num\":{3}}}],\"Reward\":[{{\"type\":\"{4}\",\"id\":{5},\"num\":1}}]}}";
 
+    // the shipped combine rows of the item and trump tabs: carrot soup, and the card Sword
     [Fact]
-    public void TheWorkshopsTrumpPageMergesACard()
+    public void TheWorkshopsItemAndTrumpPagesMerge()
     {
         using (var game = new Game("town-merge"))
         {
-            game.Table("combine", "[" + string.Format(Merge, 1, 1, 1, 50, "item", 602) + "," + string.Format(Merge, 3, 3, 1, 100, "trump", 2001) + "]");
             var view = OpenMerges(game);
+            view.OnTagChanged((int)MergeType.Item, null);
+            Assert.Equal("Carrot soup", view.ItemPage.ItemName.text);
+            Assert.Contains("50", view.ItemPage.CostGold.text);
             var page = view.TrumpPage;
             page.TrumpGrid = Game.List<HListController>(page, "Prefabs/Cell/ItemIconNew", new Vector2(600, 140));
             view.OnTagChanged((int)MergeType.Trump, null);
@@ -527,8 +530,7 @@ public class TownTests
     {
         using (var game = new Game("town"))
         {
-            // town level 1 levels up (town_lvup), level 2 is the last
-            game.Table("town_lvup", "[{\"town_id\":1,\"Cost\":[],\"cd\":600,\"role_stay\":0,\"Condition\":[],\"town_grade\":1}]");
+            // the shipped town_lvup: town level 1 levels up, level 2 is the last
             game.Table("text", "[{\"ID\":10300012,\"description\":\"Town Lv\"},{\"ID\":10300001,\"description\":\"Level up\"},"
                 + "{\"ID\":10300004,\"description\":\"Max\"},{\"ID\":10200065,\"description\":\"Finish now for {0} faith?\"}]");
             EnterTown(game);
@@ -733,8 +735,7 @@ public class TownTests
     {
         using (var game = new Game("town-roles"))
         {
-            // the town's role 1001 (GetTown role) and what it says when tapped (town_talk 1)
-            game.Table("town_talk", "[{\"id\":1,\"type\":1,\"role_id\":1001,\"Condition\":[],\"des\":\"Nice day!\",\"role_talk_id\":\"\",\"Reward\":[],\"voice\":\"\"}]");
+            // the town's role 1001 (GetTown role) and what it says when tapped (the shipped town_talk 1)
             EnterTown(game);
             var role = TilemapInterface.I.TileManager.AllRoles.Single();
             Assert.Equal(1001, role.ConfigId);

@@ -21,11 +21,7 @@ public class BookTests
             + "{\"item_id\":9,\"item_name\":\"Gold\"}]");
         // the roles' skin resource with the live2d that the story page's picture draws
         AddRows(game, "resources", "{\"res_id\":1,\"icon\":\"role1001\",\"fg\":\"character_1001\",\"spine\":\"role1\",\"live2d\":\"lina\"},{\"res_id\":2,\"fg\":\"BuildingIcon\"}");
-        // Aria's stories: three at the first step, two at the last; the player read 8001 and 8004 is open (Story/RoleStoryView)
-        var stories = new[] { "8001,1,Meeting", "8002,1,Quarrel", "8003,1,Silence", "8004,2,Promise", "8005,2,Farewell" }.Select(r => r.Split(','));
-        game.Table("story", "[" + string.Join(",", stories.Select(r => "{\"id\":" + r[0] + ",\"type\":1,\"step\":" + r[1]
-            + ",\"role_id\":1001,\"file_name\":\"story_test\",\"name\":\"" + r[2] + "\",\"yinyang\":[],\"yinyang_range\":[],\"Condition\":[],"
-            + "\"Cost\":[],\"Favor\":[],\"Reward\":[],\"resource_id\":1}")) + "]");
+        // Aria's stories (the shipped story.json): three at the first step, two at the last; the player read 8001 and 8004 is open (Story/RoleStoryView)
         AddRows(game, "role_eup", "{\"id\":2,\"star\":0,\"role_id\":1001,\"Cost\":[]}"); // the player's role has evolved once
         if (tables != null) tables(game);
         // a new run starts without the last run's rows: these two tables' own Reset (which the loader calls) keeps them

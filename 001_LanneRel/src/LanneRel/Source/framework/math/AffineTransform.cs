@@ -166,7 +166,10 @@ namespace live2d {
 			m[4]=m1[4]+(m2[4]-m1[4])*value;
 			m[5]=m1[5]+(m2[5]-m1[5])*value;
 
-			dist.SetFromParams(m);
+			dist.m00=m[0]; dist.m10=m[1];
+			dist.m01=m[2]; dist.m11=m[3];
+			dist.m02=m[4]; dist.m12=m[5];
+			dist.UpdateState();
 		}
 
 

@@ -12,6 +12,8 @@ public class HandlerCond
         RoleModel rm1 = RoleModel.Get(en.role_id.ToString());
         var config = EnemyInfoConfig.GetConfigByName(name2);
         RoleModel rm2 = RoleModel.Get(config.role_id.ToString());
+        if (rm1 == null || rm2 == null)
+            return false;
         return rm1.love > rm2.love;
     }
 

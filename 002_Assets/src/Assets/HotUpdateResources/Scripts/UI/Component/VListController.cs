@@ -86,9 +86,8 @@ public class VListController : TableViewController
         {
             cellIndex = 0;
         }
-        RowCount = cellIndex;
         CellSize = DataSource.OnCellSizeGet(this, 0);
-        float height = Mathf.Max(CellSize.y * RowCount + CellOffset.y, 0);
+        float height = Mathf.Max(CellSize.y * cellIndex + CellOffset.y, 0);
         _content.anchoredPosition = new Vector2(0, height);
     }
 }

@@ -70,6 +70,9 @@ public class UIEffect : MonoBehaviour {
     }
 
     public void OnDestroyEffect() {
+        UIEffectCamera.targetTexture = null;
+        Image.texture = null;
+        Destroy(texture);
         Destroy(UIEffectCamera.gameObject);
         Destroy(this.gameObject);
     }

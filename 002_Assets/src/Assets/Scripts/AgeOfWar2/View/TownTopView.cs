@@ -94,7 +94,7 @@ public class TownTopView : ViewController
 
  public void __Town_LvTown()
     {
-        VELDEBEXCd.EndTime = TownModel.User.next_level_time;
+        VELDEBEXCd.EndTime = TownModel.User.next_level_time - GameTimeTool.ServerTimeOffset;
     }
 
     public void __Town_QuickLvTown()

@@ -163,7 +163,7 @@ public class System_Buff : BattleECSSystem
         {
             foreach (var d in this.waitCutinBuffs)
             {
-                if (d.buff_id == buff.buff_id)
+                if (d != buff && d.buff_id == buff.buff_id)
                 {
                     var cfg = ConfigModel<SkillEffectConfig>.Get(buff.buff_id);
                     if (cfg.is_overlying == 0)
@@ -319,7 +319,7 @@ public class System_Buff : BattleECSSystem
                 int iTimes = (int) (buff.duration / buff.interval);
                 entity.Add.values[p.Key] += (int)(attack*p.Value / 1000f / iTimes);
             }
-            else
+            else if (buff.interval <= 0 || buff.time < buff.interval)
             {
                 entity.Add.values[p.Key] += p.Value;
             }
@@ -401,9 +401,9 @@ public class System_Buff : BattleECSSystem
         
         if (suck > 0)
         {
-            var cb = target.Spine.Unit.CreateDamageText(TargetConfig.HitConfig, Com_DamageData.DamageUnit.DamageType.Heal);
+            var cb = src.Spine.Unit.CreateDamageText(TargetConfig.HitConfig, Com_DamageData.DamageUnit.DamageType.Heal);
             cb.Value = suck;
-            cb.PlayDamage(target.Spine.Unit);
+            cb.PlayDamage(src.Spine.Unit);
         }
 
         if (absorb > 0)
@@ -437,6 +437,7 @@ public class System_Buff : BattleECSSystem
     private void RemoveBuff(BattleEntity entity, int idx)
     {
         Com_BuffData buff = entity.Buffs[idx];
+        if (!(buff.property[BuffType.absorbed] > 0 || buff.property[BuffType.reflect] > 0 || buff.property[BuffType.shield] > 0 || buff.property[BuffType.suck] > 0))
         foreach (var p in buff.property.values)
         {
             if (p.Key == BuffType.dot.ToString() || p.Key == BuffType.hot.ToString())

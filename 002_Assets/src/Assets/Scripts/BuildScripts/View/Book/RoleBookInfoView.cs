@@ -14,7 +14,7 @@ public class RoleBookInfoView : SubBookIntroduceInfoView<RoleConfig>
             //文案
             if (VELDEBEXIntroduceText != null) VELDEBEXIntroduceText.text = ConfigModel<RoleCharaGalleryConfig>.Get(config.role_id).synopsis;
             var roleModel = UserModel<RoleModel, RoleConfig>.Get(config.role_id);
-            Navigation.Bg.SetLive2d(roleModel.skin, roleModel.star, 390f);
+            if (roleModel != null) Navigation.Bg.SetLive2d(roleModel.skin, roleModel.star, 390f);
         }
     }
 

@@ -177,6 +177,12 @@ public class MultiChooser : MonoBehaviour {
     {
         HeadTexts = texts;
         _Choosed = currentChoose;
+        FirstState = false;
+        for (int i = 0, cnt = Mathf.Min(Heads.Count, texts.Length); i < cnt; i++)
+        {
+            Heads[i].SetInfo(texts[i], i);
+            Heads[i].SetSelect(_Choosed.Contains(i));
+        }
         if (currentChoose.Count < 1 || currentChoose.Contains(0))
         {
             ResetAll();

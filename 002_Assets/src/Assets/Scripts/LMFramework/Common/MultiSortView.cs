@@ -68,11 +68,11 @@ public class MultiSortView : ViewController
         BGTrans.sizeDelta = sizeDelt;
 
         var sortsize1 = Sort1Trans.sizeDelta;
-        sortsize1.y = GetSort1Height(Sort1Infos.Length);
+        sortsize1.y = GetSort1Height(Sort1Infos != null ? Sort1Infos.Length : 0);
         Sort1Trans.sizeDelta = sortsize1;
 
         var sortsize2 = Sort2Trans.sizeDelta;
-        sortsize2.y = GetSort2Height(Sort2Infos.Length);
+        sortsize2.y = GetSort2Height(Sort2Infos != null ? Sort2Infos.Length : 0);
         Sort2Trans.sizeDelta = sortsize2;
 
         var position2 = Sort2Trans.anchoredPosition;
@@ -103,8 +103,8 @@ public class MultiSortView : ViewController
     public float GetBGHeight()
     {
         float height = BGHeight;
-        var sort1 = GetSort1Height(Sort1Infos.Length);
-        var sort2 = GetSort2Height(Sort2Infos.Length);
+        var sort1 = GetSort1Height(Sort1Infos != null ? Sort1Infos.Length : 0);
+        var sort2 = GetSort2Height(Sort2Infos != null ? Sort2Infos.Length : 0);
         height += sort1;
         height += sort2;
         return height;

@@ -71,7 +71,7 @@ public class SingleSortView : ViewController
         BGTrans.sizeDelta = sizeDelt;
 
         var sortsize1 = Sort1Trans.sizeDelta;
-        sortsize1.y = GetSort1Height(Sort1Infos.Length);
+        sortsize1.y = GetSort1Height(num);
         Sort1Trans.sizeDelta = sortsize1;
         _callBack = callBack;
     }
@@ -97,7 +97,7 @@ public class SingleSortView : ViewController
     public float GetBGHeight()
     {
         float height = BGHeight;
-        var sort1 = GetSort1Height(Sort1Infos.Length);
+        var sort1 = GetSort1Height(Sort1Infos != null ? Sort1Infos.Length : 0);
         height += sort1;
         return height;
     }
@@ -105,8 +105,8 @@ public class SingleSortView : ViewController
     public float GetSort1Height(int length)
     {
         float height = Sort1Height;
-        var row = Sort1Infos.Length / RowCount;
-        var column = Sort1Infos.Length % RowCount;
+        var row = length / RowCount;
+        var column = length % RowCount;
         if (column != 0)
         {
             row += 1;

@@ -57,7 +57,7 @@ public sealed class Game : IDisposable
     /// <summary>
     /// From StartupScene through the account screen into MainScene, as a player logs in.
     /// </summary>
-    public void LogIn(string name = "player", string password = "secret")
+    public void LogIn(string name = "player@example.com", string password = "secret")
     {
         Start("StartupScene");
         Assert.True(RunUntil(() => View<StartupView>() != null), Log);

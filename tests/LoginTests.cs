@@ -12,9 +12,9 @@ public class LoginTests
     {
         using (var game = new Game())
         {
-            game.LogIn("player", "secret");
+            game.LogIn("player@example.com", "secret");
 
-            Assert.Contains("username=player&password=secret", Sent(game, "Auth/Login"));
+            Assert.Contains("username=player%40example.com&password=secret", Sent(game, "Auth/Login"));
             Assert.True(game.Requested("User/IntoGame"));
         }
     }
@@ -46,7 +46,7 @@ public class LoginTests
         using (var game = new Game("invite"))
         {
             var input = AccountScreen(game);
-            input.Name.text = "newcomer";
+            input.Name.text = "newcomer@example.com";
             input.PSW.text = "secret";
             input.OnLoginClick();
 
@@ -69,7 +69,7 @@ public class LoginTests
         using (var game = new Game("login-requestid-error"))
         {
             var input = AccountScreen(game);
-            input.Name.text = "player";
+            input.Name.text = "player@example.com";
             input.PSW.text = "secret";
             input.OnLoginClick();
 
@@ -112,7 +112,7 @@ public class LoginTests
         {
             game.Table("text", "[{\"ID\":10200024,\"description\":\"Enter a nickname\"},{\"ID\":10200001,\"description\":\"Not allowed\"}]");
             var input = AccountScreen(game);
-            input.Name.text = "newcomer";
+            input.Name.text = "newcomer@example.com";
             input.PSW.text = "secret";
             input.OnLoginClick();
 
@@ -307,14 +307,14 @@ public class LoginTests
         using (var game = new Game())
         {
             var input = AccountScreen(game);
-            input.Name.text = "fresh";
+            input.Name.text = "fresh@example.com";
             input.PSW.text = "pw1";
             input.OnRegistClick();
 
             Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log);
-            Assert.Contains("username=fresh", Sent(game, "Auth/Register"));
-            Assert.Contains("username=fresh", Sent(game, "Auth/Login"));
-            Assert.Equal("fresh", LocalData.GetString(LocalDataType.Account, string.Empty));
+            Assert.Contains("username=fresh%40example.com", Sent(game, "Auth/Register"));
+            Assert.Contains("username=fresh%40example.com", Sent(game, "Auth/Login"));
+            Assert.Equal("fresh@example.com", LocalData.GetString(LocalDataType.Account, string.Empty));
         }
     }
 

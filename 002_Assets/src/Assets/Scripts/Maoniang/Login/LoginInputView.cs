@@ -81,7 +81,7 @@ public class LoginInputView : ViewController
             TextChangedView.AddChangedAndShow(TextConfig.Tr(10200023));
             return false;
         }
-        if (CSharpExtensions.IsEmail(userName))
+        if (!CSharpExtensions.IsEmail(userName))
         {
             TextChangedView.AddChangedAndShow(TextConfig.Tr(10200002));
             return false;

@@ -62,6 +62,7 @@ public class StoryModel
         RoleStorys.Clear();
         TownStorys.Clear();
         MainStorys.Clear();
+        MainStoryHelper.MainStorys.Clear();
         ActivityStorys.Clear();
         StoryWithTypeSon.Clear();
 	}

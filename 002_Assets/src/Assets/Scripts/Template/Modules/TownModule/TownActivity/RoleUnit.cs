@@ -183,6 +183,11 @@ public class RoleUnit : MonoBehaviour
             if (!tile.CanBuild())
             {
                 tile = TilemapInterface.I.TileManager.GetFree(Pos);
+                if (tile == null)
+                {
+                    gameObject.SetActiveEx(false);
+                    return;
+                }
                 var posLocal = TilemapInterface.I.TilemapTouch.GetLocalPosWithCellPos(tile.Pos, (int)UICanvasOrder.VELDEBEXMapEntities);
                 posLocal.z = -transform.GetSiblingIndex();
                 transform.localPosition = posLocal;

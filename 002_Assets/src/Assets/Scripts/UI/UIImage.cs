@@ -153,6 +153,14 @@ public class UIImage : Image
             return;
         }
 
+        if (isAwake && !isDestroy)
+        {
+            AtlasLoadMgr.I.Unload(_atlas);
+            if (null != atlas)
+            {
+                AtlasLoadMgr.I.AddAssetRef(atlas);
+            }
+        }
         _atlas = atlas;
 
         if (null != _atlas)

@@ -114,6 +114,11 @@ public class UISpriteRenderer : MonoBehaviour
             return;
         }
 
+        if (isAwake && !isDestroy)
+        {
+            AtlasLoadMgr.I.Unload(_atlas);
+            AtlasLoadMgr.I.AddAssetRef(atlas);
+        }
         _atlas = atlas;
 
         if (null != _atlas)

@@ -165,6 +165,7 @@ public class UITexture : UnityEngine.UI.RawImage
         }
         else
         {
+            AssetsLoadMgr.I.RemoveCallBack(_texName, callback);
             AssetsLoadMgr.I.Destroy(texture);
         }
 

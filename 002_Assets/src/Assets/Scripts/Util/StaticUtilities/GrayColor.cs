@@ -28,7 +28,9 @@ public class GrayColor : MonoBehaviour {
         var graphics = transform.GetComponentsInChildren<Graphic>();
         foreach (var graphic in graphics)
         {
+            if (OldMaterials.ContainsKey(graphic)) continue;
             OldMaterials[graphic] = graphic.material;
+            if (isActiveAndEnabled) graphic.material = GrayMaterial;
         }
     }
 

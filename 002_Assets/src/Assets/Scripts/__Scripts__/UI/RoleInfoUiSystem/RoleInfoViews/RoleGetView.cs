@@ -99,8 +99,14 @@ public class RoleGetView : ViewController
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        var rt = camrea.targetTexture;
         rawImage.texture = null;
         camrea.targetTexture = null;
+        if (rt != null)
+        {
+            rt.Release();
+            UnityEngine.Object.Destroy(rt);
+        }
         if (RoleAudio.clip != null)
         {
             AudioLoadMgr.I.Destroy(RoleAudio.clip);

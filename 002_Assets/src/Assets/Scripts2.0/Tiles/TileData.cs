@@ -571,7 +571,10 @@ public class TileGroup
     public void RemoveRoad()
     {
         TileGroup lastGroup = Road.Links.Last.Value.LastGroup;
-        lastGroup.Road.Links.Last.Value.NextGroup = null;
+        if (lastGroup != null)
+        {
+            lastGroup.Road.Links.Last.Value.NextGroup = null;
+        }
         Road.Links.RemoveLast();
         if (Road.Links.Count == 0)
         {

@@ -107,7 +107,7 @@ public class RoleModel : UserModel<RoleModel, RoleConfig>
         foreach (var item in tempArray)
         {
             var tp = ConfigModel<SkinConfig>.Get(item);
-            if (tp != null)
+            if (tp != null && !skins.Contains(tp))
             {
                 skins.Add(tp);
                 SkinModel.Add(tp);

@@ -170,7 +170,7 @@ public class ActivityStoryBookView : SubTabBookBriefInfoView<StoryTownConfig>{
                 if (mainList == null) {
                     return 0;
                 }
-                return BookModel.ActivityBookDatas.Count;
+                return mainList.Count;
             case ActivityStoryViewHierarchy.Sub_Quest:
                 if (selectMainModel.gallery.ContainsKey("1"))
                     return selectMainModel.gallery["1"].Count;

@@ -430,13 +430,14 @@ namespace AVG
                         continue;
                     case 2:
                         if (c == "=") //key =1
-                            status = 2;
+                            status = 3;
                         else if (Regex.IsMatch(c, @"\S")) //key bnew={}
                         {
                             status = 1;
                             nowParam.value = "true";
                             _curTag.tagParams.Add(nowParam);
                             nowParam = new KSTagParamValue();
+                            nowParam.key += c;
                         }
                         continue;
                     case 3:
@@ -549,6 +550,8 @@ namespace AVG
 
             if (nowParam.key.Length > 0) //处理  key==1|123
             {
+                if (status == 1 || status == 2)
+                    nowParam.value = "true";
                 _curTag.tagParams.Add(nowParam);
             }
             return true;
@@ -730,7 +733,7 @@ namespace AVG
                 for (int j = 0, c = tag.tagParams.Count; j < c; j++)
                 {
                     KSTagParamValue param = tag.tagParams[j];
-                    if (param.value[0] == '%')
+                    if (!string.IsNullOrEmpty(param.value) && param.value[0] == '%')
                     {
                         string val = args.String(param.value.Substring(1));
                         if (val == string.Empty)

@@ -112,7 +112,7 @@ namespace AVG
         {
             if (data.ContainsKey(key))
             {
-                return double.Parse(data[key]);
+                return double.Parse(data[key], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
@@ -124,7 +124,7 @@ namespace AVG
         {
             if (data.ContainsKey(key))
             {
-                return float.Parse(data[key]);
+                return float.Parse(data[key], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {

@@ -52,6 +52,8 @@ namespace AVG
             if (time == 0)
             {
                 update(1);
+                if (onEnd != null)
+                    onEnd();
             }
             else
             {

@@ -179,7 +179,7 @@ public class BattleUnitInfoUI : MonoBehaviour {
 				int maxPage = Mathf.CeilToInt(buffIcons.Count / 4f);
 
 				_nextBuffParentIndex = _curBuffParentIndex + 1;
-				if (_nextBuffParentIndex == maxPage) {
+				if (_nextBuffParentIndex >= maxPage) {
 					_nextBuffParentIndex = 0;
 				}
 		         

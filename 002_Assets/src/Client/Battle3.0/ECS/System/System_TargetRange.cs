@@ -57,11 +57,12 @@ namespace CardGame.Battle
         {
             foreach (Com_Filter filter in targets.Filter)
             {
+                int filterTeam = team;
                 if(!filter.IsActorTeam)
                 {
-                    team = team == 0 ? 1 : 0;
+                    filterTeam = team == 0 ? 1 : 0;
                 }
-                Dictionary<int, BattleEntity> TargetCollection = team == 0 ?
+                Dictionary<int, BattleEntity> TargetCollection = filterTeam == 0 ?
                     ECS.EntityManager.users : ECS.EntityManager.GetEnemys();
                 switch (filter.Type)
                 {

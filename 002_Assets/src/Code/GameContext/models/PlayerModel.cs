@@ -455,6 +455,7 @@ public class PlayerModel
         int num = 0;
         UpdateValue(user_base, ref num, "ap");
         PlayerModel.ap -=num;
+        ap_updatetime = GameTimeTool.ServerTime() - (GameTimeTool.ServerTime() - ap_updatetime) % (ConfigModel<GameConfigConfig>.User.ap_recovery * 60);
 
         num = 0;
         UpdateValue(user_base, ref num, "gold");

@@ -65,18 +65,23 @@ public class ItemIconNew : TableViewCell
             case RewardType.memory:
             FrameBG.gameObject.SetActiveEx(false);
                 Frame.gameObject.SetActiveEx(true);
+                Element.gameObject.SetActiveEx(false);
                 Frame.spriteInfo = model.GetFrameBG();
                 break;
             case RewardType.trump:
                 Icon.SetNativeSize();
                 Frame.gameObject.SetActiveEx(true);
                 Element.gameObject.SetActiveEx(true);
+                FrameBG.gameObject.SetActiveEx(true);
                 FrameBG.spriteInfo = model.GetFrameBG();
                 Frame.spriteInfo = model.GetFrame();
                 Element.spriteInfo = model.GetElement();
                 break;
             default:
                 Icon.SetNativeSize();
+                FrameBG.gameObject.SetActiveEx(true);
+                Frame.gameObject.SetActiveEx(false);
+                Element.gameObject.SetActiveEx(false);
                 FrameBG.spriteInfo = model.GetFrameBG();
                 break;
         }

@@ -229,6 +229,7 @@ public class MainScene : NavigateController
 
             case SceneSwitchState.StoreToAvg:
                 {
+                    SwitchState = SceneSwitchState.Normal;
                     StoreRequest.GetRecord(() =>
                     {
                         this.OpenViewAsync<StoreMainView>(true, (ret) =>
@@ -294,6 +295,7 @@ public class MainScene : NavigateController
                 }
             case SceneSwitchState.MysteryShopToAvg:
                 {
+                    SwitchState = SceneSwitchState.Normal;
                     var data = ModelMgr.GetInstance().GetModel<MysteryShopData>();
                     if (data.IsOpen) {
                         MysteryShopRequest.GetItemList(() => {
@@ -301,6 +303,13 @@ public class MainScene : NavigateController
                             {
                                 OnStartFinished();
                             });
+                        });
+                    }
+                    else
+                    {
+                        this.OpenViewAsync<HomeView>(true, (ret3) =>
+                        {
+                            OnStartFinished();
                         });
                     }
                     break;

@@ -131,6 +131,7 @@ public class CRUnit
             case Type.role: return ConfigModel<RoleConfig>.Get(id).GetElementIcon();
             case Type.trump: return ConfigModel<TrumpConfig>.Get(id).GetElementIcon();
             case Type.memory: return GameImageTool.GetElementIcon(ConfigModel<MemoryConfig>.Get(id).element);
+            case Type.skin: return ConfigModel<RoleConfig>.Get(ConfigModel<SkinConfig>.Get(id).role_id).GetElementIcon();
             default: return GetItemConfig().GetElementIcon();
         }
     }

@@ -35,7 +35,8 @@ public class VELDEBEXButton : UIButton, IDragHandler, IEndDragHandler, IBeginDra
             }
             else
             {
-                image = new UIImage();
+                var found = GetComponent<UIImage>();
+                image = found != null ? found : gameObject.AddComponent<UIImage>();
                 return image as UIImage;
             }
         }

@@ -437,6 +437,8 @@ public class BattleUnit : ActionEventSendObject
         {
             text = CreateDamageText(hit.生成坐标配置, Com_DamageData.DamageUnit.DamageType.Miss);
             finalDamage = 0;
+            text.PlayDamage(this);
+            if (hit.连发 == 1) unit.damageFinished = true;
             return;
         }
 

@@ -59,7 +59,7 @@ public class TeamChooseView : ViewController
         QuestRequest.SetBattleEventId(config.event_id);
         BattleHelper.Type = BattleHelper.BattleType.QuestBattle;
         var eventModel = UserModel<MapEventModel, MapEventConfig>.Get(config.event_id);
-        if (config.RepeatBattle && eventModel.isExplored && PlayerModel.ap / config.Cost.Unit.num > 1)
+        if (config.RepeatBattle && eventModel.isExplored && config.Cost.Unit != null && PlayerModel.ap / config.Cost.Unit.num > 1)
         {
             Navigation.OpenViewAsync<MapEventInfoEnterView>(ViewHideType.None, (ret) =>
             {

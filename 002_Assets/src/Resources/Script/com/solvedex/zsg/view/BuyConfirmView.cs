@@ -521,7 +521,7 @@ public class BuyTrumpResultView : ViewController
 
         this.trumpIcon.SetNormalFrame(this.trumpConfig);
 
-        this.itemUnit = CRUnit.CopyUnit(roleModel.Config.Decompose.Unit);
+        this.itemUnit = CRUnit.CopyUnit(ConfigModel<RoleConfig>.Get(trumpConfig.role_id).Decompose.Unit);
         this.itemUnit.num = this.itemUnit.num * count;
         this.itemIcon.SetCrUnit(this.itemUnit);
     }
@@ -533,7 +533,7 @@ public class BuyTrumpResultView : ViewController
 
         this.trumpIcon.SetNormalFrame(this.trumpConfig);
 
-        this.itemUnit = CRUnit.CopyUnit(roleModel.Config.Decompose.Unit);
+        this.itemUnit = CRUnit.CopyUnit(ConfigModel<RoleConfig>.Get(trumpConfig.role_id).Decompose.Unit);
         this.itemUnit.num = this.itemUnit.num * count;
         this.itemIcon.SetCrUnit(this.itemUnit);
     }

@@ -100,7 +100,7 @@ public class RechargeStoreView : ViewController, ITableViewDataSource
         {
             return a1.sort.CompareTo(a2.sort);
         }
-        return 1;
+        return 0;
     }
 
     public Vector2 OnCellSizeGet(TableViewController table, int index)

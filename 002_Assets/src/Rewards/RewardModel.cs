@@ -222,7 +222,7 @@ public class RewardModel {
             case RewardType.role:
                 return ConfigModel<RoleConfig>.Get(id).description;
             case RewardType.trump:
-                return ConfigModel<TrumpConfig>.Get(id).description;
+                return UserModel<TrumpModel, TrumpConfig>.Get(uuid).Config.description;
             case RewardType.memory:
                 return ConfigModel<MemoryConfig>.Get(id).description;
             case RewardType.skin:

@@ -17,7 +17,7 @@ namespace Anim
 
         protected override void OnUpdate(float dt)
         {
-            if (dt > 0.9999)
+            if (dt > 0.9999 || float.IsNaN(dt))
             {
                 Time.timeScale = _oldTimeScale;
             }

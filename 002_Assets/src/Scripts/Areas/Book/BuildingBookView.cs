@@ -74,10 +74,11 @@ public class BuildingBookView : SubTabBookBriefInfoView<BuildingConfig>
 
     public override void OnCellDetailsClick()
     {
-        BuildingModel model = BuildingModel.List(false).FindEx(m => m.Config.build_id == CurrBookConfig.build_id);
+        var config = SelectedBookConfig;
+        BuildingModel model = BuildingModel.List(false).FindEx(m => m.Config.build_id == config.build_id);
         ViewController.Navigation.OpenViewAsync<BuildingInfoView>(false, ret =>
         {
-            ((BuildingInfoView)ret).SetModel(model, CurrBookConfig);
+            ((BuildingInfoView)ret).SetModel(model, config);
         });
     }
 

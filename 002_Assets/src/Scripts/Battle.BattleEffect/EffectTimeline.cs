@@ -95,7 +95,7 @@ public class EffectTimeline : MonoBehaviour {
         var compoents = GetComponents<MonoBehaviour>();
         foreach(var mono in compoents)
         {
-            if(mono as EffectActionHit != null) {
+            if(mono as EffectActionHit != null && (mono as EffectActionHit).特效 != null) {
                 GameObject hitEffect = GameObject.Instantiate((mono as EffectActionHit).特效, ECS.PreloadTrans);
                 hitEffect.transform.localPosition = new Vector3(-3000, -1000);
                 hitEffect.GetComponent<SpineEffectAutoRelease>().enabled = false;

@@ -73,7 +73,7 @@ public static class GameTimeTool
     {
         DateTime result = DT1970.AddSeconds(timespan);
         DateTime now = DateTime.Now;
-        if (result.Year > now.Year || result.Month > now.Month || result.Day > now.Day)
+        if (result.Date != now.Date)
         {
             return result.ToString("yyyy-MM-dd");
         }
@@ -305,7 +305,7 @@ public static class GameTimeTool
     private static bool CheckTimeCondition(int start, int end, JsonData week,JsonData hour)
     {
         int timestamp = ServerTime();
-        if (timestamp >= start && end > 0 && timestamp >= end) return false;
+        if (timestamp < start || (end > 0 && timestamp >= end)) return false;
 
         week.SetJsonType(JsonType.Array);
         IList<JsonData> weekdata = week.ToArray();

@@ -126,7 +126,10 @@ public class RoleRequest : Request
         {
             TakeItemTips[3] = _model.mood.ToString();
         }
-        FeedRecordModel.AddRecord(_model.config_id, ItemForRole.config_id, res["feel"].ToInt());
+        if (!res.IsArray)
+        {
+            FeedRecordModel.AddRecord(_model.config_id, ItemForRole.config_id, res["feel"].ToInt());
+        }
     }
 
     /// <summary>

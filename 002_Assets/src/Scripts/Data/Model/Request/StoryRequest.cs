@@ -135,7 +135,7 @@ public class StoryRequest : Request
         data.Add("story_id", CurrentAVG.Config.get_id());
         Post("Story/StoryOtherDone", data, (o) =>
         {
-            if (o.IsArray || !o["user_role"].IsArray || o["user_role"].ToArray().Count == 0)
+            if (o.IsArray || o["user_role"] == null || !o["user_role"].IsArray || o["user_role"].ToArray().Count == 0)
             {
                 return;
             }

@@ -48,6 +48,8 @@ public class MainStoryIcon : TableViewCell
         if (model.Config.get_reward() == null || model.Config.get_reward().Unit == null)
         {
             RewardGo.SetActiveEx(false);
+            if (this.MemoryIcon != null)
+                this.MemoryIcon.gameObject.SetActiveEx(false);
         }
         else
         {

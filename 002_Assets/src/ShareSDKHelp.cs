@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -31,11 +33,25 @@ public class ShareSDKHelp
     public void ShareByCaptureScreen(ShareData data)
     {
         data.localImagePath = PathInfo.DocumentPath + CaptureFile;
-        ScreenCapture.CaptureScreenshot(data.localImagePath);
+        GameObject runner = new GameObject("ShareCapture");
+        runner.AddComponent<CaptureRunner>().StartCoroutine(CaptureAndShare(data, runner));
+    }
+
+    private class CaptureRunner : MonoBehaviour
+    {
+    }
+
+    private IEnumerator CaptureAndShare(ShareData data, GameObject runner)
+    {
+        yield return new WaitForEndOfFrame();
+        Texture2D tex = ScreenCapture.CaptureScreenshotAsTexture();
+        File.WriteAllBytes(data.localImagePath, tex.EncodeToPNG());
+        UnityEngine.Object.Destroy(tex);
+        UnityEngine.Object.Destroy(runner);
         if (Sharer == null)
         {
             Utils.Log("ShareSDKHelp: 没有分享平台");
-            return;
+            yield break;
         }
         Sharer(data, (success, platform) =>
         {

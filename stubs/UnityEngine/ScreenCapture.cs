@@ -1,15 +1,11 @@
-// Stand-in for UnityEngine.ScreenCapture: nothing is rendered, so the screenshot is an empty file at the path asked for.
-using System.IO;
-
+// Stand-in for UnityEngine.ScreenCapture: nothing is rendered, so the screenshot is a blank texture of the screen's size.
 namespace UnityEngine
 {
     public static class ScreenCapture
     {
-        public static void CaptureScreenshot(string filename)
+        public static Texture2D CaptureScreenshotAsTexture()
         {
-            string dir = Path.GetDirectoryName(filename);
-            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
-            File.WriteAllBytes(filename, new byte[0]);
+            return new Texture2D(Screen.width, Screen.height);
         }
     }
 }

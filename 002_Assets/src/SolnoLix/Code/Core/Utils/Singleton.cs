@@ -42,6 +42,8 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
     
     protected void Dispose()
     {
+        if (mInstance != null && mInstance.gameObject != base.gameObject)
+            return;
         if (mInstance != null)
         {
             mInstance.UnInitialization();

@@ -83,7 +83,7 @@ public class SpineManager : MonoBehaviour
         }
         if (skin != string.Empty)
         {
-            skeletonAnimation.skeleton.SetSkin(skin);
+            skeletonAnimation.initialSkinName = skin;
         }
         skeletonAnimation.loop = true;
         skeletonAnimation.Initialize(true);
@@ -252,6 +252,7 @@ public class SpineManager : MonoBehaviour
                 Utils.LogError("找不到骨骼" + name);
                 return result;
             }
+            result = b;
             foreach (var item in b.Children)
             {
                 name = item.Data.Name;
@@ -279,6 +280,7 @@ public class SpineManager : MonoBehaviour
         if (name.IndexOf("&") == 0)
         {
             Bone b = FindBone(result, name.Substring(1));
+            result = b;
             foreach (var item in b.Children)
             {
                 name = item.Data.Name;

@@ -46,6 +46,8 @@ namespace UnityEngine.UI
 
         public virtual void SetAllDirty() { }
 
+        public virtual void SetVerticesDirty() { }
+
         public virtual void SetNativeSize() { }
 
         protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }

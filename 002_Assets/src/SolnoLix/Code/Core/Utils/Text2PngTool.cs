@@ -45,6 +45,7 @@ public class Text2PngTool : Text
         text = data.text;
         _isRefreshTexture = true;
         _callback = callback;
+        SetVerticesDirty();
     }
 
     /// <summary>
@@ -101,6 +102,7 @@ public class Text2PngTool : Text
                 }
             }
         }
+        Destroy(source);
         if (_callback != null)
             _callback(_textTexure);
     }

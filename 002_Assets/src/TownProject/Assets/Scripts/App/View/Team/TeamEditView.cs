@@ -158,6 +158,9 @@ public class TeamEditView : ViewController
             TextChangedView.AddChangedAndShow(TextConfig.Tr(11400001));
             return;
         }
+        int index = m_TeamIndex * 2;
+        this.m_Element = m_TeamSortStr[index] - '0';
+        m_TeamSortType = (TeamSortType)(m_TeamSortStr[index + 1] - '0');
         Navigation.OpenViewAsync<SortView>(false, ret =>
         {
             var view = ret as SortView;

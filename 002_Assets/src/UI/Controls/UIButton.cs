@@ -55,6 +55,7 @@ public class UIButton : Button
         {
             disabledSpriteInfo._atlas = atlas;
             _RefreshDisabledSprite();
+            spriteState = newSpriteState;
         }
         else
         {
@@ -92,6 +93,7 @@ public class UIButton : Button
         {
             highlightedSpriteInfo._atlas = atlas;
             _RefreshHighlightedSprite();
+            spriteState = newSpriteState;
         }
         else
         {
@@ -130,6 +132,7 @@ public class UIButton : Button
         {
             pressedSpriteInfo._atlas = atlas;
             _RefreshPressedSprite();
+            spriteState = newSpriteState;
         }
         else
         {

@@ -72,6 +72,7 @@ public class WareHouseTrumpPage : ViewController, ITableViewDataSource
 		this._increase = ((down <= 0) ? 1 : -1);
 		LocalData.SetInt(LocalDataType.WareHouseTrumpSortType, sortType);
 		LocalData.SetInt(LocalDataType.WareHouseTrumpIncrease, this._increase);
+		this.RefreshUI();
 	}
 
 	public override void RefreshUI()

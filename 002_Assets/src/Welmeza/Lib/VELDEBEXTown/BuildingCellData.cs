@@ -37,7 +37,7 @@ public class BuildingCellData
         // 可建造数量
         if (Model == null)
         {
-            return false;
+            return Config.GetLvup(0).BuildCost.HaveEnough(1);
         }
 
         return Model.LevelUpConfig.BuildCost.HaveEnough(1);

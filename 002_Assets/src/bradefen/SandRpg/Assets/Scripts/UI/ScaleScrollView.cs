@@ -49,8 +49,8 @@ public class ScaleScrollView : ScrollRect
             }
             else
 			{
-               content.localScale = new Vector3(scale, scale, 0f);
-				var diff = offsetGlobal * scale;
+               content.localScale = new Vector3(scale, scale, startScale.z);
+				var diff = offsetGlobal * (scale / startScale.x);
                 content.position = transform.position - diff;
 			}		
         }

@@ -45,6 +45,10 @@ public class TipsBar : MonoBehaviour
 			gameObject.SetActiveEx(false);
 		});
 
+		if (_seq == null || !_seq.IsActive() || _seq.IsComplete())
+		{
+			_seq = DOTween.Sequence();
+		}
 		_seq.Append(startSeq);
 		_seq.Append(cMove);
 		_seq.Append(wMove);

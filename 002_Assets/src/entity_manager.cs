@@ -59,7 +59,7 @@ public class EntityManager
         int num2 = this.users.Count;
         foreach (KeyValuePair<int, BattleEntity> current in this.users)
         {
-            if (Utils.Rand.Next() % num2 <= num)
+            if (Utils.Rand.Next() % (num2 - num) == 0)
             {
                 return current.Value;
             }

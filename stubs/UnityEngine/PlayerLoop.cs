@@ -1,7 +1,8 @@
 // The stand-in's player loop (the part of the Unity player that calls scripts each frame): Step() runs one
 // frame: Start before the first Update of each enabled behaviour of an active object, Update, Invoke timers,
 // coroutines, LateUpdate, end-of-frame coroutines and the destroys of the frame. The host program and the tests
-// drive it; other stand-ins (tweens) hook in through the Updating and LateUpdating events.
+// drive it; other stand-ins (tweens) hook in through the Updating and LateUpdating events. As Unity's
+// UnitySynchronizationContext does, an await on the loop's thread continues there, after the scripts' Update.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +25,17 @@ namespace UnityEngine
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
         private static readonly List<(Object obj, float due)> _destroys = new List<(Object, float)>();
+        private static readonly MainThreadContext _context = new MainThreadContext();
+
+        private sealed class MainThreadContext : System.Threading.SynchronizationContext
+        {
+            internal readonly Queue<Action> posted = new Queue<Action>();
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state)
+            {
+                lock (posted) posted.Enqueue(() => d(state));
+            }
+        }
 
         // seconds of one frame (Time.unscaledDeltaTime); Time.deltaTime is this times Time.timeScale
         public static float frameTime = 1f / 30f;
@@ -43,6 +55,7 @@ namespace UnityEngine
         public static void Step()
         {
             if (realTime) System.Threading.Thread.Sleep((int)(frameTime * 1000));
+            System.Threading.SynchronizationContext.SetSynchronizationContext(_context);
             Time.Advance(frameTime);
             FlushDestroys(false);
             SafeRun(FrameStarting);
@@ -54,6 +67,7 @@ namespace UnityEngine
                 if (mb.started && mb.isActiveAndEnabled) mb.Call("Update");
 
             SafeRun(Updating);
+            RunPosted();
             RunInvokes();
             ResumeCoroutines(false);
 
@@ -93,6 +107,14 @@ namespace UnityEngine
                 try { d(); }
                 catch (Exception e) { Debug.LogException(e); }
             }
+        }
+
+        // what was posted before this frame's turn; what that posts runs the next frame
+        private static void RunPosted()
+        {
+            Action[] work;
+            lock (_context.posted) { work = _context.posted.ToArray(); _context.posted.Clear(); }
+            foreach (var a in work) SafeRun(a);
         }
 
         // ---- destroy ----
@@ -233,6 +255,8 @@ namespace UnityEngine
             _coroutines.Clear();
             _invokes.Clear();
             _destroys.Clear();
+            lock (_context.posted) _context.posted.Clear();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(_context);
             Time.ResetClock();
         }
     }

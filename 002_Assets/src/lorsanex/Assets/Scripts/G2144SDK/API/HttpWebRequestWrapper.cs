@@ -103,7 +103,7 @@ public class HttpWebRequestWrapper
     /// <summary>
     /// 发出请求并回调; showLoading 为 true 时请求期间显示加载界面
     /// </summary>
-    public void Execute(bool showLoading = false)
+    public async void Execute(bool showLoading = false)
     {
         EasyHttpResponse resp = new EasyHttpResponse();
         if (string.IsNullOrEmpty(mUrl) || !(mUrl.StartsWith("http://") || mUrl.StartsWith("https://")))
@@ -119,10 +119,10 @@ public class HttpWebRequestWrapper
             try
             {
                 HttpResponseMessage msg = mForm == null
-                    ? Client.GetAsync(mUrl).Result
-                    : Client.PostAsync(mUrl, new FormUrlEncodedContent(mForm)).Result;
+                    ? await Client.GetAsync(mUrl)
+                    : await Client.PostAsync(mUrl, new FormUrlEncodedContent(mForm));
                 resp.StatusCode = (int)msg.StatusCode;
-                resp.Text = msg.Content.ReadAsStringAsync().Result;
+                resp.Text = await msg.Content.ReadAsStringAsync();
             }
             catch (Exception e)
             {

@@ -338,6 +338,8 @@ public class Login2144View : ViewController
     {
         if (IsAuthentication)
         {
+            mCurAccount = UserNameInputField.text;
+            mCurPwd = PasswordInputField_Register.text;
             RealNameInputField.text = string.Empty;
             IdInputField.text = string.Empty;
 

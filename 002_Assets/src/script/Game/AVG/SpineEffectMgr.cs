@@ -117,7 +117,7 @@ public class SpineEffectMoveToTarget : MonoBehaviour
             _end = Target.transform.position + TargetOffset;
             if (Time == 0)
             {
-                transform.position = _start;
+                transform.position = _end;
                 Target = null;
             }
         }

@@ -72,6 +72,7 @@ public class ChatBoardIcon : TableViewCell
                 SetEmoteMessage();
                 break;
             case MessageBoardType.String:
+                UnityEngineExtensions.SetActiveEx(NewTipGo, false);
                 UnityEngineExtensions.SetActiveEx(MessageGo, true);
                 UnityEngineExtensions.SetActiveEx(EmoIcon.gameObject, false);
                 UnityEngineExtensions.SetActiveEx(Message.gameObject, true);
@@ -180,7 +181,7 @@ public class ChatBoardIcon : TableViewCell
 
         //文本较短不扩展
         length -= OriginColumnCount * TextRowCount;
-        if (length <= OriginColumnCount * TextRowCount)
+        if (length <= 0)
         {
             return MinCellSize;
         }

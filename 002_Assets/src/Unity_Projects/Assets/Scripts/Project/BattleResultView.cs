@@ -403,7 +403,7 @@ public class BattleResultView : ViewController, ITableViewDataSource
 
     public void OnAgainBattleClick()
     {
-        if (PlayerModel.ap < QuestRequest.BattleCfg.Cost.Unit.num)
+        if (QuestRequest.BattleCfg.Cost.Unit != null && PlayerModel.ap < QuestRequest.BattleCfg.Cost.Unit.num)
         {
             ViewController.Navigation.OpenViewAsync<EnergyTipView>(false);
             return;

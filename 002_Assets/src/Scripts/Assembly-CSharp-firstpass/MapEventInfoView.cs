@@ -58,7 +58,7 @@ public class MapEventInfoView : ViewController, ITableViewDataSource
 
             WaveCount.text = BattleConfig.GetWaveCount(_config.battle_id).ToString();
             Level.text = _config.enemy_level.ToString();
-            this.Cost.text = _config.Cost.Unit.num.ToString();
+            this.Cost.text = _config.Cost.Unit == null ? "0" : _config.Cost.Unit.num.ToString();
 
             BossBg.SetActiveEx(false);
             BG.SetActiveEx(true);

@@ -232,6 +232,53 @@ public class BattleTests
         }
     }
 
+    // A buff of the given property on the unit, as a skill puts it on.
+    private static void Put(BattleECS ecs, BattleEntity unit, BuffType property, int value, int interval, int duration)
+    {
+        var damage = new Com_DamageData();
+        damage.buffs[unit] = new List<SkillEffectConfig> { new SkillEffectConfig { buff_id = 4103, type = 2, is_overlying = 1, interval = interval,
+            duration = duration, buff_anim = "", PropertyRate = new Operation { new OperationUnit { name = property, value = value } } } };
+        ecs.Buff.AddBuff(unit, damage);
+    }
+
+    // A buff that ticks (an interval) raises its stat once, not at each tick, and gives it back when it wears off.
+    [Fact]
+    public void ATickingBuffRaisesItsStatOnceAndGivesItBack()
+    {
+        using (var game = new Game("battle-skill"))
+        {
+            var ecs = StartFight(game);
+            BattleEntity aria = ecs.EntityManager.users.Values.First(u => u.Info.name == "Aria");
+            int defense = ecs.GetParam(aria, BuffType.defense);
+            Put(ecs, aria, BuffType.defense, 100, 500, 2000);
+
+            Assert.True(game.RunUntil(() => aria.Buffs.Any(b => b.buff_id == 4103 && b.time > 1f), 3000), game.Log);
+            Assert.Equal(defense + 100, ecs.GetParam(aria, BuffType.defense));
+            Assert.True(game.RunUntil(() => !aria.Buffs.Any(b => b.buff_id == 4103), 3000), game.Log);
+            Assert.Equal(defense, ecs.GetParam(aria, BuffType.defense));
+        }
+    }
+
+    // Life steal heals the attacker by its share of the damage, not the foe that takes the damage.
+    [Fact]
+    public void LifeStealHealsTheAttacker()
+    {
+        using (var game = new Game("battle-skill"))
+        {
+            var ecs = StartFight(game);
+            BattleEntity aria = ecs.EntityManager.users.Values.First(u => u.Info.name == "Aria");
+            BattleEntity slime = ecs.EntityManager.enemys[0].Values.First();
+            Assert.True(game.RunUntil(() => aria.Spine.Unit != null && slime.Spine.Unit != null, 3000), game.Log);
+            Put(ecs, aria, BuffType.suck, 500, 0, 10000);
+            aria.Unit.values[BuffType.hp] = aria.Unit.hp_max / 2;
+            slime.Unit.values[BuffType.hp] = slime.Unit.hp_max / 2;
+
+            Assert.Equal(100, ecs.Buff.CalculateDamage(aria, slime, 100));
+            Assert.Equal(aria.Unit.hp_max / 2 + 50, ecs.GetHp(aria));
+            Assert.Equal(slime.Unit.hp_max / 2, ecs.GetHp(slime));
+        }
+    }
+
     // The team's trump card (begin answer's trumps: Sword, skill Storm with power 30) and the skills that go off by
     // other triggers: the slime's Ooze (hit_times:3), Brio's sub-skill Cheer (+100 attack to the team from the start).
     private static void TrumpTables(Game game)
@@ -519,6 +566,21 @@ public class BattleTests
             Assert.False(check(aria, trump));
             trump.IsWaitDone = true;
             Assert.True(check(aria, trump));
+        }
+    }
+
+    // A target range of two filters on the other side ("all:1;all:1"): both take the foes, none of the caster's team.
+    [Fact]
+    public void EachFilterOfATargetRangeTakesTheSideItNames()
+    {
+        using (var game = new Game("battle-skill"))
+        {
+            var ecs = StartFight(game);
+            BattleEntity aria = ecs.EntityManager.users.Values.First(u => u.Info.name == "Aria");
+            var targets = new List<BattleEntity>();
+            ecs.Target.Get(aria, ecs.Target.Create("all:1;all:1"), aria.Team.team, targets, BuffType.none);
+            Assert.NotEmpty(targets);
+            Assert.DoesNotContain(targets, t => ecs.EntityManager.users.ContainsValue(t));
         }
     }
 }

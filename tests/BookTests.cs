@@ -262,6 +262,9 @@ public class BookTests
             Assert.Equal("Bakes bread", info.VELDEBEXIntroduceText.text);
             Assert.Equal(5001, info.Icon.GetComponentInChildren<BuildingUnit>().Config.build_id); // the building drawn
             Assert.StartsWith("type=6&", LastGalleryAsk(game));
+            cells.Single(c => c.InfoNode.activeSelf).OnCellClick(); // the selected one again: its details
+            Assert.True(game.RunUntil(() => game.View<BuildingInfoView>() != null), game.Log);
+            Assert.Equal("Bakery", game.View<BuildingInfoView>().BuildName.text);
 
             game.View<BuildingBookView>().TabHeader.OnHeadClick(1);
             Assert.True(game.RunUntil(() => Shown<BuildingBookItem>().Count == 1), game.Log);

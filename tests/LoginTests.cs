@@ -231,10 +231,44 @@ public class LoginTests
                 // the test's own call: the 2144 service, here the test's server, signs the account in
                 G2144PCSDKAPIInterface.ApiHost = game.Server.Url;
                 view.OnLoginClick();
+                Assert.NotNull(game.View<LoadingView>()); // shown while the 2144 service answers
                 Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log);
                 Assert.Contains("username=player2144", Sent(game, "user/login"));
                 Assert.Contains("pid=2144-7", Sent(game, "Sdk/Login"));
                 Assert.Equal("player2144", PlayerPrefs.GetString("PC_AUTO_USERNAME_KEY"));
+            }
+            finally
+            {
+                LanraLor.IsChannelBuild = false;
+                Application.platform = RuntimePlatform.Android;
+                G2144PCSDKAPIInterface.ApiHost = string.Empty;
+            }
+        }
+    }
+
+    [Fact]
+    public void OnThePc2144BuildANewAccountIsRegisteredUnderTheNameTyped()
+    {
+        using (var game = new Game("login-channel"))
+        {
+            LanraLor.IsChannelBuild = true;
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            try
+            {
+                LoginScreen(game).OnTouchScreenClick();
+                Assert.True(game.RunUntil(() => game.View<Login2144View>() != null), game.Log);
+                var view = game.View<Login2144View>();
+                // a real prefab holds the register page's two steps: account, then real name
+                view.RegisterSteps = new[] { new GameObject("Account"), new GameObject("RealName") };
+                G2144PCSDKAPIInterface.ApiHost = game.Server.Url;
+                view.UserNameInputField.text = "newbie";
+                view.PasswordInputField_Register.text = "pw2";
+                view.OnNextBtnClick();
+                view.RealNameInputField.text = "Li";
+                view.IdInputField.text = "110101";
+                view.OnRegisterBtnClick();
+                Assert.True(game.RunUntil(() => game.Requested("user/register")), game.Log);
+                Assert.Contains("username=newbie", Sent(game, "user/register"));
             }
             finally
             {

@@ -166,6 +166,28 @@ public class QuestTests
         }
     }
 
+    // A side event that costs nothing (map_event Cost []), repeatable and done once already, picks a team for one battle.
+    [Fact]
+    public void AFreeRepeatableEventDoneBeforePicksATeam()
+    {
+        using (var game = new Game("quest-auto"))
+        {
+            Tables(game);
+            game.Table("map_event", "[" + MainEvent + "," + MainEvent.Replace("10010101,\"event_name\":\"First battle", "10010102,\"event_name\":\"Side battle")
+                .Replace("\"event_type\":1", "\"event_type\":2").Replace("[{\"type\":\"ap\",\"id\":0,\"num\":5}]", "[]") + "]");
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(game.Server.DataFolder, "Quest"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(game.Server.DataFolder, "Quest", "Map.json"),
+                "{\"code\":0,\"msg\":\"\",\"data\":{\"100101\":{\"10010102\":1}}}");
+            var quest = OpenMap(game);
+            quest.OnClickPoint(100101);
+            Assert.True(game.RunUntil(() => game.View<MapEventListView>() != null), game.Log);
+            var list = game.View<MapEventListView>();
+            Assert.True(game.RunUntil(() => list.Grid.GetUsedCells().Count > 0), game.Log);
+            list.OnCellClick(list.Grid, list.Grid.GetUsedCells()[0]);
+            Assert.True(game.RunUntil(() => game.View<TeamChooseView>() != null), game.Log);
+        }
+    }
+
     // A side event (map_event event_type 2) whose prev event is not cleared yet shows its lock, naming that event,
     // and a click on it opens nothing: no team choice, no helper request.
     [Fact]

@@ -456,6 +456,11 @@ public class RolesTests
             var cell = view.Table.GetUsedCells().Cast<ItemIconNew>().Single(); // the answer's feel 1: favoured
             Assert.True(cell.Element.gameObject.activeSelf);
             Assert.Equal("feed_1", cell.Element.spriteInfo._spriteName);
+
+            // an empty answer (data []) still tells the gift
+            System.IO.File.WriteAllText(System.IO.Path.Combine(game.Server.DataFolder, "Role", "TakeItem.json"), "{\"code\":0,\"msg\":\"\",\"data\":[]}");
+            cell.OnCellClick();
+            Assert.True(game.RunUntil(() => Game.Tips().Contains("Aria's love 15→15")), game.Log);
         }
     }
 
@@ -531,6 +536,23 @@ public class RolesTests
             Assert.Contains("t2", Sent(game, "Trump/Sell"));
             Assert.Null(TrumpModel.Get("t2"));
             Assert.Equal("2/" + PlayerModel.trump_max, page.LimitCount.text);
+        }
+    }
+
+    // The cards page's sort: the order the player confirms in SortView shows on the page at once.
+    [Fact]
+    public void TheWarehouseCardsShowTheSortThePlayerConfirms()
+    {
+        using (var game = LogIn())
+        {
+            var page = CardsPage(Open<WareHouseListView>(game, h => h.OnClickWareHouse()));
+            Assert.Equal("Time got↓", page.SortText.text);
+            page.Sort();
+            Assert.True(game.RunUntil(() => game.View<SortView>() != null), game.Log);
+            game.View<SortView>().OnClickTab1(2, null); // Rarity
+            game.View<SortView>().OnConfirm();
+            Assert.True(game.RunUntil(() => game.View<SortView>() == null), game.Log);
+            Assert.Equal("Rarity↓", page.SortText.text);
         }
     }
 
@@ -628,6 +650,24 @@ public class RolesTests
             Assert.Single(Cells<ItemIcon>(game, page.Table));
             page.OnClickTypeTag(2, null); // ItemModelType.Evo: item_type 3
             Assert.Empty(Cells<ItemIcon>(game, page.Table));
+        }
+    }
+
+    // A role's answer that carries her skins again (Role/Strengthen's user_role): her skin list shows each once.
+    [Fact]
+    public void ARolesAnswerLeavesEachSkinInHerListOnce()
+    {
+        using (var game = LogIn(null, "skin", Skins))
+        {
+            System.IO.File.WriteAllText(System.IO.Path.Combine(game.Server.DataFolder, "Role", "Strengthen.json"),
+                "{\"code\":0,\"msg\":\"\",\"data\":{\"success\":1,\"user_role\":{\"1001\":{\"level\":2,\"skins\":[1001,1003,1004]}}}}");
+            var info = RoleInfo(game, "Aria");
+            RoleRequest.RoleStrength(UserModel<RoleModel, RoleConfig>.Get("1001"), 1, 100);
+            Assert.True(game.RunUntil(() => UserModel<RoleModel, RoleConfig>.Get("1001").level == 2), game.Log);
+            info.OnWaiGuanClick();
+            Assert.True(game.RunUntil(() => game.View<SkinListView>() != null), game.Log);
+            var cells = Cells<SkinListIcon>(game, game.View<SkinListView>().Grid);
+            Assert.Equal(new[] { "Aria", "Bride", "Summer" }, cells.Select(c => c.Name.text).ToArray());
         }
     }
 }

@@ -27,7 +27,9 @@ public class StoreTests
             + "{\"goods_id\":3,\"cate_id\":1,\"parent_cate_id\":3,\"sort\":1,\"goods_name\":\"Potion\",\"Reward\":[{\"type\":\"item\",\"id\":101,\"num\":1}],"
             + "\"Cost\":[{\"type\":\"friendly\",\"id\":0,\"num\":10}],\"stock\":2,\"stock_refresh_type\":0,\"enabled\":1},"
             + "{\"goods_id\":4,\"cate_id\":1,\"parent_cate_id\":2,\"sort\":1,\"goods_name\":\"Aria's dress\",\"Reward\":[{\"type\":\"skin\",\"id\":1001,\"num\":1}],"
-            + "\"Cost\":[{\"type\":\"faith\",\"id\":0,\"num\":10}],\"stock\":1,\"stock_refresh_type\":0,\"enabled\":1}]");
+            + "\"Cost\":[{\"type\":\"faith\",\"id\":0,\"num\":10}],\"stock\":1,\"stock_refresh_type\":0,\"enabled\":1},"
+            + "{\"goods_id\":5,\"cate_id\":1,\"parent_cate_id\":4,\"sort\":2,\"goods_name\":\"Sword\",\"Reward\":[{\"type\":\"trump\",\"id\":2001,\"num\":1}],"
+            + "\"Cost\":[{\"type\":\"faith\",\"id\":0,\"num\":1}],\"stock\":-1,\"stock_refresh_type\":0,\"enabled\":1}]");
     }
 
     // Logs in and opens the shop of a tag from StoreMainView as the player does from home.
@@ -251,6 +253,46 @@ public class StoreTests
             Assert.Equal("Aria", buy.Name.text);
             Assert.Equal("A swordswoman", buy.Info.text);
             Assert.Equal("10", buy.Used.text);
+        }
+    }
+
+    // Back in MainScene from the story of a memory bought in the store, its shop opens once; from one bought in the
+    // mystery shop that closed meanwhile, home opens.
+    [Fact]
+    public void BackFromAShopsStoryItsShopOpensOnceOrHomeWhenItClosed()
+    {
+        using (var game = new Game("store"))
+        {
+            LogIn(game);
+            NavigateController.SwitchState = SceneSwitchState.StoreToAvg;
+            NavigateController.SwitchScene<MainScene>();
+            Assert.True(game.RunUntil(() => game.View<StoreView>() != null, 600), game.Log);
+            Assert.Equal(SceneSwitchState.Normal, NavigateController.SwitchState);
+
+            ModelMgr.GetInstance().GetModel<MysteryShopData>().Disable();
+            NavigateController.SwitchState = SceneSwitchState.MysteryShopToAvg;
+            NavigateController.SwitchScene<MainScene>();
+            Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 600), game.Log);
+            Assert.Equal(SceneSwitchState.Normal, NavigateController.SwitchState);
+        }
+    }
+
+    // Two of a card whose role the player lacks: the first is the card, the second comes as the role's shards (Decompose).
+    [Fact]
+    public void TwoCardsOfAMissingRoleShowTheSecondAsShards()
+    {
+        using (var game = new Game("store"))
+        {
+            game.Table("role", "[{\"role_id\":1001,\"role_name\":\"Aria\",\"rarity\":3,\"element\":1,\"skin_default\":1001,\"SkillIds\":[],"
+                + "\"role_bup\":0,\"Decompose\":[{\"type\":\"item\",\"id\":101,\"num\":5}]}]");
+            var buy = Choose(game, OpenShop(game, m => m.OnRoleCoinClick()), "Sword");
+            buy.CountInput.onValueChanged.AddListener(buy.InputChange); // wired by the prefab
+            buy.CountInput.text = "2";
+            buy.BtnOk.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(game.RunUntil(() => game.View<BatchRewardListView>() != null), game.Log);
+            game.View<BatchRewardListView>().OnCloseClick(); // the answer's rewards first
+            Assert.True(game.RunUntil(() => game.View<BuyTrumpResultView>() != null), game.Log);
+            Assert.Equal("x5", game.View<BuyTrumpResultView>().itemIcon.Count.text);
         }
     }
 

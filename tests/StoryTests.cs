@@ -223,6 +223,21 @@ public class StoryTests
             lock (game.Server.Requests) Assert.Contains("story_id=8001", game.Server.Requests.Last(r => r.Key == "Story/StoryLineDone").Value);
         }
     }
+
+    // A bare flag before another key: [role hide name=Lina] takes Lina off the stage.
+    [Fact]
+    public void AFlagBeforeAnotherKeyKeepsThatKeyWhole()
+    {
+        using (var game = new Game())
+        {
+            StartGame(game);
+            Story(game, "story_flag", "[role name=Lina]\n[role hide name=Lina]\n短句。[p]\n");
+
+            Assert.True(YLAVGView.SwitchToAVG("story_flag"));
+            Assert.True(game.RunUntil(() => game.View<YLAVGView>() != null && PageRead()));
+            Assert.Null(AVG.AVGObjectManager.I.GetItem("Lina"));
+        }
+    }
 }
 
 // The guide: User/IntoGame's guide_force holds the step a player's guide stopped at; after the login the step (GuideConfig)

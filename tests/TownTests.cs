@@ -748,6 +748,21 @@ public class TownTests
     }
 
     [Fact]
+    public void ARoleWithNoFreeTileLeftIsPutAway()
+    {
+        using (var game = new Game("town-roles"))
+        {
+            EnterTown(game);
+            var role = TilemapInterface.I.TileManager.AllRoles.Single();
+            var manager = TilemapInterface.I.TileManager;
+            foreach (var tile in manager.AllTiles.Values) tile.SetConfig(manager.DisableLand, 0, false); // no tile left to stand on
+            Run(game, () => false, 3);
+            Assert.False(role.gameObject.activeSelf);
+            Assert.DoesNotContain("RoleUnit.Update", game.Log);
+        }
+    }
+
+    [Fact]
     public void ARoadIsDrawnTileByTileFromItsEnd()
     {
         using (var game = new Game("town"))

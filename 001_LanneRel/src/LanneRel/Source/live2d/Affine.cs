@@ -17,7 +17,7 @@ namespace live2d
 		public bool reflectY;
 
 		// 复制
-		public void cw(Affine src)
+		public void copyFrom(Affine src)
 		{
 			originX = src.originX;
 			originY = src.originY;

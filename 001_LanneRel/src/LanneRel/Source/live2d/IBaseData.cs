@@ -56,7 +56,7 @@ namespace live2d
 				_data.setInterpolatedOpacity(1f);
 				return;
 			}
-			_data.setInterpolatedOpacity(l.interpolateFloat(mdc, pivotMgr, ret, pivotOpacity));
+			_data.setInterpolatedOpacity(UtInterpolate.interpolateFloat(mdc, pivotMgr, ret, pivotOpacity));
 		}
 
 		public abstract int getType();

@@ -69,13 +69,13 @@ namespace live2d
 		}
 
 		// 插值用的顶点索引表
-		public short[] bm()
+		public short[] getTempPivotTableIndices()
 		{
 			return tmpPivotTableIndices;
 		}
 
 		// 插值用的权重表
-		public float[] bn()
+		public float[] getTempT()
 		{
 			return tmpT;
 		}

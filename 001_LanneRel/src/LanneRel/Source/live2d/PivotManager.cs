@@ -20,7 +20,7 @@ namespace live2d
 		private List<ParamPivots> paramPivotTable;
 
 		// 初始化
-		public void cy()
+		public void initDirect()
 		{
 			paramPivotTable = new List<ParamPivots>();
 		}
@@ -35,7 +35,7 @@ namespace live2d
 
 		public void readV2(BReader br)
 		{
-			cy();
+			initDirect();
 			int count = br.readInt();
 			for (int i = 0; i < count; i++)
 			{
@@ -46,7 +46,7 @@ namespace live2d
 		}
 
 		// 参数是否有变化
-		public bool cz(ModelContext mdc)
+		public bool checkParamUpdated(ModelContext mdc)
 		{
 			bool changed = false;
 			for (int i = 0; i < paramPivotTable.Count; i++)
@@ -63,7 +63,7 @@ namespace live2d
 		}
 
 		// 计算各参数所在区间，返回需要插值的参数个数
-		public int da(ModelContext mdc, bool[] outside)
+		public int calcPivotValue(ModelContext mdc, bool[] outside)
 		{
 			int interpolateCount = 0;
 			for (int i = 0; i < paramPivotTable.Count; i++)
@@ -105,7 +105,7 @@ namespace live2d
 		}
 
 		// 展开插值用的顶点索引与权重
-		public void db(short[] indices, float[] weights, int len)
+		public void calcPivotIndices(short[] indices, float[] weights, int len)
 		{
 			int baseIndex = 0;
 			int stride = 1;

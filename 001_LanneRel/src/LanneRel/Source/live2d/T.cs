@@ -17,7 +17,7 @@ namespace live2d
 		internal void InitPivotManager()
 		{
 			pivotManager = new PivotManager();
-			pivotManager.cy();
+			pivotManager.initDirect();
 		}
 
 		public override void readV2(BReader br)
@@ -62,14 +62,14 @@ namespace live2d
 		public override void setupInterpolate(ModelContext mdc, IBaseContext _data)
 		{
 			BoxGridContext context = (BoxGridContext)_data;
-			if (!pivotManager.cz(mdc))
+			if (!pivotManager.checkParamUpdated(mdc))
 			{
 				return;
 			}
 			int pointCount = GetPointCount();
 			bool[] outsideFlags = tmp_ba_1;
 			outsideFlags[0] = false;
-			l.df(mdc, pivotManager, outsideFlags, pointCount, pivotPoints, context.interpolatedPoints, 0, 2);
+			UtInterpolate.interpolatePoints(mdc, pivotManager, outsideFlags, pointCount, pivotPoints, context.interpolatedPoints, 0, 2);
 			_data.setOutsideParam(outsideFlags[0]);
 			interpolateOpacity(mdc, pivotManager, _data, outsideFlags);
 		}

@@ -10,7 +10,7 @@ namespace live2d
         internal void InitializeAffines()
         {
             this.pivotManager = new PivotManager();
-            this.pivotManager.cy();
+            this.pivotManager.initDirect();
             this.affines = new List<Affine>();
         }
 
@@ -46,22 +46,22 @@ namespace live2d
         public override void setupInterpolate(live2d.ModelContext mdc, IBaseContext _data)
         {
             AffineDataContext context = (AffineDataContext)_data;
-            if (!this.pivotManager.cz(mdc))
+            if (!this.pivotManager.checkParamUpdated(mdc))
             {
                 return;
             }
             bool[] isFrontParam = tmp_ba_1;
             isFrontParam[0] = false;
-            int len = this.pivotManager.da(mdc, isFrontParam);
+            int len = this.pivotManager.calcPivotValue(mdc, isFrontParam);
             _data.setOutsideParam(isFrontParam[0]);
             this.interpolateOpacity(mdc, this.pivotManager, _data, isFrontParam);
-            short[] indices = mdc.bm();
-            float[] weights = mdc.bn();
-            this.pivotManager.db(indices, weights, len);
+            short[] indices = mdc.getTempPivotTableIndices();
+            float[] weights = mdc.getTempT();
+            this.pivotManager.calcPivotIndices(indices, weights, len);
             if (len <= 0)
             {
                 Affine aff = this.affines[(int)indices[0]];
-                context.interpolatedAffine.cw(aff);
+                context.interpolatedAffine.copyFrom(aff);
             }
             else if (len == 1)
             {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace live2d
 {
 	// 按参数插值的计算
-	internal class l
+	internal class UtInterpolate
 	{
 		private static float[] CornerWeights(int len, float[] weights)
 		{
@@ -22,12 +22,12 @@ namespace live2d
 		}
 
 		// 顶点插值
-		internal static void df(ModelContext mdc, PivotManager pivotMgr, bool[] ret, int numPts, List<float[]> pivotPoints, float[] dst, int offset, int step)
+		internal static void interpolatePoints(ModelContext mdc, PivotManager pivotMgr, bool[] ret, int numPts, List<float[]> pivotPoints, float[] dst, int offset, int step)
 		{
-			int len = pivotMgr.da(mdc, ret);
-			short[] indices = mdc.bm();
-			float[] weights = mdc.bn();
-			pivotMgr.db(indices, weights, len);
+			int len = pivotMgr.calcPivotValue(mdc, ret);
+			short[] indices = mdc.getTempPivotTableIndices();
+			float[] weights = mdc.getTempT();
+			pivotMgr.calcPivotIndices(indices, weights, len);
 			float[] cw = CornerWeights(len, weights);
 			for (int p = 0; p < numPts; p++)
 			{
@@ -46,10 +46,10 @@ namespace live2d
 
 		internal static float interpolateFloat(ModelContext mdc, PivotManager pivotMgr, bool[] ret, float[] pivotValues)
 		{
-			int len = pivotMgr.da(mdc, ret);
-			short[] indices = mdc.bm();
-			float[] weights = mdc.bn();
-			pivotMgr.db(indices, weights, len);
+			int len = pivotMgr.calcPivotValue(mdc, ret);
+			short[] indices = mdc.getTempPivotTableIndices();
+			float[] weights = mdc.getTempT();
+			pivotMgr.calcPivotIndices(indices, weights, len);
 			float[] cw = CornerWeights(len, weights);
 			float v = 0f;
 			for (int c = 0; c < cw.Length; c++)

@@ -76,7 +76,7 @@ namespace live2d
             }
             else if (len == 2)
             {
-                Affine aff00 = this.affines[(int)indices[0]];
+                Affine aff0 = this.affines[(int)indices[0]];
                 Affine aff1 = this.affines[(int)indices[1]];
                 Affine aff2 = this.affines[(int)indices[2]];
                 Affine aff3 = this.affines[(int)indices[3]];
@@ -84,25 +84,25 @@ namespace live2d
                 float t = weights[1];
                 float s00_s10;
                 float s01_s11;
-                s00_s10 = aff00.originX + (aff1.originX - aff00.originX) * s;
+                s00_s10 = aff0.originX + (aff1.originX - aff0.originX) * s;
                 s01_s11 = aff2.originX + (aff3.originX - aff2.originX) * s;
                 context.interpolatedAffine.originX = s00_s10 + (s01_s11 - s00_s10) * t;
-                s00_s10 = aff00.originY + (aff1.originY - aff00.originY) * s;
+                s00_s10 = aff0.originY + (aff1.originY - aff0.originY) * s;
                 s01_s11 = aff2.originY + (aff3.originY - aff2.originY) * s;
                 context.interpolatedAffine.originY = s00_s10 + (s01_s11 - s00_s10) * t;
-                s00_s10 = aff00.scaleX + (aff1.scaleX - aff00.scaleX) * s;
+                s00_s10 = aff0.scaleX + (aff1.scaleX - aff0.scaleX) * s;
                 s01_s11 = aff2.scaleX + (aff3.scaleX - aff2.scaleX) * s;
                 context.interpolatedAffine.scaleX = s00_s10 + (s01_s11 - s00_s10) * t;
-                s00_s10 = aff00.scaleY + (aff1.scaleY - aff00.scaleY) * s;
+                s00_s10 = aff0.scaleY + (aff1.scaleY - aff0.scaleY) * s;
                 s01_s11 = aff2.scaleY + (aff3.scaleY - aff2.scaleY) * s;
                 context.interpolatedAffine.scaleY = s00_s10 + (s01_s11 - s00_s10) * t;
-                s00_s10 = aff00.rotateDeg + (aff1.rotateDeg - aff00.rotateDeg) * s;
+                s00_s10 = aff0.rotateDeg + (aff1.rotateDeg - aff0.rotateDeg) * s;
                 s01_s11 = aff2.rotateDeg + (aff3.rotateDeg - aff2.rotateDeg) * s;
                 context.interpolatedAffine.rotateDeg = s00_s10 + (s01_s11 - s00_s10) * t;
             }
             else if (len == 3)
             {
-                Affine aff000 = this.affines[(int)indices[0]];
+                Affine aff0 = this.affines[(int)indices[0]];
                 Affine aff1 = this.affines[(int)indices[1]];
                 Affine aff2 = this.affines[(int)indices[2]];
                 Affine aff3 = this.affines[(int)indices[3]];
@@ -113,27 +113,27 @@ namespace live2d
                 float s = weights[0];
                 float t = weights[1];
                 float u = weights[2];
-                float s00_10 = aff000.originX + (aff1.originX - aff000.originX) * s;
+                float s00_10 = aff0.originX + (aff1.originX - aff0.originX) * s;
                 float s01_11 = aff2.originX + (aff3.originX - aff2.originX) * s;
                 float s10_a = aff4.originX + (aff5.originX - aff4.originX) * s;
                 float s11_b = aff6.originX + (aff7.originX - aff6.originX) * s;
                 context.interpolatedAffine.originX = (1 - u) * (s00_10 + (s01_11 - s00_10) * t) + u * (s10_a + (s11_b - s10_a) * t);
-                s00_10 = aff000.originY + (aff1.originY - aff000.originY) * s;
+                s00_10 = aff0.originY + (aff1.originY - aff0.originY) * s;
                 s01_11 = aff2.originY + (aff3.originY - aff2.originY) * s;
                 s10_a = aff4.originY + (aff5.originY - aff4.originY) * s;
                 s11_b = aff6.originY + (aff7.originY - aff6.originY) * s;
                 context.interpolatedAffine.originY = (1 - u) * (s00_10 + (s01_11 - s00_10) * t) + u * (s10_a + (s11_b - s10_a) * t);
-                s00_10 = aff000.scaleX + (aff1.scaleX - aff000.scaleX) * s;
+                s00_10 = aff0.scaleX + (aff1.scaleX - aff0.scaleX) * s;
                 s01_11 = aff2.scaleX + (aff3.scaleX - aff2.scaleX) * s;
                 s10_a = aff4.scaleX + (aff5.scaleX - aff4.scaleX) * s;
                 s11_b = aff6.scaleX + (aff7.scaleX - aff6.scaleX) * s;
                 context.interpolatedAffine.scaleX = (1 - u) * (s00_10 + (s01_11 - s00_10) * t) + u * (s10_a + (s11_b - s10_a) * t);
-                s00_10 = aff000.scaleY + (aff1.scaleY - aff000.scaleY) * s;
+                s00_10 = aff0.scaleY + (aff1.scaleY - aff0.scaleY) * s;
                 s01_11 = aff2.scaleY + (aff3.scaleY - aff2.scaleY) * s;
                 s10_a = aff4.scaleY + (aff5.scaleY - aff4.scaleY) * s;
                 s11_b = aff6.scaleY + (aff7.scaleY - aff6.scaleY) * s;
                 context.interpolatedAffine.scaleY = (1 - u) * (s00_10 + (s01_11 - s00_10) * t) + u * (s10_a + (s11_b - s10_a) * t);
-                s00_10 = aff000.rotateDeg + (aff1.rotateDeg - aff000.rotateDeg) * s;
+                s00_10 = aff0.rotateDeg + (aff1.rotateDeg - aff0.rotateDeg) * s;
                 s01_11 = aff2.rotateDeg + (aff3.rotateDeg - aff2.rotateDeg) * s;
                 s10_a = aff4.rotateDeg + (aff5.rotateDeg - aff4.rotateDeg) * s;
                 s11_b = aff6.rotateDeg + (aff7.rotateDeg - aff6.rotateDeg) * s;
@@ -141,7 +141,7 @@ namespace live2d
             }
             else if (len == 4)
             {
-                Affine aff0000 = this.affines[(int)indices[0]];
+                Affine aff0 = this.affines[(int)indices[0]];
                 Affine aff1 = this.affines[(int)indices[1]];
                 Affine aff2 = this.affines[(int)indices[2]];
                 Affine aff3 = this.affines[(int)indices[3]];
@@ -161,7 +161,7 @@ namespace live2d
                 float t = weights[1];
                 float u = weights[2];
                 float v = weights[3];
-                float p0 = aff0000.originX + (aff1.originX - aff0000.originX) * s;
+                float p0 = aff0.originX + (aff1.originX - aff0.originX) * s;
                 float p1 = aff2.originX + (aff3.originX - aff2.originX) * s;
                 float p2 = aff4.originX + (aff5.originX - aff4.originX) * s;
                 float p3 = aff6.originX + (aff7.originX - aff6.originX) * s;
@@ -170,7 +170,7 @@ namespace live2d
                 float p6 = aff12.originX + (aff13.originX - aff12.originX) * s;
                 float p7 = aff14.originX + (aff15.originX - aff14.originX) * s;
                 context.interpolatedAffine.originX = (1 - v) * ((1 - u) * (p0 + (p1 - p0) * t) + u * (p2 + (p3 - p2) * t)) + v * ((1 - u) * (p4 + (p5 - p4) * t) + u * (p6 + (p7 - p6) * t));
-                p0 = aff0000.originY + (aff1.originY - aff0000.originY) * s;
+                p0 = aff0.originY + (aff1.originY - aff0.originY) * s;
                 p1 = aff2.originY + (aff3.originY - aff2.originY) * s;
                 p2 = aff4.originY + (aff5.originY - aff4.originY) * s;
                 p3 = aff6.originY + (aff7.originY - aff6.originY) * s;
@@ -179,7 +179,7 @@ namespace live2d
                 p6 = aff12.originY + (aff13.originY - aff12.originY) * s;
                 p7 = aff14.originY + (aff15.originY - aff14.originY) * s;
                 context.interpolatedAffine.originY = (1 - v) * ((1 - u) * (p0 + (p1 - p0) * t) + u * (p2 + (p3 - p2) * t)) + v * ((1 - u) * (p4 + (p5 - p4) * t) + u * (p6 + (p7 - p6) * t));
-                p0 = aff0000.scaleX + (aff1.scaleX - aff0000.scaleX) * s;
+                p0 = aff0.scaleX + (aff1.scaleX - aff0.scaleX) * s;
                 p1 = aff2.scaleX + (aff3.scaleX - aff2.scaleX) * s;
                 p2 = aff4.scaleX + (aff5.scaleX - aff4.scaleX) * s;
                 p3 = aff6.scaleX + (aff7.scaleX - aff6.scaleX) * s;
@@ -188,7 +188,7 @@ namespace live2d
                 p6 = aff12.scaleX + (aff13.scaleX - aff12.scaleX) * s;
                 p7 = aff14.scaleX + (aff15.scaleX - aff14.scaleX) * s;
                 context.interpolatedAffine.scaleX = (1 - v) * ((1 - u) * (p0 + (p1 - p0) * t) + u * (p2 + (p3 - p2) * t)) + v * ((1 - u) * (p4 + (p5 - p4) * t) + u * (p6 + (p7 - p6) * t));
-                p0 = aff0000.scaleY + (aff1.scaleY - aff0000.scaleY) * s;
+                p0 = aff0.scaleY + (aff1.scaleY - aff0.scaleY) * s;
                 p1 = aff2.scaleY + (aff3.scaleY - aff2.scaleY) * s;
                 p2 = aff4.scaleY + (aff5.scaleY - aff4.scaleY) * s;
                 p3 = aff6.scaleY + (aff7.scaleY - aff6.scaleY) * s;
@@ -197,7 +197,7 @@ namespace live2d
                 p6 = aff12.scaleY + (aff13.scaleY - aff12.scaleY) * s;
                 p7 = aff14.scaleY + (aff15.scaleY - aff14.scaleY) * s;
                 context.interpolatedAffine.scaleY = (1 - v) * ((1 - u) * (p0 + (p1 - p0) * t) + u * (p2 + (p3 - p2) * t)) + v * ((1 - u) * (p4 + (p5 - p4) * t) + u * (p6 + (p7 - p6) * t));
-                p0 = aff0000.rotateDeg + (aff1.rotateDeg - aff0000.rotateDeg) * s;
+                p0 = aff0.rotateDeg + (aff1.rotateDeg - aff0.rotateDeg) * s;
                 p1 = aff2.rotateDeg + (aff3.rotateDeg - aff2.rotateDeg) * s;
                 p2 = aff4.rotateDeg + (aff5.rotateDeg - aff4.rotateDeg) * s;
                 p3 = aff6.rotateDeg + (aff7.rotateDeg - aff6.rotateDeg) * s;

@@ -60,13 +60,13 @@ namespace live2d
             this.pivotManager.calcPivotIndices(indices, weights, len);
             if (len <= 0)
             {
-                Affine aff = this.affines[(int)indices[0]];
+                Affine aff = this.affines[indices[0]];
                 context.interpolatedAffine.copyFrom(aff);
             }
             else if (len == 1)
             {
-                Affine aff0 = this.affines[(int)indices[0]];
-                Affine aff1 = this.affines[(int)indices[1]];
+                Affine aff0 = this.affines[indices[0]];
+                Affine aff1 = this.affines[indices[1]];
                 float t = weights[0];
                 context.interpolatedAffine.originX = aff0.originX + (aff1.originX - aff0.originX) * t;
                 context.interpolatedAffine.originY = aff0.originY + (aff1.originY - aff0.originY) * t;
@@ -76,10 +76,10 @@ namespace live2d
             }
             else if (len == 2)
             {
-                Affine aff0 = this.affines[(int)indices[0]];
-                Affine aff1 = this.affines[(int)indices[1]];
-                Affine aff2 = this.affines[(int)indices[2]];
-                Affine aff3 = this.affines[(int)indices[3]];
+                Affine aff0 = this.affines[indices[0]];
+                Affine aff1 = this.affines[indices[1]];
+                Affine aff2 = this.affines[indices[2]];
+                Affine aff3 = this.affines[indices[3]];
                 float s = weights[0];
                 float t = weights[1];
                 float s00_s10;
@@ -102,14 +102,14 @@ namespace live2d
             }
             else if (len == 3)
             {
-                Affine aff0 = this.affines[(int)indices[0]];
-                Affine aff1 = this.affines[(int)indices[1]];
-                Affine aff2 = this.affines[(int)indices[2]];
-                Affine aff3 = this.affines[(int)indices[3]];
-                Affine aff4 = this.affines[(int)indices[4]];
-                Affine aff5 = this.affines[(int)indices[5]];
-                Affine aff6 = this.affines[(int)indices[6]];
-                Affine aff7 = this.affines[(int)indices[7]];
+                Affine aff0 = this.affines[indices[0]];
+                Affine aff1 = this.affines[indices[1]];
+                Affine aff2 = this.affines[indices[2]];
+                Affine aff3 = this.affines[indices[3]];
+                Affine aff4 = this.affines[indices[4]];
+                Affine aff5 = this.affines[indices[5]];
+                Affine aff6 = this.affines[indices[6]];
+                Affine aff7 = this.affines[indices[7]];
                 float s = weights[0];
                 float t = weights[1];
                 float u = weights[2];
@@ -141,22 +141,22 @@ namespace live2d
             }
             else if (len == 4)
             {
-                Affine aff0 = this.affines[(int)indices[0]];
-                Affine aff1 = this.affines[(int)indices[1]];
-                Affine aff2 = this.affines[(int)indices[2]];
-                Affine aff3 = this.affines[(int)indices[3]];
-                Affine aff4 = this.affines[(int)indices[4]];
-                Affine aff5 = this.affines[(int)indices[5]];
-                Affine aff6 = this.affines[(int)indices[6]];
-                Affine aff7 = this.affines[(int)indices[7]];
-                Affine aff8 = this.affines[(int)indices[8]];
-                Affine aff9 = this.affines[(int)indices[9]];
-                Affine aff10 = this.affines[(int)indices[10]];
-                Affine aff11 = this.affines[(int)indices[11]];
-                Affine aff12 = this.affines[(int)indices[12]];
-                Affine aff13 = this.affines[(int)indices[13]];
-                Affine aff14 = this.affines[(int)indices[14]];
-                Affine aff15 = this.affines[(int)indices[15]];
+                Affine aff0 = this.affines[indices[0]];
+                Affine aff1 = this.affines[indices[1]];
+                Affine aff2 = this.affines[indices[2]];
+                Affine aff3 = this.affines[indices[3]];
+                Affine aff4 = this.affines[indices[4]];
+                Affine aff5 = this.affines[indices[5]];
+                Affine aff6 = this.affines[indices[6]];
+                Affine aff7 = this.affines[indices[7]];
+                Affine aff8 = this.affines[indices[8]];
+                Affine aff9 = this.affines[indices[9]];
+                Affine aff10 = this.affines[indices[10]];
+                Affine aff11 = this.affines[indices[11]];
+                Affine aff12 = this.affines[indices[12]];
+                Affine aff13 = this.affines[indices[13]];
+                Affine aff14 = this.affines[indices[14]];
+                Affine aff15 = this.affines[indices[15]];
                 float s = weights[0];
                 float t = weights[1];
                 float u = weights[2];
@@ -209,7 +209,7 @@ namespace live2d
             }
             else
             {
-                int pow = (int)System.Math.Pow(2.0, (double)len);
+                int pow = (int)System.Math.Pow(2.0, len);
                 float[] dst = new float[pow];
                 for (int count = 0; count < pow; count++)
                 {
@@ -225,7 +225,7 @@ namespace live2d
                 Affine[] aff = new Affine[pow];
                 for (int i = 0; i < pow; i++)
                 {
-                    aff[i] = this.affines[(int)indices[i]];
+                    aff[i] = this.affines[indices[i]];
                 }
                 float originX = 0;
                 float originY = 0;
@@ -246,7 +246,7 @@ namespace live2d
                 context.interpolatedAffine.scaleY = scaleY;
                 context.interpolatedAffine.rotateDeg = rotateDeg;
             }
-            Affine baseAffine = (this.affines[(int)indices[0]]);
+            Affine baseAffine = (this.affines[indices[0]]);
             context.interpolatedAffine.reflectX = baseAffine.reflectX;
             context.interpolatedAffine.reflectY = baseAffine.reflectY;
         }

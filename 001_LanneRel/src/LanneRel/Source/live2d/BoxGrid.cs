@@ -133,9 +133,9 @@ namespace live2d
 			{
 				float srcX = src[i];
 				float srcY = src[i + 1];
-				gridX = srcX * (float)col;
-				gridY = srcY * (float)row;
-				if (gridX < 0f || gridY < 0f || (float)col <= gridX || (float)row <= gridY)
+				gridX = srcX * col;
+				gridY = srcY * row;
+				if (gridX < 0f || gridY < 0f || col <= gridX || row <= gridY)
 				{
 					int stride = col + 1;
 					if (!extrapolationReady)
@@ -212,7 +212,7 @@ namespace live2d
 									cell = row - 1;
 								}
 								float tx = 0.5f * (srcX - -2f);
-								float ty = gridY - (float)cell;
+								float ty = gridY - cell;
 								float t0 = (float)cell / (float)row;
 								float t1 = (float)(cell + 1) / (float)row;
 								float gridAX = ptSrc[cell * (col + 1) * 2];
@@ -291,7 +291,7 @@ namespace live2d
 									cell = row - 1;
 								}
 								float tx = 0.5f * (srcX - 1f);
-								float ty = gridY - (float)cell;
+								float ty = gridY - cell;
 								float t0 = (float)cell / (float)row;
 								float t1 = (float)(cell + 1) / (float)row;
 								float gridAX = ptSrc[(col + cell * (col + 1)) * 2];
@@ -321,7 +321,7 @@ namespace live2d
 							{
 								cell = col - 1;
 							}
-							float tx = gridX - (float)cell;
+							float tx = gridX - cell;
 							float ty = 0.5f * (srcY - -2f);
 							float t0 = (float)cell / (float)col;
 							float t1 = (float)(cell + 1) / (float)col;
@@ -351,7 +351,7 @@ namespace live2d
 							{
 								cell = col - 1;
 							}
-							float tx = gridX - (float)cell;
+							float tx = gridX - cell;
 							float ty = 0.5f * (srcY - 1f);
 							float t0 = (float)cell / (float)col;
 							float t1 = (float)(cell + 1) / (float)col;
@@ -387,8 +387,8 @@ namespace live2d
 				}
 				else
 				{
-					float fracX = gridX - (float)(int)gridX;
-					float fracY = gridY - (float)(int)gridY;
+					float fracX = gridX - (int)gridX;
+					float fracY = gridY - (int)gridY;
 					int index = 2 * ((int)gridX + (int)gridY * (col + 1));
 					if (fracX + fracY < 1f)
 					{
@@ -432,8 +432,8 @@ namespace live2d
 				{
 					y = 1f;
 				}
-				x *= (float)cols;
-				y *= (float)rows;
+				x *= cols;
+				y *= rows;
 				int cellX = (int)x;
 				int cellY = (int)y;
 				if (cellX > cols - 1)
@@ -444,8 +444,8 @@ namespace live2d
 				{
 					cellY = rows - 1;
 				}
-				float fracX = x - (float)cellX;
-				float fracY = y - (float)cellY;
+				float fracX = x - cellX;
+				float fracY = y - cellY;
 				float[] points = context.transformedPoints != null ? context.transformedPoints : context.interpolatedPoints;
 				int index = 2 * (cellX + cellY * (cols + 1));
 				if (fracX + fracY < 1f)

@@ -50,8 +50,8 @@ namespace live2d {
 				while((--numPt)>=0){
 					float xa=src[si++];
 					float ya=src[si++];
-					dst[di++]=(float)(sx*xa+shx*ya+tx);
-					dst[di++]=(float)(shy*xa+sy*ya+ty);
+					dst[di++]=sx*xa+shx*ya+tx;
+					dst[di++]=shy*xa+sy*ya+ty;
 				}
 				return ;
 			case STATE_SCALE|STATE_SHEAR:
@@ -60,8 +60,8 @@ namespace live2d {
 				while((--numPt)>=0){
 					float xa=src[si++];
 					float ya=src[si++];
-					dst[di++]=(float)(sx*xa+shx*ya);
-					dst[di++]=(float)(shy*xa+sy*ya);
+					dst[di++]=sx*xa+shx*ya;
+					dst[di++]=shy*xa+sy*ya;
 				}
 				return;
 			case STATE_TRANSLATE|STATE_SHEAR:
@@ -69,38 +69,38 @@ namespace live2d {
 				shy=m10;ty=m12;
 				while((--numPt)>=0){
 					float xa=src[si++];
-					dst[di++]=(float)(shx*src[si++]+tx);
-					dst[di++]=(float)(shy*xa+ty);
+					dst[di++]=shx*src[si++]+tx;
+					dst[di++]=shy*xa+ty;
 				}
 				return ;
 			case STATE_SHEAR:
 				shx=m01;shy=m10;
 				while((--numPt)>=0){
 					float xa=src[si++];
-					dst[di++]=(float)(shx*src[si++]);
-					dst[di++]=(float)(shy*xa);
+					dst[di++]=shx*src[si++];
+					dst[di++]=shy*xa;
 				}
 				return;
 			case STATE_SCALE|STATE_TRANSLATE:
 				sx=m00;tx=m02;
 				sy=m11;ty=m12;
 				while((--numPt)>=0){
-					dst[di++]=(float)(sx*src[si++]+tx);
-					dst[di++]=(float)(sy*src[si++]+ty);
+					dst[di++]=sx*src[si++]+tx;
+					dst[di++]=sy*src[si++]+ty;
 				}
 				return;
 			case STATE_SCALE:
 				sx=m00;sy=m11;
 				while((--numPt)>=0){
-					dst[di++]=(float)(sx*src[si++]);
-					dst[di++]=(float)(sy*src[si++]);
+					dst[di++]=sx*src[si++];
+					dst[di++]=sy*src[si++];
 				}
 				return;
 			case STATE_TRANSLATE:
 				tx=m02;ty=m12;
 				while((--numPt)>=0){
-					dst[di++]=(float)(src[si++]+tx);
-					dst[di++]=(float)(src[si++]+ty);
+					dst[di++]=src[si++]+tx;
+					dst[di++]=src[si++]+ty;
 				}
 				return;
 			case STATE_IDENTITY:

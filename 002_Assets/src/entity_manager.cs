@@ -33,20 +33,20 @@ public class EntityManager
         {
             this.activeEntitys.Add(current.Value);
         }
-        foreach (KeyValuePair<int, BattleEntity> current2 in this.GetEnemys())
+        foreach (KeyValuePair<int, BattleEntity> enemy in this.GetEnemys())
         {
-            this.activeEntitys.Add(current2.Value);
+            this.activeEntitys.Add(enemy.Value);
         }
     }
     public BattleEntity BossEntity()
     {
         foreach (Dictionary<int, BattleEntity> current in this.enemys)
         {
-            foreach (KeyValuePair<int, BattleEntity> current2 in current)
+            foreach (KeyValuePair<int, BattleEntity> enemy in current)
             {
-                if (current2.Value.Type.type == Com_TypeData.Com_EntityType.multyboss)
+                if (enemy.Value.Type.type == Com_TypeData.Com_EntityType.multyboss)
                 {
-                    return current2.Value;
+                    return enemy.Value;
                 }
             }
         }
@@ -55,15 +55,15 @@ public class EntityManager
 
     public BattleEntity RandomUser()
     {
-        int num = 0;
-        int num2 = this.users.Count;
+        int index = 0;
+        int count = this.users.Count;
         foreach (KeyValuePair<int, BattleEntity> current in this.users)
         {
-            if (Utils.Rand.Next() % (num2 - num) == 0)
+            if (Utils.Rand.Next() % (count - index) == 0)
             {
                 return current.Value;
             }
-            num++;
+            index++;
         }
         return null;
     }
@@ -75,15 +75,15 @@ public class EntityManager
             bool flag = false;
             if (current.Status.action == Com_Status.Action.Attack || current.Status.action == Com_Status.Action.Skill)
             {
-                foreach (EffectTimeline current2 in current.Timelines)
+                foreach (EffectTimeline timeline in current.Timelines)
                 {
-                    if (current2.DamageData != null)
+                    if (timeline.DamageData != null)
                     {
-                        foreach (KeyValuePair<BattleEntity, Com_DamageData.DamageUnit> current3 in current2.DamageData.targets)
+                        foreach (KeyValuePair<BattleEntity, Com_DamageData.DamageUnit> hit in timeline.DamageData.targets)
                         {
-                            if (current3.Key == target)
+                            if (hit.Key == target)
                             {
-                                if (!current3.Value.damageFinished)
+                                if (!hit.Value.damageFinished)
                                 {
                                     list.Add(current);
                                     flag = true;

@@ -102,8 +102,8 @@ public class CommonTop : ViewController {
                     VELDEBEXTownHelper.JumpToTown(ret3 => {
                         ViewController.Navigation.OpenViewAsync<BuildingActivityRankView>(false, ret2 => {
                             var act = ModelMgr.GetInstance().GetModel<OperateActivityData>().currAct;
-                            var jiux = ret2 as BuildingActivityRankView;
-                            jiux.SetActId(act.act_id, act.build_id);
+                            var rankView = ret2 as BuildingActivityRankView;
+                            rankView.SetActId(act.act_id, act.build_id);
                         });
                     });
                     break;

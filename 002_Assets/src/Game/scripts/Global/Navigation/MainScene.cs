@@ -30,8 +30,8 @@ public class MainScene : NavigateController
                         view.SetLive2D(true);
                         this.OpenViewAsync<LotteryMainView>(true, (ret2) =>
                         {
-                            LotteryMainView lmv1 = ret2 as LotteryMainView;
-                            lmv1.SetModel(LotteryMainView.Index);
+                            LotteryMainView mainView = ret2 as LotteryMainView;
+                            mainView.SetModel(LotteryMainView.Index);
                             this.OpenViewAsync<LotteryResultView>(true, (ret3) =>
                             {
                                 OnStartFinished();

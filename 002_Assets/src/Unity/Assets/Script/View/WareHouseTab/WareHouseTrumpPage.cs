@@ -202,17 +202,17 @@ public class WareHouseTrumpPage : ViewController, ITableViewDataSource
 			{
 				return;
 			}
-			TrumpIconNew trumpIconNew2 = cell as TrumpIconNew;
-			int num2 = this.ChooseModels.IndexOf(trumpModel);
-			if (num2 < 0)
+			TrumpIconNew trumpIconNew = cell as TrumpIconNew;
+			int num = this.ChooseModels.IndexOf(trumpModel);
+			if (num < 0)
 			{
-				trumpIconNew2.SetSelectState(true, true);
+				trumpIconNew.SetSelectState(true, true);
 				this.ChooseModels.Add(trumpModel);
 			}
 			else
 			{
-				trumpIconNew2.SetSelectState(false, true);
-				this.ChooseModels.RemoveAt(num2);
+				trumpIconNew.SetSelectState(false, true);
+				this.ChooseModels.RemoveAt(num);
 			}
 			this.UpdateSelectCount();
 		}

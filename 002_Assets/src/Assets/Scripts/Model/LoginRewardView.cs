@@ -216,7 +216,7 @@ public class LoginRewardView : ViewController
         int index = list.Count;
         for (int i = index; i < itemCount; i++)
         {
-            GameObject go = GameObject.Instantiate(ItemPrefab, horizontalGroup.transform, false) as GameObject;
+            GameObject go = GameObject.Instantiate(ItemPrefab, horizontalGroup.transform, false);
             go.SetActiveEx(true);
             LoginRewardIconNew item = go.GetComponent<LoginRewardIconNew>();
             item.OnCreate();

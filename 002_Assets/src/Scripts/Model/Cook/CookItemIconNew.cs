@@ -14,7 +14,7 @@ public class CookItemIconNew : TableViewCell
     public override void OnCreate()
     {
         base.OnCreate();
-        GameObject go = Object.Instantiate(ItemIconPrefab, rectTransform) as GameObject;
+        GameObject go = Object.Instantiate(ItemIconPrefab, rectTransform);
 
         var view = go.GetComponent<RectTransform>();
         view.anchoredPosition = Vector2.zero;

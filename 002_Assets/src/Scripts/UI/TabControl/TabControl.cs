@@ -156,7 +156,7 @@ public class TabControl : MonoBehaviour
 
     protected TabItem GetTabItem()
     {
-        GameObject item = Object.Instantiate(TabItemPrefab.gameObject, transform) as GameObject;
+        GameObject item = Object.Instantiate(TabItemPrefab.gameObject, transform);
         return item.GetComponent<TabItem>();
     }
 

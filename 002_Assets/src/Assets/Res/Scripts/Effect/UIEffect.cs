@@ -61,7 +61,7 @@ public class UIEffect : MonoBehaviour {
         go.AddComponent<FlareLayer>();
 
         var effectOrigin = Resources.Load<GameObject>(path);
-        var eg = GameObject.Instantiate(effectOrigin, camTrans) as GameObject;
+        var eg = GameObject.Instantiate(effectOrigin, camTrans);
         var egTrans = eg.GetComponent<RectTransform>();
         egTrans.localPosition = new Vector3(x, y,20);
         egTrans.localScale = Vector3.one;

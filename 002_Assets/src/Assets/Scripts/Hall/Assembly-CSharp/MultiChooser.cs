@@ -69,7 +69,7 @@ public class MultiChooser : MonoBehaviour {
         for (int i = 0, cnt = HeadTexts.Length; i < cnt; i++)
         {
             string headstr = HeadTexts[i];
-            GameObject GO = GameObject.Instantiate(go, transform) as GameObject;
+            GameObject GO = GameObject.Instantiate(go, transform);
             MultiChoose tabhead = GO.GetComponent<MultiChoose>();
             tabhead.gameObject.SetActiveEx(true);
             tabhead.SetInfo(headstr,i);

@@ -286,7 +286,7 @@ public class TableExpandView : UIBehaviour
             }
             else
             {
-                GameObject go = GameObject.Instantiate(RenderCellPrefab, mContent) as GameObject;
+                GameObject go = GameObject.Instantiate(RenderCellPrefab, mContent);
                 go.SetActiveEx(true);
                 cell = go.GetComponent<TableExpandViewCell>();
 

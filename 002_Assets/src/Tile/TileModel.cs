@@ -464,10 +464,10 @@ namespace Tile
             }
             set
             {
-                x1y0 = (int) (value/1000) == 1;
-                x_1y0 = (int) (value%1000/100) == 1;
-                x0y1 = (int) (value%100/10) == 1;
-                x0y_1 = (int) (value%10) == 1;
+                x1y0 = (value/1000) == 1;
+                x_1y0 = (value%1000/100) == 1;
+                x0y1 = (value%100/10) == 1;
+                x0y_1 = (value%10) == 1;
             }
         }
     }
@@ -557,7 +557,7 @@ namespace Tile
         {
             var pos = TilePosition.TilePosToPosition(X, Y);
             pos -= UI.TileMap.RectTrans.sizeDelta/2;
-            pos += ((Vector3)UI.TileMap.transform.localPosition).ToVector2();
+            pos += UI.TileMap.transform.localPosition.ToVector2();
             if (pos.x < Utils.DesignWidth/2 + 100 && pos.x > -Utils.DesignWidth/2 - 100 &&
                 pos.y < Utils.DesignHeight/2 + 100 && pos.y > -Utils.DesignHeight/2 - 100)
             {

@@ -24,7 +24,7 @@ public class MysteryShopData : BaseDataModel
     {
         ShutdownTime = json["shutdownTime"].ToInt();
         var items = json["items"];
-        ICollection<string> keys = items.Keys as ICollection<string>;
+        ICollection<string> keys = items.Keys;
         _itemList.Clear();
         foreach (string key in keys)
         {

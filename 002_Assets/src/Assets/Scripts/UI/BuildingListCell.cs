@@ -81,7 +81,7 @@ public class BuildingListCell : TableViewCell
                 CostValues[i].text = cost.num.ToString();
                 if (cost.type == CRUnit.Type.gold && lvuoConfig.BuildCost[i].num > PlayerModel.gold)
                 {
-                    CostValues[i].color = new Color32((byte)204, (byte)54, (byte)54, (byte)255);
+                    CostValues[i].color = new Color32(204, 54, 54, 255);
                 }
 
             }

@@ -109,7 +109,7 @@ public class TeamModel
                 _teams[teamId] = team;
             }
 
-			string teamName = ((JsonData)itemData["team_name"]).ToString();
+			string teamName = itemData["team_name"].ToString();
             if (!string.IsNullOrEmpty(teamName))
             {
                 team.team_name = teamName;
@@ -126,7 +126,7 @@ public class TeamModel
 		JsonData roleArray = data["role_ids"];
 		for (int i = 0; i < 4; i++)
 		{
-			string roleID = ((JsonData)roleArray[i]).ToString();
+			string roleID = roleArray[i].ToString();
 
 			RoleModel role = UserModel<RoleModel, RoleConfig>.Get(roleID); 
 
@@ -143,7 +143,7 @@ public class TeamModel
 			JsonData jsondata = roleArray[i.ToString()];
 			if (jsondata != null)
 			{
-				teamTrumps[i] = UserModel<TrumpModel, TrumpConfig>.Get(((JsonData)jsondata).ToString());
+				teamTrumps[i] = UserModel<TrumpModel, TrumpConfig>.Get(jsondata.ToString());
 			}
 		}
 
@@ -162,7 +162,7 @@ public class TeamModel
 		roleArray = data["updatetime"];
 		if (roleArray != null)
 		{
-			updatetime = ((JsonData)data["updatetime"]).ToString();
+			updatetime = data["updatetime"].ToString();
 		}
 	}
 

@@ -56,7 +56,7 @@ public class Text2PngTool : Text
     {
         Texture2D temp = new Texture2D(texture.width, texture.height, TextureFormat.ARGB32, false);
         RenderTexture temp1 = RenderTexture.active;
-        RenderTexture temp2 = RenderTexture.GetTemporary((int)texture.width, (int)texture.height, 32);
+        RenderTexture temp2 = RenderTexture.GetTemporary(texture.width, texture.height, 32);
         Graphics.Blit(texture, temp2);
         RenderTexture.active = temp2;
         temp.ReadPixels(new Rect(0, 0, temp2.width, temp2.height), 0, 0);

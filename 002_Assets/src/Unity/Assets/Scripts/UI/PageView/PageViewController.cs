@@ -81,7 +81,7 @@ public class PageViewController : MonoBehaviour
     {
         if (PagePoint != null)
         {
-            RectTransform rect = (RectTransform)this.GetComponent<RectTransform>();
+            RectTransform rect = this.GetComponent<RectTransform>();
             float startX = -PagePointSize.x * PageCount * 0.5f + PagePointOffSet.x;
             float startY = -rect.sizeDelta.y * 0.5f + PagePointOffSet.y;
             if (!_pagePointParent)

@@ -477,15 +477,15 @@ public class BattleResultView : ViewController, ITableViewDataSource
     {
         yield return new WaitForSeconds(1f);
 
-        int lvup = (int) PlayerModel.level - (int) BattleECS.ECS.Reward.oldlevel;
+        int lvup = PlayerModel.level - BattleECS.ECS.Reward.oldlevel;
         if (lvup == 0)
         {
             UserLvupConfig cfg = ConfigModel<UserLvupConfig>.Get(BattleECS.ECS.Reward.oldlevel);
-            ValueChange(ExpAdd, 0, (int) PlayerModel.exp - BattleECS.ECS.Reward.oldexp, "+{0}");
-            ValueChange(NextLevelExp, cfg.exp - BattleECS.ECS.Reward.oldexp, cfg.exp - (int) PlayerModel.exp, "{0}");
+            ValueChange(ExpAdd, 0, PlayerModel.exp - BattleECS.ECS.Reward.oldexp, "+{0}");
+            ValueChange(NextLevelExp, cfg.exp - BattleECS.ECS.Reward.oldexp, cfg.exp - PlayerModel.exp, "{0}");
 
             var time = SliderValueChange(Slider, (float) BattleECS.ECS.Reward.oldexp / cfg.exp,
-                (float) ((int) PlayerModel.exp) / cfg.exp);
+                (float) PlayerModel.exp / cfg.exp);
 
             yield return new WaitForSeconds(time);
         }
@@ -493,16 +493,16 @@ public class BattleResultView : ViewController, ITableViewDataSource
         {
             UserLvupConfig cfg = ConfigModel<UserLvupConfig>.Get(BattleECS.ECS.Reward.oldlevel);
             int exp = cfg.exp - BattleECS.ECS.Reward.oldexp;
-            for (int k = BattleECS.ECS.Reward.oldlevel + 1; k < (int) PlayerModel.level; k++)
+            for (int k = BattleECS.ECS.Reward.oldlevel + 1; k < PlayerModel.level; k++)
             {
                 cfg = ConfigModel<UserLvupConfig>.Get(k);
                 exp += cfg.exp;
             }
 
-            exp += (int) PlayerModel.exp;
+            exp += PlayerModel.exp;
             cfg = ConfigModel<UserLvupConfig>.Get(BattleECS.ECS.Reward.oldlevel);
             ValueChange(ExpAdd, 0, exp, "+{0}", 0.2f + (lvup - 1) * 0.1f + 0.2f);
-            ValueChange(Level, BattleECS.ECS.Reward.oldlevel, (int) PlayerModel.level, "{0}", 0.2f + (lvup - 1) * 0.1f + 0.2f);
+            ValueChange(Level, BattleECS.ECS.Reward.oldlevel, PlayerModel.level, "{0}", 0.2f + (lvup - 1) * 0.1f + 0.2f);
 
             ValueChange(NextLevelExp, cfg.exp - BattleECS.ECS.Reward.oldexp, 0, "{0}", 0.2f);
 
@@ -510,7 +510,7 @@ public class BattleResultView : ViewController, ITableViewDataSource
 
             yield return new WaitForSeconds(time);
 
-            for (int k = BattleECS.ECS.Reward.oldlevel + 1; k < (int) PlayerModel.level; k++)
+            for (int k = BattleECS.ECS.Reward.oldlevel + 1; k < PlayerModel.level; k++)
             {
                 cfg = ConfigModel<UserLvupConfig>.Get(k);
 
@@ -519,9 +519,9 @@ public class BattleResultView : ViewController, ITableViewDataSource
                 yield return new WaitForSeconds(time);
             }
 
-            cfg = ConfigModel<UserLvupConfig>.Get((int) PlayerModel.level);
-            time = SliderValueChange(Slider, 0f, (float) ((int) PlayerModel.exp) / cfg.exp, 0.2f);
-            ValueChange(NextLevelExp, cfg.exp, cfg.exp - (int) PlayerModel.exp, "{0}", 0.2f);
+            cfg = ConfigModel<UserLvupConfig>.Get(PlayerModel.level);
+            time = SliderValueChange(Slider, 0f, (float) PlayerModel.exp / cfg.exp, 0.2f);
+            ValueChange(NextLevelExp, cfg.exp, cfg.exp - PlayerModel.exp, "{0}", 0.2f);
 
             yield return new WaitForSeconds(time);
         }

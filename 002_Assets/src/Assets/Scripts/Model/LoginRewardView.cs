@@ -165,7 +165,7 @@ public class LoginRewardView : ViewController
             var toupLayout = ItemPar.GetComponent<VerticalLayoutGroup>();
             float preHeight = (horizontalGroup.transform as RectTransform).rect.height;
             float targetHeight = preHeight * 1.5f + toupLayout.padding.top + toupLayout.spacing;
-            int columnCount = _page.pageType == LoginPageType.Common ? 4 : 5;
+            int columnCount = _page.pageType == LoginPageType.Common ? 4 : ColumnCount;
             int currentIndex = Mathf.Max(_page.day - 1, 0) / columnCount;
             float posy = (groups[currentIndex].transform as RectTransform).anchoredPosition.y;
             Vector2 tmp = ItemPar.anchoredPosition;

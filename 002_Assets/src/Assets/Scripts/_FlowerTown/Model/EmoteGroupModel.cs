@@ -244,11 +244,11 @@ public class EmoteGroupModel
 
     public static int GetStartIndex()
     {
-        int start = pageIndex * 6;
+        int start = pageIndex * numOfPage;
         int end = _list.Count - start;
-        if (end < 6)
+        if (end < numOfPage)
         {
-            start -= 6 - end;
+            start -= numOfPage - end;
             if (start < 0)
             {
                 start = 0;

@@ -201,8 +201,8 @@ public class LoginTests
         }
     }
 
-    [Fact]
-    public void OnThePc2144BuildTheAccountIsSignedInAtThe2144Service()
+    // on the PC build of the 2144 channel, from the login screen's touch to its 2144 account screen
+    private static void On2144Pc(System.Action<Game, Login2144View> play)
     {
         using (var game = new Game("login-channel"))
         {
@@ -212,30 +212,7 @@ public class LoginTests
             {
                 LoginScreen(game).OnTouchScreenClick();
                 Assert.True(game.RunUntil(() => game.View<Login2144View>() != null), game.Log);
-                var view = game.View<Login2144View>();
-                // a real prefab's fields show their state on their backgrounds: normal, selected, wrong
-                view.InputBgs = new[] { "input", "input_select", "input_wrong" }.Select(n => new SpriteInfo { _spriteName = n }).ToArray();
-                view.AccountInputField.targetGraphic = view.AccountInputField.gameObject.AddComponent<UIImage>();
-                view.PasswordInputField.targetGraphic = view.PasswordInputField.gameObject.AddComponent<UIImage>();
-                view.OnLoginClick();
-                Assert.True(game.RunUntil(() => Game.Tip("#$26671886$#")), game.Log);
-                Assert.Equal("input_wrong", ((UIImage)view.AccountInputField.targetGraphic).spriteInfo._spriteName);
-
-                view.AccountInputField.text = "player2144";
-                view.PasswordInputField.text = "pw";
-                view.OnLoginClick();
-                Assert.True(game.RunUntil(() => Game.Tip("not signed in")), game.Log);
-                view.OnServiceBtnClick();
-                Assert.Contains("https://static.2144.cn/shouyou/about/protocol.html", Application.openedUrls);
-
-                // the test's own call: the 2144 service, here the test's server, signs the account in
-                G2144PCSDKAPIInterface.ApiHost = game.Server.Url;
-                view.OnLoginClick();
-                Assert.NotNull(game.View<LoadingView>()); // shown while the 2144 service answers
-                Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log);
-                Assert.Contains("username=player2144", Sent(game, "user/login"));
-                Assert.Contains("pid=2144-7", Sent(game, "Sdk/Login"));
-                Assert.Equal("player2144", PlayerPrefs.GetString("PC_AUTO_USERNAME_KEY"));
+                play(game, game.View<Login2144View>());
             }
             finally
             {
@@ -247,36 +224,53 @@ public class LoginTests
     }
 
     [Fact]
+    public void OnThePc2144BuildTheAccountIsSignedInAtThe2144Service()
+    {
+        On2144Pc((game, view) =>
+        {
+            // a real prefab's fields show their state on their backgrounds: normal, selected, wrong
+            view.InputBgs = new[] { "input", "input_select", "input_wrong" }.Select(n => new SpriteInfo { _spriteName = n }).ToArray();
+            view.AccountInputField.targetGraphic = view.AccountInputField.gameObject.AddComponent<UIImage>();
+            view.PasswordInputField.targetGraphic = view.PasswordInputField.gameObject.AddComponent<UIImage>();
+            view.OnLoginClick();
+            Assert.True(game.RunUntil(() => Game.Tip("#$26671886$#")), game.Log);
+            Assert.Equal("input_wrong", ((UIImage)view.AccountInputField.targetGraphic).spriteInfo._spriteName);
+
+            view.AccountInputField.text = "player2144";
+            view.PasswordInputField.text = "pw";
+            view.OnLoginClick();
+            Assert.True(game.RunUntil(() => Game.Tip("not signed in")), game.Log);
+            view.OnServiceBtnClick();
+            Assert.Contains("https://static.2144.cn/shouyou/about/protocol.html", Application.openedUrls);
+
+            // the test's own call: the 2144 service, here the test's server, signs the account in
+            G2144PCSDKAPIInterface.ApiHost = game.Server.Url;
+            view.OnLoginClick();
+            Assert.NotNull(game.View<LoadingView>()); // shown while the 2144 service answers
+            Assert.True(game.RunUntil(() => game.View<HomeView>() != null, 900), game.Log);
+            Assert.Contains("username=player2144", Sent(game, "user/login"));
+            Assert.Contains("pid=2144-7", Sent(game, "Sdk/Login"));
+            Assert.Equal("player2144", PlayerPrefs.GetString("PC_AUTO_USERNAME_KEY"));
+        });
+    }
+
+    [Fact]
     public void OnThePc2144BuildANewAccountIsRegisteredUnderTheNameTyped()
     {
-        using (var game = new Game("login-channel"))
+        On2144Pc((game, view) =>
         {
-            LanraLor.IsChannelBuild = true;
-            Application.platform = RuntimePlatform.WindowsPlayer;
-            try
-            {
-                LoginScreen(game).OnTouchScreenClick();
-                Assert.True(game.RunUntil(() => game.View<Login2144View>() != null), game.Log);
-                var view = game.View<Login2144View>();
-                // a real prefab holds the register page's two steps: account, then real name
-                view.RegisterSteps = new[] { new GameObject("Account"), new GameObject("RealName") };
-                G2144PCSDKAPIInterface.ApiHost = game.Server.Url;
-                view.UserNameInputField.text = "newbie";
-                view.PasswordInputField_Register.text = "pw2";
-                view.OnNextBtnClick();
-                view.RealNameInputField.text = "Li";
-                view.IdInputField.text = "110101";
-                view.OnRegisterBtnClick();
-                Assert.True(game.RunUntil(() => game.Requested("user/register")), game.Log);
-                Assert.Contains("username=newbie", Sent(game, "user/register"));
-            }
-            finally
-            {
-                LanraLor.IsChannelBuild = false;
-                Application.platform = RuntimePlatform.Android;
-                G2144PCSDKAPIInterface.ApiHost = string.Empty;
-            }
-        }
+            // a real prefab holds the register page's two steps: account, then real name
+            view.RegisterSteps = new[] { new GameObject("Account"), new GameObject("RealName") };
+            G2144PCSDKAPIInterface.ApiHost = game.Server.Url;
+            view.UserNameInputField.text = "newbie";
+            view.PasswordInputField_Register.text = "pw2";
+            view.OnNextBtnClick();
+            view.RealNameInputField.text = "Li";
+            view.IdInputField.text = "110101";
+            view.OnRegisterBtnClick();
+            Assert.True(game.RunUntil(() => game.Requested("user/register")), game.Log);
+            Assert.Contains("username=newbie", Sent(game, "user/register"));
+        });
     }
 
     [Fact]

@@ -373,8 +373,9 @@ public class RolesTests
         lock (game.Server.Requests) return game.Server.Requests.Last(r => r.Key == route).Value;
     }
 
-    // The role's info → its skins (SkinListView); a skin worn only after evolving gives the code's message, another
-    // is picked and worn through Role/SetSkin, and the list closes on the answer.
+    // The role's info → its skins (SkinListView); a skin worn only after evolving gives the code's message, and once
+    // she has evolved it shows at its own star, not at the star tab open before; another is picked and worn through
+    // Role/SetSkin, and the list closes on the answer.
     [Fact]
     public void ASkinIsPickedAndWornFromTheRolesInfo()
     {
@@ -392,6 +393,13 @@ public class RolesTests
             cells[1].OnCellClick();
             game.RunUntil(() => false, 5);
             Assert.Contains("Evolve first", Game.Tips());
+
+            // the role's art in the game's sprite list (its atlas the engine stand-in loads as a blank UIAtlas)
+            System.IO.File.WriteAllText(System.IO.Path.Combine(game.DataPath, "Resources", "Atlas", "spriteinfolist.bytes"), "Character/character_1001\tUIAtlas\tcharacter_1001\nCharacter/character_1001_2\tUIAtlas\tcharacter_1001_2\n");
+            AtlasLoadMgr.I.LoadSpriteInfo();
+            UserModel<RoleModel, RoleConfig>.Get("1001").star = 1;
+            cells[1].OnCellClick();
+            Assert.Equal("character_1001_2", view.RoleImage.spriteInfo._spriteName);
             cells[2].OnCellClick();
             view.OnSetRoleSkin();
             Assert.True(game.RunUntil(() => game.Requested("Role/SetSkin") && game.View<SkinListView>() == null), game.Log);

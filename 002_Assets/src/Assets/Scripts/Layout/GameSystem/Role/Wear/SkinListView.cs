@@ -46,8 +46,8 @@ public class SkinListView : ViewController , ITableViewDataSource
 	public void OnTabChanged(int index,GameObject go)
 	{
 		skin_star = index;
-		SetSkinImage();
 		SetSkinStarState();
+		SetSkinImage();
 	}
 
 	public void OnCellClick(TableViewController table , TableViewCell cell)
@@ -61,8 +61,8 @@ public class SkinListView : ViewController , ITableViewDataSource
 		}
 
 		skin = skin_;
-		SetSkinImage();
 		SetSkinStarState();
+		SetSkinImage();
 	}
 
 	public int OnCellCountGet(TableViewController table)

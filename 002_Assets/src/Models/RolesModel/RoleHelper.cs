@@ -34,6 +34,7 @@ public class RoleHelper {
             Boolean condUnitResult = true;
             switch (condType) {
                 case ConditionType.Role:
+                    condResult[condType] = true;
                     break;
                 case ConditionType.Skin:
                     List<ConditionUnit> condListForSkin = condSplit[condType];
@@ -49,6 +50,7 @@ public class RoleHelper {
                     }
                     break;
                 case ConditionType.RoleNum:
+                    condResult[condType] = true;
                     break;
                 case ConditionType.RoleSupLv:
                     List<ConditionUnit> condListForSupLv = condSplit[condType];
@@ -96,10 +98,13 @@ public class RoleHelper {
                     }
                     break;
                 case ConditionType.RoleEndingNum:
+                    condResult[condType] = true;
                     break;
                 case ConditionType.RoleCompleteNum:
+                    condResult[condType] = true;
                     break;
                 case ConditionType.RoleStoryDone:
+                    condResult[condType] = true;
                     break;
                 case ConditionType.RoleElement:
                     List<ConditionUnit> condListForElement = condSplit[condType];
@@ -120,6 +125,7 @@ public class RoleHelper {
                     }
                     break;
                 case ConditionType.RoleElements:
+                    condResult[condType] = true;
                     break;
             }
         }

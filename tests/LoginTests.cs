@@ -143,10 +143,12 @@ public class LoginTests
         }
     }
 
-    // the channel's native plugin as a channel build holds it: it tells its channel, keeps the calls and signs no one in
+    // the channel's native plugin as a channel build holds it: it tells its channel and whether it has a function,
+    // keeps the calls and signs no one in
     private class ChannelPlugin : LanraLorImpl
     {
         public int Channel;
+        public bool Supports;
         public System.Collections.Generic.List<string> Calls = new System.Collections.Generic.List<string>();
 
         public override void CallPlugin(string methodName, params object[] args)
@@ -156,6 +158,7 @@ public class LoginTests
 
         public override T CallPluginR<T>(string methodName, params object[] args)
         {
+            if (methodName == FuncConstants.Func_IsFuncSupported) return (T)(object)Supports;
             return methodName == FuncConstants.Func_GetChannel ? (T)(object)Channel : default(T);
         }
     }
@@ -174,7 +177,7 @@ public class LoginTests
             try
             {
                 var login = LoginScreen(game);
-                var plugin = new ChannelPlugin { Channel = (int)ChannelType.Vivo };
+                var plugin = new ChannelPlugin { Channel = (int)ChannelType.Vivo, Supports = true };
                 LanraLor.Instance.Impl = plugin;
                 login.OnTouchScreenClick();
                 game.RunUntil(() => false, 30);
@@ -187,6 +190,8 @@ public class LoginTests
                 Assert.True(game.RunUntil(() => game.View<AlertView>() != null && game.View<AlertView>().MsgText.text == "SDK Login Failed \ncancelled"), game.Log);
                 Assert.False(game.Requested("Sdk/Login"));
                 game.View<AlertView>().OnClickOk();
+                login.OnChangeAccountClick(); // this channel's SDK switches accounts
+                Assert.Contains(FuncConstants.Func_SwitchAccount, plugin.Calls);
 
                 // the test's own call: the channel's SDK reports the player signed in
                 LanraLor.Instance.Listener.SendMessage("_Callback", "{\"status\":1,\"channel\":3,\"funcID\":\"login\",\"res\":{\"uid\":\"u7\",\"token\":\"t7\"}}");

@@ -44,7 +44,7 @@ namespace DrariRo.ChannelSDK {
         }
 			
 		public virtual bool IsFuncSupported(string methodName) {
-            return CallPluginR<bool>(methodName);
+            return CallPluginR<bool>(FuncConstants.Func_IsFuncSupported, methodName);
         }
 
         public virtual void CallPlugin(string methodName, params object[] args) {

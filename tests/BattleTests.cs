@@ -569,7 +569,8 @@ public class BattleTests
         }
     }
 
-    // A target range of two filters on the other side ("all:1;all:1"): both take the foes, none of the caster's team.
+    // A target range of two filters on the other side ("all:1;all:1"): both take the foes, none of the caster's team;
+    // a sorted filter after another ("self;hp_smallest:1:1") sorts and cuts only its own picks.
     [Fact]
     public void EachFilterOfATargetRangeTakesTheSideItNames()
     {
@@ -581,6 +582,11 @@ public class BattleTests
             ecs.Target.Get(aria, ecs.Target.Create("all:1;all:1"), aria.Team.team, targets, BuffType.none);
             Assert.NotEmpty(targets);
             Assert.DoesNotContain(targets, t => ecs.EntityManager.users.ContainsValue(t));
+
+            targets.Clear();
+            ecs.Target.Get(aria, ecs.Target.Create("self;hp_smallest:1:1"), aria.Team.team, targets, BuffType.none);
+            Assert.Equal(2, targets.Count);
+            Assert.Same(aria, targets[0]);
         }
     }
 }

@@ -57,6 +57,7 @@ namespace CardGame.Battle
         {
             foreach (Com_Filter filter in targets.Filter)
             {
+                int start = ret.Count;
                 int filterTeam = team;
                 if(!filter.IsActorTeam)
                 {
@@ -270,11 +271,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return ECS.GetParamRate(a, BuffType.speed) - ECS.GetParamRate(b, BuffType.speed);
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -292,11 +293,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return ECS.GetParamRate(a, BuffType.attack) - ECS.GetParamRate(b, BuffType.attack);
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -314,11 +315,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return ECS.GetHp(a).CompareTo(ECS.GetHp(b));
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -336,11 +337,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return ECS.GetHpRate(a).CompareTo(ECS.GetHpRate(b));
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -358,7 +359,7 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             float v = Distance(src, a, true) - Distance(src, b, true);
                             if (v == 0)
@@ -366,8 +367,8 @@ namespace CardGame.Battle
                                 return 0;
                             }
                             return v > 0 ? 1 : -1;
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -385,7 +386,7 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             float v = Distance(src, a, true) - Distance(src, b, true);
                             if (v == 0)
@@ -393,8 +394,8 @@ namespace CardGame.Battle
                                 return 0;
                             }
                             return v < 0 ? 1 : -1;
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -412,11 +413,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return ECS.GetParamRate(b, BuffType.speed) - ECS.GetParamRate(a, BuffType.speed);
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -434,11 +435,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return ECS.GetParamRate(b, BuffType.attack) - ECS.GetParamRate(a, BuffType.attack);
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -456,11 +457,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return -ECS.GetHp(a).CompareTo(ECS.GetHp(b));
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -478,11 +479,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return -ECS.GetHpRate(a).CompareTo(ECS.GetHpRate(b));
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -612,11 +613,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return b.Unit.attackRange - a.Unit.attackRange;
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }
@@ -634,11 +635,11 @@ namespace CardGame.Battle
                                 ret.Add(target);
                             }
                         }
-                        ret.Sort((a, b) =>
+                        ret.Sort(start, ret.Count - start, Comparer<BattleEntity>.Create((a, b) =>
                         {
                             return a.Unit.attackRange - b.Unit.attackRange;
-                        });
-                        for (int i = ret.Count - 1; i >= filter.Value; --i)
+                        }));
+                        for (int i = ret.Count - 1; i >= start + filter.Value; --i)
                         {
                             ret.RemoveAt(i);
                         }

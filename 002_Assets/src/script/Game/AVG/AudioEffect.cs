@@ -72,11 +72,11 @@ public class AudioEffect : MonoBehaviour
         }
         else
         {
+            audioPos = time;
             if(!gameObject.activeSelf)
             {
                 gameObject.SetActiveEx(true);
             }
-            audioPos = time;
         }
     }
 }

@@ -105,6 +105,7 @@ public class BattleScreenTests
 
     private static void BackToTheMap(Game game)
     {
+        PlayerLoop.realTime = true; // the fight is over: the answers on the way back come over the network
         Assert.True(game.RunUntil(() => game.Requested("Quest/Map"), 600), game.Log);
     }
 

@@ -58,6 +58,13 @@ public class RolesTests
         return Resources.Load<GameObject>("Prefabs/View/" + typeof(T).Name).GetComponent<T>();
     }
 
+    // the game's sprite list as a build ships it (path, atlas, sprite on each line), loaded as the game loads it
+    private static void SpriteList(Game game, string list)
+    {
+        System.IO.File.WriteAllText(System.IO.Path.Combine(game.DataPath, "Resources", "Atlas", "spriteinfolist.bytes"), list);
+        AtlasLoadMgr.I.LoadSpriteInfo();
+    }
+
     private static T[] Grow<T>(T[] parts, int count) where T : Object
     {
         parts = parts.Where(p => p != null).ToArray(); // the copies an earlier test's game made are gone with it
@@ -395,8 +402,7 @@ public class RolesTests
             Assert.Contains("Evolve first", Game.Tips());
 
             // the role's art in the game's sprite list (its atlas the engine stand-in loads as a blank UIAtlas)
-            System.IO.File.WriteAllText(System.IO.Path.Combine(game.DataPath, "Resources", "Atlas", "spriteinfolist.bytes"), "Character/character_1001\tUIAtlas\tcharacter_1001\nCharacter/character_1001_2\tUIAtlas\tcharacter_1001_2\n");
-            AtlasLoadMgr.I.LoadSpriteInfo();
+            SpriteList(game, "Character/character_1001\tUIAtlas\tcharacter_1001\nCharacter/character_1001_2\tUIAtlas\tcharacter_1001_2\n");
             UserModel<RoleModel, RoleConfig>.Get("1001").star = 1;
             cells[1].OnCellClick();
             Assert.Equal("character_1001_2", view.RoleImage.spriteInfo._spriteName);
@@ -443,8 +449,7 @@ public class RolesTests
         using (var game = LogIn("[{\"ID\":11504003,\"description\":\"'s love\"}]"))
         {
             // the feed record icons of the game's sprite list, as a build ships them
-            System.IO.File.WriteAllText(System.IO.Path.Combine(game.DataPath, "Resources", "Atlas", "spriteinfolist.bytes"), "Other/feed_0\tother\tfeed_0\nOther/feed_1\tother\tfeed_1\n");
-            AtlasLoadMgr.I.LoadSpriteInfo();
+            SpriteList(game, "Other/feed_0\tother\tfeed_0\nOther/feed_1\tother\tfeed_1\n");
             var info = RoleInfo(game, "Aria");
             var prefab = Prefab<RoleFeedView>();
             prefab.Table = Game.List<GridListController>(prefab, "Prefabs/Cell/ItemIconNew", new Vector2(800, 800)); // the prefab's grid
